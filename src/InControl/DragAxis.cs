@@ -1,0 +1,9 @@
+namespace InControl
+{
+	public enum DragAxis
+	{
+		Both,
+		Horizontal,
+		Vertical
+	}
+}

@@ -1,0 +1,12 @@
+namespace InControl
+{
+	public enum InputDeviceClass
+	{
+		Unknown,
+		Keyboard,
+		Mouse,
+		Controller,
+		Remote,
+		FlightStick
+	}
+}

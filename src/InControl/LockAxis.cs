@@ -1,0 +1,9 @@
+namespace InControl
+{
+	public enum LockAxis
+	{
+		None,
+		Horizontal,
+		Vertical
+	}
+}

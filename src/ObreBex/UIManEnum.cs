@@ -1,0 +1,7 @@
+namespace ObreBex
+{
+	public class UIManEnum
+	{
+
+	}
+}

@@ -1,0 +1,28 @@
+using Spine.Unity;
+using UnityEngine;
+
+public class SkeletonAnimationCustom : SkeletonAnimation
+{
+	public bool ignoreTimeScale;
+	private float lastInterval;
+	public override void Update()
+	{
+		// With ignoreTimeScale, the skeleton advances by real elapsed time, so it keeps animating
+		// while the game is paused.
+		if (ignoreTimeScale)
+			Update(CalDeltaTimeWithTimeScaleZero());
+		else
+			base.Update();
+	}
+	private float CalDeltaTimeWithTimeScaleZero()
+	{
+		float result = Time.deltaTime*GM.TimeManager.TIMESCALE;
+		if (ignoreTimeScale && Application.isPlaying)
+		{
+			float now = Time.realtimeSinceStartup;
+			result = (now - lastInterval);
+			lastInterval = now;
+		}
+		return result;
+	}
+}

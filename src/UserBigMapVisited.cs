@@ -1,0 +1,7 @@
+/// <summary>
+/// Progress record with no fields beyond UserModel.
+/// </summary>
+public class UserBigMapVisited : UserModel
+{
+   
+}

@@ -1,0 +1,12 @@
+using LitJson;
+using UnityEngine;
+
+public class UserObject : UserModel {
+    public UserObject()
+    {
+    }
+    /// <summary>
+    /// Serialised payload stored as one string.
+    /// </summary>
+    public string Data { get; set; }
+}
