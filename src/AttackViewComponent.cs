@@ -4,7 +4,7 @@ using UnityEngine;
 public class AttackViewComponent : BaseViewComponent {
 
     #region INSPECTOR
-    public SlashType slashType = SlashType.INSTANT;
+    public SlashType slashType = SlashType.REALTIME;
     public float overridedForce = 0f;
 
     public PlayerStatus subBadStatusType = PlayerStatus.NONE;
@@ -99,9 +99,9 @@ public class AttackViewComponent : BaseViewComponent {
             // destroyable projectiles.
             if (baseView != null && (baseView is PlayerView || baseView is EnemyView || baseView is GimmickView)) {
 
-                // INSTANT hits each target once per activation; the list is what blocks repeated
+                // REALTIME hits each target once per activation; the list is what blocks repeated
                 // hits from the Stay and Exit callbacks.
-                if (slashType == SlashType.INSTANT && (checkes.Contains(baseView) == false)) {
+                if (slashType == SlashType.REALTIME && (checkes.Contains(baseView) == false)) {
                     checkes.Add(baseView);
                     if (masterAttackData != null) {
                         GM.Combat.Hit(ObjectView, baseView, masterAttackData, other);
@@ -158,7 +158,7 @@ public class AttackViewComponent : BaseViewComponent {
             else if(other.GetComponent<DestroyableWhenHit>() != null)
             {
                 if (other.GetComponent<ExplosionProjectViewComponent>() != null) {
-                    other.GetComponent<ExplosionProjectViewComponent>().ExplodeImmediately();
+                    other.GetComponent<ExplosionProjectViewComponent>().ExplodeImmediately(null);
                 }
             }
         }

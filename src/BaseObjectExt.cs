@@ -41,7 +41,7 @@ public static class BaseObjectExt {
         baseObject.ViewComponent<AnimationViewComponent>().SetFloat(AnimatorParameter.SPEED, 0);
     }
 
-    public static ResourceRequest Instantiate(BaseObjectModel model, Action<BaseObjectView> view) {
+    public static ResourceRequest Instantiate(this BaseObjectModel model, Action<BaseObjectView> view) {
         // With no MasterID nothing loads and the callback never runs.
         if (model.MasterID == null) return null;
         //Lấy ModleFactory từ Model

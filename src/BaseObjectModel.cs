@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -208,15 +209,11 @@ public class BaseObjectModel
     }
 
     /// <summary>
-    /// Must be called directly from a property setter. It reads the caller's name and strips the
-    /// four-character "set_" prefix, so "set_Hp" becomes "Hp".
+    /// Must be called directly from a property setter; the compiler passes the property's name, so
+    /// a call in the Hp setter notifies "Hp".
     /// </summary>
-    protected void Notify()
+    protected void Notify([CallerMemberName] string propertyName = "")
     {
-        // Inlining or a call from another method would give the wrong name, and subscribers would
-        // silently miss the change.
-        var st = new StackFrame(1); //프로퍼티의 주소를 가져옴
-        var propertyName = st.GetMethod().Name.Remove(0, 4);
 
         if (listSubscribe.ContainsKey(propertyName))
         {

@@ -78,7 +78,7 @@ public class ButtonMapper : MonoBehaviour, ISelectHandler, IDeselectHandler {
 	/// </summary>
 	public void OnSelect(BaseEventData data)
 	{
-		if (button == UIInput.InputEnum.None)
+		if (button == UIInput.InputEnum.Null)
 			return;
 		
 		this.HandleOnSelect();
@@ -97,7 +97,7 @@ public class ButtonMapper : MonoBehaviour, ISelectHandler, IDeselectHandler {
 
 	public void OnDeselect(BaseEventData data) 
 	{
-		if (this.button == UIInput.InputEnum.None)
+		if (this.button == UIInput.InputEnum.Null)
 			return;
 		
 		this.HandleOnDeSelect ();

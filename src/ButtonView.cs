@@ -119,7 +119,7 @@ public class ButtonView : MonoBehaviour {
 			targetButton = backKey;
 		} else if (this.button == UIInput.InputEnum.Square) {
 			// COMBAT 1 BUTTON
-			if (this.lastControllerType == ControllerType.PC) {
+			if (this.lastControllerType == ControllerType.KEYBOARD) {
 				targetButton = this.buttonBGPC;
 				labelTxt = GM.Controller.CurrentKeysSetting.WP1Attack;
 			} else {
@@ -128,7 +128,7 @@ public class ButtonView : MonoBehaviour {
 			}
 		} else if (this.button == UIInput.InputEnum.Triangle) {
 			// COMBAT 2 BUTTON
-			if (this.lastControllerType == ControllerType.PC) {
+			if (this.lastControllerType == ControllerType.KEYBOARD) {
 				targetButton = this.buttonBGPC;
 				labelTxt = GM.Controller.CurrentKeysSetting.WP2Attack;
 			} else {
@@ -137,7 +137,7 @@ public class ButtonView : MonoBehaviour {
 			}
 		} else if (this.button == UIInput.InputEnum.SwitchPallet) {
 			// SWITCH PALLET BUTTON
-			if (this.lastControllerType == ControllerType.PC) {
+			if (this.lastControllerType == ControllerType.KEYBOARD) {
 				// A Tab binding has its own icon; any other key is drawn as text on the background
 				// icon.
 				if (GM.Controller.CurrentKeysSetting.ChangeItemPallet == "Tab") {
@@ -153,7 +153,7 @@ public class ButtonView : MonoBehaviour {
 			}
 		} else if (this.button == UIInput.InputEnum.Interact) {
 			// INTERACT BUTTON
-			if (this.lastControllerType == ControllerType.PC) {
+			if (this.lastControllerType == ControllerType.KEYBOARD) {
 				targetButton = this.buttonBGPC;
 				labelTxt = GM.Controller.CurrentKeysSetting.Interact;
 			} else {

@@ -1,4 +1,3 @@
-using Common;
 using UnityEngine;
 /// <summary>
 /// Clears the whole screen to black before culling, so the letterbox bars around the 16:9 viewport

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using GM;
 public class CameraEffectController : MonoBehaviour
 {
     public UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration vignetteComponent;
@@ -79,10 +78,9 @@ public class CameraEffectController : MonoBehaviour
             if (curBlendType != type || amplifyColorComponent.BlendAmount != blendValue)
             {
                 curBlendType = type;
-                // The value right after ANGER_RED shares ANGER_RED's textures, and each later
-                // value uses the slot one below its number; curBlendType keeps the unshifted
-                // value.
-                if (type > AmplifyColorType.ANGER_RED)
+                // NONE has no textures, so each value after it uses the slot one below its
+                // number; curBlendType keeps the unshifted value.
+                if (type > AmplifyColorType.NONE)
                     type--;
                 
                 amplifyColorComponent.LutBlendTexture = blendTexs[(int)type];

@@ -20,12 +20,12 @@ public class CameraEffectTrigger : MonoBehaviour
 	public int cloudDarkLevel;
 
     [Header ("Active Particle System")]
-    public EnvironmentEffName activeParticelEffName = EnvironmentEffName.NONE;
+    public EnvironmentEffName activeParticelEffName = EnvironmentEffName.none;
     public bool activeParticleLoop = false;
     public float activeParticleSpeed = 1.0f;
 
     [Header ("De-active Particle System")]
-    public EnvironmentEffName deActiveParticelEffName = EnvironmentEffName.NONE;
+    public EnvironmentEffName deActiveParticelEffName = EnvironmentEffName.none;
     public float deActiveParticleTime = 1.0f;
 
     public string camTriggerID = string.Empty;
@@ -101,11 +101,11 @@ public class CameraEffectTrigger : MonoBehaviour
         camCtrl.CloudActive (activeCloudValue, getCloudVal (), 2f);
 
         //active particle effect
-        if (activeParticelEffName != EnvironmentEffName.NONE)
+        if (activeParticelEffName != EnvironmentEffName.none)
             camCtrl.playParticleEffect (activeParticelEffName, true, activeParticleSpeed);
 
         //deactive particle effect
-        if (deActiveParticelEffName != EnvironmentEffName.NONE)
+        if (deActiveParticelEffName != EnvironmentEffName.none)
             camCtrl.stopParticleEffect (deActiveParticelEffName, deActiveParticleTime);
 
     }

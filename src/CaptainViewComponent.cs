@@ -105,7 +105,7 @@ public class CaptainViewComponent : FXSpawnerBaseComponent {
     {
         // The clone is briefly parented to this transform so the template's local pose can be
         // applied, then it is unparented so it flies freely.
-        GameObject cloneRock = GM.Effect.CloneEffect(rockTemplate, throwAnchor.position, throwAnchor.forward, isDestroyAfterEffect: true);
+        GameObject cloneRock = GM.Effect.CloneEffect(rockTemplate, throwAnchor.position, throwAnchor.forward, true);
         cloneRock.transform.parent = transform;
         cloneRock.transform.localPosition = rockTemplate.transform.localPosition;
         cloneRock.transform.forward = rockTemplate.transform.forward;

@@ -1,4 +1,3 @@
-using GM.Character;
 
 public class CharacterViewComponent : BaseViewComponent
 {

@@ -27,7 +27,7 @@ public class ParticleCollision : UnityEngine.MonoBehaviour {
             // never cleared; the emitter's own object is skipped so it cannot damage itself.
             if ((UnityEngine.Object)components != (UnityEngine.Object)null && (UnityEngine.Object)this.objectView.gameObject != (UnityEngine.Object)components.gameObject && !this.checkes.Contains(components)) {
                 this.checkes.Add(components);
-                if (this.subBadStatusType != PlayerStatus.None) {
+                if (this.subBadStatusType != PlayerStatus.NONE) {
                     MasterBadStatusData badStatus = new MasterBadStatusData();
                     badStatus.Type = this.subBadStatusType;
                     badStatus.LifeTime = this.subBadStatusTimeline;
@@ -58,7 +58,7 @@ public class EffectViewComponent : UnityEngine.MonoBehaviour {
     private void Awake() {
         // The registry lookup uses Key, so two components with the same Key compete for one entry;
         // the check for isPlaying keeps edit-mode Awake calls out of the registry.
-        if (UnityEngine.Application.isPlaying && Key != EffName.None) {
+        if (UnityEngine.Application.isPlaying && Key != EffName.none) {
             GM.Effect.RegistryEffect(Key, this);
         }
     }
@@ -396,7 +396,7 @@ public class ExplosionProjectViewComponent : BaseViewComponent {
                 var colliders = UnityEngine.Physics.OverlapSphere(transform.position, explosionRadius);
                 foreach (var item in colliders) {
                     if (item.GetComponent<PlayerView>() != null) {
-                        if (badStatus == PlayerStatus.None) {
+                        if (badStatus == PlayerStatus.NONE) {
                             GM.Combat.Hit(this.ObjectView, item.GetComponent<BaseObjectView>(), WeaponType.None, AttackType.None, null, null, this.explosionForce);
                         }
                         else {

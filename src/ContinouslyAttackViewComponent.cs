@@ -1,4 +1,3 @@
-using GM.Character;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -62,7 +61,7 @@ public class ContinouslyAttackViewComponent : BaseViewComponent
             {
                 MasterBadStatusData b = null;
                 // Normal means no status is attached and b stays null.
-                if (badStatusType != PlayerStatus.Normal)
+                if (badStatusType != PlayerStatus.NONE)
                 {
                     b = new MasterBadStatusData();
                     b.Type = badStatusType;

@@ -1,5 +1,3 @@
-using GM.Character;
-using GM.Tutorial;
 using UnityEngine;
 
 /// <summary>

@@ -14,7 +14,7 @@ public class DbConnectionRx : IDbConnectionRx
 	/// </summary>
 	private SQLiteConnection conn;
 
-	public List<UniRx.IObserver<EventDBArgs>> listObserver = new List<UniRx.IObserver<EventDBArgs>>();
+	public List<IObserver<EventDBArgs>> listObserver = new List<IObserver<EventDBArgs>>();
 
 	public DbConnectionRx(string dbName)
 	{
@@ -143,7 +143,7 @@ public class DbConnectionRx : IDbConnectionRx
 		listObserver.ForEach(x => { x.OnNext(value); });
 	}
 
-	public IDisposable Subscribe(UniRx.IObserver<EventDBArgs> observer)
+	public IDisposable Subscribe(IObserver<EventDBArgs> observer)
 	{
 		listObserver.Add(observer);
 		return Disposable.Empty;

@@ -1,7 +1,7 @@
 using UnityEngine;
 /// <summary>
 /// Shows enemy attack effects either by toggling a child object with a countdown or by cloning it
-/// with a destroyMe timer, and spawns projectiles.
+/// with an AutoDestruct timer, and spawns projectiles.
 /// </summary>
 public class EnemyAttackEffectViewComponent : MonoBehaviour {
 	public GameObject eff_preAttack;
@@ -76,7 +76,7 @@ public class EnemyAttackEffectViewComponent : MonoBehaviour {
 			if (bCloneEff_Pre) {
 				var clonedObj = GM.Effect.CloneEffect (eff_preAttack, eff_preAttack.transform.position, eff_preAttack.transform.forward, true);
 
-				clonedObj.AddComponent<destroyMe>().deathtimer = eff_preAttackTime;
+				clonedObj.AddComponent<AutoDestruct>().lifeTime = eff_preAttackTime;
 			} else {
 				// Triggering again while visible restarts the countdown rather than stacking.
 				eff_preAttack.SetActive (true);
@@ -92,7 +92,7 @@ public class EnemyAttackEffectViewComponent : MonoBehaviour {
 			if (bCloneEff_Atk) {
 				var clonedObj = GM.Effect.CloneEffect (eff_Attack, eff_Attack.transform.position, eff_Attack.transform.forward, true);
 
-				clonedObj.AddComponent<destroyMe>().deathtimer = eff_AttackTime;
+				clonedObj.AddComponent<AutoDestruct>().lifeTime = eff_AttackTime;
 			} else {
 				eff_Attack.SetActive (true);
 				_eff_AttackTime = eff_AttackTime;
@@ -107,7 +107,7 @@ public class EnemyAttackEffectViewComponent : MonoBehaviour {
 			if (bCloneEff_Special) {
 				var clonedObj = GM.Effect.CloneEffect (eff_Special, eff_Special.transform.position, eff_Special.transform.forward, true);
 
-				clonedObj.AddComponent<destroyMe>().deathtimer = eff_SpecialTime;
+				clonedObj.AddComponent<AutoDestruct>().lifeTime = eff_SpecialTime;
 			} else {
 				eff_Special.SetActive (true);
 				_eff_SpecialTime = eff_SpecialTime;

@@ -705,7 +705,7 @@ public class EnemyView : ObjectView<EnemyModel>, ICharacterProperties, IKnocker,
 
 		// When the behaviour ends, a non-event enemy is snapped back to a patrol position of its
 		// group.
-		behaviorTree.OnBehaviorEnd += () => {
+		behaviorTree.OnBehaviorEnd += (behavior) => {
 			InCombat = false;
 
 			TransformViewComponent.Agent.autoBraking = true;

@@ -79,7 +79,7 @@ public class FieldService
             {
                 var spawnPoint = points[i];
                 // 敵スポーンポイント
-                if (spawnPoint.PointType == PointType.ENEMY)
+                if (spawnPoint.PointType == PointType.ENEMY_GROUP)
                 {
                     // Assumes every enemy spawn point refers to an existing group; a missing group
                     // makes the loop below throw.

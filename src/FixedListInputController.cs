@@ -145,7 +145,7 @@ public class FixedListInputController : MonoBehaviour {
 	void Update () {
 
 		if (this.mappers.Count <= 0 || 
-			(this.controller != null && this.controller.State != UIManState.READY) ||
+			(this.controller != null && this.controller.State != UIState.SHOW) ||
 			!this.isFocus || this.mappers.Count <= 0 || !this.canControl)
 			return;
 		// Move to next list navigation
@@ -306,7 +306,7 @@ public class FixedListInputController : MonoBehaviour {
 	public void Select()
 	{
 		if (this.mappers.Count <= 0 ||
-			(this.controller != null && this.controller.State != UIManState.READY))
+			(this.controller != null && this.controller.State != UIState.SHOW))
 			return;
 		
 		if (this.mappers.Count > 0) {
@@ -327,7 +327,7 @@ public class FixedListInputController : MonoBehaviour {
 		yield return null;
 
 		if (index > this.mappers.Count - 1 ||
-		    (this.controller != null && this.controller.State != UIManState.READY))
+		    (this.controller != null && this.controller.State != UIState.SHOW))
 			yield break;
 		
 		this.isFocus = true;

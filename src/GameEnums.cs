@@ -64,12 +64,14 @@ public enum COLLIDER_TYPE
     SPHERE = 1,
 }
 
+#if false // the build keeps BaseCrud.cs's enum Cache
 public enum Cache
 {
     NONE = 0,
     FULL = 1,
     FIRST_GET = 2,
 }
+#endif
 
 public enum CampUIType
 {
@@ -305,6 +307,7 @@ public enum EventTriggerType
     GROUP_CLEAR = 5,
     DESTROY = 6,
     COLLECT = 7,
+    NEAR = 8,
 }
 
 public enum FooterButtons

@@ -1127,7 +1127,7 @@ public class GameEventController : MonoBehaviour
 	public void ShowCutSceneSpine(string image)
 	{
         UICutScene handler = ObreBex.UIMan.Instance.GetHandler<UICutScene>();
-		if (handler != null && handler.State == UIHandler.VisibleState.Showing)
+		if (handler != null && handler.State == UIState.SHOW)
 		{
 			handler.SetImage(image, false);
 		}
@@ -1141,7 +1141,7 @@ public class GameEventController : MonoBehaviour
 	public void ShowCutScene(string image)
 	{
 		UICutScene handler = ObreBex.UIMan.Instance.GetHandler<UICutScene>();
-		if (handler != null && handler.State == UIHandler.VisibleState.Showing)
+		if (handler != null && handler.State == UIState.SHOW)
 		{
 			handler.SetImage(image, false);
 		}
@@ -1154,7 +1154,7 @@ public class GameEventController : MonoBehaviour
 	public void ShowCutSceneWithFrame(string image)
 	{
 		UICutScene handler = ObreBex.UIMan.Instance.GetHandler<UICutScene>();
-		if (handler != null && handler.State == UIHandler.VisibleState.Showing)
+		if (handler != null && handler.State == UIState.SHOW)
 		{
 			handler.SetImage(image, true);
 		}

@@ -476,7 +476,7 @@ public class GimmickView : ObjectView<GimmickModel>, IKnocker
             return;
 
 		if (Model.Durability > 0) {
-			if (materialType == GimmickMaterial.WOOD) {
+			if (materialType == GimmickMaterial.NORMAL) {
 				GM.Sound.PlayEffect (SoundType.SFX_PLAYER_ATTACK);
 			} else if (materialType == GimmickMaterial.CRYSTAL) {
 				GM.Sound.PlayEffect (SoundType.SFX_OBJ_CRYSTAL_HIT);

@@ -1,4 +1,5 @@
 using ObreBex.MVVM;
+using ObreBex;
 
 /// <summary>
 /// View data for one ink, shared by the inventory, tattoo edit and shop lists.

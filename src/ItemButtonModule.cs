@@ -77,7 +77,7 @@ public class ItemButtonModule : UIManModule<ItemButton>
     {
         UIShop ui = GetComponentInParent<UIShop>();
         // Clicks do nothing while the shop is animating or its menu buttons are hidden.
-        if (ui.State == UIMenuState.Shown && ui.IsShowMenuButton)
+        if (ui.State == UIState.SHOW && ui.IsShowMenuButton)
         {
             ui.OnMenuItemClick(DataInstance.Id);
         }

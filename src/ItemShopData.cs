@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataDefine;
 using LitJson;
 
 /// <summary>

@@ -170,7 +170,7 @@ public class ListInputController : MonoBehaviour
         // unfocused, or control is disabled.
         if ((Binder != null && Binder.DataCount == 0) ||
             (controller != null &&
-             controller.State != UIState.Show) ||
+             controller.State != UIState.SHOW) ||
             !isFocus || Binder.DataCount == 0 || !this.canControl)
         {
             return;
@@ -339,7 +339,7 @@ public class ListInputController : MonoBehaviour
     /// </summary>
     public void Select()
     {
-        if (this.Binder.DataCount == 0 || (controller != null && controller.State != UIState.Show))
+        if (this.Binder.DataCount == 0 || (controller != null && controller.State != UIState.SHOW))
         {
             return;
         }
@@ -363,7 +363,7 @@ public class ListInputController : MonoBehaviour
     {
         yield return null;
         if ((Binder != null && index > Binder.DataCount - 1) || 
-            controller != null && controller.State != UIState.Show)
+            controller != null && controller.State != UIState.SHOW)
         {
             yield break;
         }

@@ -171,7 +171,7 @@ public class ListInputControllerExtend : MonoBehaviour
         }
         // Input is ignored while the dialog is animating in or out, so a press cannot move the
         // selection during a transition.
-        if (controller != null && controller.State != UIManBase.eVisibleState.SHOWING)
+        if (controller != null && controller.State != UIState.SHOW)
         {
             return;
         }
@@ -303,7 +303,7 @@ public class ListInputControllerExtend : MonoBehaviour
         {
             return;
         }
-        if (controller != null && controller.State != UIManBase.eVisibleState.SHOWING)
+        if (controller != null && controller.State != UIState.SHOW)
         {
             return;
         }
@@ -332,7 +332,7 @@ public class ListInputControllerExtend : MonoBehaviour
         // the selection without an error.
         if (index > mappers.Count - 1 ||
             (controller != null 
-                && controller.State != UIManBase.eVisibleState.SHOWING))
+                && controller.State != UIState.SHOW))
         {
             yield break;
         }

@@ -16,7 +16,7 @@ public struct MessageInfo
         Name = string.Empty;
         var nameCommon = GM.Service<MessageService>().GetCommonMessageById(NPC_Id);
         // Only Japanese picks JP; every other language falls back to EN.
-        if (language == GameLanguge.Japanese)
+        if (language == GameLanguge.JP)
         {
             Message = data.JP;
             if(nameCommon != null)
@@ -40,7 +40,7 @@ public struct MessageInfo
         Message = string.Empty;
         Name = string.Empty;
         var nameCommon = GM.Service<MessageService>().GetCommonMessageById(NPC_Id);
-        if (language == GameLanguge.Japanese)
+        if (language == GameLanguge.JP)
         {
             Message = data.JP;
             if(nameCommon != null)
@@ -63,7 +63,7 @@ public struct MessageInfo
         NPC_Id = null;
         Progress = 0;
         Image = null;
-        if(language == GameLanguge.Japanese)
+        if(language == GameLanguge.JP)
             Message = data.JP;
         else
             Message = data.EN;

@@ -93,7 +93,7 @@ public class NameEntryListInputController : MonoBehaviour
     void Update()
     {
         // Input is handled only by the focused row of a fully shown dialog.
-        if (mappers.Count == 0 || controller != null && controller.State != UIMenuState.Shown || !isFocus || mappers.Count == 0)
+        if (mappers.Count == 0 || controller != null && controller.State != UIState.SHOW || !isFocus || mappers.Count == 0)
             return;
 
         bool left = GM.Controller.IsHold(UIInput.InputEnum.Left);
@@ -202,7 +202,7 @@ public class NameEntryListInputController : MonoBehaviour
 
     public void Select()
     {
-        if (mappers.Count == 0 || controller != null && controller.State != UIMenuState.Shown)
+        if (mappers.Count == 0 || controller != null && controller.State != UIState.SHOW)
             return;
 
         isFocus = true;
@@ -225,7 +225,7 @@ public class NameEntryListInputController : MonoBehaviour
         yield return null;
 
         // Indexes past the end or a dialog not fully shown leave the selection unchanged.
-        if (index > mappers.Count - 1 || controller != null && controller.State != UIMenuState.Shown)
+        if (index > mappers.Count - 1 || controller != null && controller.State != UIState.SHOW)
             yield break;
 
         isFocus = true;

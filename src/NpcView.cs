@@ -87,9 +87,9 @@ public class NpcView : ObjectView<NpcModel>
     {
         base.Update();
 
-        // Per-frame interaction only runs while the NPC is active, the camp is not in NPC mode,
+        // Per-frame interaction only runs while the NPC is active, the camp screen is not shown,
         // and the battle screen is the current UI screen; otherwise nothing below is evaluated.
-        if (!Model.UserData.isActive || (GM.UI.Camp != null && GM.UI.Camp.State == CampState.Npc) ||
+        if (!Model.UserData.isActive || (GM.UI.Camp != null && GM.UI.Camp.State == UIState.SHOW) ||
             UIMan.Instance.CurrentScreen.UIType != typeof(UIBattle))
         {
             return;

@@ -253,7 +253,7 @@ public class ObjectManager : MonoBehaviour, IManager<ObjectManager> {
 		
 		if(model != null) {
 			// A main quest trigger always replaces the current event. A sub-quest trigger only
-			// takes over when the current event is TalkOff, or when it belongs to the same
+			// takes over when the current event is NEAR, or when it belongs to the same
 			// sub-quest. Otherwise it is refused so that it does not overwrite another quest's
 			// trigger.
 			if(!eventData.IsSubQuest) {
@@ -267,7 +267,7 @@ public class ObjectManager : MonoBehaviour, IManager<ObjectManager> {
 			}
 			else {
 				if(currentActiveEvent.ContainsKey(baseObjId)) {
-					if(currentActiveEvent[baseObjId].triggerType == TriggerType.TalkOff) {
+					if(currentActiveEvent[baseObjId].triggerType == EventTriggerType.NEAR) {
 						model.TriggerType = eventData.triggerType;
 						currentActiveEvent[baseObjId] = eventData;
 						return true;
@@ -387,11 +387,11 @@ public class ObjectManager : MonoBehaviour, IManager<ObjectManager> {
 					GM.Player.PlayerModel = (PlayerModel)model;
 					// Every weapon model is attached to the new player view once, right after it
 					// binds.
-					GM.Player.PlayerView.UpdateWeaponObj(GameDataEditor.WeaponType.Katana);
-					GM.Player.PlayerView.UpdateWeaponObj(GameDataEditor.WeaponType.GreatSword);
-					GM.Player.PlayerView.UpdateWeaponObj(GameDataEditor.WeaponType.Dagger);
-					GM.Player.PlayerView.UpdateWeaponObj(GameDataEditor.WeaponType.TwinAxe);
-					GM.Player.PlayerView.UpdateWeaponObj(GameDataEditor.WeaponType.ShieldSword);
+					GM.Player.PlayerView.UpdateWeaponObj(WeaponType.Katana);
+					GM.Player.PlayerView.UpdateWeaponObj(WeaponType.GreatSword);
+					GM.Player.PlayerView.UpdateWeaponObj(WeaponType.Dagger);
+					GM.Player.PlayerView.UpdateWeaponObj(WeaponType.TwinAxe);
+					GM.Player.PlayerView.UpdateWeaponObj(WeaponType.ShieldSword);
 				}
 
 				if(finishAction != null)

@@ -608,7 +608,7 @@ public class PlayerManager : MonoBehaviour, IManager<PlayerManager>
         {
             GM.Sound.PlayEffect(SoundType.SFX_STA_HEAL);
         }
-        else if (item.BadStatus != PlayerStatus.None)
+        else if (item.BadStatus != PlayerStatus.NONE)
         {
             GM.Sound.PlayEffect(SoundType.SFX_STAT_HEAL);
         }

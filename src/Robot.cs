@@ -1,5 +1,4 @@
 using UnityEngine;
-using GM;
 
 public class Robot : MonoBehaviour {
 
@@ -22,7 +21,7 @@ public class Robot : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Spins around local y at speedRotate degrees per second, scaled by the game time scale.
-		transform.Rotate(0f,Time.deltaTime * TimeManager.TIMESCALE * speedRotate,0f);
+		transform.Rotate(0f,Time.deltaTime * GM.TimeManager.TIMESCALE * speedRotate,0f);
 	}
 
 	void OnGUI () {

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TMPro;
 using ObreBex;
 using SimpleJSON;
-using GM;
 
 /// <summary>
 /// Reports focus changes for one setting row to the system setting screen, keyed by settingType.

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LuaInterface;
-using TT.Utility.Constants.Lua;
-using TT.Utility.Constants.SceneName;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GM;
 
 public class SimpleCollectibleItem : MonoBehaviour
 {
@@ -131,9 +130,9 @@ public class SimpleCollectibleItem : MonoBehaviour
             // Gravity here is 40. Example: flyAngle 60 and a distance of 4 give a squared speed of
             // 4·40 / sin 120° ≈ 184.8, so Vx ≈ 6.80, Vy ≈ 11.77 and the flight lasts ≈ 0.59 s.
             // outTimeFactor above 1 ends the flight sooner.
-            transform.Translate(0, (Vy - (dragDownThreshold * elapse_time)) * Time.deltaTime * TimeManager.TIMESCALE, Vx * Time.deltaTime * TimeManager.TIMESCALE);
+            transform.Translate(0, (Vy - (dragDownThreshold * elapse_time)) * Time.deltaTime * GM.TimeManager.TIMESCALE, Vx * Time.deltaTime * GM.TimeManager.TIMESCALE);
 
-            elapse_time += Time.deltaTime * TimeManager.TIMESCALE;
+            elapse_time += Time.deltaTime * GM.TimeManager.TIMESCALE;
 
 
             yield return null;
@@ -152,14 +151,14 @@ public class SimpleCollectibleItem : MonoBehaviour
         {
             // Radial and angular speeds both grow by 10 per second, starting from 10 units/s and
             // 360°/s.
-            radiusSpeed += accelaration * Time.deltaTime * TimeManager.TIMESCALE;
-            rotationSpeed += accelaration * Time.deltaTime * TimeManager.TIMESCALE;
-            transform.RotateAround(targetTransform.position, Vector3.up, rotationSpeed * Time.deltaTime * TimeManager.TIMESCALE);
+            radiusSpeed += accelaration * Time.deltaTime * GM.TimeManager.TIMESCALE;
+            rotationSpeed += accelaration * Time.deltaTime * GM.TimeManager.TIMESCALE;
+            transform.RotateAround(targetTransform.position, Vector3.up, rotationSpeed * Time.deltaTime * GM.TimeManager.TIMESCALE);
             // The item is pulled toward a circle of radius 0.75 around the target while it orbits.
             desiredPosition = (transform.position - targetTransform.position).normalized * radius + targetTransform.position;
-            transform.position = Vector3.MoveTowards(transform.position, desiredPosition, Time.deltaTime * TimeManager.TIMESCALE * radiusSpeed);
+            transform.position = Vector3.MoveTowards(transform.position, desiredPosition, Time.deltaTime * GM.TimeManager.TIMESCALE * radiusSpeed);
 
-            float s = transform.localScale.x - Time.deltaTime * TimeManager.TIMESCALE * scaleSpeed;
+            float s = transform.localScale.x - Time.deltaTime * GM.TimeManager.TIMESCALE * scaleSpeed;
             transform.localScale = new Vector3(s, s, s);
 
             // Squared distance ≤ 1.25, so the item is removed within about 1.12 units of the

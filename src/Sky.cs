@@ -1,5 +1,4 @@
 using UnityEngine;
-using GM;
 
 public class Sky : MonoBehaviour {
 
@@ -14,7 +13,7 @@ public class Sky : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Scrolls along local left at speed units/s under the game time scale.
-		transform.Translate(speed * Time.deltaTime * TimeManager.TIMESCALE * Vector3.left, Space.Self);
+		transform.Translate(speed * Time.deltaTime * GM.TimeManager.TIMESCALE * Vector3.left, Space.Self);
 
         // Past x −60 the sky snaps back to its start, so the start x must be above −60.
         if (transform.localPosition.x < minX)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ObreBex.MVVM;
+using ObreBex;
 
 /// <summary>
 /// View data for one tattoo attribute node.

@@ -33,7 +33,7 @@ public class TeleportViewComponent : MonoBehaviour
     {
         // The agent stays off while tweening so it does not fight the tween; it is re-enabled only
         // when the move to the group centre completes.
-        LeanTween.move(gameObject, view.Group.transform.position, 0.9f).setOnUpdate(ForceLookAtZoneCenter).setOnComplete(delegate
+        LeanTween.move(gameObject, view.Group.transform.position, 0.9f).setOnUpdate(ForceLookAtZoneCenter).setOnComplete(() =>
         {
             view.TransformViewComponent.Agent.enabled = true;
         });

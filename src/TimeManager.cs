@@ -322,8 +322,8 @@ public class TimeManager : MonoBehaviour, IManager<TimeManager>
 
 		switch (type) {
 		case TimeScaleType.HIT:
-			if (GM.Player.LastWeaponAction != WeaponAtkActionType.NO_SELECT) {
-				// Weapon action values start at 1 after NO_SELECT, so value 1 maps to
+			if (GM.Player.LastWeaponAction != WeaponType.None) {
+				// Weapon action values start at 1 after None, so value 1 maps to
 				// m_hitDatas[0]; a value above 5 would run past the array.
 				m_currentData = m_hitDatas [(int)GM.Player.LastWeaponAction - 1];
 			}
@@ -378,6 +378,9 @@ public class TimeManager : MonoBehaviour, IManager<TimeManager>
 	/// </summary>
 	public void KeepMonitorActive()
 	{
+		if (!OperatingSystem.IsWindows ()) {
+			return;
+		}
 		SetThreadExecutionState( EXECUTION_STATE.ES_CONTINUOUS | EXECUTION_STATE.ES_DISPLAY_REQUIRED );
 	}
 }

@@ -21,8 +21,8 @@ public class TutTask {
         bool isPass = false;
         switch (type)
         {
-            // Only CLICK_ATTACK can pass; other types never complete.
-            case TutTaskType.CLICK_ATTACK:
+            // Only CLICK_AT_POINT can pass; other types never complete.
+            case TutTaskType.CLICK_AT_POINT:
                 if(GM.Controller.PlayerActions.Attack1)
                     isPass = true;
                 break;

@@ -257,7 +257,7 @@ public class UIBattle : UIManScreen
             // use cannot.
             if (GM.Controller.Locked)
                 return;
-			if (GM.Controller.PlayerActions.ShowMenu.WasPressed && !SystemSingleton<GM>.Instance.GameOver && GM.UI.AllowBack && GM.Player.currentTeleSate == TELEP_STATE.NONE)
+			if (GM.Controller.PlayerActions.ShowMenu.WasPressed && !SystemSingleton<GM>.Instance.GameOver && GM.UI.AllowBack && GM.Player.currentTeleSate == PlayerManager.TeleState.Available)
 			{
 				if(UIMan.Instance.GetHandler<UITeleport>() != null)
 				{
@@ -697,9 +697,9 @@ public class UIBattle : UIManScreen
 		HPMaxWidth = 1 + GM.Player.GetItemBuff (TattooType.HP)/100f;
 
 		for (int i = 0; i < listBuff.Count; i++) {
-			// Entries with TattooType.Non are immune entries, so they are never matched by tattoo
+			// Entries with TattooType.NONE are immune entries, so they are never matched by tattoo
 			// here.
-			if (listBuff[i].TattooType == type && listBuff[i].TattooType != TattooType.Non) {
+			if (listBuff[i].TattooType == type && listBuff[i].TattooType != TattooType.NONE) {
 				listBuffRemove.Add (listBuff[i]);
 				break;
 			}
@@ -818,7 +818,7 @@ public class UIBattle : UIManScreen
 			{
 				// && binds tighter than ||. An entry is removed if its tattoo type matches and is
 				// not Non, or if it is an immune entry whose StatusType matches.
-				if (listBuff [i].TattooType == listBuffRemove [j].TattooType && listBuff [i].TattooType != TattooType.Non ||
+				if (listBuff [i].TattooType == listBuffRemove [j].TattooType && listBuff [i].TattooType != TattooType.NONE ||
 					(listBuff [i].StatusType == listBuffRemove [j].StatusType && listBuff [i].Immune == true))
 				{
 					listBuff.RemoveAt (i);

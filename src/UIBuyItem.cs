@@ -163,7 +163,7 @@ public class UIBuyItem : UIManDialog
 
 	void Update()
 	{
-		if(State == UIManState.Active)
+		if(State == UIState.SHOW)
 		{
 			// Stepping is paused while canAdd is false, that is while a confirm or not-enough-gold
 			// popup is open.

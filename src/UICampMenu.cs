@@ -417,7 +417,7 @@ public class UICampMenu : UIManDialog
 
         // Each equipped weapon adds its level ATK to its own hand only, plus a percentage of base
         // Atk from the weapon-specific tattoo.
-        if (GM.Player.RightWeapon != WeaponType.NONE)
+        if (GM.Player.RightWeapon != WeaponType.None)
         {
             var wpIDRight = string.Format(GlobalDefine.WEAPON_ID, (int)GM.Player.RightWeapon);
             var wpRight = GM.Service<WeaponService>().GetUserWeapon(wpIDRight);
@@ -443,7 +443,7 @@ public class UICampMenu : UIManDialog
         }
 
 
-        if (GM.Player.LeftWeapon != WeaponType.NONE)
+        if (GM.Player.LeftWeapon != WeaponType.None)
         {
 
             var wpIDLeft = string.Format(GlobalDefine.WEAPON_ID, (int)GM.Player.LeftWeapon);
@@ -493,7 +493,7 @@ public class UICampMenu : UIManDialog
         // at least that many entries, or the index runs out of range.
         foreach (WeaponType wpType in Enum.GetValues(typeof(WeaponType)))
         {
-            if (wpType != WeaponType.NONE)
+            if (wpType != WeaponType.None)
             {
                 var id = string.Format(GlobalDefine.WEAPON_ID, (int)wpType);
                 bool userWP = false;

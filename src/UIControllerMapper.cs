@@ -79,7 +79,7 @@ public class UIControllerMapper : MonoBehaviour
             return;
         }
         // Shortcuts fire only while the UI is shown, interactable and not in a dialog transition.
-        if (uiManBase.State == UIState.Show && uiManBase.GroupCanvas.interactable && !SingletonBehaviour<UIMan>.Instance.IsInDialogTransition)
+        if (uiManBase.State == UIState.SHOW && uiManBase.GroupCanvas.interactable && !SingletonBehaviour<UIMan>.Instance.IsInDialogTransition)
         {
             for (var i = 0; i < buttons.Length; i++)
             {

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using ObreBex;
 
 /// <summary>
 /// Credits dialog: plays the credits video for the current language, grants an achievement and then
@@ -101,7 +102,7 @@ public class UICredit : ObreBex.UIManDialog
         /// </summary>
         private void Update()
         {
-            if (State == UIState.Shown)
+            if (State == UIState.SHOW)
             {
                 if (!scrolling)
                 {

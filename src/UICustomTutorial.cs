@@ -244,7 +244,7 @@ public class UICustomTutorial : UIManDialog {
     /// </summary>
     void Update()
     {
-        if(GM.Controller.UIActions.Confirm.WasPressed && this.State == UIMan.AnimationState.Idle)
+        if(GM.Controller.UIActions.Confirm.WasPressed && this.State == UIState.SHOW)
         {
             HideMe();
         }

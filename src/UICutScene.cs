@@ -230,7 +230,7 @@ public class UICutScene : UIManDialog
 
     private void Update()
     {
-        if (this.State == UIMan.AnimationState.Idle && (GM.Controller.UIActions.Confirm.WasPressed))
+        if (this.State == UIState.SHOW && (GM.Controller.UIActions.Confirm.WasPressed))
         {
             Tap();
         }

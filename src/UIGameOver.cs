@@ -28,7 +28,7 @@ public class UIGameOver : UIManDialog
         GM.TimeManager.Pause();
         GM.UI.AllowBack = false;
         // An idle camp menu is closed so it does not stay open behind the game-over screen.
-        if ((UIMan.Instance.GetHandler<UICampMenu>() != null) && (UIMan.Instance.GetHandler<UICampMenu>().State == UIMan.AnimationState.Idle))
+        if ((UIMan.Instance.GetHandler<UICampMenu>() != null) && (UIMan.Instance.GetHandler<UICampMenu>().State == UIState.SHOW))
         {
             UIMan.Instance.GetHandler<UICampMenu>().HideMe();
         }

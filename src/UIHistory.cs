@@ -6,7 +6,6 @@ using UnityEngine;
 using ObreBex.MVVM;
 using ObreBex;
 using ObreBex.VM;
-using AssemblyCSharp;
 using Spine;
 using UnityEngine.EventSystems;
 using TMPro;

@@ -2,7 +2,6 @@ using ObreBex;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using GM;
 using ObreBex.MVVM;
 
 /// <summary>

@@ -522,7 +522,7 @@ public class UIInventory : UIManDialog
 	void OnBack ()
 	{
 		// Back presses are ignored unless the dialog is fully shown.
-		if (State != ShowState.SHOWN)
+		if (State != UIState.SHOW)
 			return;
 		// Leaving slot selection clears the pallet focus and gives control back to the list and
 		// tabs.

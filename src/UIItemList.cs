@@ -172,7 +172,7 @@ public class UIItemList : ObreBex.UIManDialog
 
     private void OnBack()
     {
-        if (State == UIState.Shown)
+        if (State == UIState.SHOW)
         {
             // Back while equipping returns to browsing and clears focus from both pallets.
             if (currentState == ItemListState.EQUIPING)

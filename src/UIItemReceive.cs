@@ -1,6 +1,7 @@
 using UnityEngine;
 using InControl;
 using DG.Tweening;
+using ObreBex;
 
 /// <summary>
 /// Popup showing the icon of a received item; Confirm closes it.
@@ -48,7 +49,7 @@ public class UIItemReceive : ObreBex.UIManDialog {
     {
         // Checked only while fully shown, so a Confirm held during the show animation does not
         // close the popup at once.
-        if (State == UIState.Shown)
+        if (State == UIState.SHOW)
         {
             if (GM.Controller.UIActions.Confirm)
             {

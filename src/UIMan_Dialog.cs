@@ -160,7 +160,7 @@ public class DialogueBox : UIManDialog
 
     void Update()
     {
-        if (State == UIState.Show && GM.Controller.UIActions.Confirm.WasPressed)
+        if (State == UIState.SHOW && GM.Controller.UIActions.Confirm.WasPressed)
         {
             Tap();
         }

@@ -103,7 +103,7 @@ public class UINameEntry : UIManDialog
 
     void Update()
     {
-        if (State == UIState.Idling) {
+        if (State == UIState.SHOW) {
             // Operator precedence groups this as (not Escape and Back pressed) or Backspace, so
             // Escape alone never deletes a character.
             if (!Input.GetKeyDown (KeyCode.Escape) && GM.Controller.UIActions.Back.WasPressed || Input.GetKeyDown (KeyCode.Backspace)) {

@@ -105,7 +105,7 @@ public class UIRePurchase : UIManDialog {
 
 	void Update()
 	{
-		if(State == UIManState.Active)
+		if(State == UIState.SHOW)
 		{
 			if(itemSelect != null && canAdd)
 			{

@@ -153,7 +153,7 @@ public class UISell_Shop : UIManDialog
 
 	void Update()
 	{
-		if(State == UIManState.Active)
+		if(State == UIState.SHOW)
 		{
 			if(itemSelect != null && canAdd)
 			{

@@ -4,13 +4,10 @@ using System.Collections.Generic;
 using LuaInterface;
 using UnityEngine;
 using UnityEngine.UI;
-using DataDefine;
 using TMPro;
 using ObreBex;
 using ObreBex.MVVM;
 
-using TT.Utility.Constants.SceneName;
-using TT.Utility.Constants.Lua;
 using Type = System.Type;
 using UnityEngine.SceneManagement;
 
@@ -395,7 +392,7 @@ public class UIShop : UIManScreen
     {
         if (GM.UI.AllowBack) return;
 
-        if (this.State == FsmState.Activated)
+        if (this.State == UIState.SHOW)
         {
             if (isWaitingInputToQuit)
             {

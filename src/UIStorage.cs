@@ -239,7 +239,7 @@ public class UIStorage : UIManDialog
 	}
     void Update()
     {
-        if (State == UIState.Idling) {
+        if (State == UIState.SHOW) {
             // Square toggles between bag and storage, then gives focus to whichever list is
             // visible.
             if (browsing && GM.Controller.UIActions.Square.WasPressed) {

@@ -88,7 +88,7 @@ public class UIStoryInfo : UIManDialog
     /// </summary>
     void Update()
     {
-        if (State == UIMenuState.Shown)
+        if (State == UIState.SHOW)
         {
             if (GM.Controller.UIActions.Right.WasPressed)
             {

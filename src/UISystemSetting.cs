@@ -769,7 +769,7 @@ public class UISystemSetting : UIManDialog
     {
         // Apply (Triangle) and Reset (Square) work only while no show/hide animation runs and the
         // tabs accept input, so they cannot fire during a capture or a popup.
-        if (State == UIAniState.Idle)
+        if (State == UIState.SHOW)
         {
             if (GM.Controller.UIActions.Triangle.WasPressed && tabControll.Enable)
             {

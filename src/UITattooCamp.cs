@@ -513,7 +513,7 @@ public class UITattooCamp : UIManDialog
 
     private void Update()
     {
-        if (State != eVisibleState.SHOWING)
+        if (State != UIState.SHOW)
         {
             return;
         }

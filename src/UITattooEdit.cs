@@ -168,7 +168,7 @@ public class UITattooEdit : UIManDialog
     private void Update()
     {
         // Input is ignored during show and hide animations.
-        if (State != UIState.VISIBLE) return;
+        if (State != UIState.SHOW) return;
         if (GM.Controller.UIActions.Triangle.WasPressed)
         {
             ResetTree();

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using Event;
-using Event.Impl;
 using ObreBex;
 using ObreBex.MVVM;
 using UnityEngine.UI;
@@ -125,7 +123,7 @@ public class UITeleport : UIManDialog
 
             HideMe();
             UIMan.Instance.HideDialog<UIInventory>();
-            if (GM.UI.Camp != null && GM.UI.Camp.State == CanvasMainState.SHOWED)
+            if (GM.UI.Camp != null && GM.UI.Camp.State == UIState.SHOW)
             {
                 UIMan.Instance.HideScreen<UICamp>();
             }
@@ -148,7 +146,7 @@ public class UITeleport : UIManDialog
             {
                 GM.Service<UserInfoService>().SetStartPoint(data.Id);
                 userInfo.HP = (int) GM.Player.PlayerModel.Hp;
-                GM.Storage.SaveGame();
+                GM.Storage.SaveGame(0);
             }
             else
             {

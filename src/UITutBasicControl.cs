@@ -119,7 +119,7 @@ public class UITutBasicControl : UIManDialog
     {
         // The SHOWED check keeps a Confirm press from hiding the dialog again while it is already
         // animating in or out.
-        if (GM.Controller.UIActions.Confirm.WasPressed && (State == CanvasMainState.SHOWED))
+        if (GM.Controller.UIActions.Confirm.WasPressed && (State == UIState.SHOW))
         {
             HideMe();
         }

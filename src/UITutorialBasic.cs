@@ -85,7 +85,7 @@ public class UITutorialBasic : UIManDialog
 
     void Update()
     {
-        if (GM.Controller.UIActions.Confirm.WasPressed && (State == CanvasMainState.SHOWED))
+        if (GM.Controller.UIActions.Confirm.WasPressed && (State == UIState.SHOW))
         {
             // StoreBlackSmithInn is the first of two pages: Confirm moves on to StoreInkTattoo,
             // and Confirm on that page closes the dialog.

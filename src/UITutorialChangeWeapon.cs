@@ -113,7 +113,7 @@ public class UITutorialChangeWeapon : UIManDialog
     void Update()
     {
         // Confirm closes the dialog only once it is fully shown.
-        if (GM.Controller.UIActions.Confirm.WasPressed && (State == CanvasMainState.SHOWED))
+        if (GM.Controller.UIActions.Confirm.WasPressed && (State == UIState.SHOW))
         {
             HideMe();
         }

@@ -113,7 +113,7 @@ public class UITutorialItem : UIManDialog
 
     void Update()
     {
-        if (GM.Controller.UIActions.Confirm.WasPressed && (State == CanvasMainState.SHOWED))
+        if (GM.Controller.UIActions.Confirm.WasPressed && (State == UIState.SHOW))
         {
             // Only pages 0 and 1 exist; Confirm on page 1 hides the dialog.
             if (pageIndex < 1)

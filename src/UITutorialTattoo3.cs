@@ -64,7 +64,7 @@ public class UITutorialTattoo3 : UIManDialog
 
     private void Update () {
         // The State check stops repeated HideMe calls while the dialog is showing or hiding.
-        if(GM.Controller.UIActions.Confirm.WasPressed && State == GlobalDefine.State.Active){
+        if(GM.Controller.UIActions.Confirm.WasPressed && State == UIState.SHOW){
             HideMe();
         }
     }

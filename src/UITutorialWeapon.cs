@@ -66,7 +66,7 @@ public class UITutorialWeapon : UIManDialog
 
     private void Update () {
         // The State check stops repeated HideMe calls during transitions.
-        if(GM.Controller.UIActions.Confirm.WasPressed && State == GlobalDefine.State.Active){
+        if(GM.Controller.UIActions.Confirm.WasPressed && State == UIState.SHOW){
             HideMe();
         }
     }

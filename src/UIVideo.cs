@@ -36,7 +36,7 @@ public class UIVideo : UIManScreen {
     void Update() {
         // Any left mouse release while fully shown skips; other states are ignored so a click
         // during show or hide does nothing.
-        if (State == UIManElementState.SHOWED && Input.GetMouseButtonUp(0)) {
+        if (State == UIState.SHOW && Input.GetMouseButtonUp(0)) {
             Skip();
         }
     }

@@ -263,7 +263,7 @@ public class UIWeaponList : UIManDialog {
 
     void Update() {
         
-        if (State == UIManElementState.SHOWED)
+        if (State == UIState.SHOW)
         {
             // A weapon already in either slot cannot be equipped again, so the same weapon is
             // never in both hands.

@@ -298,7 +298,7 @@ public class UIWorldMap : UIManDialog
 
     void Update()
     {
-        if (State == UIManDialogState.SHOW)
+        if (State == UIState.SHOW)
         {
             UpdatePlayerPositon(GM.Player.PlayerView.transform.position.x, GM.Player.PlayerView.transform.position.z);
         }
@@ -309,7 +309,7 @@ public class UIWorldMap : UIManDialog
     /// </summary>
     void FixedUpdate()
     {
-        if (State == UIManDialogState.SHOW && localMapGroup.alpha == 1f)
+        if (State == UIState.SHOW && localMapGroup.alpha == 1f)
             if(currentLocalMapIndex != 1 && currentLocalMapIndex != 3)
                 DragMap();
     }

@@ -123,7 +123,7 @@ public class DashActionFX : FXSpawnerBaseComponent
         // always spawned, so spawnGap must not be zero; with gaps of 4 and 2 and spawnGap 1 this
         // gives 5 effects.
         int num = Mathf.Max(1,(int)((xGap + zGap / 2) / spawnGap));
-        spawnByLine(eff_dashIndex, startPos, num, (endPos - startPos)/num );
+        spawnByLine(eff_dashIndex, startPos, num, (endPos - startPos)/num, 0f, null);
 
     }
 }

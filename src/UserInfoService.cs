@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using AssemblyCSharp;
 /// <summary>
 /// Manages the single player record stored under FixedId.ZERO, plus levelling and saved status
 /// effects.

@@ -1,4 +1,3 @@
-using GM.Character;
 using System;
 using System.Collections;
 using System.Collections.Generic;

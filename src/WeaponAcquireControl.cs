@@ -139,7 +139,7 @@ public class WeaponAcquireControl : MonoBehaviour {
 				reset ();
 				timer = 0;
 				weapRotateRoot.SetActive (true);
-				weapRotateRoot.GetComponent<ltMotion> ().ReActivateLerp ();
+				weapRotateRoot.GetComponent<ltMotionTween> ().ReActivateLerp ();
 				for (int i = 0; i < weapIndex; i++) {
 						weaponAnchorList [i].SetActive (true);
 						// Spreads the visible anchors evenly around Y: with three weapons they sit
@@ -153,7 +153,7 @@ public class WeaponAcquireControl : MonoBehaviour {
 				reset ();
 				timer = 0;
 				weapRotateRoot.SetActive (true);
-				weapRotateRoot.GetComponent<ltMotion> ().ReActivateLerp ();
+				weapRotateRoot.GetComponent<ltMotionTween> ().ReActivateLerp ();
 				for (int i = 0; i < weapIndex; i++) {
 						weaponAnchorList [i].SetActive (true);
 						weaponAnchorList [i].transform.rotation = Quaternion.Euler (new Vector3 (0, i * (360f / (float)weapIndex), 0));

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GM;
 
 /// <summary>
 /// Reads master weapon data and reads and writes the player's weapon progress through the crud

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AssemblyCSharp;
 using System.Linq;
 /// <summary>
 /// Data service over master item, drop and drop-group tables and the user's inventory and storage

@@ -26,4 +26,13 @@ public class ltMotionTween : MonoBehaviour {
 				transform.localPosition = Vector3.Lerp (fromPos, toPos, Mathf.Clamp (deltaTime, 0, duration) / duration);
 				transform.localRotation = Quaternion.Euler (Vector3.Lerp (fromRot, toRot, Mathf.Clamp (deltaTime, 0, duration) / duration));
 		}
+
+		/// <summary>
+		/// Restarts the motion from its start values, e.g. when the object is shown again.
+		/// </summary>
+		public void ReActivateLerp () {
+				deltaTime = 0;
+				transform.localPosition = fromPos;
+				transform.localRotation = Quaternion.Euler (fromRot);
+		}
 }

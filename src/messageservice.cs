@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AssemblyCSharp;
 using System.Linq;
 
 /// <summary>
@@ -67,7 +66,7 @@ public class MessageService
             Debug.LogError("BUG LOCALIZE ID: " + id);
             return string.Empty;
         }
-        if (GM.GameConfig.Language == GameLanguge.JAPANESE)
+        if (GM.GameConfig.Language == GameLanguge.JP)
         {
             return message.JP;
         }

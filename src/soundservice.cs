@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AssemblyCSharp;
 using System.Linq;
 /// <summary>
 /// Read-only access to the BGM and SFX master tables.

@@ -1,0 +1,126 @@
+// The host example: it does Unity's part for the game's scripts and no more. It loads the Start scene,
+// whose one object carries StartGame, runs the frame loop, and reads commands from stdin, each a thing
+// Unity would do; after each it prints the screen and dialogs showing and the new log lines.
+//   key <KeyCode>             press a key for one frame (e.g. key Return)
+//   hold <KeyCode> / release <KeyCode>
+//   click <Handler> [args]    invoke the public handler a prefab's button names, on the top dialog or the
+//                             current screen (or any live screen or dialog that has it), with its arguments
+//   frames <N>                run N frames
+//   quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using ObreBex;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Host
+{
+    static readonly List<string> s_Log = new List<string>();
+    static bool s_Hooked;
+
+    /// A fresh engine with the scenes of the build list, the Start scene loaded and `frames` frames run.
+    public static void Boot(string persistentDataPath = null, int frames = 10)
+    {
+        EngineLoop.Reset(persistentDataPath);
+        if (!s_Hooked)
+        {
+            s_Hooked = true;
+            Application.logMessageReceived += (message, stack, type) => s_Log.Add(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
+        }
+        SceneManager.AddToBuild("Start", () => new GameObject("StartGame").AddComponent<StartGame>());
+        SceneManager.AddToBuild("Game", null);
+        SceneManager.LoadScene("Start");
+        EngineLoop.Frames(frames);
+    }
+
+    public static List<string> TakeLog()
+    {
+        var lines = s_Log.ToList();
+        s_Log.Clear();
+        return lines;
+    }
+
+    public static string Showing()
+    {
+        var man = UnityEngine.Object.FindObjectOfType<UIMan>();
+        if (man == null) return "screen: (none)";
+        string screen = man.CurrentScreen == null ? "(none)" : man.CurrentScreen.GetType().Name;
+        var dialogs = man.ShowingDialogs.Select(d => d.GetType().Name).ToArray();
+        return "screen: " + screen + " | dialogs: [" + string.Join(", ", dialogs) + "]";
+    }
+
+    /// The live screens and dialogs, top dialog first, then the current screen, then the rest.
+    static IEnumerable<UIManBase> Targets()
+    {
+        var man = UnityEngine.Object.FindObjectOfType<UIMan>();
+        var list = new List<UIManBase>();
+        if (man != null)
+        {
+            list.AddRange(man.ShowingDialogs.Reverse());
+            if (man.CurrentScreen != null) list.Add(man.CurrentScreen);
+        }
+        list.AddRange(UnityEngine.Object.FindObjectsOfType<UIManBase>().Where(b => !list.Contains(b)));
+        return list;
+    }
+
+    /// Invokes a public handler by name, as a prefab's button would.
+    public static object Click(string handler, params string[] args)
+    {
+        foreach (var target in Targets())
+        {
+            var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == handler && m.GetParameters().Length == args.Length);
+            if (method == null) continue;
+            var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+            return method.Invoke(target, values);
+        }
+        throw new ArgumentException("No live screen or dialog has a public handler " + handler + " with " + args.Length + " arguments");
+    }
+
+    static object Convert(string text, Type type)
+    {
+        if (type.IsEnum) return Enum.Parse(type, text, true);
+        if (type == typeof(string)) return text;
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    public static void Run(string line)
+    {
+        var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0) return;
+        switch (parts[0])
+        {
+            case "key": Input.PressKey(Enum.Parse<KeyCode>(parts[1], true)); EngineLoop.Frame(); break;
+            case "hold": Input.SetKey(Enum.Parse<KeyCode>(parts[1], true), true); EngineLoop.Frame(); break;
+            case "release": Input.SetKey(Enum.Parse<KeyCode>(parts[1], true), false); EngineLoop.Frame(); break;
+            case "click": Click(parts[1], parts.Skip(2).ToArray()); EngineLoop.Frame(); break;
+            case "frames": EngineLoop.Frames(int.Parse(parts[1])); break;
+            default: Console.WriteLine("unknown command: " + parts[0]); break;
+        }
+    }
+
+    public static int Main(string[] args)
+    {
+        Boot(null, 30);
+        Print();
+        string line;
+        while (!Application.IsQuitRequested && (line = Console.In.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit") break;
+            try { Run(line); }
+            catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+            Print();
+        }
+        if (Application.IsQuitRequested) Console.WriteLine("Application.Quit: the game ended");
+        return 0;
+    }
+
+    static void Print()
+    {
+        foreach (var l in TakeLog()) Console.WriteLine("  log " + l);
+        Console.WriteLine(Showing());
+    }
+}

@@ -1,0 +1,7 @@
+public enum MyEaseType
+{
+    linear,
+    easeInQuad,
+    easeOutQuad,
+    easeInOutQuad,
+}

@@ -1,0 +1,160 @@
+// Stand-in for Behavior Designer's Behavior and BehaviorTree components (BehaviorDesigner.Runtime). Tree assets
+// are not there: a tree runs the tasks handed to it (AddTask) in order, as one sequence, ticked by its Update
+// (or by Tick). It holds the named shared variables that its tasks' same-named Shared* fields are bound to.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BehaviorDesigner.Runtime.Tasks;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime
+{
+    public abstract class Behavior : MonoBehaviour
+    {
+        public delegate void BehaviorHandler(Behavior behavior);
+        public event BehaviorHandler OnBehaviorEnd;
+
+        [SerializeField] bool startWhenEnabled = true;
+        [SerializeField] bool restartWhenComplete;
+        [SerializeField] List<SharedVariable> variables = new List<SharedVariable>();
+        [SerializeField] List<Task> tasks = new List<Task>();
+        bool awoken, started, paused, taskRunning;
+        int current, run;
+
+        public bool StartWhenEnabled { get { return startWhenEnabled; } set { startWhenEnabled = value; } }
+        public bool RestartWhenComplete { get { return restartWhenComplete; } set { restartWhenComplete = value; } }
+        public TaskStatus ExecutionStatus { get; private set; }
+        public IReadOnlyList<Task> Tasks { get { return tasks; } }
+
+        public void AddTask(Task task)
+        {
+            tasks.Add(task);
+            if (awoken) AwakeTask(tasks.Count - 1);
+        }
+
+        public SharedVariable GetVariable(string name) { return variables.FirstOrDefault(v => v.Name == name); }
+
+        public void SetVariable(string name, SharedVariable item)
+        {
+            item.Name = name;
+            item.IsShared = true;
+            int i = variables.FindIndex(v => v.Name == name);
+            if (i >= 0) variables[i] = item; else variables.Add(item);
+            if (awoken) foreach (var t in tasks) Bind(t);
+        }
+
+        public void SetVariableValue(string name, object value)
+        {
+            var v = GetVariable(name);
+            if (v != null) { v.SetValue(value); return; }
+            if (value == null) return;
+            var type = typeof(SharedVariable).Assembly.GetTypes().FirstOrDefault(t => !t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType
+                && t.BaseType.GetGenericTypeDefinition() == typeof(SharedVariable<>) && t.BaseType.GetGenericArguments()[0].IsInstanceOfType(value));
+            if (type == null) return;
+            v = (SharedVariable)Activator.CreateInstance(type);
+            v.SetValue(value);
+            SetVariable(name, v);
+        }
+
+        public T FindTask<T>() where T : Task { return tasks.OfType<T>().FirstOrDefault(); }
+
+        public void EnableBehavior()
+        {
+            paused = false;
+            if (ExecutionStatus == TaskStatus.Running || tasks.Count == 0) return;
+            if (!awoken)
+            {
+                awoken = true;
+                for (int i = 0; i < tasks.Count; i++) AwakeTask(i);
+            }
+            run++;
+            current = 0;
+            taskRunning = false;
+            ExecutionStatus = TaskStatus.Running;
+        }
+
+        public void DisableBehavior() { DisableBehavior(false); }
+
+        public void DisableBehavior(bool pause)
+        {
+            if (ExecutionStatus != TaskStatus.Running) return;
+            if (pause) { paused = true; return; }
+            run++;
+            if (taskRunning) { taskRunning = false; tasks[current].OnEnd(); }
+            End(TaskStatus.Inactive);
+        }
+
+        public void Tick()
+        {
+            int id = run;
+            while (ExecutionStatus == TaskStatus.Running && !paused)
+            {
+                var task = tasks[current];
+                if (!taskRunning)
+                {
+                    taskRunning = true;
+                    task.OnStart();
+                    if (id != run || paused) return;
+                }
+                var status = task.OnUpdate();
+                if (id != run || paused || status == TaskStatus.Running) return;
+                taskRunning = false;
+                task.OnEnd();
+                if (id != run) return;
+                if (status == TaskStatus.Success && ++current < tasks.Count) continue;
+                current = 0;
+                if (restartWhenComplete) return;
+                End(status);
+            }
+        }
+
+        void AwakeTask(int i)
+        {
+            var task = tasks[i];
+            if (task.Owner != null && task.Owner != this) tasks[i] = task = task.Copy();
+            task.SetOwner(this);
+            Bind(task);
+            task.OnAwake();
+        }
+
+        void Bind(Task task)
+        {
+            foreach (var f in task.SharedFields())
+            {
+                var v = (SharedVariable)f.GetValue(task);
+                if (v == null)
+                {
+                    if (!f.FieldType.IsAbstract) f.SetValue(task, Activator.CreateInstance(f.FieldType));
+                    continue;
+                }
+                if (!v.IsShared || string.IsNullOrEmpty(v.Name)) continue;
+                var tv = GetVariable(v.Name);
+                if (tv == null) variables.Add(v);
+                else if (f.FieldType.IsInstanceOfType(tv)) f.SetValue(task, tv);
+            }
+        }
+
+        void End(TaskStatus status)
+        {
+            ExecutionStatus = status;
+            current = 0;
+            paused = false;
+            OnBehaviorEnd?.Invoke(this);
+        }
+
+        void Start()
+        {
+            started = true;
+            if (startWhenEnabled) EnableBehavior();
+        }
+
+        void OnEnable()
+        {
+            if (started && startWhenEnabled) EnableBehavior();
+        }
+
+        void Update() { Tick(); }
+    }
+
+    public class BehaviorTree : Behavior { }
+}

@@ -1,0 +1,139 @@
+// Stand-in for UnityEngine.AI (NavMesh): the agent holds its destination and settings, Warp/Move move the
+// transform, and the whole world counts as walkable navmesh (area "Walkable"). Own plain code: no path
+// finding and no steering; an agent's path ends when its transform reaches the destination.
+using System;
+
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public int mask { get; set; }
+        public bool hit { get; set; }
+    }
+
+    public sealed class NavMeshPath
+    {
+        internal Vector3[] m_Corners = new Vector3[0];
+        public Vector3[] corners { get { return m_Corners; } }
+        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
+        public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+        // Unity's built-in areas, then the game's areas (NavMeshLayer: Lava 8 = area 3 ... FootPrint 128 = area 7).
+        static readonly string[] s_Areas = { "Walkable", "Not Walkable", "Jump", "Lava", "Poison", "Ice", "Heat", "FootPrint" };
+        const int WalkableMask = 1;
+
+        public static int GetAreaFromName(string areaName) { return Array.IndexOf(s_Areas, areaName); }
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            bool found = (areaMask & WalkableMask) != 0;
+            hit = found ? new NavMeshHit { position = sourcePosition, normal = Vector3.up, mask = WalkableMask, hit = true } : new NavMeshHit { distance = float.PositiveInfinity };
+            return found;
+        }
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.m_Corners = new[] { sourcePosition, targetPosition };
+            path.status = NavMeshPathStatus.PathComplete;
+            return true;
+        }
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public float angularSpeed = 120f;
+        public float acceleration = 8f;
+        public float stoppingDistance;
+        public bool autoBraking = true;
+        public bool updateRotation = true;
+        public int areaMask = NavMesh.AllAreas;
+        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+        public int avoidancePriority = 50;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public float baseOffset;
+        public bool isStopped;
+        Vector3 m_Destination, m_NextPosition, m_Velocity;
+        [SerializeField] bool m_UpdatePosition = true;
+        bool m_HasPath;
+        NavMeshPath m_Path = new NavMeshPath();
+
+        public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
+        public bool SetDestination(Vector3 target)
+        {
+            m_Destination = target;
+            m_HasPath = true;
+            NavMesh.CalculatePath(transform.position, target, areaMask, m_Path);
+            return true;
+        }
+        public bool hasPath
+        {
+            get
+            {
+                if (m_HasPath && (transform.position - m_Destination).magnitude <= Mathf.Max(stoppingDistance, 0.01f)) m_HasPath = false;
+                return m_HasPath;
+            }
+        }
+        public bool pathPending { get { return false; } }
+        public NavMeshPathStatus pathStatus { get { return m_Path.status; } }
+        public float remainingDistance { get { return hasPath ? (transform.position - m_Destination).magnitude : 0f; } }
+        public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+        public Vector3 desiredVelocity { get { return hasPath && !isStopped ? (m_Destination - transform.position).normalized * speed : Vector3.zero; } }
+        public bool isOnNavMesh { get { return true; } }
+        public NavMeshPath path
+        {
+            get { return m_Path; }
+            set { m_Path = value; m_HasPath = value != null && value.corners.Length > 0; if (m_HasPath) m_Destination = value.corners[value.corners.Length - 1]; }
+        }
+        public bool updatePosition
+        {
+            get { return m_UpdatePosition; }
+            set { if (m_UpdatePosition && !value) m_NextPosition = transform.position; m_UpdatePosition = value; }
+        }
+        public Vector3 nextPosition
+        {
+            get { return updatePosition ? transform.position : m_NextPosition; }
+            set { m_NextPosition = value; if (updatePosition) transform.position = value; }
+        }
+
+        public void Stop() { isStopped = true; }
+        public void Resume() { isStopped = false; }
+        public void ResetPath() { m_HasPath = false; m_Path.ClearCorners(); }
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            m_NextPosition = newPosition;
+            ResetPath();
+            return true;
+        }
+        public void Move(Vector3 offset)
+        {
+            if (m_UpdatePosition) transform.position += offset;
+            else m_NextPosition += offset;
+        }
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) { return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path); }
+        public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit)
+        {
+            hit = new NavMeshHit { position = transform.position, normal = Vector3.up, mask = 0 };
+            return false;
+        }
+    }
+
+    public class NavMeshObstacle : Behaviour
+    {
+        public bool carving;
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+        public float radius = 0.5f;
+        public float height = 1f;
+    }
+}
