@@ -19,17 +19,12 @@ using UnityEngine.SceneManagement;
 public static class Host
 {
     static readonly List<string> s_Log = new List<string>();
-    static bool s_Hooked;
 
     /// A fresh engine with the scenes of the build list, the Start scene loaded and `frames` frames run.
     public static void Boot(string persistentDataPath = null, int frames = 10)
     {
         EngineLoop.Reset(persistentDataPath);
-        if (!s_Hooked)
-        {
-            s_Hooked = true;
-            Application.logMessageReceived += (message, stack, type) => s_Log.Add(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
-        }
+        Application.logMessageReceived += (message, stack, type) => s_Log.Add(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
         SceneManager.AddToBuild("Start", () => new GameObject("StartGame").AddComponent<StartGame>());
         SceneManager.AddToBuild("Game", null);
         SceneManager.LoadScene("Start");

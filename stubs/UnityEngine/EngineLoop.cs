@@ -24,11 +24,13 @@ namespace UnityEngine
 
         public static int FrameCount { get { return Time.frameCount; } }
 
-        /// Clears every object, scene and time value: a fresh engine, as at a new start of the player.
+        /// Clears every object, scene and time value and reloads the scripts' static state, as a new start of the player does.
         public static void Reset(string persistentDataPath = null)
         {
-            foreach (var go in s_Objects.ToArray()) { go.m_Destroyed = true; foreach (var c in go.m_Components) c.m_Destroyed = true; }
+            Broadcast("OnApplicationQuit");
+            foreach (var go in s_Objects.ToArray()) if (go.transform.parent == null) DestroyGameObject(go, true);
             s_Objects.Clear(); s_Destroy.Clear(); s_StartQueue.Clear();
+            ReloadStatics();
             Time.ResetClock();
             Input.ResetState();
             Screen.ResetState();
@@ -36,6 +38,47 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Reload();
+        }
+
+        /// Unity reloads the scripts' domain at each start: static fields return to their first values
+        /// (taken at the first Reset, before any script ran; collections get their first content back).
+        /// A generic class's statics are not reached: they hold destroyed objects, which read as null.
+        static List<(FieldInfo field, object value)> s_Statics;
+        static void ReloadStatics()
+        {
+            if (s_Statics == null)
+            {
+                s_Statics = new List<(FieldInfo, object)>();
+                foreach (var t in typeof(EngineLoop).Assembly.GetTypes())
+                {
+                    if (t.ContainsGenericParameters || t == typeof(EngineLoop) || t.Name.StartsWith("<")) continue;
+                    foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral) s_Statics.Add((f, CopyOf(f.GetValue(null))));
+                }
+                return;
+            }
+            foreach (var (f, value) in s_Statics)
+            {
+                if (!f.IsInitOnly) { f.SetValue(null, CopyOf(value)); continue; }
+                object current = f.GetValue(null);
+                if (current is IDictionary d) { d.Clear(); foreach (DictionaryEntry e in (IDictionary)value) d.Add(e.Key, e.Value); }
+                else if (current is IList l && !(current is Array)) { l.Clear(); foreach (var item in (IEnumerable)value) l.Add(item); }
+                else if (current != null && current.GetType().IsGenericType && current.GetType().GetGenericTypeDefinition() == typeof(HashSet<>))
+                {
+                    current.GetType().GetMethod("Clear").Invoke(current, null);
+                    current.GetType().GetMethod("UnionWith").Invoke(current, new[] { value });
+                }
+            }
+        }
+        static object CopyOf(object value)
+        {
+            if (value == null || value is string || value is Array || !(value is IEnumerable)) return value;
+            var t = value.GetType();
+            if (!t.IsGenericType) return value;
+            var def = t.GetGenericTypeDefinition();
+            if (def == typeof(List<>) || def == typeof(HashSet<>) || def == typeof(Dictionary<,>) || def == typeof(Queue<>) || def == typeof(Stack<>))
+                return Activator.CreateInstance(t, value);
+            return value;
         }
 
         /// Runs one frame of dt seconds of unscaled time.
