@@ -27,6 +27,7 @@ public static class Host
         Application.logMessageReceived += (message, stack, type) => s_Log.Add(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
         SceneManager.AddToBuild("Start", () => new GameObject("StartGame").AddComponent<StartGame>());
         SceneManager.AddToBuild("Game", null);
+        Prefabs.Fill();
         SceneManager.LoadScene("Start");
         EngineLoop.Frames(frames);
     }
@@ -106,7 +107,7 @@ public static class Host
         {
             if (line.Trim() == "quit") break;
             try { Run(line); }
-            catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+            catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e)); }
             Print();
         }
         if (Application.IsQuitRequested) Console.WriteLine("Application.Quit: the game ended");

@@ -1,7 +1,8 @@
 // Stand-in for the UIMan framework's manager (ObreBex.UIMan): loads screen and dialog prefabs through
 // Resources from the folders of the UIManConfig asset, keeps one instance per UI type, the screen history
 // (ShowScreen, BackScreen, ClearScreenQueue), the stack of dialogs showing and the queue of dialogs waiting
-// for their instance to hide, popups, scene loads that end on a screen, the show/hide hooks and Loading.
+// for their instance to hide, popups, scene loads that end on a screen, the show/hide hooks and Loading;
+// its prefab's EventSystem (selection of the lists' buttons).
 // A transition (show or hide) is BUSY for one frame, as if the UI's animation took that long.
 using System;
 using System.Collections;
@@ -93,6 +94,7 @@ namespace ObreBex
             m_DialogRoot = Child("Dialogs");
             Child("Cover").gameObject.AddComponent<Image>().color = Color.clear;
             Child("Black").gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("UI/Default"));
+            if (UnityEngine.EventSystems.EventSystem.current == null) Child("EventSystem").gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();
         }
 
         Transform Child(string childName)

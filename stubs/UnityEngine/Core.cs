@@ -107,8 +107,8 @@ namespace UnityEngine
         {
             get
             {
-                if (m_Destroyed || m_IsAsset) return false;
-                for (Transform t = transform; t != null; t = t.parent) if (!t.gameObject.m_ActiveSelf) return false;
+                if (m_Destroyed) return false;
+                for (Transform t = transform; t != null; t = t.parent) if (!t.gameObject.m_ActiveSelf || t.gameObject.m_IsAsset) return false;
                 return true;
             }
         }

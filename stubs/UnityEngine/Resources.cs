@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources, Object.Instantiate's cloning and the engine's field serialization.
 // A data asset (ScriptableObject) loads from Assets/Resources/<path>.json; a prefab whose last path segment
-// names a game MonoBehaviour type loads as a blank placeholder GameObject with that component (its null
+// names a game MonoBehaviour type (whole, or after a naming prefix such as "cp_" in cp_PlayerView) loads as a blank placeholder GameObject with that component (its null
 // Unity-object fields given blank placeholders); any other missing asset is a blank placeholder object,
 // of the type asked for, or of the kind a blank art file beside it names (Resources/<path>.png: a texture).
 using System;
@@ -71,7 +71,11 @@ namespace UnityEngine
                 type = ext == ".png" || ext == ".jpg" ? typeof(Texture2D) : ext == ".wav" || ext == ".ogg" ? typeof(AudioClip) : typeof(GameObject);
             }
             if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(last);
-            if (typeof(Component).IsAssignableFrom(type)) return Prefab(last, type).GetComponent(type);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                var prefab = (GameObject)Load(path, typeof(GameObject));
+                return prefab.GetComponent(type) ?? (type.IsAbstract ? null : Prefab(last, type).GetComponent(type));
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return null;
             if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
             var placeholder = (Object)Activator.CreateInstance(type);
@@ -79,7 +83,7 @@ namespace UnityEngine
             return placeholder;
         }
 
-        /// A blank prefab: a GameObject named by the path's last segment, with the game component of that name.
+        /// A blank prefab: a GameObject named by the path's last segment, with the game component that the name gives.
         internal static GameObject Prefab(string name, Type component = null)
         {
             bool was = EngineLoop.CreatingAsset;
@@ -87,7 +91,9 @@ namespace UnityEngine
             try
             {
                 var go = new GameObject(name);
-                Type t = component ?? EngineLoop.FindGameType(name, typeof(MonoBehaviour));
+                Type t = EngineLoop.FindGameType(name, typeof(MonoBehaviour))
+                    ?? (name.Contains("_") ? EngineLoop.FindGameType(name.Substring(name.IndexOf('_') + 1), typeof(MonoBehaviour)) : null);
+                if (component != null && (t == null || !component.IsAssignableFrom(t))) t = component.IsAbstract ? null : component;
                 if (t != null && t != typeof(Transform) && t != typeof(RectTransform))
                 {
                     var c = go.AddComponent(t);

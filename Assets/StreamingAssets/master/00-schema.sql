@@ -1,6 +1,5 @@
 -- Master data of the game: tables and rows, made into DX3D9.dll by the build (Game.csproj, target MasterDb).
 -- Rows are invented and few. List columns hold comma-separated values (a,b,c).
-BEGIN;
 CREATE TABLE "CustomCombatData" ("Id" varchar primary key not null, "MyContent" varchar, "Katana1" integer, "Katana2" integer, "Katana3" integer, "KatanaPower" integer, "GreatSword1" integer, "GreatSword2" integer, "GreatSword3" integer, "GreatSwordPower" integer, "Dagger1" integer, "Dagger2" integer, "Dagger3" integer, "DaggerPower" integer, "TwinAxe1" integer, "TwinAxe2" integer, "TwinAxe3" integer, "TwinAxePower" integer, "ShieldSword1" integer, "ShieldSword2" integer, "ShieldSword3" integer, "ShieldSwordPower" integer);
 CREATE TABLE "MasterArea" ("Id" varchar primary key not null, "MyContent" varchar, "Scene" varchar, "PosX" float, "PosZ" float, "RotY" float, "SizeX" float, "SizeZ" float, "SizeY" float, "AreaName" varchar);
 CREATE TABLE "MasterAttackData" ("Id" varchar primary key not null, "MyContent" varchar, "Collider" integer, "PosX1" float, "PosY1" float, "PosZ1" float, "SizeX1" float, "SizeY1" float, "SizeZ1" float, "PosX2" float, "PosY2" float, "PosZ2" float, "SizeX2" float, "SizeY2" float, "SizeZ2" float, "AttackTime" float, "StaminaCost" float, "WeaponType" integer, "AttackType" integer, "AttackForce" float, "IsChargeAttack" integer, "badStatusType" integer, "BadStatusDamage" float, "BadStatusDuration" float, "Propability" integer);
@@ -58,13 +57,3 @@ CREATE TABLE "MasterTutorialData" ("Id" varchar primary key not null, "MyContent
 CREATE TABLE "MasterWeapon" ("Id" varchar primary key not null, "MyContent" varchar, "WeaponType" integer, "Prefab" varchar, "AtkComboOne" float, "AtkComboTwo" float, "AtkComboThree" float, "AtkPower" float, "StaminaCostOne" integer, "StaminaCostTwo" integer, "StaminaCostThree" integer, "ExpPerKill" integer, "PlaceWeapon" varchar, "IconType" varchar, "SwordType" integer);
 CREATE TABLE "MasterWeaponLevel" ("Id" varchar primary key not null, "MyContent" varchar, "Name" varchar, "Description" varchar, "Icon" varchar, "ATK" integer, "DEF" integer, "WP_Id" varchar, "Level" integer, "EXP_Require" integer, "Prefab" varchar, "Image" varchar, "CriticalRate" float, "PowerATKRate" float, "GoldRequire" integer, "RequireId" text);
 CREATE TABLE "MasterWeaponRequire" ("Id" varchar primary key not null, "MyContent" varchar, "MaterialId" varchar, "Amount" integer);
-
--- Music and sounds
-INSERT INTO MasterBGM (Id, File, Volume) VALUES ('BGM_MENU_THEME', 'Sound/BGM/menu_theme', 1.0);
-INSERT INTO MasterSFX (Id, File, Volume, Loop, ThreeD) VALUES ('SFX_ENTER', 'Sound/SFX/enter', 1.0, 0, 0), ('SFX_CANCEL', 'Sound/SFX/cancel', 1.0, 0, 0);
--- Knockback table: per enemy size, the force of each weapon's combo 1-3 and power attack
-INSERT INTO CustomCombatData VALUES ('S_SMALL', '', 1, 1, 2, 3, 2, 2, 3, 3, 1, 1, 1, 2, 1, 2, 3, 3, 1, 1, 2, 3);
-INSERT INTO CustomCombatData VALUES ('S_MEDIUM', '', 0, 1, 1, 2, 1, 2, 2, 3, 0, 0, 1, 1, 1, 1, 2, 2, 0, 1, 1, 2);
-INSERT INTO CustomCombatData VALUES ('S_LARGE', '', 0, 0, 1, 1, 0, 1, 1, 2, 0, 0, 0, 1, 0, 1, 1, 2, 0, 0, 1, 1);
-INSERT INTO CustomCombatData VALUES ('S_BOSS', '', 0, 0, 0, 1, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 1, 1, 0, 0, 0, 1);
-COMMIT;

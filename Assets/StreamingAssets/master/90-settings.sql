@@ -1,0 +1,55 @@
+-- Rows of the settings, key rebinding, credits, license, sound and debug jobs (J44-J49).
+-- OR IGNORE: a row another file already has (shared footer and Yes/No texts) is kept as that file has it.
+-- Music and sounds: the cursor of every list and tab, area music the queue resolves
+INSERT OR IGNORE INTO MasterBGM (Id, File, Volume) VALUES
+ ('BGM_ZONE1_THEME', 'Sound/BGM/zone1_theme', 0.8),
+ ('BGM_ZONE1_TOWN_THEME', 'Sound/BGM/zone1_town_theme', 0.6);
+INSERT OR IGNORE INTO MasterSFX (Id, File, Volume, Loop, ThreeD) VALUES
+ ('SFX_CURSOR', 'Sound/SFX/cursor', 1.0, 0, 0),
+ ('SFX_POWER_ON', 'Sound/SFX/power_on', 0.5, 1, 0);
+-- Settings labels, footers, prompts and key names (JP, EN)
+INSERT OR IGNORE INTO MasterCommonMessage (Id, JP, EN) VALUES
+ ('FOOTER_CONFIRM', '決定', 'Confirm'),
+ ('FOOTER_BACK', '戻る', 'Back'),
+ ('FOOTER_SELECT', '選択', 'Select'),
+ ('FOOTER_CHANGECATEGORY', 'カテゴリ切替', 'Change category'),
+ ('FOOTER_CHANGESETTING', '設定変更', 'Change setting'),
+ ('FOOTER_APPLYSETTING', '適用', 'Apply'),
+ ('FOOTER_RESETTODEFAULT', '初期設定に戻す', 'Reset to default'),
+ ('FOOTER_ROLL', 'スクロール', 'Scroll'),
+ ('TXT_OPTION', 'オプション', 'Options'),
+ ('TXT_LICENSE', 'ライセンス', 'License'),
+ ('TXT_CONTROLTYPE', '操作タイプ', 'Control type'),
+ ('TXT_KEYBOARD', 'キーボード', 'Keyboard'),
+ ('TXT_GAMEPADTYPE', 'ゲームパッドタイプ', 'Gamepad type'),
+ ('TXT_GAMEPAD', 'ゲームパッド', 'Gamepad'),
+ ('TXT_KEYBOARDLAYOUT', 'キー配置', 'Keyboard layout'),
+ ('TXT_TYPE1', 'タイプ1', 'Type 1'),
+ ('TXT_TYPE2', 'タイプ2', 'Type 2'),
+ ('TXT_USEWEAPON1', '武器1', 'Weapon 1'),
+ ('TXT_USEWEAPON2', '武器2', 'Weapon 2'),
+ ('TXT_DODGE', '回避', 'Dodge'),
+ ('TXT_MOVEUP', '上移動', 'Move up'),
+ ('TXT_MOVEDOWN', '下移動', 'Move down'),
+ ('TXT_MOVELEFT', '左移動', 'Move left'),
+ ('TXT_MOVERIGHT', '右移動', 'Move right'),
+ ('TXT_USEITEM1', 'アイテム1', 'Item 1'),
+ ('TXT_USEITEM2', 'アイテム2', 'Item 2'),
+ ('TXT_USEITEM3', 'アイテム3', 'Item 3'),
+ ('TXT_CHANGEPALLET', 'パレット切替', 'Change pallet'),
+ ('TXT_OPENMENU', 'メニュー', 'Menu'),
+ ('TXT_CONFIRM', '決定', 'Confirm'),
+ ('TXT_INTERACT', '調べる', 'Interact'),
+ ('TXT_BACK', '戻る', 'Back'),
+ ('TXT_OPENMAP', 'マップ', 'Map'),
+ ('TXT_SOUND', 'サウンド', 'Sound'),
+ ('TXT_FULLSCREEN', 'フルスクリーン', 'Full screen'),
+ ('TXT_RESOLUTION', '解像度', 'Resolution'),
+ ('TXT_LANGUAGE', '言語', 'Language'),
+ ('TXT_YES', 'はい', 'Yes'),
+ ('TXT_NO', 'いいえ', 'No'),
+ ('TXT_APPLYCHANGESETTING', '変更を適用しますか？', 'Apply the changes?'),
+ ('TXT_RESETTODEFAULT', '初期設定に戻しますか？', 'Reset to default?'),
+ ('TXT_APPLYAFTERRESTART', '再起動後に適用されます。', 'Applies after a restart.'),
+ ('TXT_SETTINGERROR', '未設定のキーがあります。', 'An action has no key.'),
+ ('TXT_CHANGEKEY', '{0}は{1}に使われています。{2}を{3}に設定しますか？', '{0} is used by {1}. Set {2} for {3}?');

@@ -1,0 +1,40 @@
+// The host's part of the prefabs: prefabs are engine assets that are not here, so Resources gives blank
+// placeholders; where the game's code needs the child objects or rows a prefab would hold, they are given here.
+using System.Linq;
+using UnityEngine;
+
+public static class Prefabs
+{
+    /// Fills the placeholder assets (Resources keeps them for the run) before the game instantiates them.
+    public static void Fill()
+    {
+        var player = Resources.Load<GameObject>("Character/Player/cp_PlayerView/cp_PlayerView").GetComponent<PlayerView>();
+        Components(player, typeof(TransformViewComponent), typeof(AnimationViewComponent), typeof(RigidBodyViewComponent), typeof(AnimEventViewComponent), typeof(CharacterViewComponent));
+        player.katanaModels = Children(player, "katana", 4);
+        player.taikenModels = Children(player, "taiken", 4);
+        player.kunaiModels = Children(player, "kunai", 4);
+        player.powerKunaiModels = Children(player, "powerKunai", 4);
+        player.leftAxeModels = Children(player, "leftAxe", 4);
+        player.rightAxeModels = Children(player, "rightAxe", 4);
+        player.leftShieldModels = Children(player, "leftShield", 4);
+        player.rightShieldModels = Children(player, "rightShield", 4);
+    }
+
+    /// The view components a character prefab holds, listed in its view's ViewComponents.
+    static void Components(BaseObjectView view, params System.Type[] types)
+    {
+        foreach (var t in types) if (view.GetComponent(t) == null) view.gameObject.AddComponent(t);
+        view.ViewComponents = view.GetComponents<BaseViewComponent>().ToList();
+    }
+
+    /// Blank child objects under a prefab, one per weapon level.
+    static GameObject[] Children(Component owner, string name, int count)
+    {
+        return Enumerable.Range(1, count).Select(i =>
+        {
+            var child = new GameObject(name + i);
+            child.transform.SetParent(owner.transform, false);
+            return child;
+        }).ToArray();
+    }
+}
