@@ -1,9 +1,10 @@
 // The host's part of the prefabs: prefabs are engine assets that are not here, so Resources gives blank
-// placeholders; where the game's code needs the child objects or rows a prefab would hold, they are given here.
+// placeholders; where the game's code needs the child objects or components a prefab would hold, they are
+// given here (one part per area of the game, in Prefabs.<Area>.cs).
 using System.Linq;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     /// Fills the placeholder assets (Resources keeps them for the run) before the game instantiates them.
     public static void Fill()
@@ -18,7 +19,16 @@ public static class Prefabs
         player.rightAxeModels = Children(player, "rightAxe", 4);
         player.leftShieldModels = Children(player, "leftShield", 4);
         player.rightShieldModels = Children(player, "rightShield", 4);
+        FillSaves(); FillCamp(); FillShop(); FillField(); FillAI(); FillStory(); FillSettings();
     }
+
+    static partial void FillSaves();
+    static partial void FillCamp();
+    static partial void FillShop();
+    static partial void FillField();
+    static partial void FillAI();
+    static partial void FillStory();
+    static partial void FillSettings();
 
     /// The view components a character prefab holds, listed in its view's ViewComponents.
     static void Components(BaseObjectView view, params System.Type[] types)
@@ -27,7 +37,7 @@ public static class Prefabs
         view.ViewComponents = view.GetComponents<BaseViewComponent>().ToList();
     }
 
-    /// Blank child objects under a prefab, one per weapon level.
+    /// Blank child objects under a prefab, e.g. one per weapon level.
     static GameObject[] Children(Component owner, string name, int count)
     {
         return Enumerable.Range(1, count).Select(i =>

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using ObreBex;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,6 +14,15 @@ public abstract class GameTest : IDisposable
     protected void Boot(int frames = 10)
     {
         Host.Boot(DataPath, frames);
+    }
+
+    /// A new game from the title, as its button does; returns once the game runs.
+    protected void NewGame()
+    {
+        Boot();
+        Host.Click("NewGame");
+        for (int i = 0; i < 300 && (SystemSingleton<GM>.Instance.Loading || !(UIMan.Instance.CurrentScreen is UIBattle)); i++) EngineLoop.Frame();
+        EngineLoop.Frames(5);
     }
 
     public virtual void Dispose()

@@ -5,15 +5,6 @@ using Xunit;
 
 public class SaveTests : GameTest
 {
-    /// A new game from the title, as its button does; returns once the game runs.
-    protected void NewGame()
-    {
-        Boot();
-        Host.Click("NewGame");
-        for (int i = 0; i < 300 && (SystemSingleton<GM>.Instance.Loading || !(UIMan.Instance.CurrentScreen is UIBattle)); i++) EngineLoop.Frame();
-        EngineLoop.Frames(5);
-    }
-
     [Fact]
     public void NewGameStartsTheFirstMapWithALevelOnePlayer()
     {

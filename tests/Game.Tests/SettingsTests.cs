@@ -19,6 +19,26 @@ public class SettingsTests : GameTest
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
+    /// The hint buttons a footer prefab holds, one of each kind.
+    static void GiveFooter(string prefabPath)
+    {
+        var prefab = Resources.Load<GameObject>(prefabPath);
+        var footer = prefab.GetComponentInChildren<Footer>(true);
+        EngineLoop.CreatingAsset = true;
+        try
+        {
+            footer.footerButtons = Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(b =>
+            {
+                var view = Part<LayoutElement>(footer.gameObject, b.ToString()).gameObject.AddComponent<ButtonFooterView>();
+                view.buttonType = b;
+                view.buttonImage = Part<Image>(view.gameObject, "icon");
+                view.buttonText = Part<Text>(view.gameObject, "label");
+                return view;
+            }).ToArray();
+        }
+        finally { EngineLoop.CreatingAsset = false; }
+    }
+
     /// The rows and tabs the settings prefab holds: resolution labels, the tick rows of each choice, three tabs.
     static void GiveSettingPrefab()
     {
@@ -37,16 +57,90 @@ public class SettingsTests : GameTest
         finally { EngineLoop.CreatingAsset = false; }
     }
 
+    void Press(KeyCode key, int frames = 1) { Input.PressKey(key); EngineLoop.Frames(frames); }
+    void Dump() { foreach (var l in Host.TakeLog()) output.WriteLine(l); output.WriteLine(Host.Showing()); }
+
     [Fact]
     public void Explore()
     {
         Boot();
-        foreach (var l in Host.TakeLog()) output.WriteLine(l);
-        output.WriteLine(Host.Showing());
+        Dump();
         GiveSettingPrefab();
+        GiveFooter("UI/Screens/UICamp");
         Host.Click("Option");
         EngineLoop.Frames(5);
-        foreach (var l in Host.TakeLog()) output.WriteLine(l);
-        output.WriteLine(Host.Showing());
+        Dump();
+        Host.Click("TabGraphicSelect");
+        EngineLoop.Frames(5);
+        Host.Click("OnSettingSelect", "LANGUAGE");
+        Press(KeyCode.LeftArrow, 3);
+        Dump();
+        Press(KeyCode.Y, 3);
+        Dump();
+        Host.Click("Yes");
+        EngineLoop.Frames(3);
+        Dump();
+        output.WriteLine(PlayerPrefs.GetString(GlobalDefine.GAME_SETTING) + " " + GM.GameConfig.Language);
+        Press(KeyCode.Escape, 5);
+        Dump();
+    }
+
+    [Fact]
+    public void Explore2()
+    {
+        Boot();
+        GiveSettingPrefab();
+        GiveFooter("UI/Screens/UICamp");
+        Host.Click("Option");
+        EngineLoop.Frames(5);
+        var ui = UIMan.Instance.GetHandler<UISystemSetting>();
+        GetEnum Btn(GameSetting s) { var b = new GameObject(s.ToString()).AddComponent<GetEnum>(); b.SettingType = s; return b; }
+        ui.OnKeySettingClick(Btn(GameSetting.WP1));
+        Press(KeyCode.K, 5);
+        Dump();
+        output.WriteLine(PlayerPrefs.GetString(GlobalDefine.COMBAT_KEY_1));
+        Input.SetKey(KeyCode.K, true); EngineLoop.Frame();
+        output.WriteLine("attack1 " + GM.Controller.PlayerActions.Attack1.IsPressed);
+        Input.SetKey(KeyCode.K, false); EngineLoop.Frame();
+        ui.OnKeySettingClick(Btn(GameSetting.WP2));
+        Press(KeyCode.K, 3);
+        Dump();
+        Host.Click("Yes");
+        EngineLoop.Frames(5);
+        Dump();
+        output.WriteLine(PlayerPrefs.GetString(GlobalDefine.COMBAT_KEY_1) + ui.WP1ATK + ui.WP2ATK);
+        Press(KeyCode.Escape, 3);
+        Dump();
+        Host.Click("OK");
+        EngineLoop.Frames(3);
+        Dump();
+    }
+
+    [Fact]
+    public void Explore3()
+    {
+        Boot();
+        var title = (UIMainMenu)UIMan.Instance.CurrentScreen;
+        title.spineObjs = new[] { new GameObject("spine") };
+        var credit = Resources.Load<GameObject>("UI/Dialogs/UICredit").GetComponent<UICredit>();
+        credit.imageEN.texture = new MovieTexture(); credit.imageJP.texture = new MovieTexture();
+        Host.Click("Credit");
+        EngineLoop.Frames(3);
+        Dump();
+        output.WriteLine("spine " + title.spineObjs[0].activeSelf + " music " + GM.Sound.musicSource.volume);
+        output.WriteLine("ts " + Time.timeScale + " " + credit.imageEN.texture + " " + UIMan.Instance.GetHandler<UICredit>().imageEN.texture);
+        EngineLoop.Frames(101, 1f);
+        Dump();
+        EngineLoop.Frames(10);
+        Dump();
+        output.WriteLine("title " + (UIMan.Instance.CurrentScreen == title) + " " + (title == null));
+        GiveFooter("UI/Dialogs/UILicense");
+        Host.Click("License");
+        EngineLoop.Frames(3);
+        var lic = UIMan.Instance.GetHandler<UILicense>();
+        Input.SetKey(KeyCode.DownArrow, true); EngineLoop.Frames(3); Input.SetKey(KeyCode.DownArrow, false);
+        output.WriteLine("scroll " + lic.scroll.verticalNormalizedPosition);
+        Press(KeyCode.Escape, 4);
+        Dump();
     }
 }
