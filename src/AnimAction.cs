@@ -49,7 +49,7 @@ public class AnimAction : Action
 
         if (intParam.Length > 0)
         {
-            anim.SetFloat(intParam, intValue);
+            anim.SetInt(intParam, (int)intValue);
         }
     }
     public override TaskStatus OnUpdate()

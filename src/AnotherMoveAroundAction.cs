@@ -60,7 +60,7 @@ public class AnotherMoveAroundAction : Action
             {
                 if(justToMove)
                 {
-                    stareTime = 0f;
+                    stareTime.Value = 0f;
                     isBack.Value = false;
                     return TaskStatus.Success;
                 }

@@ -154,6 +154,9 @@ public class AttackViewComponent : BaseViewComponent {
 
                     Logger.Log("Continue Hit:" + baseView.name);
                 }
+                else if (slashType == SlashType.ENDTIME && !checkes.Contains(baseView)) {
+                    checkes.Add(baseView);
+                }
             }
             else if(other.GetComponent<DestroyableWhenHit>() != null)
             {

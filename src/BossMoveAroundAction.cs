@@ -49,7 +49,7 @@ public class BossMoveAroundAction : BehaviorDesigner.Runtime.Tasks.Action
 
         if (MoveSpeed == null)
         {
-            MoveSpeed.Value = view.Model.Master.RunSpeed;
+            MoveSpeed = view.Model.Master.RunSpeed;
         }
     }
 

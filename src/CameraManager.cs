@@ -84,6 +84,7 @@ public class CameraManager : MonoBehaviour, IManager<CameraManager>
     {
         Enable(false);
         proCamInstance.MoveCameraInstantlyToPosition(new Vector2(x, z));
+        IsFocusDone = true;
     }
 
     public void Enable(bool enable)
@@ -100,6 +101,7 @@ public class CameraManager : MonoBehaviour, IManager<CameraManager>
         if (zoomTime > 0)
         {
             zoomTime -= Time.deltaTime * GM.TimeManager.TIMESCALE;
+            IsFocusDone = zoomTime <= 0;
         }
         else if (zoomTime != -1 && resumeTime > 0 )
             Resume();
@@ -137,6 +139,7 @@ public class CameraManager : MonoBehaviour, IManager<CameraManager>
     public void Zoom(Transform target, float amount, float time, bool autoResume = true)
     {
         originalSize = mainCam.orthographicSize;
+        IsFocusDone = false;
         // autoResume splits the time in half. time 2 gives 1s to zoom in and 1s to zoom back out.
         if (autoResume)
         {

@@ -400,8 +400,8 @@ public class CombatManager : MonoBehaviour, IManager<CombatManager>
     public float GetWeaponPowerAttackRate(WeaponType type)
     {
         string id = string.Format(GlobalDefine.WEAPON_ID, (int)type);
-        // GetUserWeapon is not null-checked here, unlike in GetWeaponBaseAtk.
-        int level = GM.Service<WeaponService>().GetUserWeapon(id).Level;
+        // A weapon the player does not own has no level row, so its rate is 0.
+        int level = GM.Service<WeaponService>().GetUserWeapon(id)?.Level ?? 0;
         MasterWeaponLevel wl = GM.Service<WeaponService>().GetWeaponLevelByWeaponID(id, level);
         if (wl != null)
         {
@@ -419,7 +419,7 @@ public class CombatManager : MonoBehaviour, IManager<CombatManager>
     private float GetWeaponCriticalRate(WeaponType type)
     {
         string id = string.Format(GlobalDefine.WEAPON_ID, (int)type);
-        int level = GM.Service<WeaponService>().GetUserWeapon(id).Level;
+        int level = GM.Service<WeaponService>().GetUserWeapon(id)?.Level ?? 0;
         MasterWeaponLevel wl = GM.Service<WeaponService>().GetWeaponLevelByWeaponID(id, level);
         if (wl != null)
         {

@@ -188,13 +188,13 @@ public class EnemyGroupView : ObjectView<EnemyGroupModel>
             if (rightVectorDistance > Model.Master.Radius && leftVectorDistance > Model.Master.Radius)
             {
                 var rightDirection = rightVector - transform.position;
-                leftVector = Vector3.ClampMagnitude(rightDirection, Model.Master.Radius) + transform.position;
+                rightVector = Vector3.ClampMagnitude(rightDirection, Model.Master.Radius) + transform.position;
 
                 var leftDirection = leftVector - transform.position;
                 leftVector = Vector3.ClampMagnitude(leftDirection, Model.Master.Radius) + transform.position;
 
                 var MCDirection = MCPos - currentEnemyPos;
-                if (Vector3.Angle(rightVector - currentEnemyPos, MCDirection) > Vector3.Angle(rightVector - currentEnemyPos, MCDirection))
+                if (Vector3.Angle(rightVector - currentEnemyPos, MCDirection) > Vector3.Angle(leftVector - currentEnemyPos, MCDirection))
                     result = rightVector;
                 else result = leftVector;
             }

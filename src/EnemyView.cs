@@ -706,7 +706,7 @@ public class EnemyView : ObjectView<EnemyModel>, ICharacterProperties, IKnocker,
 		// When the behaviour ends, a non-event enemy is snapped back to a patrol position of its
 		// group.
 		behaviorTree.OnBehaviorEnd += (behavior) => {
-			InCombat = false;
+			InCombat.Value = false;
 
 			TransformViewComponent.Agent.autoBraking = true;
 			//End Combat or End Die .

@@ -663,7 +663,7 @@ public class GM : SystemSingleton<GM>
     public void NewGame()
     {
         Service<UserInfoService>().Reset();
-        PlayerPrefs.SetString(GlobalDefine.LAST_BGM, string.Empty);
+        PlayerPrefs.SetString(GlobalDefine.CUR_LAST_BGM, string.Empty);
         PlayerPrefs.SetString(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0), string.Empty);
         Storage.NewGame();
         GameEvent.ClearCache();

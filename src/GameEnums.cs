@@ -307,7 +307,6 @@ public enum EventTriggerType
     GROUP_CLEAR = 5,
     DESTROY = 6,
     COLLECT = 7,
-    NEAR = 8,
 }
 
 public enum FooterButtons

@@ -496,6 +496,7 @@ public class GameEventController : MonoBehaviour
 		if (UIMan.Instance.GetActiveScene() == UnityScene.GAME)
 		{
 			UIMan.Instance.HideScreen<UIBattle>();
+			UIMan.Instance.ShowScreen<UIScenario>();
 		}
 
 		GM.Controller.Locked = true;
@@ -1455,8 +1456,27 @@ public class GameEventController : MonoBehaviour
 	}
 
 	//camp dialog
+	/// <summary>
+	/// Shows the stamp card as the shop's current dialog. Unless just checking, the card is stamped
+	/// first, and a full card gives the inn's next reward and starts a new card once it is shown.
+	/// </summary>
 	public void Inn_CheckStampCard(bool isJustChecking = false)
 	{
+		UIShop shop = ObreBex.UIMan.Instance.GetHandler<UIShop>();
+		if (!isJustChecking)
+		{
+			GM.Service<ShopService>().AddNewStamp();
+		}
+
+		shop.CurrentScreen = typeof(UIStamp);
+		shop.ShowButtonMenu(false);
+		ObreBex.UIMan.Instance.ShowDialog<UIStamp>(isJustChecking);
+
+		if (!isJustChecking && GM.Service<ShopService>().CheckEnoughStamp())
+		{
+			GM.Service<ShopService>().RewardPlayer(shop.InnID);
+			GM.Service<ShopService>().ResetUserStampData();
+		}
 	}
 
 	public void AllowBackUIHandle(bool block)

@@ -108,7 +108,7 @@ public class NpcView : ObjectView<NpcModel>
             
                 float distance = Vector3.Distance(GM.Player.PlayerView.transform.position, transform.position);
 
-                if (Model.TriggerType == EventTriggerType.NEAR && !GM.GameEvent.Controller.IsRunning)
+                if (Model.TriggerType == EventTriggerType.NULL && !GM.GameEvent.Controller.IsRunning)
                 {
                     if (distance <= Model.Master.ReactionRange)
                     {
@@ -118,12 +118,12 @@ public class NpcView : ObjectView<NpcModel>
                             
                         }
 
-                        if (!GM.GameEvent.Controller.IsRunning && Model.TriggerType == EventTriggerType.NEAR && GM.Controller.PlayerActions.Interaction.WasPressed)
+                        if (!GM.GameEvent.Controller.IsRunning && Model.TriggerType == EventTriggerType.NULL && GM.Controller.PlayerActions.Interaction.WasPressed)
                         {
                             GM.GameEvent.Controller.HideEmotion(Model.Master.Id);
                             
                              // These three IDs can show a shop tutorial before their event; every
-                             // other NEAR NPC starts its event straight away.
+                             // other NPC that no event holds (NULL) starts its own script straight away.
                              if (Model.Master.Id != "NPC_0601" && Model.Master.Id != "NPC_0602" && Model.Master.Id != "NPC_2602")
                              {
                                  DoLuaEvent();

@@ -82,6 +82,7 @@ public class ObjectManager : MonoBehaviour, IManager<ObjectManager> {
 			activedEvents.Clear();
 			foreach(var data in cacheEvent) {
 				if(ActiveTrigger(data.Value)) {
+					GM.GameEvent.AddEventTrigger(data.Value);
 					activedEvents.Add(data.Key);
 				}
 			}
@@ -253,9 +254,9 @@ public class ObjectManager : MonoBehaviour, IManager<ObjectManager> {
 		
 		if(model != null) {
 			// A main quest trigger always replaces the current event. A sub-quest trigger only
-			// takes over when the current event is NEAR, or when it belongs to the same
-			// sub-quest. Otherwise it is refused so that it does not overwrite another quest's
-			// trigger.
+			// takes over when the current event's trigger is NULL (an ended event's), or when it
+			// belongs to the same sub-quest. Otherwise it is refused so that it does not overwrite
+			// another quest's trigger.
 			if(!eventData.IsSubQuest) {
 				model.TriggerType = eventData.triggerType;
 				if(!currentActiveEvent.ContainsKey(baseObjId)) {
@@ -267,7 +268,7 @@ public class ObjectManager : MonoBehaviour, IManager<ObjectManager> {
 			}
 			else {
 				if(currentActiveEvent.ContainsKey(baseObjId)) {
-					if(currentActiveEvent[baseObjId].triggerType == EventTriggerType.NEAR) {
+					if(currentActiveEvent[baseObjId].triggerType == EventTriggerType.NULL) {
 						model.TriggerType = eventData.triggerType;
 						currentActiveEvent[baseObjId] = eventData;
 						return true;

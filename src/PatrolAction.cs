@@ -73,7 +73,7 @@ public class PatrolAction : Action
                 // idle pose.
                 if (remainRestTime.Value <= 0 && remainRestTime.Value != -1)
                 {
-                    remainRestTime = -1;
+                    remainRestTime.Value = -1;
                     if (idleAction)
                     {
                         animComponent.SetBool(AnimatorParameter.IDLE, false);

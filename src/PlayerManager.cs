@@ -442,7 +442,7 @@ public class PlayerManager : MonoBehaviour, IManager<PlayerManager>
 
     public void UpWeaponExp()
     {
-        string weaponID = GM.Service<PlayerManager>().GetWeaponID(lastWeaponAction);
+        string weaponID = GetWeaponID(lastWeaponAction);
         GM.Service<WeaponService>().UpWeaponExp(weaponID);
     }
 
@@ -1310,8 +1310,8 @@ public class PlayerManager : MonoBehaviour, IManager<PlayerManager>
 
     /// <summary>
     /// Routes each saved entry by its id: ids containing "ITEM_" become immunities, ids containing
-    /// "BAD_" become ailments, and anything else must parse as a TattooType name or Enum.Parse
-    /// throws.
+    /// "BAD_" or naming an ailment (POISON..LAVA) become ailments, and anything else must parse as a
+    /// TattooType name or Enum.Parse throws.
     /// </summary>
     void LoadStatus()
     {
@@ -1327,6 +1327,11 @@ public class PlayerManager : MonoBehaviour, IManager<PlayerManager>
             else if (status.Id.Contains(prefixBadStatusId))
             {
                 AddBadStatus(status.Id, status.TimeLifeRemain);
+            }
+            else if (Enum.TryParse(status.Id, out PlayerStatus badType) && badType <= PlayerStatus.LAVA)
+            {
+                // SaveStatus keeps an ailment under its PlayerStatus name, with its life time and value.
+                AddBadStatus(new MasterBadStatusData { Type = badType, LifeTime = status.TimeLife, Value = status.BuffValue, EffectTime = 1, Icon = GM.Combat.GetIconNameByStatus(badType) }, status.TimeLifeRemain);
             }
             else
             {

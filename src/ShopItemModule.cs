@@ -54,13 +54,16 @@ public class ShopItemModule : UIManModule<ShopItemModel>
     //REPURCHASE
     public void OnRePurchaseItemFocus()
     {
+        ObreBex.UIMan.Instance.GetHandler<UIRePurchase>().OnItemFocus(DataInstance);
     }
     public void OnRePurchaseItemLostFocus()
     {
+        ObreBex.UIMan.Instance.GetHandler<UIRePurchase>().OnItemLostFocus();
     }
 
     public void OnRePurchaseItemClick()
     {
+        ObreBex.UIMan.Instance.GetHandler<UIRePurchase>().OnItemClick(DataInstance);
     }
 
 }

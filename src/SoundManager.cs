@@ -374,6 +374,9 @@ public class SoundManager : MonoBehaviour, IManager<SoundManager>
 	public void Preload (SoundType type)
 	{
 		MasterSound sound = GetSound (type, false);
+		// Only music rows are preloaded: NULL and effect types have none, and nothing is loaded.
+		if (sound == null)
+			return;
 		// Preloading also sets musicVolume from the preloaded track.
 		musicVolume = sound.Volume;
 

@@ -45,12 +45,12 @@ public class SwimmingAroundAction : BehaviorDesigner.Runtime.Tasks.Action
 
         if (safeRange == null || safeRange.Value == 0)
         {
-            safeRange.Value = view.Model.Master.AttackRange;
+            safeRange = view.Model.Master.AttackRange;
         }
 
         if (moveAroundSpeed == null || moveAroundSpeed.Value == 0)
         {
-            moveAroundSpeed.Value = view.Model.Master.RunSpeed;
+            moveAroundSpeed = view.Model.Master.RunSpeed;
         }
     }
 

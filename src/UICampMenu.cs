@@ -264,6 +264,8 @@ public class UICampMenu : UIManDialog
         IconWeaponRight = "null";
         ShowWeaponLeftRight();
         ShowStatInfo();
+        RefreshItemList();
+        UpdateStatInfo();
         EnableSave = !IsInCombat() && !GM.GameEvent.Fighting;
 
         GM.UI.Camp.ShowStats = true;

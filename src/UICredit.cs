@@ -52,7 +52,7 @@ public class UICredit : ObreBex.UIManDialog
     public override void OnHideComplete ()
     {
         base.OnHideComplete();
-        Callback();
+        Callback(0);
     }
     
     /// <summary>

@@ -381,8 +381,8 @@ public class UIHistory : ObreBex.UIManDialog
 
     public void OnSelectButton(StoryDataModel data)
     {
-        // Placeholder entries have an empty Id and leave the panel as it was.
-        if (data.Id != string.Empty)
+        // Placeholder entries have the Id "???" and leave the panel as it was.
+        if (data.Id != "???")
         {
             Title = data.Name;
             ImageInfoStory = data.Icon;

@@ -99,6 +99,18 @@ public class UIInventory : UIManDialog
 			}
 		}
 
+		// Every ink the player owns is listed, whether or not it sits in a tattoo slot.
+		foreach (var userInk in GM.Service<TattooService>().GetAllUserInk()) {
+			var masterInk = GM.Service<TattooService>().GetMasterInk(userInk.Id);
+			inks.Add(new InkModel{
+				InkId = userInk.Id,
+				IsUse = userInk.InkStatus,
+				Icon = masterInk.Icon,
+				Name = GM.Service<MessageService>().GetCommonMessageValueById(masterInk.Name),
+				Description = GM.Service<MessageService>().GetCommonMessageValueById(masterInk.Description)
+			});
+		}
+
 		tabs.Enable = true;
 		tabs.Sort();
 		tabs.Select(0);

@@ -10,14 +10,14 @@ using ObreBex.MVVM;
 /// chosen quantity back at the sell price.
 /// </summary>
 public class UIRePurchase : UIManDialog {
-	public ObservableList<ShopItemData> items = new ObservableList<ShopItemData>();
+	public ObservableList<ShopItemModel> items = new ObservableList<ShopItemModel>();
 	public ListInputController listItemCtr;
 	public ListInputController listButtonCtr;
 
 	public float timeAdd = 0.1f;
 	private float timeAddBefore;
 
-	private ShopItemData itemSelect;
+	private ShopItemModel itemSelect;
 	private bool canAdd;
 
 	private string _icon = string.Empty;
@@ -109,7 +109,7 @@ public class UIRePurchase : UIManDialog {
 		{
 			if(itemSelect != null && canAdd)
 			{
-				if(itemSelect.soldOut)
+				if(itemSelect.SoldOut)
 				{
 					return;
 				}
@@ -119,11 +119,11 @@ public class UIRePurchase : UIManDialog {
 				}
 				if(GM.Controller.UIActions.Left.IsPressed && Time.unscaledTime - timeAddBefore > timeAdd)
 				{
-					if(itemSelect.amountChoice <= 0)
+					if(itemSelect.AmountChoice <= 0)
 					{						
 						return;
 					}
-					itemSelect.amountChoice -= 1;
+					itemSelect.AmountChoice -= 1;
 					OnItemFocus(itemSelect);
 
 					timeAddBefore = Time.unscaledTime;
@@ -131,12 +131,12 @@ public class UIRePurchase : UIManDialog {
 				else if(GM.Controller.UIActions.Right.IsPressed && Time.unscaledTime - timeAddBefore > timeAdd)
 				{
 					// The chosen quantity never goes above the amount available for buy-back.
-					if(itemSelect.amountChoice + 1 > itemSelect.amountShop)
+					if(itemSelect.AmountChoice + 1 > itemSelect.AmountShop)
 					{
 						return;
 					}
-					itemSelect.amountChoice += 1;
-					if(itemSelect.amountChoice == itemSelect.amountShop)
+					itemSelect.AmountChoice += 1;
+					if(itemSelect.AmountChoice == itemSelect.AmountShop)
 					{
 						OnItemFocus(itemSelect, true);
 					}
@@ -168,14 +168,14 @@ public class UIRePurchase : UIManDialog {
 				MasterItem item = GM.Service<ItemService>().GetMasterItem(ur.Id);
 				if(ur != null && ur.Amount > 0)
 				{
-					items.Add(new ShopItemData{						
+					items.Add(new ShopItemModel{						
 						Id = ur.Id,
-						icon = item.Icon,
-						name = GM.Service<MessageService>().GetCommonMessageValueById(item.Name),
-						price = item.SellPrice,
-						description = GM.Service<MessageService>().GetCommonMessageValueById(item.Description),
-						amountShop = ur.Amount,	
-						isItem = true
+						Icon = item.Icon,
+						Name = GM.Service<MessageService>().GetCommonMessageValueById(item.Name),
+						Price = item.SellPrice,
+						Description = GM.Service<MessageService>().GetCommonMessageValueById(item.Description),
+						AmountShop = ur.Amount,	
+						IsItem = true
 					});
 				}
 			}
@@ -184,7 +184,7 @@ public class UIRePurchase : UIManDialog {
 	}
 
 	/// <summary>
-	/// Materials never set isItem, so OnYes adds them back through the material service.
+	/// Materials never set IsItem, so OnYes adds them back through the material service.
 	/// </summary>
 	public void OnButtonMaterial_Click()
 	{
@@ -199,13 +199,13 @@ public class UIRePurchase : UIManDialog {
 				MasterMaterial material = GM.Service<MaterialService>().GetMaterial(ur.Id);
 				if(ur != null && ur.Amount > 0)
 				{
-					items.Add(new ShopItemData{						
+					items.Add(new ShopItemModel{						
 						Id = ur.Id,
-						icon = material.Icon,
-						name = GM.Service<MessageService>().GetCommonMessageValueById(material.Name),
-						price = material.SellPrice,
-						description = GM.Service<MessageService>().GetCommonMessageValueById(material.Description),
-						amountShop = ur.Amount
+						Icon = material.Icon,
+						Name = GM.Service<MessageService>().GetCommonMessageValueById(material.Name),
+						Price = material.SellPrice,
+						Description = GM.Service<MessageService>().GetCommonMessageValueById(material.Description),
+						AmountShop = ur.Amount
 					});
 				}
 			}
@@ -213,7 +213,7 @@ public class UIRePurchase : UIManDialog {
 		listItemCtr.Refresh(false);	
 	}
 
-	public void OnItemFocus(ShopItemData item, bool max = false)
+	public void OnItemFocus(ShopItemModel item, bool max = false)
 	{
 		if(item == null)
 		{
@@ -231,14 +231,14 @@ public class UIRePurchase : UIManDialog {
 		{
 			if(itemSelect.Id != item.Id)
 			{
-				item.amountChoice = 0;				
+				item.AmountChoice = 0;				
 			}			
 		}	
 		itemSelect = item;
-		Icon = item.icon;
-		Description = item.description;		
-		Amount = item.amountChoice.ToString();
-		SumPrice = item.amountChoice * item.price;
+		Icon = item.Icon;
+		Description = item.Description;		
+		Amount = item.AmountChoice.ToString();
+		SumPrice = item.AmountChoice * item.Price;
 	}
 
 	public void OnItemLostFocus()
@@ -253,36 +253,36 @@ public class UIRePurchase : UIManDialog {
 		}
 	}
 
-	public void OnItemClick(ShopItemData item)
+	public void OnItemClick(ShopItemModel item)
 	{
-		if(item.amountChoice == 0)
+		if(item.AmountChoice == 0)
 		{
 			return;
 		}
 		GM.UI.AllowBack = true;
 		listItemCtr.Deselect(false);
 		canAdd = false;
-		UIMan.Instance.ShowPopup(string.Empty, "Do you want to Re-Purchase " + item.amountChoice + " " + item.name + "?", "Yes", "No", OnYes, CompleteRePurchase, item);
+		UIMan.Instance.ShowPopup(string.Empty, "Do you want to Re-Purchase " + item.AmountChoice + " " + item.Name + "?", "Yes", "No", OnYes, CompleteRePurchase, item);
 	}
 
 	void OnYes(params object[] param)
 	{
-		ShopItemData item = (ShopItemData)param[0];
+		ShopItemModel item = (ShopItemModel)param[0];
 		// Gold falls by the SumPrice shown for the focused entry, the quantity times the sell
 		// price.
 		UIMan.Instance.GetHandler<UIShop>().UserMoney -= SumPrice;
-		GM.Service<RepurchaseService>().RePurchase(item.Id, item.amountChoice);
-		if(item.isItem)
+		GM.Service<RepurchaseService>().RePurchase(item.Id, item.AmountChoice);
+		if(item.IsItem)
 		{
-			GM.Service<ItemService>().BuyItem(item.Id, item.amountChoice);
+			GM.Service<ItemService>().BuyItem(item.Id, item.AmountChoice);
 			OnButtonItem_Click();	
 		}
 		else
 		{
-			GM.Service<MaterialService>().BuyMaterial(item.Id, item.amountChoice);
+			GM.Service<MaterialService>().BuyMaterial(item.Id, item.AmountChoice);
 			OnButtonMaterial_Click();	
 		}	
-		item.amountChoice = 0;	
+		item.AmountChoice = 0;	
 		OnItemFocus(item);	
 		UIMan.Instance.ShowPopup(string.Empty, "Re-Purchase Success", "OK", CompleteRePurchase);		
 	}

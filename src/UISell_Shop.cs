@@ -278,7 +278,7 @@ public class UISell_Shop : UIManDialog
 					Id = material.Id,
 					Icon = material.Icon,
 					Name = GM.Service<MessageService>().GetCommonMessageValueById(material.Name),
-					Price = material.BuyPrice / 2,
+					Price = material.SellPrice,
 					Description = GM.Service<MessageService>().GetCommonMessageValueById(material.Description),
 					AmountPlayer = um.Amount,
 					IsItem = false
@@ -362,6 +362,7 @@ public class UISell_Shop : UIManDialog
 
 		// The amount added is the SumPrice shown for the focused entry.
 		uiShop.UserMoney += SumPrice;
+		GM.Service<RepurchaseService>().SaveRePurchase(item.Id, item.AmountChoice, item.IsItem ? 0 : 1);
 		if(item.IsItem)
 		{
 			GM.Service<ItemService>().SaleItem(item.Id, item.AmountChoice);

@@ -380,7 +380,7 @@ public class UITattooEdit : UIManDialog
         tattooService.SetInkToAttribute(attributeModelCurrent.AttributeId, inkModel.InkId);
         tattooView.ShowTattooOpenById(attributeModelCurrent.AttributeId);
         inkModel.IsUse = true;
-        attributeModelCurrent.Description = inkModel.Description;
+        attributeModelCurrent.Description = inkModel.Name;
         ShowTattooInfo(true);
         // Player buffs are recalculated after every change, so stats match the fitted inks.
         GM.Player.SetAllBuffFromTattoo();

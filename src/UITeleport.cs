@@ -150,7 +150,7 @@ public class UITeleport : UIManDialog
             }
             else
             {
-                GM.Service<GameEventController>().SaveGame(data.Id);
+                GM.GameEvent.Controller.SaveGame(data.Id);
             }
             
             GM.Player.UseItemTele();

@@ -13,7 +13,7 @@ public class UITutorial : UIManDialog {
     private string questId;
     private int currentPage;
     /// <summary>
-    /// Cleared in OnHideComplete.
+    /// Set in OnShow and cleared in OnHideComplete.
     /// </summary>
     public static bool IsShowing { get; set; }
 
@@ -36,6 +36,7 @@ public class UITutorial : UIManDialog {
     public override void OnShow(params object[] args)
     {
         base.OnShow(args);
+        IsShowing = true;
         GM.TimeManager.Pause();
         GM.UI.AllowBack = false;
         UIManager uiMan = GM.UI;

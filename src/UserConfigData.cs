@@ -357,15 +357,15 @@ public class MoveAroundAction : BehaviorDesigner.Runtime.Tasks.Action
         base.OnAwake();
         view = GetComponent<EnemyView>();
         // A zero or unset shared value falls back to the model's AttackRange, or to RunSpeed
-        // below. A null shared variable still reaches the assignment and throws.
+        // below.
         if(safeRange == null || safeRange.Value == 0)
         {
-            safeRange.Value = view.Model.Master.AttackRange;
+            safeRange = view.Model.Master.AttackRange;
         }
 
         if(moveAroundSpeed == null || moveAroundSpeed.Value == 0)
         {
-            moveAroundSpeed.Value = view.Model.Master.RunSpeed;
+            moveAroundSpeed = view.Model.Master.RunSpeed;
         }
     }
 

@@ -419,8 +419,8 @@ public class ItemService
                         };
                     }
                     sItem.Amount += storageAmount;
-                    // 999 is the storage cap. When it is exceeded, neither record is saved, so the
-                    // inventory also keeps its old amount.
+                    // 999 is the storage cap. When it is exceeded, neither record is saved, and the
+                    // cached records get their old amounts back, so the inventory keeps its old amount.
                     if (sItem.Amount <= 999)
                     {
                         this.userStorageCrud.InsertOrUpdate(sItem);
@@ -431,6 +431,8 @@ public class ItemService
                     }
                     else
                     {
+                        sItem.Amount -= storageAmount;
+                        invItem.Amount -= amount - storageAmount;
                         result.storageAmount = 0;
                         result.amount = 0;
                         result.code = BusinessResultCode.RECEIVE_ITEM_UNSUCCESSFUL;

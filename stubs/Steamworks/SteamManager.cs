@@ -7,9 +7,12 @@ using UnityEngine;
 
 public class SteamManager : MonoBehaviour
 {
-    static bool s_Initialized;
+    // Steam runs outside the game: its state is kept in a holder that the engine's reload of the scripts'
+    // static fields (EngineLoop.Reset) does not reach, so a test sets it before it boots the game.
+    sealed class SteamState { public bool initialized; }
+    static readonly SteamState s_State = new SteamState();
 
-    public static bool Initialized { get { return s_Initialized; } }
+    public static bool Initialized { get { return s_State.initialized; } }
 
-    internal static void SetInitializedForTests(bool value) { s_Initialized = value; }
+    internal static void SetInitializedForTests(bool value) { s_State.initialized = value; }
 }

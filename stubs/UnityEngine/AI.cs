@@ -32,11 +32,18 @@ namespace UnityEngine.AI
         static readonly string[] s_Areas = { "Walkable", "Not Walkable", "Jump", "Lava", "Poison", "Ice", "Heat", "FootPrint" };
         const int WalkableMask = 1;
 
+        // The baked navmesh is not there: a host or a test may mark boxes of the world with one of the areas (a poison
+        // swamp, lava...); a position inside one samples as walkable and that area.
+        static System.Collections.Generic.List<(Bounds box, int area)> s_Marked = new System.Collections.Generic.List<(Bounds, int)>();
+        public static void MarkArea(Bounds box, string areaName) { s_Marked.Add((box, GetAreaFromName(areaName))); }
+
         public static int GetAreaFromName(string areaName) { return Array.IndexOf(s_Areas, areaName); }
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             bool found = (areaMask & WalkableMask) != 0;
-            hit = found ? new NavMeshHit { position = sourcePosition, normal = Vector3.up, mask = WalkableMask, hit = true } : new NavMeshHit { distance = float.PositiveInfinity };
+            int mask = WalkableMask;
+            foreach (var m in s_Marked) if (m.box.Contains(sourcePosition)) mask |= 1 << m.area;
+            hit = found ? new NavMeshHit { position = sourcePosition, normal = Vector3.up, mask = mask, hit = true } : new NavMeshHit { distance = float.PositiveInfinity };
             return found;
         }
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)

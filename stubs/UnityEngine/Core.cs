@@ -70,7 +70,14 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type, bool includeInactive) { return EngineLoop.FindObjects(type, includeInactive).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return EngineLoop.FindObjects(typeof(T), false).Cast<T>().ToArray(); }
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object { return EngineLoop.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type) { return EngineLoop.FindObjects(type, false).ToArray(); }
+        // The array is of the type asked for, as Unity's is, so callers may cast it (EnemyView[]).
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = EngineLoop.FindObjects(type, false).ToArray();
+            var array = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, array, found.Length);
+            return array;
+        }
     }
 
     public sealed class GameObject : Object

@@ -14,6 +14,13 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
         public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke() { foreach (var l in m_Listeners.ToArray()) l(); }
+        /// A clone keeps the persistent calls (listeners on objects), pointed at the clone's own objects.
+        internal void CopyListeners(UnityEvent from, IDictionary<Object, Object> map)
+        {
+            foreach (var l in from.m_Listeners)
+                if (l.Target is Object target)
+                    m_Listeners.Add(map.TryGetValue(target, out var clone) ? (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), clone, l.Method) : l);
+        }
     }
 
     public class UnityEvent<T0>

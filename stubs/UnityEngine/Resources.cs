@@ -70,7 +70,9 @@ namespace UnityEngine
                 string ext = Path.GetExtension(art).ToLowerInvariant();
                 type = ext == ".png" || ext == ".jpg" ? typeof(Texture2D) : ext == ".wav" || ext == ".ogg" ? typeof(AudioClip) : typeof(GameObject);
             }
-            if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(last);
+            // A prefab asked for as Object is the same asset as the one asked for as GameObject.
+            if (type == typeof(Object)) return Load(path, typeof(GameObject));
+            if (type == typeof(GameObject)) return Prefab(last);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 var prefab = (GameObject)Load(path, typeof(GameObject));
@@ -272,6 +274,7 @@ namespace UnityEngine
             {
                 var o = Activator.CreateInstance(t);
                 foreach (var f in Serialized.Fields(t)) f.SetValue(o, CopyValue(f.GetValue(v), map, depth + 1));
+                if (v is Events.UnityEvent ue) ((Events.UnityEvent)o).CopyListeners(ue, map);
                 return o;
             }
             return v;

@@ -16,17 +16,21 @@ public abstract class GameTest : IDisposable
         Host.Boot(DataPath, frames);
     }
 
-    /// A new game from the title, as its button does; returns once the game runs.
-    protected void NewGame()
+    /// A new game from the title, as its button does; returns once the game runs. The opening event that a
+    /// new game starts is skipped, as the game's skip does, unless the test is about it.
+    protected void NewGame(bool skipOpening = true)
     {
         Boot();
         Host.Click("NewGame");
-        for (int i = 0; i < 300 && (SystemSingleton<GM>.Instance.Loading || !(UIMan.Instance.CurrentScreen is UIBattle)); i++) EngineLoop.Frame();
+        for (int i = 0; i < 300 && SystemSingleton<GM>.Instance.Loading; i++) EngineLoop.Frame();
         EngineLoop.Frames(5);
+        if (skipOpening && GM.GameEvent.Controller.IsRunning) GM.GameEvent.Controller.SkipEvent();
+        for (int i = 0; i < 60 && skipOpening && !(UIMan.Instance.CurrentScreen is UIBattle && UIMan.Instance.CurrentScreen.State == UIState.SHOW); i++) EngineLoop.Frame();
     }
 
     public virtual void Dispose()
     {
+        SteamManager.SetInitializedForTests(false);
         UnityEngine.EngineLoop.Reset(DataPath);
         try { Directory.Delete(DataPath, true); } catch (IOException) { }
     }

@@ -1,0 +1,156 @@
+// The camp area's part of the prefabs (J9-J16): what the camp screens' prefabs hold and their code reaches
+// for. The weapon carousel of the camp menu, the quick slots of the inventory under its two pallets, the
+// tabs of each tabbed dialog (a button per tab whose click calls the dialog's tab handler; the tattoo trees'
+// tabs name OnTreeClick with the tree's number, which the host clicks), the list binders of the list
+// controllers (no rows: a row's select and click name the dialog's handler with the row's model), the buff
+// rows of the tattoo panel, the world map's local maps, region labels, player icons, world pieces and footer,
+// the tattoo pieces ATB_0001-ATB_0060 the tattoo views load, and the teleport cloud's animator and seat.
+using System.Linq;
+using ObreBex.MVVM;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Prefabs
+{
+    static partial void FillCamp()
+    {
+        // Tattoo pieces: tree n holds ATB_00(n-1)1 to ATB_00(n-1)9 (Tatoo.Type numbers the trees)
+        for (int i = 1; i <= 60; i++)
+        {
+            string id = "ATB_00" + i.ToString("00");
+            var piece = Resources.Load<GameObject>(ResourceConvention.Instance.GetFilePath(id)).AddComponent<TattooPiece>();
+            piece.Id = id;
+            piece.TreeId = (i - 1) / 10 + 1;
+            piece.Pos = new Vector2(((i - 1) % 10) * 60, piece.TreeId * 80);
+            piece.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
+        }
+
+        // Camp menu: five weapon cards, the centre one (index 2) highlighted; the same cards show the weapons owned
+        var menu = CampDialog<UICampMenu>();
+        menu.lstWeapon = Enumerable.Range(0, 5).Select(i =>
+        {
+            var card = CampPart<UIWeaponDataModule>(menu, "weapon" + i).gameObject.AddComponent<WeaponHighlightControl>();
+            card.GetComponent<RectTransform>().anchoredPosition = new Vector2((i - 2) * 200, 0);
+            card.imgHighlight = CampPart<Image>(card, "highlight");
+            card.equipIcon = new GameObject("equip");
+            card.equipIcon.transform.SetParent(card.transform, false);
+            return card;
+        }).ToList();
+        menu.weaponsPossesion = menu.lstWeapon.Select(c => c.GetComponent<UIWeaponDataModule>()).ToList();
+
+        // Inventory: quick slots 0-2 under pallet 1, 3-5 under pallet 2; tabs items, materials, inks
+        var inventory = CampDialog<UIInventory>();
+        inventory.itemSlots = Enumerable.Range(0, 6).Select(i =>
+        {
+            var slot = CampButton<UIItemSlotModule>((i < 3 ? inventory.pallet1 : inventory.pallet2).root, "slot" + i);
+            slot.slot = i;
+            slot.controller = inventory;
+            return slot;
+        }).ToList();
+        CampTabs(inventory.tabs, inventory.OnSelectItemList, inventory.OnSelectMaterialList, inventory.OnSelectInkList);
+        CampBinder(inventory.listItem, "items");
+        CampBinder(inventory.listMaterial, "materials");
+        CampBinder(inventory.listInk, "inks");
+
+        var storage = CampDialog<UIStorage>();
+        CampTabs(storage.tabs, storage.OnSelectItemList, storage.OnSelectMaterialList);
+        CampBinder(storage.listItem, "items");
+        CampBinder(storage.listMaterial, "materials");
+        storage.scrollbars = new[] { CampPart<Scrollbar>(storage, "itemScroll"), CampPart<Scrollbar>(storage, "materialScroll") };
+
+        var history = CampDialog<UIHistory>();
+        CampTabs(history.tabs, history.OnSelectStoryTab, history.OnSelectItemTab, history.OnSelectWeaponTab, history.OnSelectEnemytab);
+        CampBinder(history.listInputStory, "storys");
+        CampBinder(history.listInputItem, "items");
+        CampBinder(history.listInputWeapon, "weapons");
+        CampBinder(history.listInputEnemy, "enemies");
+
+        var tattoo = CampDialog<UITattooCamp>();
+        CampTabs(tattoo.tabController, null, null, null, null, null, null);   // a tree's tab names OnTreeClick with its number
+        CampBinder(tattoo.listAttributeControler, "attributes");
+        tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => CampPart<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
+        tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => CampPart<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
+
+        // World map: eight local maps (the index the map id gives), labels of the regions of map_1100, six world pieces
+        var map = CampDialog<UIWorldMap>();
+        CampTabs(map.mapTypeTab, map.OnSelectLocalMap, map.OnSelectWorldMap);
+        map.arrLocalMapGroup = Enumerable.Range(0, 8).Select(i =>
+        {
+            var group = CampPart<CanvasGroup>(map, "localMap" + i);
+            group.GetComponent<RectTransform>().sizeDelta = new Vector2(2000, 2000);
+            CampPart<Image>(group, "image");
+            return group.gameObject;
+        }).ToArray();
+        map.PlayerIconRect = map.arrLocalMapGroup.Select(g => CampPart<Image>(g.transform, "player").GetComponent<RectTransform>()).ToArray();
+        map.allRegionName = map.arrLocalMapGroup.Select((g, i) => new UIWorldMap.AllRegionMap
+        {
+            localMapId = "local" + i,
+            arrRegionLocalMap = (i == 0 ? new[] { "REG_1100_FirstRegion", "REG_1100_Village" } : new string[0]).Select(id =>
+            {
+                var label = CampPart<TextMeshProUGUI>(g.transform, id);
+                label.enabled = false;
+                return new UIWorldMap.RegionMap { regionId = id, txtRegionName = label };
+            }).ToArray()
+        }).ToArray();
+        map.worldMapPices = new[] { "map_1100", "map_9012", "map_9007", "map_5100", "map_3100", "map_5101" }.Select((id, i) =>
+        {
+            var piece = CampPart<Image>(map, id).gameObject;
+            piece.transform.position = new Vector3(i * 100, 0, 0);
+            return new UIWorldMap.WorldMapPices { mapId = id, mapPieces = piece };
+        }).ToArray();
+        map.screenViewRect.sizeDelta = new Vector2(800, 600);
+        map.footer.footerButtons = System.Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
+        {
+            var hint = CampPart<LayoutElement>(map.footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
+            hint.buttonType = type;
+            hint.buttonImage = CampPart<Image>(hint, "icon");
+            hint.buttonText = CampPart<Text>(hint, "label");
+            return hint;
+        }).ToArray();
+
+        CampBinder(CampDialog<UITeleport>().listButton, "villages");
+
+        // The teleport cloud: its animator plays Arrive and ComeBack; the player rides its first child
+        var teleport = Resources.Load<GameObject>("Managers/TeleportManager");
+        if (teleport.GetComponent<Animator>() == null) teleport.AddComponent<Animator>();
+        if (teleport.transform.childCount == 0) new GameObject("cloud").transform.SetParent(teleport.transform, false);
+    }
+
+    static T CampDialog<T>() where T : Component
+    {
+        return Resources.Load<GameObject>("UI/Dialogs/" + typeof(T).Name).GetComponent<T>();
+    }
+
+    static T CampPart<T>(Component owner, string name) where T : Component
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(owner.transform, false);
+        return child.AddComponent<T>();
+    }
+
+    /// A selectable row: a Button with its ButtonMapper, and the given component.
+    static T CampButton<T>(Transform parent, string name) where T : Component
+    {
+        var mapper = CampPart<ButtonMapper>(parent, name);
+        mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
+        return mapper.gameObject.AddComponent<T>();
+    }
+
+    /// The tabs of a tab controller, each a button whose click calls the dialog's handler for it.
+    static void CampTabs(TabInputController tabs, params UnityAction[] clicks)
+    {
+        foreach (var click in clicks)
+        {
+            var tab = CampButton<Image>(tabs.root, "tab");
+            if (click != null) tab.GetComponent<Button>().onClick.AddListener(click);
+        }
+    }
+
+    /// The list binder a list controller sits in, bound to the dialog's list of that name.
+    static void CampBinder(ListInputController list, string member)
+    {
+        list.gameObject.AddComponent<ObservableListBinder>().observableList.member = member;
+    }
+}

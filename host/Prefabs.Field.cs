@@ -1,0 +1,84 @@
+// The field's part of the prefabs: the enemy and its group, the map objects (gimmick, exits, zones, sound and
+// region points), the attack zones, and the hit-stop curves the TimeManager prefab holds.
+using BehaviorDesigner.Runtime;
+using Com.LuisPedroFonseca.ProCamera2D;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Prefabs
+{
+    static partial void FillField()
+    {
+        // The Game scene's main camera with its ProCamera2D rig (the scene asset is not here): the map objects
+        // measure their distance to it (BaseObjectView.IsEnableCamera) and hits place effects toward it.
+        SceneManager.AddToBuild("Game", () =>
+        {
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam.AddComponent<Camera>();
+            cam.AddComponent<ProCamera2D>();
+        });
+
+        var player = Resources.Load<GameObject>("Character/Player/cp_PlayerView/cp_PlayerView");
+        player.tag = Tags.PLAYER;
+        if (player.GetComponent<Rigidbody>() == null) player.AddComponent<Rigidbody>();
+        if (player.GetComponent<CapsuleCollider>() == null) player.AddComponent<CapsuleCollider>();
+        // The shield sword's shield: a particle view, hidden until the shield covers the player.
+        var shield = player.GetComponent<PlayerView>().shield;
+        if (shield.GetComponent<ParticleSystemView>() == null) shield.AddComponent<ParticleSystemView>().effectSystems = new ParticleSystem[0];
+        shield.SetActive(false);
+
+        // The enemy: its view components, tag, body, and the shared variables its behaviour tree asset declares.
+        var enemy = Resources.Load<GameObject>("Character/Enemy/ce_EnemyView/ce_EnemyView").GetComponent<EnemyView>();
+        enemy.tag = Tags.ENEMY;
+        if (enemy.GetComponent<Rigidbody>() == null) enemy.gameObject.AddComponent<Rigidbody>();
+        Components(enemy, typeof(TransformViewComponent), typeof(AnimationViewComponent), typeof(RigidBodyViewComponent), typeof(AnimEventViewComponent));
+        enemy.dieEffect = null;
+        var tree = enemy.GetComponent<BehaviorTree>();
+        foreach (var name in new[] { EnemyParameter.SIGHT_RANGE, EnemyParameter.FOV, EnemyParameter.ATTACK_RANGE, EnemyParameter.ATTACK_RATE,
+            EnemyParameter.SENSITIVE, EnemyParameter.WALK_SPEED, EnemyParameter.RUN_SPEED, EnemyParameter.REST_TIME, EnemyParameter.BACK_PERCENT,
+            EnemyParameter.WAIT_PERCENT, EnemyParameter.CHASE_TIME, EnemyParameter.MAX_CHASE_TIME, EnemyParameter.GROUP_RADIUS,
+            EnemyParameter.MeleeAttackRange, EnemyParameter.STARE_TIME })
+            if (tree.GetVariable(name) == null) tree.SetVariable(name, new SharedFloat());
+        foreach (var name in new[] { EnemyParameter.REST_RATE, EnemyParameter.ATTACK_COUNT })
+            if (tree.GetVariable(name) == null) tree.SetVariable(name, new SharedInt());
+        foreach (var name in new[] { EnemyParameter.CAN_ALERT, EnemyParameter.IN_COMBAT, EnemyParameter.HAS_TARGET, "IsClone" })
+            if (tree.GetVariable(name) == null) tree.SetVariable(name, new SharedBool());
+        if (tree.GetVariable(EnemyParameter.EYE) == null) tree.SetVariable(EnemyParameter.EYE, new SharedTransform());
+        if (tree.GetVariable(EnemyParameter.GROUP_CENTER) == null) tree.SetVariable(EnemyParameter.GROUP_CENTER, new SharedVector3());
+
+        // The battle screen's pick-up popup.
+        var battle = Resources.Load<GameObject>("UI/Screens/UIBattle").GetComponent<UIBattle>();
+        battle.itemPopupPrefab = Resources.Load<GameObject>("UI/Prefabs/ItemReceivePopup");
+
+        View<EnemyGroupView>("Character/Enemy/ce_EnemyGroup/ce_EnemyGroup");
+        var gimmick = View<GimmickView>("Gimmick/gm_GimmickView/gm_GimmickView");
+        gimmick.tag = Tags.GIMMICK;
+        Components(gimmick, typeof(AnimationViewComponent));
+        gimmick.ui.SetActive(false);
+        var exit = View<MapJumpView>("Gimmick/gm_MapJump/gm_MapJump");
+        if (exit.ui == null) exit.ui = Children(exit, "ui", 1)[0];
+        exit.ui.SetActive(false);
+        View<SafeZoneView>("Gimmick/gm_SafeZone/gm_SafeZone").gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        View<SoundPointView>("Gimmick/gm_SoundPoint/gm_SoundPoint");
+        View<RegionPointView>("Gimmick/gm_RegionPoint/gm_RegionPoint");
+
+        // Attack zones: a trigger box and a trigger sphere carrying the attack component.
+        View<AttackViewComponent>("Attack/atk_box/atk_box").gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        View<AttackViewComponent>("Attack/atk_circle/atk_circle").gameObject.AddComponent<SphereCollider>().isTrigger = true;
+
+        // Hit-stop per weapon (Katana..ShieldSword): time slows to 0.1 and comes back over the curve; boss death
+        // and the power gain's slow motion last longer.
+        var time = Resources.Load<GameObject>("Managers/TimeManager").GetComponent<TimeManager>();
+        for (int i = 0; i < time.m_hitDatas.Length; i++)
+            time.m_hitDatas[i] = new TimeData(0.1f + 0.02f * i, AnimationCurve.Linear(0f, 0.1f, 1f, 1f)) { weapon = (WeaponType)(i + 1) };
+        time.m_bossDiedTimeData = new TimeData(2f, AnimationCurve.Linear(0f, 0.2f, 1f, 1f));
+        time.m_slowOthersTimeData = new TimeData(1f, AnimationCurve.Linear(0f, 0.3f, 1f, 1f));
+    }
+
+    /// The placeholder prefab at a path, given the game component its name does not spell out.
+    static T View<T>(string path) where T : Component
+    {
+        var go = Resources.Load<GameObject>(path);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+}

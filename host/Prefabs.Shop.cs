@@ -1,0 +1,122 @@
+// The NPC services' part of the prefabs (J17-J25): what the shop screen and its dialogs hold and their code
+// reaches for. The shop's menu list and footer hints; the lists of the buy, sell, buy-back, blacksmith, ink and
+// tattoo dialogs (vertical, in a list binder bound to the dialog's list, with a row prefab: a button with its
+// ButtonMapper, Confirm clicking the focused row, and the row's module that the click names); their category
+// tabs (a ButtonMapper per tab); the blacksmith's four material slots and its hidden evolution box; the tattoo
+// dialog's buff rows; the stamp card's hidden stamp template.
+using System;
+using System.Linq;
+using ObreBex.MVVM;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class Prefabs
+{
+    static partial void FillShop()
+    {
+        var shop = ShopUI<UIShop>("UI/Screens/");
+        ShopRows<ItemButtonModule>(shop.lstInputControlMapper, "buttons", m => m.OnClick);
+        ShopFooter(shop.footer);
+
+        var buy = ShopUI<UIBuyItem>("UI/Dialogs/");
+        ShopRows<ShopItemModule>(buy.listItemCtr, "items", m => m.OnBuyItemClick);
+        ShopTabs(buy.tabController.root, 2);
+
+        var sell = ShopUI<UISell_Shop>("UI/Dialogs/");
+        ShopRows<ShopItemModule>(sell.listItemCtr, "items", m => m.OnSellItemClick);
+        ShopTabs(sell.tabController.root, 2);
+
+        var rePurchase = ShopUI<UIRePurchase>("UI/Dialogs/");
+        ShopRows<ShopItemModule>(rePurchase.listItemCtr, "items", m => m.OnRePurchaseItemClick);
+        ShopTabs(rePurchase.listButtonCtr.root, 2);
+        rePurchase.listButtonCtr.gameObject.AddComponent<ObservableListBinder>();
+
+        var ink = ShopUI<UIInkShop>("UI/Dialogs/");
+        ShopRows<InkShopModule>(ink.lic, "lstInk", m => m.OnClick);
+
+        var stamp = ShopUI<UIStamp>("UI/Dialogs/");
+        stamp.stampItem.AddComponent<UIStampItem>();
+        stamp.stampItem.transform.SetParent(stamp.StampList.transform, false);
+        stamp.stampItem.SetActive(false);
+
+        // The blacksmith and tattoo dialogs read GM and the shop screen in their field initializers, which run
+        // when the prefab loads: their prefabs load once the game runs.
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name != "Game") return;
+            var smith = ShopUI<UIBlackSmith>("UI/Dialogs/");
+            ShopRows<UIWeaponDataModule>(smith.listWeaponCtr, "weapons", m => m.OnEvolutionClick);
+            smith.boxEvo.SetActive(false);
+            if (smith.materials.Count == 0) smith.materials = Enumerable.Range(0, 4).Select(i => ShopPart<MaterialItemModule>(smith, "material" + i)).ToList();
+
+            var tattoo = ShopUI<UITattooEdit>("UI/Dialogs/");
+            ShopTabs(tattoo.tabController.root, 6);
+            ShopRows<TattooAttributeModule>(tattoo.attributeControler, "attributes", m => m.OnClick);
+            ShopRows<InkModule>(tattoo.inkControler, "inks", m => m.OnClick).uiTattooEdit = tattoo;
+            if (tattoo.wpBuffName.Length > 0) return;
+            tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => ShopPart<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
+            tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => ShopPart<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
+        };
+    }
+
+    static T ShopUI<T>(string folder) where T : Component
+    {
+        return Resources.Load<GameObject>(folder + typeof(T).Name).GetComponent<T>();
+    }
+
+    static T ShopPart<T>(Component owner, string name) where T : Component
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(owner.transform, false);
+        return child.AddComponent<T>();
+    }
+
+    /// The list binder a list controller sits in, bound to the dialog's list of that name, and its hidden row
+    /// prefab: a button with its ButtonMapper (Confirm clicks the focused row) whose click calls the row's module.
+    static T ShopRows<T>(ListInputController list, string member, Func<T, UnityAction> click) where T : Component
+    {
+        var binder = list.GetComponent<ObservableListBinder>();
+        if (binder != null) return binder.contentPrefab.GetComponent<T>();
+        list.root = list.transform;
+        list.vertical = true;
+        binder = list.gameObject.AddComponent<ObservableListBinder>();
+        binder.observableList.member = member;
+        var row = ShopPart<ButtonMapper>(list, member + "Row");
+        row.normalObjs = row.highlightObjs = new GameObject[0];
+        row.button = UIInput.InputEnum.Confirm;
+        row.acceptOnFocus = true;
+        var module = row.gameObject.AddComponent<T>();
+        row.GetComponent<Button>().onClick.AddListener(click(module));
+        row.gameObject.SetActive(false);
+        binder.contentPrefab = row.gameObject;
+        return module;
+    }
+
+    /// The tabs under the controller's root (TabInputController or ListInputController); a tab's click names
+    /// the dialog's handler with its argument (OnButtonMaterial_Click, OnTreeClick 2...), which the host clicks.
+    static void ShopTabs(Transform root, int count)
+    {
+        if (root.GetComponentsInChildren<ButtonMapper>(true).Length > 0) return;
+        for (int i = 0; i < count; i++)
+        {
+            var mapper = ShopPart<ButtonMapper>(root, "tab" + i);
+            mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
+        }
+    }
+
+    static void ShopFooter(Footer footer)
+    {
+        if (footer.footerButtons.Length > 0) return;
+        footer.footerButtons = Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
+        {
+            var hint = ShopPart<LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
+            hint.buttonType = type;
+            hint.buttonImage = ShopPart<Image>(hint, "icon");
+            hint.buttonText = ShopPart<Text>(hint, "label");
+            return hint;
+        }).ToArray();
+    }
+}

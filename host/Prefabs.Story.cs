@@ -1,0 +1,66 @@
+// The story's part of the prefabs: the NPC's view components and head mark (where emotions show), the cut
+// scene's picture and frame, the name entry's three keyboard tabs, the footer hints of the name entry and the
+// tutorial dialogs, the weapon tutorial's picture and texts.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class Prefabs
+{
+    static partial void FillStory()
+    {
+        var npc = Resources.Load<GameObject>("Character/NPC/cn_NpcView/cn_NpcView").GetComponent<NpcView>();
+        npc.tag = Tags.NPC;
+        Components(npc, typeof(TransformViewComponent), typeof(AnimationViewComponent));
+        if (npc.transform.Find(GameEventController.HEAD_TRANS_NAME) == null) StoryPart<Transform>(npc, GameEventController.HEAD_TRANS_NAME);
+
+        var cutScene = Resources.Load<GameObject>("UI/Dialogs/UICutScene").GetComponent<UICutScene>();
+        if (cutScene.image.GetComponent<Image>() == null) cutScene.image.AddComponent<Image>();
+        if (cutScene.frame.GetComponent<Image>() == null) cutScene.frame.AddComponent<Image>();
+
+        var nameEntry = Resources.Load<GameObject>("UI/Dialogs/UINameEntry").GetComponent<UINameEntry>();
+        if (nameEntry.tabController.root.childCount == 0)
+            foreach (var tab in new[] { "English", "Hiragana", "Katakana" })
+            {
+                var mapper = StoryPart<ButtonMapper>(nameEntry.tabController.root, tab);
+                mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
+            }
+        StoryFooter(nameEntry.footer);
+        // Most tutorial dialogs read the key bindings (GM.Controller) as they are made, so their prefabs are
+        // filled once the game runs (the Game scene loads).
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name != "Game") return;
+            foreach (var type in new[] { typeof(UITutBasicControl), typeof(UITutorialBasic), typeof(UITutorialChangeWeapon), typeof(UITutorialItem),
+                typeof(UICustomTutorial), typeof(UITutorialWeapon), typeof(UITutorialTattoo3) })
+                StoryFooter((Footer)type.GetField("footer").GetValue(Resources.Load<GameObject>("UI/Dialogs/" + type.Name).GetComponent(type)));
+            // The blacksmith's weapon tutorial: a localized picture and four localized texts.
+            var weapon = Resources.Load<GameObject>("UI/Dialogs/UITutorialWeapon").GetComponent<UITutorialWeapon>();
+            if (weapon.imageTut.GetComponent<Image>() == null) weapon.imageTut.gameObject.AddComponent<Image>();
+            foreach (var text in new[] { weapon.textTut1, weapon.textTut2, weapon.textTut3, weapon.textTut4 }) text.target = text.gameObject;
+        };
+    }
+
+    /// A footer's hint buttons, one of each kind, unless it has them already.
+    static void StoryFooter(Footer footer)
+    {
+        if (footer.footerButtons.Length > 0) return;
+        footer.footerButtons = Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
+        {
+            var hint = StoryPart<LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
+            hint.buttonType = type;
+            hint.buttonImage = StoryPart<Image>(hint, "icon");
+            hint.buttonText = StoryPart<Text>(hint, "label");
+            return hint;
+        }).ToArray();
+    }
+
+    static T StoryPart<T>(Component owner, string name) where T : Component
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(owner.transform, false);
+        return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
+    }
+}

@@ -1,0 +1,348 @@
+using System.Linq;
+using ObreBex;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+/// The story jobs J39-J43 from a new game on map_1100 (rows in 80-story.sql, scripts in event/MQ, SQ, OBJ): the
+/// opening at progress 0 (talk, cut scene, name entry), the elder beside the start point (event 8001 by ACTION,
+/// then his own talk), the boss's DIE event 8002, the two sub-quests that both want the elder.
+public class StoryTests : GameTest
+{
+    public override void Dispose()
+    {
+        SteamManager.SetInitializedForTests(false);
+        base.Dispose();
+    }
+
+    static GameEventService Events { get { return GM.Service<GameEventService>(); } }
+    static DialogueBox Box { get { return UIMan.Instance.GetHandler<DialogueBox>(); } }
+    static bool Showing<T>() where T : UIManDialog { return UIMan.Instance.IsShowingDialog<T>(); }
+    static bool Shown<T>() where T : UIManDialog { return UIMan.Instance.GetHandler<T>()?.State == UIState.SHOW; }
+    static string SavedSlot { get { return PlayerPrefs.GetString(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0)); } }
+
+    static void NoErrors()
+    {
+        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error"));
+    }
+
+    static void Key(KeyCode key, int frames = 3)
+    {
+        Input.PressKey(key);
+        EngineLoop.Frames(frames);
+    }
+
+    /// Confirm completes the typed line, a second Confirm closes it and lets the script go on.
+    static void NextLine()
+    {
+        Key(KeyCode.Return);
+        Key(KeyCode.Return);
+    }
+
+    static void Until(System.Func<bool> done, int frames = 600)
+    {
+        for (int i = 0; i < frames && !done(); i++) EngineLoop.Frame();
+        Assert.True(done());
+    }
+
+    /// Interaction beside an NPC.
+    static void TalkTo(string npcId)
+    {
+        GM.Player.PlayerView.transform.position = GM.Objects.GetView<NpcView>(npcId).transform.position + new Vector3(1, 0, 0);
+        Key(KeyCode.E);
+    }
+
+    /// The elder's request (event 8001) from progress 1: two lines and the basic control tutorial.
+    static void DoElderRequest()
+    {
+        TalkTo("NPC_9001");
+        NextLine();
+        NextLine();
+        Until(() => Shown<UITutBasicControl>());
+        Key(KeyCode.Return);
+    }
+
+    /// The opening from a new game up to its name entry.
+    void OpeningToNameEntry()
+    {
+        NewGame(skipOpening: false);
+        Until(() => Shown<DialogueBox>());
+        NextLine();
+        NextLine();
+        Until(() => UICutScene.IsWaitingSubtitle && UIMan.Instance.GetHandler<UICutScene>().button.activeSelf);
+        Key(KeyCode.Return);
+        Until(() => UIMan.Instance.GetHandler<UINameEntry>()?.State == UIState.SHOW);
+    }
+
+    [Fact]
+    public void J39_NpcsTalkWithTheirOwnScriptOrRunTheEventThatHoldsThemByInteraction()
+    {
+        NewGame();
+
+        // No event holds the guide after the opening (NULL): Interaction runs his own script on his controller.
+        var guide = GM.Objects.GetView<NpcView>("NPC_9002");
+        Assert.Equal(EventTriggerType.NULL, guide.Model.TriggerType);
+        TalkTo("NPC_9002");
+        Assert.True(guide.LuaController.IsRunning);
+        Until(() => Shown<DialogueBox>());
+        Key(KeyCode.Return);
+        Assert.Equal(("Guide", "Go east."), (Box.Talker, Box.Content));
+        Key(KeyCode.Return);
+        Until(() => !guide.LuaController.IsRunning && !Showing<DialogueBox>());
+
+        // The elder is held by event 8001 (ACTION): Interaction beside him runs it.
+        var elder = GM.Objects.GetView<NpcView>("NPC_9001");
+        Assert.Equal(EventTriggerType.ACTION, elder.Model.TriggerType);
+        TalkTo("NPC_9001");
+        Assert.True(GM.GameEvent.Controller.IsRunning);
+        Key(KeyCode.Return);
+        Assert.Equal(("Elder", "A beast roams the forest."), (Box.Talker, Box.Content));
+        Key(KeyCode.Return);
+        Key(KeyCode.Return);
+        Assert.Equal("Leave it to me.", Box.Content);
+        Key(KeyCode.Return);
+        Until(() => Shown<UITutBasicControl>());
+        Assert.Equal("Basic controls", UIMan.Instance.GetHandler<UITutBasicControl>().Title);
+        Assert.False(GM.GameEvent.Controller.IsRunning);
+        Assert.Equal(2, GM.GameEvent.EventProgression);
+        Assert.False(elder.LuaController.IsRunning);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J40_EventsFollowTheProgressSaveCheckpointsAndABossThatAppearsLateTriggersHisEvent()
+    {
+        SteamManager.SetInitializedForTests(true);
+        NewGame();
+        Assert.Equal(1, GM.GameEvent.EventProgression);
+        DoElderRequest();
+        Assert.Equal(2, GM.GameEvent.EventProgression);
+        Assert.Contains("Auto", SavedSlot);
+
+        // The boss of event 8002 (DIE) is not on the map when the events are scanned; his group brings him in later.
+        PlayerPrefs.DeleteKey(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0));
+        GM.Objects.InstanceView("EBT_9001");
+        EngineLoop.Frames(2);
+        UIEventDispatcher.TriggerEvent<string>(GameEventName.ON_ENEMY_DIE, "EBT_9001");
+        Until(() => Shown<DialogueBox>());
+        Assert.True(GM.Cam.IsFocusDone);
+        Key(KeyCode.Return);
+        Assert.Equal("Well done, Hero.", Box.Content);
+        Key(KeyCode.Return);
+        Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.Equal(3, GM.GameEvent.EventProgression);
+        Assert.Contains("Auto", SavedSlot);
+        Assert.True(Showing<UITutorialChangeWeapon>());
+        NoErrors();
+    }
+
+    [Fact]
+    public void J41_DialogueTypesAndClosesOnConfirmAndTheCutSceneFadeBannerVideoAndDragonSceneRelease()
+    {
+        NewGame(skipOpening: false);
+        Assert.IsType<UIScenario>(UIMan.Instance.CurrentScreen);
+        Until(() => Shown<DialogueBox>());
+        Assert.Equal(GameEventController.CoroutineState.TALK, GM.GameEvent.Controller.coroutineState);
+        Assert.True(Box.Content.Length < "At last, you are awake.".Length);
+        EngineLoop.Frames(60);
+        Assert.Equal(("Guide", "At last, you are awake."), (Box.Talker, Box.Content));
+        Key(KeyCode.Return);
+        Key(KeyCode.Return);
+        Assert.Equal("Tell me your name.", Box.Content);
+        Key(KeyCode.Return);
+
+        // The cut scene: its subtitle can't be skipped before it has shown, then Confirm lets the script go on.
+        Until(() => Showing<UICutScene>());
+        var cut = UIMan.Instance.GetHandler<UICutScene>();
+        Assert.Equal("CUT_8000", cut.ImageId);
+        Key(KeyCode.Return);
+        Assert.True(UICutScene.IsWaitingSubtitle);
+        Until(() => cut.button.activeSelf);
+        Assert.Equal("Long ago, the sword broke into five.", cut.Subtitle);
+        Key(KeyCode.Return);
+        Until(() => Showing<UINameEntry>());
+        Assert.False(Showing<UICutScene>());
+
+        Host.Click("OnOK");
+        EngineLoop.Frames(2);
+        Host.Click("Yes");
+        Until(() => Shown<DialogueBox>());
+        NextLine();
+        Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
+        Assert.Equal("First Meadow", UIMan.Instance.GetHandler<UIDialogRegionName>().NameEN);
+        EngineLoop.Frames(6 * 60 + 5);
+        Assert.False(Showing<UIDialogRegionName>());
+
+        // The video (a fixed-length intro: its id names nothing to play) ends on a click.
+        GM.GameEvent.Controller.PlayVideo("VIDEO_INTRO");
+        EngineLoop.Frames(3);
+        Assert.IsType<UIVideo>(UIMan.Instance.CurrentScreen);
+        Input.SetKey(KeyCode.Mouse0, true);
+        EngineLoop.Frame();
+        Input.SetKey(KeyCode.Mouse0, false);
+        EngineLoop.Frames(3);
+        Assert.False(UIVideo.IsPlaying);
+
+        // The dragon scene takes the five dragon items and holds the game's time until it has played (33.5 s).
+        foreach (var item in GlobalDefine.DRAGON_ITEMS) GM.Service<ItemService>().ReceiveItem(item, 1);
+        UIMan.Instance.ShowDialog<UIDragonCutscene>(new object[0]);
+        EngineLoop.Frames(2);
+        Assert.All(GlobalDefine.DRAGON_ITEMS, item => Assert.Equal(0, GM.Service<ItemService>().GetUserItem(item).Amount));
+        Assert.Equal(0f, GM.TimeManager.TIMESCALE);
+        EngineLoop.Frames(60 * 33);
+        Assert.True(Showing<UIDragonCutscene>());
+        EngineLoop.Frames(60);
+        Assert.False(Showing<UIDragonCutscene>());
+        Assert.Equal(1f, GM.TimeManager.TIMESCALE);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J42_TheBlacksmithsFirstTalkShowsHisPagedTutorialThenTheWeaponTutorialThenHisScript()
+    {
+        NewGame();
+
+        // The blacksmith's first talk: his paged tutorial from MasterTutorial/MasterTutorialData, the weapon
+        // tutorial after it, then his own script.
+        var smith = GM.Objects.GetView<NpcView>("NPC_0601");
+        TalkTo("NPC_0601");
+        EngineLoop.Frames(2);
+        var tutorial = UIMan.Instance.GetHandler<UITutorial>();
+        Assert.True(UITutorial.IsShowing);
+        Assert.Equal("Strengthen your weapons.", tutorial.Message);
+        Host.Click("BtnNext");
+        Assert.Equal("Upgrades need materials.", tutorial.Message);
+        Host.Click("BtnNext");
+        Until(() => Shown<UITutorialWeapon>());
+        Assert.False(UITutorial.IsShowing);
+        Assert.False(smith.LuaController.IsRunning);
+        Key(KeyCode.Return);
+        Assert.True(smith.LuaController.IsRunning);
+        Assert.True(GM.Service<ShopService>().TutorialComplete("TUT_BLACK_SMITH"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void J43_TheOpeningsNameEntryTakesLettersAndSavesTheNameTheStoryThenSpeaks()
+    {
+        OpeningToNameEntry();
+        var entry = UIMan.Instance.GetHandler<UINameEntry>();
+        Assert.Equal("Edge", entry.NameInput);
+        for (int i = 0; i < 4; i++) Key(KeyCode.Backspace, 2);
+        Input.TypeText("Ka");
+        EngineLoop.Frames(2);
+        Host.Click("OnCharacterClick", "i");
+        Assert.Equal("Kai", entry.NameInput);
+
+        Host.Click("OnOK");
+        EngineLoop.Frames(2);
+        Host.Click("No");
+        EngineLoop.Frames(2);
+        Assert.True(UINameEntry.Waiting);
+        Host.Click("OnOK");
+        EngineLoop.Frames(2);
+        Host.Click("Yes");
+        Until(() => Shown<DialogueBox>());
+        Assert.False(Showing<UINameEntry>());
+        Assert.Equal("Kai", GM.Service<UserInfoService>().GetUserInfo().Name);
+        Key(KeyCode.Return);
+        Assert.Equal("Welcome, Kai.", Box.Content);
+        NoErrors();
+    }
+
+    [Fact]
+    public void MainEventsActivateAtTheirStartProgressAndSubEventsInsideTheirRangeAtTheirQuestsStep()
+    {
+        NewGame();
+        Assert.Equal(new[] { false, true, false }, new[] { "8000", "8001", "8002" }.Select(Events.IsGameEventActive));
+        Assert.False(Events.IsSubGameEventActive("9101"));
+
+        Events.SaveEventProgression(2);
+        Assert.Equal(new[] { true, false, true }, new[] { "9101", "9102", "9201" }.Select(Events.IsSubGameEventActive));
+        Events.SaveSubQuestProgression("SQ_9001", 1);
+        Assert.Equal(new[] { false, true }, new[] { "9101", "9102" }.Select(Events.IsSubGameEventActive));
+        Events.SaveSubQuestProgression("SQ_9001", -1);
+        Assert.False(Events.IsSubGameEventActive("9101"));
+        Events.SaveEventProgression(9);
+        Assert.False(Events.IsSubGameEventActive("9201"));
+    }
+
+    [Fact]
+    public void AnNpcHeldByOneSubQuestPassesToTheOtherOnlyWhenThatQuestsStepEndsAndSubEventsWriteOnlyTheirQuest()
+    {
+        SteamManager.SetInitializedForTests(true);
+        NewGame();
+        DoElderRequest();
+        PlayerPrefs.DeleteKey(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0));
+
+        // At progress 2 both quests want the elder; the wanderer's quest has him first.
+        TalkTo("NPC_9001");
+        Key(KeyCode.Return);
+        Assert.Equal("Go and see the wanderer.", Box.Content);
+        Key(KeyCode.Return);
+        Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.Equal((1, 0, 2), (Events.GetSubEventProgression("SQ_9001"), Events.GetSubEventProgression("SQ_9002"), GM.GameEvent.EventProgression));
+        Assert.Equal(EventTriggerType.ACTION, GM.Objects.GetView<NpcView>("NPC_9003").Model.TriggerType);
+
+        TalkTo("NPC_9001");
+        Key(KeyCode.Return);
+        Assert.Equal("Find me some herbs.", Box.Content);
+        Key(KeyCode.Return);
+        Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.Equal((1, 1, 2), (Events.GetSubEventProgression("SQ_9001"), Events.GetSubEventProgression("SQ_9002"), GM.GameEvent.EventProgression));
+        Assert.Equal("", SavedSlot);
+    }
+
+    [Fact]
+    public void EachTutorialShowsOnceSavesACheckpointAndClosesOnConfirm()
+    {
+        SteamManager.SetInitializedForTests(true);
+        NewGame();
+        var shows = new (System.Action show, System.Type dialog)[]
+        {
+            (GM.GameEvent.Controller.ShowTutorialBasicCombat, typeof(UICustomTutorial)),
+            (GM.GameEvent.Controller.ShowTutorialWeaponChange, typeof(UITutorialChangeWeapon)),
+            (GM.GameEvent.Controller.ShowTutorialStore, typeof(UITutorialBasic)),
+            (GM.Tutorial.TutorialItem, typeof(UITutorialItem)),
+        };
+        foreach (var (show, dialog) in shows)
+        {
+            PlayerPrefs.DeleteKey(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0));
+            show();
+            EngineLoop.Frames(3);
+            Assert.True(UIMan.Instance.IsShowingDialog(dialog), dialog.Name);
+            Assert.Contains("Auto", SavedSlot);
+            Assert.Equal(0f, GM.TimeManager.TIMESCALE);
+            for (int i = 0; i < 2 && UIMan.Instance.IsShowingDialog(dialog); i++) Key(KeyCode.Return);
+            Assert.False(UIMan.Instance.IsShowingDialog(dialog), dialog.Name);
+
+            PlayerPrefs.DeleteKey(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0));
+            show();
+            EngineLoop.Frames(3);
+            Assert.False(UIMan.Instance.IsShowingDialog(dialog), dialog.Name);
+            Assert.Equal("", SavedSlot);
+        }
+        Assert.Equal(1f, GM.TimeManager.TIMESCALE);
+    }
+
+    [Fact]
+    public void TheNameKeepsAtMostTenCharactersAndAnEmptyNameIsRefused()
+    {
+        NewGame();
+        GM.GameEvent.Controller.ShowNameEntry();
+        EngineLoop.Frames(3);
+        var entry = UIMan.Instance.GetHandler<UINameEntry>();
+        foreach (var c in "wordsmith!") entry.OnCharacterClick(c.ToString());
+        Assert.Equal("Edgewordsm", entry.NameInput);
+
+        for (int i = 0; i < 10; i++) Key(KeyCode.Backspace, 2);
+        Assert.Equal("", entry.NameInput);
+        entry.OnCharacterClick(" ");
+        Host.Click("OnOK");
+        EngineLoop.Frames(2);
+        Assert.Equal("", entry.NameInput);
+        Assert.False(Showing<UIPopupDialog>());
+        Assert.True(UINameEntry.Waiting);
+    }
+}
