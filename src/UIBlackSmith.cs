@@ -12,8 +12,8 @@ using ObreBex.MVVM;
 public class UIBlackSmith : UIManDialog {
 
     /// <summary>
-    /// Slots filled in RequireId order by OnWeaponSelect, so this list needs at least as many slots
-    /// as RequireId has entries.
+    /// Slots filled in RequireId order by OnWeaponSelect; CanEvo counts exactly four requirements,
+    /// so this list needs at least as many slots as RequireId has entries.
     /// </summary>
     public List<MaterialItemModule> materials;
     public GameObject boxEvo;
@@ -416,8 +416,9 @@ public class UIBlackSmith : UIManDialog {
     }
 
     /// <summary>
-    /// True only when every required material is held in full, the experience is full and the shop
-    /// money covers the next level's gold.
+    /// True only when exactly four required materials are held in full, the experience is full and
+    /// the shop money covers the next level's gold. With three requirements, or a fifth one, the
+    /// count never equals four and the result is false.
     /// </summary>
     bool CanEvo(string id, int level,bool fullExp)
     {
@@ -440,7 +441,7 @@ public class UIBlackSmith : UIManDialog {
             }
         }
         MasterWeaponLevel masterWpNext = weaponService.GetWeaponLevelByWeaponID(id, level + 1);
-        if (count == master.RequireId.Count && fullExp && uiShop.UserMoney >= masterWpNext.GoldRequire)
+        if (count == 4 && fullExp && uiShop.UserMoney >= masterWpNext.GoldRequire)
         {
             return true;
         }

@@ -280,6 +280,12 @@ public class ShopTests : GameTest
         GM.Service<WeaponService>().SaveUserWeapon(weapon);
     }
 
+    /// The level-2 requirements after the first one (MAT_0001 x3): one each of three other materials.
+    static void OtherRequirements()
+    {
+        foreach (var id in new[] { "MAT_0002", "MAT_0003", "MAT_0004" }) GM.Service<MaterialService>().BuyMaterial(id, 1);
+    }
+
     [Fact]
     public void J21_TheBlacksmithRaisesAWeaponForItsMaterialsAndGold()
     {
@@ -287,6 +293,7 @@ public class ShopTests : GameTest
         Open("NPC_SMITH");
         Katana(1, 100);
         GM.Service<MaterialService>().BuyMaterial("MAT_0001", 5);
+        OtherRequirements();
         var smith = Smith();
         var row = Rows<UIWeaponDataModule>(smith.listWeaponCtr)[0];
         Assert.Equal("WEA_0001", row.DataInstance.Id);
@@ -317,6 +324,7 @@ public class ShopTests : GameTest
         Start(199);
         Open("NPC_SMITH");
         GM.Service<MaterialService>().BuyMaterial("MAT_0001", 3);
+        OtherRequirements();
         Katana(1, 100);
         Assert.False(Smith().weapons[0].CanEvo);
         Back();

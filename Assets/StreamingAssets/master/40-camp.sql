@@ -20,7 +20,8 @@ INSERT OR IGNORE INTO MasterItem (Id, Prefab, Name, Icon, HP, Stamina, Gold, Buy
 INSERT INTO MasterMaterial (Id, Name, Icon, BuyPrice, Description, MaxOwn, TypeName, SellPrice, DropSource, DropLocation, CanSell) VALUES
  ('MAT_0001', 'MATNAME_0001', 'mat_ironore', 30, 'MATDESC_0001', 99, '', 10, '', '', 1),
  ('MAT_0002', 'MATNAME_0002', 'mat_wolffang', 60, 'MATDESC_0002', 99, '', 20, '', '', 1),
- ('MAT_0003', 'MATNAME_0003', 'mat_dragonscale', 400, 'MATDESC_0003', 20, '', 150, '', '', 1);
+ ('MAT_0003', 'MATNAME_0003', 'mat_dragonscale', 400, 'MATDESC_0003', 20, '', 150, '', '', 1),
+ ('MAT_0004', 'MATNAME_0004', 'mat_hardwood', 40, 'MATDESC_0004', 99, '', 15, '', '', 1);
 
 -- Inks (Type: TattooType, 2 ATK, 5 HP, 12 KATANA_POWER_ATK)
 INSERT INTO MasterInk (Id, Type, BuffValue, Category, Icon, DropSource, DropLocation, Price, Name, Description) VALUES
@@ -37,30 +38,38 @@ INSERT INTO MasterWeapon (Id, WeaponType, Prefab, AtkComboOne, AtkComboTwo, AtkC
 -- Weapon levels 1-4 of every weapon (WPL_<weapon><level>); levels 2-4 need gold and materials
 INSERT INTO MasterWeaponLevel (Id, Name, Description, Icon, ATK, DEF, WP_Id, Level, EXP_Require, Prefab, Image, CriticalRate, PowerATKRate, GoldRequire, RequireId) VALUES
  ('WPL_0101', 'WPLNAME_0101', 'WPLDESC_0101', 'icon_katana1', 5, 1, 'WEA_0001', 1, 0, 'wp_katana', 'img_katana1', 5, 10, 0, ''),
- ('WPL_0102', 'WPLNAME_0102', 'WPLDESC_0102', 'icon_katana2', 9, 2, 'WEA_0001', 2, 100, 'wp_katana', 'img_katana2', 6, 12, 200, 'WRQ_0102'),
- ('WPL_0103', 'WPLNAME_0103', 'WPLDESC_0103', 'icon_katana3', 14, 3, 'WEA_0001', 3, 300, 'wp_katana', 'img_katana3', 7, 14, 500, 'WRQ_0103,WRQ_0203'),
- ('WPL_0104', 'WPLNAME_0104', 'WPLDESC_0104', 'icon_katana4', 20, 4, 'WEA_0001', 4, 600, 'wp_katana', 'img_katana4', 8, 16, 1000, 'WRQ_0104'),
+ ('WPL_0102', 'WPLNAME_0102', 'WPLDESC_0102', 'icon_katana2', 9, 2, 'WEA_0001', 2, 100, 'wp_katana', 'img_katana2', 6, 12, 200, 'WRQ_0102,WRQ_0112,WRQ_0122,WRQ_0132'),
+ ('WPL_0103', 'WPLNAME_0103', 'WPLDESC_0103', 'icon_katana3', 14, 3, 'WEA_0001', 3, 300, 'wp_katana', 'img_katana3', 7, 14, 500, 'WRQ_0103,WRQ_0203,WRQ_0113,WRQ_0123'),
+ ('WPL_0104', 'WPLNAME_0104', 'WPLDESC_0104', 'icon_katana4', 20, 4, 'WEA_0001', 4, 600, 'wp_katana', 'img_katana4', 8, 16, 1000, 'WRQ_0104,WRQ_0114,WRQ_0124,WRQ_0134'),
  ('WPL_0201', 'WPLNAME_0201', 'WPLDESC_0201', 'icon_greatsword1', 8, 2, 'WEA_0002', 1, 0, 'wp_greatsword', 'img_greatsword1', 3, 15, 0, ''),
- ('WPL_0202', 'WPLNAME_0202', 'WPLDESC_0202', 'icon_greatsword2', 13, 3, 'WEA_0002', 2, 100, 'wp_greatsword', 'img_greatsword2', 4, 17, 200, 'WRQ_0102'),
- ('WPL_0203', 'WPLNAME_0203', 'WPLDESC_0203', 'icon_greatsword3', 19, 4, 'WEA_0002', 3, 300, 'wp_greatsword', 'img_greatsword3', 5, 19, 500, 'WRQ_0103,WRQ_0203'),
- ('WPL_0204', 'WPLNAME_0204', 'WPLDESC_0204', 'icon_greatsword4', 26, 5, 'WEA_0002', 4, 600, 'wp_greatsword', 'img_greatsword4', 6, 21, 1000, 'WRQ_0104'),
+ ('WPL_0202', 'WPLNAME_0202', 'WPLDESC_0202', 'icon_greatsword2', 13, 3, 'WEA_0002', 2, 100, 'wp_greatsword', 'img_greatsword2', 4, 17, 200, 'WRQ_0102,WRQ_0112,WRQ_0122,WRQ_0132'),
+ ('WPL_0203', 'WPLNAME_0203', 'WPLDESC_0203', 'icon_greatsword3', 19, 4, 'WEA_0002', 3, 300, 'wp_greatsword', 'img_greatsword3', 5, 19, 500, 'WRQ_0103,WRQ_0203,WRQ_0113,WRQ_0123'),
+ ('WPL_0204', 'WPLNAME_0204', 'WPLDESC_0204', 'icon_greatsword4', 26, 5, 'WEA_0002', 4, 600, 'wp_greatsword', 'img_greatsword4', 6, 21, 1000, 'WRQ_0104,WRQ_0114,WRQ_0124,WRQ_0134'),
  ('WPL_0301', 'WPLNAME_0301', 'WPLDESC_0301', 'icon_dagger1', 3, 0, 'WEA_0003', 1, 0, 'wp_dagger', 'img_dagger1', 10, 8, 0, ''),
- ('WPL_0302', 'WPLNAME_0302', 'WPLDESC_0302', 'icon_dagger2', 6, 1, 'WEA_0003', 2, 100, 'wp_dagger', 'img_dagger2', 12, 9, 200, 'WRQ_0102'),
- ('WPL_0303', 'WPLNAME_0303', 'WPLDESC_0303', 'icon_dagger3', 9, 1, 'WEA_0003', 3, 300, 'wp_dagger', 'img_dagger3', 14, 10, 500, 'WRQ_0103,WRQ_0203'),
- ('WPL_0304', 'WPLNAME_0304', 'WPLDESC_0304', 'icon_dagger4', 13, 2, 'WEA_0003', 4, 600, 'wp_dagger', 'img_dagger4', 16, 11, 1000, 'WRQ_0104'),
+ ('WPL_0302', 'WPLNAME_0302', 'WPLDESC_0302', 'icon_dagger2', 6, 1, 'WEA_0003', 2, 100, 'wp_dagger', 'img_dagger2', 12, 9, 200, 'WRQ_0102,WRQ_0112,WRQ_0122,WRQ_0132'),
+ ('WPL_0303', 'WPLNAME_0303', 'WPLDESC_0303', 'icon_dagger3', 9, 1, 'WEA_0003', 3, 300, 'wp_dagger', 'img_dagger3', 14, 10, 500, 'WRQ_0103,WRQ_0203,WRQ_0113,WRQ_0123'),
+ ('WPL_0304', 'WPLNAME_0304', 'WPLDESC_0304', 'icon_dagger4', 13, 2, 'WEA_0003', 4, 600, 'wp_dagger', 'img_dagger4', 16, 11, 1000, 'WRQ_0104,WRQ_0114,WRQ_0124,WRQ_0134'),
  ('WPL_0401', 'WPLNAME_0401', 'WPLDESC_0401', 'icon_twinaxe1', 7, 1, 'WEA_0004', 1, 0, 'wp_twinaxe', 'img_twinaxe1', 4, 12, 0, ''),
- ('WPL_0402', 'WPLNAME_0402', 'WPLDESC_0402', 'icon_twinaxe2', 11, 2, 'WEA_0004', 2, 100, 'wp_twinaxe', 'img_twinaxe2', 5, 13, 200, 'WRQ_0102'),
- ('WPL_0403', 'WPLNAME_0403', 'WPLDESC_0403', 'icon_twinaxe3', 16, 3, 'WEA_0004', 3, 300, 'wp_twinaxe', 'img_twinaxe3', 6, 14, 500, 'WRQ_0103,WRQ_0203'),
- ('WPL_0404', 'WPLNAME_0404', 'WPLDESC_0404', 'icon_twinaxe4', 22, 4, 'WEA_0004', 4, 600, 'wp_twinaxe', 'img_twinaxe4', 7, 15, 1000, 'WRQ_0104'),
+ ('WPL_0402', 'WPLNAME_0402', 'WPLDESC_0402', 'icon_twinaxe2', 11, 2, 'WEA_0004', 2, 100, 'wp_twinaxe', 'img_twinaxe2', 5, 13, 200, 'WRQ_0102,WRQ_0112,WRQ_0122,WRQ_0132'),
+ ('WPL_0403', 'WPLNAME_0403', 'WPLDESC_0403', 'icon_twinaxe3', 16, 3, 'WEA_0004', 3, 300, 'wp_twinaxe', 'img_twinaxe3', 6, 14, 500, 'WRQ_0103,WRQ_0203,WRQ_0113,WRQ_0123'),
+ ('WPL_0404', 'WPLNAME_0404', 'WPLDESC_0404', 'icon_twinaxe4', 22, 4, 'WEA_0004', 4, 600, 'wp_twinaxe', 'img_twinaxe4', 7, 15, 1000, 'WRQ_0104,WRQ_0114,WRQ_0124,WRQ_0134'),
  ('WPL_0501', 'WPLNAME_0501', 'WPLDESC_0501', 'icon_shieldsword1', 4, 5, 'WEA_0005', 1, 0, 'wp_shieldsword', 'img_shieldsword1', 4, 8, 0, ''),
- ('WPL_0502', 'WPLNAME_0502', 'WPLDESC_0502', 'icon_shieldsword2', 7, 8, 'WEA_0005', 2, 100, 'wp_shieldsword', 'img_shieldsword2', 5, 9, 200, 'WRQ_0102'),
- ('WPL_0503', 'WPLNAME_0503', 'WPLDESC_0503', 'icon_shieldsword3', 10, 12, 'WEA_0005', 3, 300, 'wp_shieldsword', 'img_shieldsword3', 6, 10, 500, 'WRQ_0103,WRQ_0203'),
- ('WPL_0504', 'WPLNAME_0504', 'WPLDESC_0504', 'icon_shieldsword4', 14, 16, 'WEA_0005', 4, 600, 'wp_shieldsword', 'img_shieldsword4', 7, 11, 1000, 'WRQ_0104');
+ ('WPL_0502', 'WPLNAME_0502', 'WPLDESC_0502', 'icon_shieldsword2', 7, 8, 'WEA_0005', 2, 100, 'wp_shieldsword', 'img_shieldsword2', 5, 9, 200, 'WRQ_0102,WRQ_0112,WRQ_0122,WRQ_0132'),
+ ('WPL_0503', 'WPLNAME_0503', 'WPLDESC_0503', 'icon_shieldsword3', 10, 12, 'WEA_0005', 3, 300, 'wp_shieldsword', 'img_shieldsword3', 6, 10, 500, 'WRQ_0103,WRQ_0203,WRQ_0113,WRQ_0123'),
+ ('WPL_0504', 'WPLNAME_0504', 'WPLDESC_0504', 'icon_shieldsword4', 14, 16, 'WEA_0005', 4, 600, 'wp_shieldsword', 'img_shieldsword4', 7, 11, 1000, 'WRQ_0104,WRQ_0114,WRQ_0124,WRQ_0134');
 INSERT INTO MasterWeaponRequire (Id, MaterialId, Amount) VALUES
  ('WRQ_0102', 'MAT_0001', 3),
  ('WRQ_0103', 'MAT_0001', 5),
  ('WRQ_0203', 'MAT_0002', 2),
- ('WRQ_0104', 'MAT_0003', 1);
+ ('WRQ_0104', 'MAT_0003', 1),
+ ('WRQ_0112', 'MAT_0002', 1),
+ ('WRQ_0122', 'MAT_0003', 1),
+ ('WRQ_0132', 'MAT_0004', 1),
+ ('WRQ_0113', 'MAT_0003', 1),
+ ('WRQ_0123', 'MAT_0004', 2),
+ ('WRQ_0114', 'MAT_0001', 8),
+ ('WRQ_0124', 'MAT_0002', 4),
+ ('WRQ_0134', 'MAT_0004', 3);
 
 -- Regions (MasterRegionPoint) with the start point a teleport lands on; two on map_1100, one on map_1200 (the field's second map)
 INSERT INTO MasterRegionPoint (Id, Rotation, SizeX, SizeY, SizeZ, RegionId, Collider, IsVillage, StartPointTeleId, MapId, WorldMapName, WorldMapPlace) VALUES
