@@ -4,7 +4,8 @@
 //   key <KeyCode>             press a key for one frame (e.g. key Return)
 //   hold <KeyCode> / release <KeyCode>
 //   click <Handler> [args]    invoke the public handler a prefab's button names, on the top dialog or the
-//                             current screen (or any live screen or dialog that has it), with its arguments
+//                             current screen (or any live screen or dialog that has it), with its arguments;
+//                             Handler#n: on the n-th live part of them that has it (a list row's module)
 //   frames <N>                run N frames
 //   quit
 using System;
@@ -62,18 +63,23 @@ public static class Host
         return list;
     }
 
-    /// Invokes a public handler by name, as a prefab's button would.
+    /// Invokes a public handler by name, as a prefab's button would: on a live screen or dialog, else on the
+    /// n-th live part under them that has it (a list row's module; "Handler#n", n from 0).
     public static object Click(string handler, params string[] args)
     {
-        foreach (var target in Targets())
+        int n = 0;
+        if (handler.Contains("#")) { n = int.Parse(handler.Substring(handler.IndexOf('#') + 1)); handler = handler.Substring(0, handler.IndexOf('#')); }
+        var targets = Targets().ToList();
+        var parts = targets.SelectMany(t => t.GetComponentsInChildren<MonoBehaviour>()).Where(m => !(m is UIManBase));
+        foreach (var target in n == 0 ? targets.Cast<MonoBehaviour>().Concat(parts) : parts)
         {
             var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(m => m.Name == handler && m.GetParameters().Length == args.Length);
-            if (method == null) continue;
+            if (method == null || (n > 0 && n-- > 0)) continue;
             var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
             return method.Invoke(target, values);
         }
-        throw new ArgumentException("No live screen or dialog has a public handler " + handler + " with " + args.Length + " arguments");
+        throw new ArgumentException("No live screen, dialog or part of them has a public handler " + handler + " with " + args.Length + " arguments");
     }
 
     static object Convert(string text, Type type)
