@@ -6,6 +6,9 @@
 //   click <Handler> [args]    invoke the public handler a prefab's button names, on the top dialog or the
 //                             current screen (or any live screen or dialog that has it), with its arguments;
 //                             Handler#n: on the n-th live part of them that has it (a list row's module)
+//   touch <id> / leave <id>   the physics' part: the player's collider enters the trigger of the object of that
+//                             ObjectID, master id or name (and stays in it each physics step), or leaves it
+//   anim <Event> [arg]        the Animator's part: an animation event on the player (e.g. anim AtkEvent ATK_0601)
 //   frames <N>                run N frames
 //   quit
 using System;
@@ -46,7 +49,13 @@ public static class Host
         if (man == null) return "screen: (none)";
         string screen = man.CurrentScreen == null ? "(none)" : man.CurrentScreen.GetType().Name;
         var dialogs = man.ShowingDialogs.Select(d => d.GetType().Name).ToArray();
-        return "screen: " + screen + " | dialogs: [" + string.Join(", ", dialogs) + "]";
+        string line = "screen: " + screen + " | dialogs: [" + string.Join(", ", dialogs) + "]";
+        if (UnityEngine.Object.FindObjectOfType<GM>() != null && GM.Player.PlayerView != null && GM.Player.PlayerModel != null)
+        {
+            var info = GM.Service<UserInfoService>().GetUserInfo();
+            line += " | " + info.LastMapId + " at " + GM.Player.PlayerView.transform.position + ", HP " + GM.Player.PlayerModel.Hp + ", gold " + info.Gold + ", " + info.Level;
+        }
+        return line;
     }
 
     /// The live screens and dialogs, top dialog first, then the current screen, then the rest.
@@ -82,6 +91,45 @@ public static class Host
         throw new ArgumentException("No live screen, dialog or part of them has a public handler " + handler + " with " + args.Length + " arguments");
     }
 
+    /// The live map object of that ObjectID, master id or name.
+    static GameObject Find(string id)
+    {
+        var view = UnityEngine.Object.FindObjectsOfType<BaseObjectView>().FirstOrDefault(v => v.ObjectID == id || (v.Model != null && v.Model.MasterID == id));
+        return view != null ? view.gameObject : GameObject.Find(id) ?? throw new ArgumentException("No live object " + id);
+    }
+
+    /// What the physics engine sends while the player's collider and a trigger meet: Enter, Stay each physics
+    /// step, Exit; both sides get the other's collider.
+    public static void Touch(string id, string phase = "Enter")
+    {
+        var target = Find(id);
+        var player = GM.Player.PlayerView.gameObject;
+        if (phase == "Enter") Contacts.Touching.Add(target);
+        if (phase == "Exit") Contacts.Touching.Remove(target);
+        Contacts.Send(target, player, phase);
+    }
+
+    /// The physics step of the host: OnTriggerStay for the triggers the player is in.
+    class Contacts : MonoBehaviour
+    {
+        public static readonly List<GameObject> Touching = new List<GameObject>();
+        static Contacts s_Runner;
+
+        public static void Send(GameObject target, GameObject player, string phase)
+        {
+            if (s_Runner == null) { s_Runner = new GameObject("[Contacts]").AddComponent<Contacts>(); DontDestroyOnLoad(s_Runner.gameObject); }
+            target.SendMessage("OnTrigger" + phase, player.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
+            player.SendMessage("OnTrigger" + phase, target.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
+        }
+
+        void FixedUpdate()
+        {
+            Touching.RemoveAll(t => t == null || !t.activeInHierarchy);
+            if (GM.Player.PlayerView == null) return;
+            foreach (var target in Touching.ToArray()) Send(target, GM.Player.PlayerView.gameObject, "Stay");
+        }
+    }
+
     static object Convert(string text, Type type)
     {
         if (type.IsEnum) return Enum.Parse(type, text, true);
@@ -99,6 +147,9 @@ public static class Host
             case "hold": Input.SetKey(Enum.Parse<KeyCode>(parts[1], true), true); EngineLoop.Frame(); break;
             case "release": Input.SetKey(Enum.Parse<KeyCode>(parts[1], true), false); EngineLoop.Frame(); break;
             case "click": Click(parts[1], parts.Skip(2).ToArray()); EngineLoop.Frame(); break;
+            case "touch": Touch(parts[1]); EngineLoop.Frame(); break;
+            case "leave": Touch(parts[1], "Exit"); EngineLoop.Frame(); break;
+            case "anim": GM.Player.PlayerView.gameObject.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null); EngineLoop.Frame(); break;
             case "frames": EngineLoop.Frames(int.Parse(parts[1])); break;
             default: Console.WriteLine("unknown command: " + parts[0]); break;
         }
