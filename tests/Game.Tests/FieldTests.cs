@@ -173,6 +173,38 @@ public class FieldTests : GameTest
         Errors();
     }
 
+    [Fact]
+    public void J27_PowerAttackByChanceStaggers()
+    {
+        Field();
+        var wolf = Enemy("EBT_0602");
+        wolf.Model.Hp = 1000;
+        wolf.TransformViewComponent.Agent.Warp(Player.transform.position + Player.transform.forward * 2);
+        // The swing's animation event tries for a power attack: the chance grows by the katana's rate (10) per try.
+        EnterState(Player, CharacterAction.KATANA_1);
+        var events = Player.gameObject;
+        NextRoll(r => r == 20);
+        events.SendMessage("TriggerPowerByChance", 1);
+        Assert.False(Player.AnimationViewComponent.GetBool(AnimatorParameter.POWER_UP));
+        NextRoll(r => r == 20);
+        events.SendMessage("TriggerPowerByChance", 1);
+        Assert.True(Player.AnimationViewComponent.GetBool(AnimatorParameter.POWER_UP));
+        // The gain: no damage taken, its effect shown; the power strike staggers the wolf (force 5), then it ends.
+        EnterState(Player, CharacterAction.KATANA_GAIN);
+        Assert.False(Player.TakeDamage(50));
+        events.SendMessage("StartPowerGain");
+        Assert.True(Player.powerGainEff.activeSelf);
+        EnterState(Player, CharacterAction.KATANA_POWER_1_DASH);
+        var zone = Swing("ATK_0603");
+        NextRoll(r => r == 99);
+        Touch(zone, wolf);
+        Assert.Equal(1000 - (int)(GM.Combat.GetCalculatedDamage(1, 4) * 1.2f), wolf.Model.Hp);
+        Assert.True(wolf.AnimationViewComponent.GetBool(AnimatorParameter.HIT));
+        events.SendMessage("EndPowerAttack");
+        Assert.False(Player.powerGainEff.activeSelf);
+        Errors();
+    }
+
     /// The defence OnDamage takes off a hit: Def with the tattoo DEF buffs (general and the katana's) and the item buff.
     static float Defence()
     {
@@ -215,6 +247,66 @@ public class FieldTests : GameTest
     }
 
     [Fact]
+    public void J28_ExplosionsContinuousAttacksAndParticles()
+    {
+        Field();
+        var wolf = Enemy("EBT_0602");
+        // A bomb the wolf throws (as a boss prefab's projectile holds it): its thrower does not set it off, the
+        // player does; the blast hurts the player within its radius.
+        var bomb = Bomb(wolf);
+        bomb.Throw(wolf);
+        Touch(bomb, wolf);
+        Assert.True(bomb.active);
+        float hp = Stats.Hp;
+        Touch(bomb, Player);
+        Assert.False(bomb.active);
+        Assert.Equal((int)(hp - (35 - Defence())), Stats.Hp);
+        // A bomb struck by the player's sword bursts at once.
+        hp = Stats.Hp;
+        EnterState(Player, CharacterAction.KATANA_1);
+        Touch(Swing("ATK_0601"), Bomb(wolf));
+        Assert.Equal((int)(hp - (35 - Defence())), Stats.Hp);
+
+        // A continuous attack hits on touch, then once a second while it stays.
+        var claws = new GameObject("claws").AddComponent<ContinouslyAttackViewComponent>();
+        claws.ObjectView = wolf;
+        hp = Stats.Hp = Stats.HpMax;
+        Touch(claws, Player);
+        for (int i = 0; i < 45; i++) Touch(claws, Player, "OnTriggerStay");
+        Assert.Equal((int)(hp - (35 - Defence())), Stats.Hp);
+        hp = Stats.Hp;
+        for (int i = 0; i < 10; i++) Touch(claws, Player, "OnTriggerStay");
+        Assert.Equal((int)(hp - (35 - Defence())), Stats.Hp);
+
+        // The wolf's poison particles hit the player once, poisoning.
+        var spit = new GameObject("spit").AddComponent<ParticleCollision>();
+        spit.objectView = wolf;
+        spit.subBadStatusType = PlayerStatus.POISON;
+        spit.subBadStatusTimeline = 5;
+        spit.subBadStatusRate = 100;
+        hp = Stats.Hp;
+        spit.SendMessage("OnParticleCollision", Player.gameObject);
+        spit.SendMessage("OnParticleCollision", Player.gameObject);
+        Assert.Equal((int)(hp - (35 - Defence())), Stats.Hp);
+        Assert.True(GM.Player.IsGettingBadStatus(PlayerStatus.POISON));
+        Errors();
+    }
+
+    /// An enemy's explosive projectile at the player's feet: a trigger that bursts when hit, with its blast effect.
+    static ExplosionProjectViewComponent Bomb(EnemyView owner)
+    {
+        var go = new GameObject("bomb");
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        go.AddComponent<DestroyableWhenHit>();
+        var bomb = go.AddComponent<ExplosionProjectViewComponent>();
+        bomb.ObjectView = owner;
+        bomb.eff_Explosion = new GameObject("blast");
+        bomb.detachOnExplodeList = new GameObject[0];
+        go.transform.position = Player.transform.position;
+        return bomb;
+    }
+
+    [Fact]
     public void J29_StatusEffectsTickExpireAndAreBlocked()
     {
         Field();
@@ -243,6 +335,41 @@ public class FieldTests : GameTest
         Assert.False(Player.AnimationViewComponent.GetBool(AnimatorParameter.DASH1));
         GM.Player.UseItem(GlobalDefine.ITEM_SLEEP);
         Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.SLEEP));
+        GM.Player.AddBadStatus("BAD_0602");
+        Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.SLEEP));
+        Errors();
+    }
+
+    [Fact]
+    public void J29_TattooResistAndSavedBuffsAndImmunities()
+    {
+        SteamManager.SetInitializedForTests(true);
+        Field();
+        // A worn ink resisting burns by 50: a roll of 50 or under throws the burn off, above it burns.
+        var tattoo = GM.Service<TattooService>();
+        tattoo.BuyInk("INK_0603");
+        tattoo.ChangeInkStatus("INK_0603", true);
+        NextRoll(r => r == 50, 1, 100);
+        GM.Player.AddBadStatus("BAD_0604");
+        Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.BURN));
+        NextRoll(r => r == 51, 1, 100);
+        GM.Player.AddBadStatus("BAD_0604");
+        Assert.True(GM.Player.IsGettingBadStatus(PlayerStatus.BURN));
+        GM.Player.RemoveAllBadStatus(false);
+
+        // Saved 10 s into an ATK buff (30 s) and a sleep immunity (60 s), then loaded: both come back with the time
+        // they had left.
+        GM.Player.UseItem("ITEM_0604");
+        GM.Player.UseItem(GlobalDefine.ITEM_SLEEP);
+        EngineLoop.Frames(10 * 60);
+        GM.Player.SaveStatus();
+        GM.Storage.SaveGame(1);
+        GM.Player.RemoveAllStatus();
+        GM.Storage.LoadGame(1);
+        for (int i = 0; i < 300 && SystemSingleton<GM>.Instance.Loading; i++) EngineLoop.Frame();
+        Assert.Equal(50, GM.Player.GetItemBuff(TattooType.ATK));
+        EngineLoop.Frames(21 * 60);
+        Assert.Equal(0, GM.Player.GetItemBuff(TattooType.ATK));
         GM.Player.AddBadStatus("BAD_0602");
         Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.SLEEP));
         Errors();

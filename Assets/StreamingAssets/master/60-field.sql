@@ -149,10 +149,11 @@ INSERT OR IGNORE INTO MasterItem (Id, Prefab, Name, Icon, HP, Stamina, Gold, Buy
  ('ITEM_3804', 'Item/item_CollectibleItem', 'ITEMNAME_3804', 'dragon', 0, 0, 0, 0, 0, 0, '', 'Key', '', '', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0),
  ('ITEM_3805', 'Item/item_CollectibleItem', 'ITEMNAME_3805', 'dragon', 0, 0, 0, 0, 0, 0, '', 'Key', '', '', 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
--- Inks raising gold (TattooType GOLD 6) and EXP (EXP 7) picked up
+-- Inks raising gold (TattooType GOLD 6) and EXP (EXP 7) picked up, and resisting burns (BURN 40) by half
 INSERT INTO MasterInk (Id, Type, BuffValue, Category, Icon, DropSource, DropLocation, Price, Name, Description) VALUES
  ('INK_0601', 6, 10, 1, 'ink_yellow', '', '', 300, 'ITEMNAME_0601', ''),
- ('INK_0602', 7, 50, 1, 'ink_blue', '', '', 300, 'ITEMNAME_0602', '');
+ ('INK_0602', 7, 50, 1, 'ink_blue', '', '', 300, 'ITEMNAME_0602', ''),
+ ('INK_0603', 40, 50, 1, 'ink_red', '', '', 300, 'ITEMNAME_0603', '');
 
 -- Music and sounds of the field
 INSERT OR IGNORE INTO MasterBGM (Id, File, Volume) VALUES ('BGM_FIELD_FOREST', 'Sound/BGM/field_forest', 0.8);
