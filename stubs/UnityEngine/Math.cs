@@ -67,23 +67,7 @@ namespace UnityEngine
         public static int NextPowerOfTwo(int v) { if (v <= 1) return 1; int p = 1; while (p < v && p < (1 << 30)) p <<= 1; return p; }
         public static int ClosestPowerOfTwo(int v) { if (v <= 1) return 1; int hi = NextPowerOfTwo(v), lo = hi >> 1; return (v - lo) < (hi - v) ? lo : hi; }
 
-        static Func<float> _deltaTime;
-        internal static float DeltaTime
-        {
-            get
-            {
-                if (_deltaTime == null)
-                {
-                    var t = typeof(Mathf).Assembly.GetType("UnityEngine.Time");
-                    var p = t?.GetProperty("deltaTime", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
-                    var f = t?.GetField("deltaTime", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
-                    if (p != null) _deltaTime = () => Convert.ToSingle(p.GetValue(null));
-                    else if (f != null) _deltaTime = () => Convert.ToSingle(f.GetValue(null));
-                    else _deltaTime = () => 1f / 60f;
-                }
-                return _deltaTime();
-            }
-        }
+        internal static float DeltaTime { get { return Time.deltaTime; } }
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed) => SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, DeltaTime);
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) => SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, DeltaTime);
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)

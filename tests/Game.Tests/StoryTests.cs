@@ -6,7 +6,8 @@ using Xunit;
 
 /// The story jobs J39-J43 from a new game on map_1100 (rows in 80-story.sql, scripts in event/MQ, SQ, OBJ): the
 /// opening at progress 0 (talk, cut scene, name entry), the elder beside the start point (event 8001 by ACTION,
-/// then his own talk), the boss's DIE event 8002, the two sub-quests that both want the elder.
+/// then his own talk), the boss's DIE event 8002, the field's GROUP_CLEAR and DESTROY events 8003-8004, the two
+/// sub-quests that both want the elder.
 public class StoryTests : GameTest
 {
     public override void Dispose()
@@ -133,6 +134,56 @@ public class StoryTests : GameTest
         Assert.Equal(3, GM.GameEvent.EventProgression);
         Assert.Contains("Auto", SavedSlot);
         Assert.True(Showing<UITutorialChangeWeapon>());
+        NoErrors();
+    }
+
+    /// A katana swing as the field's own callbacks make it (the Animator's state, its AtkEvent, the zone touching).
+    static void Swing(Component target)
+    {
+        var state = ScriptableObject.CreateInstance<ActionStateMachine>();
+        state.characterType = CharacterType.PLAYER;
+        state.characterAction = CharacterAction.KATANA_1;
+        state.OnStateEnter(GM.Player.PlayerView.AnimationViewComponent.Animator, default(AnimatorStateInfo), 0);
+        GM.Player.PlayerView.ViewComponent<AnimEventViewComponent>().AtkEvent("ATK_0601");
+        GM.Player.PlayerView.GetComponentsInChildren<AttackViewComponent>().Last().SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
+    }
+
+    [Fact]
+    public void J40_AGroupClearedAndAPotBrokenOnTheFieldRunTheirEventsInTurn()
+    {
+        SteamManager.SetInitializedForTests(true);
+        NewGame();
+        // A game saved at progress 3 and loaded: the load's scan marks the group and listens for its clear.
+        Events.SaveEventProgression(3);
+        GM.Storage.SaveGame(0);
+        GM.Storage.LoadGame(0);
+        Until(() => !SystemSingleton<GM>.Instance.Loading);
+        EngineLoop.Frames(5);
+        var once = GM.Objects.GetView<EnemyGroupView>("EGR_0602");
+        var pot = GM.Objects.GetView<GimmickView>("GMK_0601");
+        Assert.Equal(EventTriggerType.GROUP_CLEAR, once.Model.TriggerType);
+        Assert.False(pot.EventGimmick);
+
+        // The one-time group's last slime falls: its clear runs event 8003, whose end hands the story to the pot.
+        var slime = GM.Objects.GetListView<EnemyView>("EBT_0601").First(e => e.Group == once);
+        for (int i = 0; i < 30 && !slime.IS_DEAD; i++) Swing(slime);
+        Until(() => Shown<DialogueBox>());
+        Key(KeyCode.Return);
+        Assert.Equal("The slimes are gone.", Box.Content);
+        Key(KeyCode.Return);
+        Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.Equal(4, GM.GameEvent.EventProgression);
+        Assert.Equal(EventTriggerType.NULL, once.Model.TriggerType);
+        Assert.True(pot.EventGimmick);
+
+        // Three swings break the pot: event 8004.
+        for (int i = 0; i < 3; i++) Swing(pot);
+        Until(() => Shown<DialogueBox>());
+        Key(KeyCode.Return);
+        Assert.Equal("Something lay in the pot.", Box.Content);
+        Key(KeyCode.Return);
+        Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.Equal(5, GM.GameEvent.EventProgression);
         NoErrors();
     }
 

@@ -24,6 +24,10 @@ INSERT INTO MasterGameEvent (Id, StartProgress, EndProgress, LuaScript, TriggerT
  ('8000', 0, 1, 'MQEVT_8000', 3, 'NPC_9002'),
  ('8001', 1, 2, 'MQEVT_8001', 2, 'NPC_9001'),
  ('8002', 2, 3, 'MQEVT_8002', 1, 'EBT_9001');
+-- Then the field's one-time slime group cleared (GROUP_CLEAR on EGR_0602), then the pot broken (DESTROY on GMK_0601).
+INSERT INTO MasterGameEvent (Id, StartProgress, EndProgress, LuaScript, TriggerType, BaseObjectId) VALUES
+ ('8003', 3, 4, 'MQEVT_8003', 5, 'EGR_0602'),
+ ('8004', 4, 5, 'MQEVT_8004', 6, 'GMK_0601');
 -- Sub-quests from progress 2, both asking for the elder: the wanderer's (the elder sends the player to the
 -- wanderer) and the elder's own, which gets the elder only once the wanderer's quest has let him go.
 INSERT INTO MasterSubGameEvent (Id, SubQuestId, StartProgress, EndProgress, MinProgress, MaxProgress, LuaScript, TriggerType, BaseObjectId) VALUES
@@ -36,7 +40,9 @@ INSERT INTO MasterMainEventMessage (Id, NPC_Id, Image, JP, EN) VALUES
  ('MQ_8000_03', 'NPC_9002', '', 'よろしく、{PLAYER}。', 'Welcome, {PLAYER}.'),
  ('MQ_8001_01', 'NPC_9001', '', '森に魔物が出た。', 'A beast roams the forest.'),
  ('MQ_8001_02', 'PLAYER', '', '任せてください。', 'Leave it to me.'),
- ('MQ_8002_01', 'NPC_9001', '', 'よくやった、{PLAYER}。', 'Well done, {PLAYER}.');
+ ('MQ_8002_01', 'NPC_9001', '', 'よくやった、{PLAYER}。', 'Well done, {PLAYER}.'),
+ ('MQ_8003_01', 'PLAYER', '', '片付いた。', 'The slimes are gone.'),
+ ('MQ_8004_01', 'PLAYER', '', '壺の中に何かある。', 'Something lay in the pot.');
 INSERT INTO MasterSubEventMessage (Id, NPC_Id, Progress, Image, JP, EN) VALUES
  ('SQ_9101_01', 'NPC_9001', 0, '', '旅人に会ってくれ。', 'Go and see the wanderer.'),
  ('SQ_9102_01', 'NPC_9003', 1, '', '長老の使いか。', 'So the elder sent you.'),
