@@ -1,10 +1,12 @@
 // The camp area's part of the prefabs (J9-J16): what the camp screens' prefabs hold and their code reaches
-// for. The weapon carousel of the camp menu, the quick slots of the inventory under its two pallets, the
-// tabs of each tabbed dialog (a button per tab whose click calls the dialog's tab handler; the tattoo trees'
-// tabs name OnTreeClick with the tree's number, which the host clicks), the list binders of the list
-// controllers (no rows: a row's select and click name the dialog's handler with the row's model), the buff
-// rows of the tattoo panel, the world map's local maps, region labels, player icons, world pieces and footer,
-// the tattoo pieces ATB_0001-ATB_0060 the tattoo views load, and the teleport cloud's animator and seat.
+// for. The weapon carousel of the camp menu, the quick slots of the inventory under its two pallets (Confirm
+// on the focused slot equips it), the tabs of each tabbed dialog (a button per tab whose click calls the
+// dialog's tab handler; the tattoo trees' tabs name OnTreeClick with the tree's number, which the host
+// clicks), the list binders of the list controllers (no rows: a row's select and click name the dialog's
+// handler with the row's model; but the inventory's items, the storage's lists and the common popup's buttons
+// have rows, as in Prefabs.Shop.cs), the buff rows of the tattoo panel, the world map's local maps, region
+// labels, player icons, world pieces and footer, the tattoo pieces ATB_0001-ATB_0060 the tattoo views load,
+// and the teleport cloud's animator and seat.
 using System.Linq;
 using ObreBex.MVVM;
 using TMPro;
@@ -47,17 +49,22 @@ public static partial class Prefabs
             var slot = CampButton<UIItemSlotModule>((i < 3 ? inventory.pallet1 : inventory.pallet2).root, "slot" + i);
             slot.slot = i;
             slot.controller = inventory;
+            var mapper = slot.GetComponent<ButtonMapper>();
+            mapper.button = UIInput.InputEnum.Confirm;
+            mapper.acceptOnFocus = true;
+            slot.GetComponent<Button>().onClick.AddListener(slot.OnClick);
             return slot;
         }).ToList();
         CampTabs(inventory.tabs, inventory.OnSelectItemList, inventory.OnSelectMaterialList, inventory.OnSelectInkList);
-        CampBinder(inventory.listItem, "items");
+        ShopRows<UIItemModule>(inventory.listItem, "items", m => m.OnClick, m => m.OnSelect).controller = inventory;
+        inventory.pallet1.autoFocus = inventory.pallet2.autoFocus = false;     // the slots take focus to equip
         CampBinder(inventory.listMaterial, "materials");
         CampBinder(inventory.listInk, "inks");
 
         var storage = CampDialog<UIStorage>();
         CampTabs(storage.tabs, storage.OnSelectItemList, storage.OnSelectMaterialList);
-        CampBinder(storage.listItem, "items");
-        CampBinder(storage.listMaterial, "materials");
+        ShopRows<UIItemModule>(storage.listItem, "items", m => m.OnClick, m => m.OnSelect).storageController = storage;
+        ShopRows<UIMaterialModule>(storage.listMaterial, "materials", m => m.OnClick).storageController = storage;
         storage.scrollbars = new[] { CampPart<Scrollbar>(storage, "itemScroll"), CampPart<Scrollbar>(storage, "materialScroll") };
 
         var history = CampDialog<UIHistory>();
@@ -111,6 +118,10 @@ public static partial class Prefabs
         }).ToArray();
 
         CampBinder(CampDialog<UITeleport>().listButton, "villages");
+
+        // The common popup's buttons: a row per button, Confirm on the focused one calls back with its index
+        var popup = CampDialog<UICommonPopup>();
+        ShopRows<UICustomButton>(popup.transBoxButton.gameObject.AddComponent<ListInputController>(), "buttons", m => m.OnClick).controller = popup;
 
         // The teleport cloud: its animator plays Arrive and ComeBack; the player rides its first child
         var teleport = Resources.Load<GameObject>("Managers/TeleportManager");

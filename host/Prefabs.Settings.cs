@@ -1,5 +1,7 @@
-// The settings area's part of the prefabs: the settings dialog's resolution labels, tick rows and tabs,
-// the footer hints of the camp screen and the license, the license's scrolled text, the credits' movies.
+// The settings area's part of the prefabs: the settings dialog's resolution labels, tick rows, tabs and key
+// rows (a button per action holding its GetEnum, whose click calls OnKeySettingClick with it; Confirm on the
+// focused row), the debug jump-map list's rows (Confirm on the focused map loads it), the footer hints of the
+// camp screen and the license, the license's scrolled text, the credits' movies.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +27,28 @@ public static partial class Prefabs
             var mapper = Part<ButtonMapper>(setting.tabControll.root, tab);
             mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
         }
+        var keys = setting.lstButtonCombat;
+        keys.root = keys.transform;
+        keys.vertical = true;
+        foreach (var action in new[] { GameSetting.WP1, GameSetting.WP2, GameSetting.ROLL, GameSetting.USE1, GameSetting.USE2,
+            GameSetting.USE3, GameSetting.CHANGE_PALLET, GameSetting.INTERACT, GameSetting.OPENMAP })
+        {
+            var row = Part<ButtonMapper>(keys, action.ToString());
+            row.normalObjs = row.highlightObjs = new GameObject[0];
+            row.button = UIInput.InputEnum.Confirm;
+            row.acceptOnFocus = true;
+            var key = row.gameObject.AddComponent<GetEnum>();
+            key.SettingType = action;
+            var call = row.gameObject.AddComponent<ArgumentCall>();
+            call.target = setting;
+            call.method = nameof(UISystemSetting.OnKeySettingClick);
+            call.argument = key;
+            row.GetComponent<Button>().onClick.AddListener(call.Call);
+        }
         FooterHints(Resources.Load<GameObject>("UI/Screens/UICamp").GetComponent<UICamp>().footer);
+
+        var jumpMap = Resources.Load<GameObject>("UI/Dialogs/UIJumpMap").GetComponent<UIJumpMap>();
+        ShopRows<MapButtonUIModule>(jumpMap.lic, "lst", m => m.ClickMe).controlder = jumpMap;
 
         var license = Resources.Load<GameObject>("UI/Dialogs/UILicense").GetComponent<UILicense>();
         FooterHints(license.footer);
@@ -63,4 +86,15 @@ public static partial class Prefabs
         child.transform.SetParent(owner.transform, false);
         return child.AddComponent<T>();
     }
+}
+
+/// A Button's persistent call with an Object argument, as Unity serializes it: the target, its method's name and
+/// the argument (an object of the prefab); the click calls the method with it.
+public class ArgumentCall : MonoBehaviour
+{
+    public MonoBehaviour target;
+    public string method;
+    public UnityEngine.Object argument;
+
+    public void Call() { target.GetType().GetMethod(method).Invoke(target, new object[] { argument }); }
 }

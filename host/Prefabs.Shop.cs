@@ -1,7 +1,8 @@
 // The NPC services' part of the prefabs (J17-J25): what the shop screen and its dialogs hold and their code
 // reaches for. The shop's menu list and footer hints; the lists of the buy, sell, buy-back, blacksmith, ink and
 // tattoo dialogs (vertical, in a list binder bound to the dialog's list, with a row prefab: a button with its
-// ButtonMapper, Confirm clicking the focused row, and the row's module that the click names); their category
+// ButtonMapper, Confirm clicking the focused row, and the row's module that the click names, and where the
+// prefab's EventTrigger names one, the module's focus handler that selecting the row calls); their category
 // tabs (a ButtonMapper per tab); the blacksmith's four material slots and its hidden evolution box; the tattoo
 // dialog's buff rows; the stamp card's hidden stamp template.
 using System;
@@ -10,6 +11,7 @@ using ObreBex.MVVM;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -22,15 +24,15 @@ public static partial class Prefabs
         ShopFooter(shop.footer);
 
         var buy = ShopUI<UIBuyItem>("UI/Dialogs/");
-        ShopRows<ShopItemModule>(buy.listItemCtr, "items", m => m.OnBuyItemClick);
+        ShopRows<ShopItemModule>(buy.listItemCtr, "items", m => m.OnBuyItemClick, m => m.OnBuyItemFocus);
         ShopTabs(buy.tabController.root, 2);
 
         var sell = ShopUI<UISell_Shop>("UI/Dialogs/");
-        ShopRows<ShopItemModule>(sell.listItemCtr, "items", m => m.OnSellItemClick);
+        ShopRows<ShopItemModule>(sell.listItemCtr, "items", m => m.OnSellItemClick, m => m.OnSellItemFocus);
         ShopTabs(sell.tabController.root, 2);
 
         var rePurchase = ShopUI<UIRePurchase>("UI/Dialogs/");
-        ShopRows<ShopItemModule>(rePurchase.listItemCtr, "items", m => m.OnRePurchaseItemClick);
+        ShopRows<ShopItemModule>(rePurchase.listItemCtr, "items", m => m.OnRePurchaseItemClick, m => m.OnRePurchaseItemFocus);
         ShopTabs(rePurchase.listButtonCtr.root, 2);
         rePurchase.listButtonCtr.gameObject.AddComponent<ObservableListBinder>();
 
@@ -75,8 +77,9 @@ public static partial class Prefabs
     }
 
     /// The list binder a list controller sits in, bound to the dialog's list of that name, and its hidden row
-    /// prefab: a button with its ButtonMapper (Confirm clicks the focused row) whose click calls the row's module.
-    static T ShopRows<T>(ListInputController list, string member, Func<T, UnityAction> click) where T : Component
+    /// prefab: a button with its ButtonMapper (Confirm clicks the focused row) whose click calls the row's module,
+    /// and, given `select`, the EventTrigger entry by which selecting the row calls the module's focus handler.
+    static T ShopRows<T>(ListInputController list, string member, Func<T, UnityAction> click, Func<T, UnityAction> select = null) where T : Component
     {
         var binder = list.GetComponent<ObservableListBinder>();
         if (binder != null) return binder.contentPrefab.GetComponent<T>();
@@ -90,6 +93,7 @@ public static partial class Prefabs
         row.acceptOnFocus = true;
         var module = row.gameObject.AddComponent<T>();
         row.GetComponent<Button>().onClick.AddListener(click(module));
+        if (select != null) row.gameObject.AddComponent<SelectTrigger>().onSelect.AddListener(select(module));
         row.gameObject.SetActive(false);
         binder.contentPrefab = row.gameObject;
         return module;
@@ -119,4 +123,12 @@ public static partial class Prefabs
             return hint;
         }).ToArray();
     }
+}
+
+/// The Select entry of a prefab's EventTrigger (Unity's component): selecting the object calls what it names.
+public class SelectTrigger : MonoBehaviour, ISelectHandler
+{
+    public Button.ButtonClickedEvent onSelect = new Button.ButtonClickedEvent();
+
+    public void OnSelect(BaseEventData eventData) { onSelect.Invoke(); }
 }
