@@ -6,8 +6,11 @@
 //   click <Handler> [args]    invoke the public handler a prefab's button names, on the top dialog or the
 //                             current screen (or any live screen or dialog that has it), with its arguments;
 //                             Handler#n: on the n-th live part of them that has it (a list row's module)
-//   touch <id> / leave <id>   the physics' part: the player's collider enters the trigger of the object of that
-//                             ObjectID, master id or name (and stays in it each physics step), or leaves it
+//   touch <id> [<other>]      the physics' part: the player's collider (or the other object's) enters the trigger
+//   leave <id> [<other>]      of the object of that ObjectID, master id or name (and stays in it each physics
+//                             step), or leaves it
+//   state <CharacterAction>   the Animator's part: the player's animator enters the state of that action (its
+//                             state machine behaviour's OnStateEnter), e.g. state KATANA_1
 //   anim <Event> [arg]        the Animator's part: an animation event on the player (e.g. anim AtkEvent ATK_0601)
 //   frames <N>                run N frames
 //   quit
@@ -98,35 +101,34 @@ public static class Host
         return view != null ? view.gameObject : GameObject.Find(id) ?? throw new ArgumentException("No live object " + id);
     }
 
-    /// What the physics engine sends while the player's collider and a trigger meet: Enter, Stay each physics
-    /// step, Exit; both sides get the other's collider.
-    public static void Touch(string id, string phase = "Enter")
+    /// What the physics engine sends while a trigger and another collider (the player's, unless named) meet:
+    /// Enter, Stay each physics step, Exit; both sides get the other's collider.
+    public static void Touch(string id, string phase = "Enter", string otherId = null)
     {
         var target = Find(id);
-        var player = GM.Player.PlayerView.gameObject;
-        if (phase == "Enter") Contacts.Touching.Add(target);
-        if (phase == "Exit") Contacts.Touching.Remove(target);
-        Contacts.Send(target, player, phase);
+        var other = otherId == null ? GM.Player.PlayerView.gameObject : Find(otherId);
+        if (phase == "Enter") Contacts.Touching.Add((target, other));
+        if (phase == "Exit") Contacts.Touching.Remove((target, other));
+        Contacts.Send(target, other, phase);
     }
 
-    /// The physics step of the host: OnTriggerStay for the triggers the player is in.
+    /// The physics step of the host: OnTriggerStay for the triggers and colliders that meet.
     class Contacts : MonoBehaviour
     {
-        public static readonly List<GameObject> Touching = new List<GameObject>();
+        public static readonly List<(GameObject target, GameObject other)> Touching = new List<(GameObject, GameObject)>();
         static Contacts s_Runner;
 
-        public static void Send(GameObject target, GameObject player, string phase)
+        public static void Send(GameObject target, GameObject other, string phase)
         {
             if (s_Runner == null) { s_Runner = new GameObject("[Contacts]").AddComponent<Contacts>(); DontDestroyOnLoad(s_Runner.gameObject); }
-            target.SendMessage("OnTrigger" + phase, player.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
-            player.SendMessage("OnTrigger" + phase, target.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("OnTrigger" + phase, other.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
+            other.SendMessage("OnTrigger" + phase, target.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
         }
 
         void FixedUpdate()
         {
-            Touching.RemoveAll(t => t == null || !t.activeInHierarchy);
-            if (GM.Player.PlayerView == null) return;
-            foreach (var target in Touching.ToArray()) Send(target, GM.Player.PlayerView.gameObject, "Stay");
+            Touching.RemoveAll(t => t.target == null || !t.target.activeInHierarchy || t.other == null || !t.other.activeInHierarchy);
+            foreach (var (target, other) in Touching.ToArray()) Send(target, other, "Stay");
         }
     }
 
@@ -147,8 +149,15 @@ public static class Host
             case "hold": Input.SetKey(Enum.Parse<KeyCode>(parts[1], true), true); EngineLoop.Frame(); break;
             case "release": Input.SetKey(Enum.Parse<KeyCode>(parts[1], true), false); EngineLoop.Frame(); break;
             case "click": Click(parts[1], parts.Skip(2).ToArray()); EngineLoop.Frame(); break;
-            case "touch": Touch(parts[1]); EngineLoop.Frame(); break;
-            case "leave": Touch(parts[1], "Exit"); EngineLoop.Frame(); break;
+            case "touch": Touch(parts[1], "Enter", parts.Length > 2 ? parts[2] : null); EngineLoop.Frame(); break;
+            case "leave": Touch(parts[1], "Exit", parts.Length > 2 ? parts[2] : null); EngineLoop.Frame(); break;
+            case "state":
+                var state = ScriptableObject.CreateInstance<ActionStateMachine>();
+                state.characterType = CharacterType.PLAYER;
+                state.characterAction = Enum.Parse<CharacterAction>(parts[1], true);
+                state.OnStateEnter(GM.Player.PlayerView.AnimationViewComponent.Animator, default(AnimatorStateInfo), 0);
+                EngineLoop.Frame();
+                break;
             case "anim": GM.Player.PlayerView.gameObject.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null); EngineLoop.Frame(); break;
             case "frames": EngineLoop.Frames(int.Parse(parts[1])); break;
             default: Console.WriteLine("unknown command: " + parts[0]); break;
