@@ -1,5 +1,6 @@
 // The host example: it does Unity's part for the game's scripts and no more. It loads the Start scene,
-// whose one object carries StartGame, runs the frame loop, and reads commands from stdin, each a thing
+// whose one object carries StartGame (or the scene its argument names: Debug holds the DebugHelper with the
+// DebugProfile asset), runs the frame loop, and reads commands from stdin, each a thing
 // Unity would do; after each it prints the screen and dialogs showing and the new log lines.
 //   key <KeyCode>             press a key for one frame (e.g. key Return)
 //   hold <KeyCode> / release <KeyCode>
@@ -28,14 +29,15 @@ public static class Host
     static readonly List<string> s_Log = new List<string>();
 
     /// A fresh engine with the scenes of the build list, the Start scene loaded and `frames` frames run.
-    public static void Boot(string persistentDataPath = null, int frames = 10)
+    public static void Boot(string persistentDataPath = null, int frames = 10, string firstScene = "Start")
     {
         EngineLoop.Reset(persistentDataPath);
         Application.logMessageReceived += (message, stack, type) => s_Log.Add(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
         SceneManager.AddToBuild("Start", () => new GameObject("StartGame").AddComponent<StartGame>());
         SceneManager.AddToBuild("Game", null);
+        SceneManager.AddToBuild("Debug", () => new GameObject("DebugHelper").AddComponent<DebugHelper>().profile = Resources.Load<DebugProfile>("DebugProfile"));
         Prefabs.Fill();
-        SceneManager.LoadScene("Start");
+        SceneManager.LoadScene(firstScene);
         EngineLoop.Frames(frames);
     }
 
@@ -166,7 +168,7 @@ public static class Host
 
     public static int Main(string[] args)
     {
-        Boot(null, 30);
+        Boot(null, 30, args.Length > 0 ? args[0] : "Start");
         Print();
         string line;
         while (!Application.IsQuitRequested && (line = Console.In.ReadLine()) != null)
