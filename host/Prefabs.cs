@@ -19,6 +19,8 @@ public static partial class Prefabs
         player.rightAxeModels = Children(player, "rightAxe", 4);
         player.leftShieldModels = Children(player, "leftShield", 4);
         player.rightShieldModels = Children(player, "rightShield", 4);
+        var box = Resources.Load<GameObject>("BOX");
+        if (box.GetComponent<CollectibleItem>() == null) box.AddComponent<CollectibleItem>();
         FillSaves(); FillCamp(); FillShop(); FillField(); FillAI(); FillStory(); FillSettings();
     }
 

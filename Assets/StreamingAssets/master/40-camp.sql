@@ -6,12 +6,12 @@
 
 -- Items: heal, stamina, two buffs, an immunity, the teleport item; the tattoo reset items (GlobalDefine)
 INSERT INTO MasterItem (Id, Prefab, Name, Icon, HP, Stamina, Gold, BuyPrice, SellPrice, EXP, Description, TypeName, DropSource, DropLocation, AutoConsume, MaxOwn, MaxHPBonus, MaxStaminaBonus, ATK, DEF, BadStatus, EffectDuration, Immune, EffectPrefab, IsTeleport, CanSell, CanEquip) VALUES
- ('ITEM_0001', '', 'ITEMNAME_0001', 'item_potion', 30, 0, 0, 50, 25, 0, 'ITEMDESC_0001', '', '', '', 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1),
- ('ITEM_0002', '', 'ITEMNAME_0002', 'item_tonic', 0, 50, 0, 40, 20, 0, 'ITEMDESC_0002', '', '', '', 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1),
- ('ITEM_0003', '', 'ITEMNAME_0003', 'item_powerelixir', 0, 0, 0, 120, 60, 0, 'ITEMDESC_0003', '', '', '', 0, 5, 0, 0, 20, 0, 0, 60, 0, 0, 0, 1, 1),
- ('ITEM_0004', '', 'ITEMNAME_0004', 'item_guardelixir', 0, 0, 0, 150, 75, 0, 'ITEMDESC_0004', '', '', '', 0, 5, 10, 0, 0, 15, 0, 60, 0, 0, 0, 1, 1),
- ('ITEM_0005', '', 'ITEMNAME_0005', 'item_awakening', 0, 0, 0, 80, 40, 0, 'ITEMDESC_0005', '', '', '', 0, 5, 0, 0, 0, 0, 6, 30, 0, 0, 0, 1, 1),
- ('ITEM_0006', '', 'ITEMNAME_0006', 'item_feather', 0, 0, 0, 200, 100, 0, 'ITEMDESC_0006', '', '', '', 0, 5, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1);
+ ('ITEM_0001', 'Item/item_CollectibleItem', 'ITEMNAME_0001', 'item_potion', 30, 0, 0, 50, 25, 0, 'ITEMDESC_0001', '', '', '', 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1),
+ ('ITEM_0002', 'Item/item_CollectibleItem', 'ITEMNAME_0002', 'item_tonic', 0, 50, 0, 40, 20, 0, 'ITEMDESC_0002', '', '', '', 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1),
+ ('ITEM_0003', 'Item/item_CollectibleItem', 'ITEMNAME_0003', 'item_powerelixir', 0, 0, 0, 120, 60, 0, 'ITEMDESC_0003', '', '', '', 0, 5, 0, 0, 20, 0, 0, 60, 0, 0, 0, 1, 1),
+ ('ITEM_0004', 'Item/item_CollectibleItem', 'ITEMNAME_0004', 'item_guardelixir', 0, 0, 0, 150, 75, 0, 'ITEMDESC_0004', '', '', '', 0, 5, 10, 0, 0, 15, 0, 60, 0, 0, 0, 1, 1),
+ ('ITEM_0005', 'Item/item_CollectibleItem', 'ITEMNAME_0005', 'item_awakening', 0, 0, 0, 80, 40, 0, 'ITEMDESC_0005', '', '', '', 0, 5, 0, 0, 0, 0, 6, 30, 0, 0, 0, 1, 1),
+ ('ITEM_0006', 'Item/item_CollectibleItem', 'ITEMNAME_0006', 'item_feather', 0, 0, 0, 200, 100, 0, 'ITEMDESC_0006', '', '', '', 0, 5, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1);
 INSERT OR IGNORE INTO MasterItem (Id, Prefab, Name, Icon, HP, Stamina, Gold, BuyPrice, SellPrice, EXP, Description, TypeName, DropSource, DropLocation, AutoConsume, MaxOwn, MaxHPBonus, MaxStaminaBonus, ATK, DEF, BadStatus, EffectDuration, Immune, EffectPrefab, IsTeleport, CanSell, CanEquip) VALUES
  ('ITEM_0901', '', 'ITEMNAME_0901', 'item_resettree', 0, 0, 0, 500, 0, 0, 'ITEMDESC_0901', '', '', '', 0, 5, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0),
  ('ITEM_0902', '', 'ITEMNAME_0902', 'item_resetall', 0, 0, 0, 1500, 0, 0, 'ITEMDESC_0902', '', '', '', 0, 5, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
