@@ -3,8 +3,8 @@
 // on the focused slot equips it), the tabs of each tabbed dialog (a button per tab whose click calls the
 // dialog's tab handler; the tattoo trees' tabs name OnTreeClick with the tree's number, which the host
 // clicks), the list binders of the list controllers (no rows: a row's select and click name the dialog's
-// handler with the row's model; but the inventory's items, the storage's lists and the common popup's buttons
-// have rows, as in Prefabs.Shop.cs), the buff rows of the tattoo panel, the world map's local maps, region
+// handler with the row's model; but the inventory's items, the storage's lists, the teleport's villages and the
+// common popup's buttons have rows, as in Prefabs.Shop.cs), the buff rows of the tattoo panel, the world map's local maps, region
 // labels, player icons, world pieces and footer, the tattoo pieces ATB_0001-ATB_0060 the tattoo views load,
 // and the teleport cloud's animator and seat.
 using System.Linq;
@@ -117,7 +117,9 @@ public static partial class Prefabs
             return hint;
         }).ToArray();
 
-        CampBinder(CampDialog<UITeleport>().listButton, "villages");
+        // The teleport's villages: a row per village, Confirm on the focused one (or its click) picks it
+        var teleportList = CampDialog<UITeleport>();
+        ShopRows<UITeleVillageModule>(teleportList.listButton, "villages", m => m.OnClick).controller = teleportList;
 
         // The common popup's buttons: a row per button, Confirm on the focused one calls back with its index
         var popup = CampDialog<UICommonPopup>();

@@ -43,7 +43,7 @@ public static partial class Prefabs
         };
     }
 
-    /// A footer's hint buttons, one of each kind, unless it has them already.
+    /// A footer's hint buttons, one of each kind (hidden until the screen shows them), unless it has them already.
     static void StoryFooter(Footer footer)
     {
         if (footer.footerButtons.Length > 0) return;
@@ -53,6 +53,9 @@ public static partial class Prefabs
             hint.buttonType = type;
             hint.buttonImage = StoryPart<Image>(hint, "icon");
             hint.buttonText = StoryPart<Text>(hint, "label");
+            // Hidden in the prefab: a screen shows the hints it names (ShowFooterButton/ShowFooter), so a hint
+            // it never names never starts (nor listens to language changes without a label id).
+            hint.gameObject.SetActive(false);
             return hint;
         }).ToArray();
     }

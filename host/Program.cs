@@ -12,7 +12,8 @@
 //                             step), or leaves it
 //   state <CharacterAction>   the Animator's part: the player's animator enters the state of that action (its
 //                             state machine behaviour's OnStateEnter), e.g. state KATANA_1
-//   anim <Event> [arg]        the Animator's part: an animation event on the player (e.g. anim AtkEvent ATK_0601)
+//   anim [<id>:]<Event> [arg] the Animator's part: an animation event on the player, or on the object of that id
+//                             or name (e.g. anim AtkEvent ATK_0601, anim TeleportManager:PlayerJumpUp)
 //   frames <N>                run N frames
 //   quit
 using System;
@@ -160,7 +161,11 @@ public static class Host
                 state.OnStateEnter(GM.Player.PlayerView.AnimationViewComponent.Animator, default(AnimatorStateInfo), 0);
                 EngineLoop.Frame();
                 break;
-            case "anim": GM.Player.PlayerView.gameObject.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null); EngineLoop.Frame(); break;
+            case "anim":
+                var target = parts[1].Contains(":") ? Find(parts[1].Substring(0, parts[1].IndexOf(':'))) : GM.Player.PlayerView.gameObject;
+                target.SendMessage(parts[1].Substring(parts[1].IndexOf(':') + 1), parts.Length > 2 ? parts[2] : null);
+                EngineLoop.Frame();
+                break;
             case "frames": EngineLoop.Frames(int.Parse(parts[1])); break;
             default: Console.WriteLine("unknown command: " + parts[0]); break;
         }

@@ -34,3 +34,5 @@ INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, Point
  ('SP_4505', 'map_1100', 'GMK_4505', 16.0, 0.0, 33.0, 0.0, 3),
  ('SP_4510', 'map_1100', 'REG_1100_Village', 60.0, 0.0, 80.0, 0.0, 10);
 INSERT OR IGNORE INTO MasterCommonMessage (Id, JP, EN) VALUES ('ITEMNAME_4501', '金貨袋', 'Gold Bag');
+-- The fourth material's name and description, which 40-camp.sql's messages lack (its row names MATNAME_0004).
+INSERT OR IGNORE INTO MasterCommonMessage (Id, JP, EN) VALUES ('MATNAME_0004', '堅木', 'Hardwood'), ('MATDESC_0004', '硬い木材。', 'A hard timber.');
