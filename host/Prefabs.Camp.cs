@@ -33,9 +33,9 @@ public static partial class Prefabs
         var menu = CampDialog<UICampMenu>();
         menu.lstWeapon = Enumerable.Range(0, 5).Select(i =>
         {
-            var card = CampPart<UIWeaponDataModule>(menu, "weapon" + i).gameObject.AddComponent<WeaponHighlightControl>();
+            var card = Part<UIWeaponDataModule>(menu, "weapon" + i).gameObject.AddComponent<WeaponHighlightControl>();
             card.GetComponent<RectTransform>().anchoredPosition = new Vector2((i - 2) * 200, 0);
-            card.imgHighlight = CampPart<Image>(card, "highlight");
+            card.imgHighlight = Part<Image>(card, "highlight");
             card.equipIcon = new GameObject("equip");
             card.equipIcon.transform.SetParent(card.transform, false);
             return card;
@@ -65,7 +65,7 @@ public static partial class Prefabs
         CampTabs(storage.tabs, storage.OnSelectItemList, storage.OnSelectMaterialList);
         ShopRows<UIItemModule>(storage.listItem, "items", m => m.OnClick, m => m.OnSelect).storageController = storage;
         ShopRows<UIMaterialModule>(storage.listMaterial, "materials", m => m.OnClick).storageController = storage;
-        storage.scrollbars = new[] { CampPart<Scrollbar>(storage, "itemScroll"), CampPart<Scrollbar>(storage, "materialScroll") };
+        storage.scrollbars = new[] { Part<Scrollbar>(storage, "itemScroll"), Part<Scrollbar>(storage, "materialScroll") };
 
         var history = CampDialog<UIHistory>();
         CampTabs(history.tabs, history.OnSelectStoryTab, history.OnSelectItemTab, history.OnSelectWeaponTab, history.OnSelectEnemytab);
@@ -77,43 +77,43 @@ public static partial class Prefabs
         var tattoo = CampDialog<UITattooCamp>();
         CampTabs(tattoo.tabController, null, null, null, null, null, null);   // a tree's tab names OnTreeClick with its number
         CampBinder(tattoo.listAttributeControler, "attributes");
-        tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => CampPart<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
-        tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => CampPart<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
+        tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
+        tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
 
         // World map: eight local maps (the index the map id gives), labels of the regions of map_1100, six world pieces
         var map = CampDialog<UIWorldMap>();
         CampTabs(map.mapTypeTab, map.OnSelectLocalMap, map.OnSelectWorldMap);
         map.arrLocalMapGroup = Enumerable.Range(0, 8).Select(i =>
         {
-            var group = CampPart<CanvasGroup>(map, "localMap" + i);
+            var group = Part<CanvasGroup>(map, "localMap" + i);
             group.GetComponent<RectTransform>().sizeDelta = new Vector2(2000, 2000);
-            CampPart<Image>(group, "image");
+            Part<Image>(group, "image");
             return group.gameObject;
         }).ToArray();
-        map.PlayerIconRect = map.arrLocalMapGroup.Select(g => CampPart<Image>(g.transform, "player").GetComponent<RectTransform>()).ToArray();
+        map.PlayerIconRect = map.arrLocalMapGroup.Select(g => Part<Image>(g.transform, "player").GetComponent<RectTransform>()).ToArray();
         map.allRegionName = map.arrLocalMapGroup.Select((g, i) => new UIWorldMap.AllRegionMap
         {
             localMapId = "local" + i,
             arrRegionLocalMap = (i == 0 ? new[] { "REG_1100_FirstRegion", "REG_1100_Village" } : new string[0]).Select(id =>
             {
-                var label = CampPart<TextMeshProUGUI>(g.transform, id);
+                var label = Part<TextMeshProUGUI>(g.transform, id);
                 label.enabled = false;
                 return new UIWorldMap.RegionMap { regionId = id, txtRegionName = label };
             }).ToArray()
         }).ToArray();
         map.worldMapPices = new[] { "map_1100", "map_9012", "map_9007", "map_5100", "map_3100", "map_5101" }.Select((id, i) =>
         {
-            var piece = CampPart<Image>(map, id).gameObject;
+            var piece = Part<Image>(map, id).gameObject;
             piece.transform.position = new Vector3(i * 100, 0, 0);
             return new UIWorldMap.WorldMapPices { mapId = id, mapPieces = piece };
         }).ToArray();
         map.screenViewRect.sizeDelta = new Vector2(800, 600);
         map.footer.footerButtons = System.Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
         {
-            var hint = CampPart<LayoutElement>(map.footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
+            var hint = Part<LayoutElement>(map.footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
             hint.buttonType = type;
-            hint.buttonImage = CampPart<Image>(hint, "icon");
-            hint.buttonText = CampPart<Text>(hint, "label");
+            hint.buttonImage = Part<Image>(hint, "icon");
+            hint.buttonText = Part<Text>(hint, "label");
             return hint;
         }).ToArray();
 
@@ -136,17 +136,10 @@ public static partial class Prefabs
         return Resources.Load<GameObject>("UI/Dialogs/" + typeof(T).Name).GetComponent<T>();
     }
 
-    static T CampPart<T>(Component owner, string name) where T : Component
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        return child.AddComponent<T>();
-    }
-
     /// A selectable row: a Button with its ButtonMapper, and the given component.
     static T CampButton<T>(Transform parent, string name) where T : Component
     {
-        var mapper = CampPart<ButtonMapper>(parent, name);
+        var mapper = Part<ButtonMapper>(parent, name);
         mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
         return mapper.gameObject.AddComponent<T>();
     }

@@ -80,12 +80,6 @@ public static partial class Prefabs
         return Enumerable.Range(1, count).Select(i => Part<Image>(owner, name + i).gameObject.AddComponent<ItemSettingModule>()).ToList();
     }
 
-    static T Part<T>(Component owner, string name) where T : Component
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        return child.AddComponent<T>();
-    }
 }
 
 /// A Button's persistent call with an Object argument, as Unity serializes it: the target, its method's name and

@@ -21,7 +21,7 @@ public static partial class Prefabs
     {
         var shop = ShopUI<UIShop>("UI/Screens/");
         ShopRows<ItemButtonModule>(shop.lstInputControlMapper, "buttons", m => m.OnClick);
-        ShopFooter(shop.footer);
+        FooterHints(shop.footer);
 
         var buy = ShopUI<UIBuyItem>("UI/Dialogs/");
         ShopRows<ShopItemModule>(buy.listItemCtr, "items", m => m.OnBuyItemClick, m => m.OnBuyItemFocus);
@@ -52,28 +52,21 @@ public static partial class Prefabs
             var smith = ShopUI<UIBlackSmith>("UI/Dialogs/");
             ShopRows<UIWeaponDataModule>(smith.listWeaponCtr, "weapons", m => m.OnEvolutionClick);
             smith.boxEvo.SetActive(false);
-            if (smith.materials.Count == 0) smith.materials = Enumerable.Range(0, 4).Select(i => ShopPart<MaterialItemModule>(smith, "material" + i)).ToList();
+            if (smith.materials.Count == 0) smith.materials = Enumerable.Range(0, 4).Select(i => Part<MaterialItemModule>(smith, "material" + i)).ToList();
 
             var tattoo = ShopUI<UITattooEdit>("UI/Dialogs/");
             ShopTabs(tattoo.tabController.root, 6);
             ShopRows<TattooAttributeModule>(tattoo.attributeControler, "attributes", m => m.OnClick);
             ShopRows<InkModule>(tattoo.inkControler, "inks", m => m.OnClick).uiTattooEdit = tattoo;
             if (tattoo.wpBuffName.Length > 0) return;
-            tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => ShopPart<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
-            tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => ShopPart<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
+            tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
+            tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
         };
     }
 
     static T ShopUI<T>(string folder) where T : Component
     {
         return Resources.Load<GameObject>(folder + typeof(T).Name).GetComponent<T>();
-    }
-
-    static T ShopPart<T>(Component owner, string name) where T : Component
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        return child.AddComponent<T>();
     }
 
     /// The list binder a list controller sits in, bound to the dialog's list of that name, and its hidden row
@@ -87,7 +80,7 @@ public static partial class Prefabs
         list.vertical = true;
         binder = list.gameObject.AddComponent<ObservableListBinder>();
         binder.observableList.member = member;
-        var row = ShopPart<ButtonMapper>(list, member + "Row");
+        var row = Part<ButtonMapper>(list, member + "Row");
         row.normalObjs = row.highlightObjs = new GameObject[0];
         row.button = UIInput.InputEnum.Confirm;
         row.acceptOnFocus = true;
@@ -106,23 +99,11 @@ public static partial class Prefabs
         if (root.GetComponentsInChildren<ButtonMapper>(true).Length > 0) return;
         for (int i = 0; i < count; i++)
         {
-            var mapper = ShopPart<ButtonMapper>(root, "tab" + i);
+            var mapper = Part<ButtonMapper>(root, "tab" + i);
             mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
         }
     }
 
-    static void ShopFooter(Footer footer)
-    {
-        if (footer.footerButtons.Length > 0) return;
-        footer.footerButtons = Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
-        {
-            var hint = ShopPart<LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
-            hint.buttonType = type;
-            hint.buttonImage = ShopPart<Image>(hint, "icon");
-            hint.buttonText = ShopPart<Text>(hint, "label");
-            return hint;
-        }).ToArray();
-    }
 }
 
 /// The Select entry of a prefab's EventTrigger (Unity's component): selecting the object calls what it names.

@@ -14,7 +14,7 @@ public static partial class Prefabs
         var npc = Resources.Load<GameObject>("Character/NPC/cn_NpcView/cn_NpcView").GetComponent<NpcView>();
         npc.tag = Tags.NPC;
         Components(npc, typeof(TransformViewComponent), typeof(AnimationViewComponent));
-        if (npc.transform.Find(GameEventController.HEAD_TRANS_NAME) == null) StoryPart<Transform>(npc, GameEventController.HEAD_TRANS_NAME);
+        if (npc.transform.Find(GameEventController.HEAD_TRANS_NAME) == null) Part<Transform>(npc, GameEventController.HEAD_TRANS_NAME);
 
         var cutScene = Resources.Load<GameObject>("UI/Dialogs/UICutScene").GetComponent<UICutScene>();
         if (cutScene.image.GetComponent<Image>() == null) cutScene.image.AddComponent<Image>();
@@ -24,7 +24,7 @@ public static partial class Prefabs
         if (nameEntry.tabController.root.childCount == 0)
             foreach (var tab in new[] { "English", "Hiragana", "Katakana" })
             {
-                var mapper = StoryPart<ButtonMapper>(nameEntry.tabController.root, tab);
+                var mapper = Part<ButtonMapper>(nameEntry.tabController.root, tab);
                 mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
             }
         StoryFooter(nameEntry.footer);
@@ -49,21 +49,14 @@ public static partial class Prefabs
         if (footer.footerButtons.Length > 0) return;
         footer.footerButtons = Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
         {
-            var hint = StoryPart<LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
+            var hint = Part<LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
             hint.buttonType = type;
-            hint.buttonImage = StoryPart<Image>(hint, "icon");
-            hint.buttonText = StoryPart<Text>(hint, "label");
+            hint.buttonImage = Part<Image>(hint, "icon");
+            hint.buttonText = Part<Text>(hint, "label");
             // Hidden in the prefab: a screen shows the hints it names (ShowFooterButton/ShowFooter), so a hint
             // it never names never starts (nor listens to language changes without a label id).
             hint.gameObject.SetActive(false);
             return hint;
         }).ToArray();
-    }
-
-    static T StoryPart<T>(Component owner, string name) where T : Component
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
     }
 }

@@ -39,6 +39,14 @@ public static partial class Prefabs
         view.ViewComponents = view.GetComponents<BaseViewComponent>().ToList();
     }
 
+    /// A named child part of a prefab with its component (a Transform: the child itself).
+    static T Part<T>(Component owner, string name) where T : Component
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(owner.transform, false);
+        return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
+    }
+
     /// Blank child objects under a prefab, e.g. one per weapon level.
     static GameObject[] Children(Component owner, string name, int count)
     {
