@@ -59,21 +59,6 @@ public static partial class Prefabs
         credit.imageEN.texture = new MovieTexture();
         credit.imageJP.texture = new MovieTexture();
     }
-
-    /// One hint button of each kind, unless the footer has its buttons already.
-    static void FooterHints(Footer footer)
-    {
-        if (footer.footerButtons.Length > 0) return;
-        footer.footerButtons = Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
-        {
-            var hint = Part<LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
-            hint.buttonType = type;
-            hint.buttonImage = Part<Image>(hint, "icon");
-            hint.buttonText = Part<Text>(hint, "label");
-            return hint;
-        }).ToArray();
-    }
-
     /// The tick rows of one setting's choices.
     static List<ItemSettingModule> Rows(Component owner, string name, int count)
     {

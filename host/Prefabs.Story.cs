@@ -27,7 +27,7 @@ public static partial class Prefabs
                 var mapper = Part<ButtonMapper>(nameEntry.tabController.root, tab);
                 mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
             }
-        StoryFooter(nameEntry.footer);
+        FooterHints(nameEntry.footer, true);
         // Most tutorial dialogs read the key bindings (GM.Controller) as they are made, so their prefabs are
         // filled once the game runs (the Game scene loads).
         SceneManager.sceneLoaded += (scene, mode) =>
@@ -35,28 +35,11 @@ public static partial class Prefabs
             if (scene.name != "Game") return;
             foreach (var type in new[] { typeof(UITutBasicControl), typeof(UITutorialBasic), typeof(UITutorialChangeWeapon), typeof(UITutorialItem),
                 typeof(UICustomTutorial), typeof(UITutorialWeapon), typeof(UITutorialTattoo3) })
-                StoryFooter((Footer)type.GetField("footer").GetValue(Resources.Load<GameObject>("UI/Dialogs/" + type.Name).GetComponent(type)));
+                FooterHints((Footer)type.GetField("footer").GetValue(Resources.Load<GameObject>("UI/Dialogs/" + type.Name).GetComponent(type)), true);
             // The blacksmith's weapon tutorial: a localized picture and four localized texts.
             var weapon = Resources.Load<GameObject>("UI/Dialogs/UITutorialWeapon").GetComponent<UITutorialWeapon>();
             if (weapon.imageTut.GetComponent<Image>() == null) weapon.imageTut.gameObject.AddComponent<Image>();
             foreach (var text in new[] { weapon.textTut1, weapon.textTut2, weapon.textTut3, weapon.textTut4 }) text.target = text.gameObject;
         };
-    }
-
-    /// A footer's hint buttons, one of each kind (hidden until the screen shows them), unless it has them already.
-    static void StoryFooter(Footer footer)
-    {
-        if (footer.footerButtons.Length > 0) return;
-        footer.footerButtons = Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
-        {
-            var hint = Part<LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
-            hint.buttonType = type;
-            hint.buttonImage = Part<Image>(hint, "icon");
-            hint.buttonText = Part<Text>(hint, "label");
-            // Hidden in the prefab: a screen shows the hints it names (ShowFooterButton/ShowFooter), so a hint
-            // it never names never starts (nor listens to language changes without a label id).
-            hint.gameObject.SetActive(false);
-            return hint;
-        }).ToArray();
     }
 }

@@ -47,6 +47,23 @@ public static partial class Prefabs
         return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
     }
 
+    /// A footer's hint buttons, one of each kind, unless it has them already. Hidden ones wait until their
+    /// screen shows the hints it names (ShowFooterButton/ShowFooter), so a hint it never names never starts
+    /// (nor listens to language changes without a label id).
+    static void FooterHints(Footer footer, bool hidden = false)
+    {
+        if (footer.footerButtons.Length > 0) return;
+        footer.footerButtons = System.Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
+        {
+            var hint = Part<UnityEngine.UI.LayoutElement>(footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
+            hint.buttonType = type;
+            hint.buttonImage = Part<UnityEngine.UI.Image>(hint, "icon");
+            hint.buttonText = Part<UnityEngine.UI.Text>(hint, "label");
+            if (hidden) hint.gameObject.SetActive(false);
+            return hint;
+        }).ToArray();
+    }
+
     /// Blank child objects under a prefab, e.g. one per weapon level.
     static GameObject[] Children(Component owner, string name, int count)
     {

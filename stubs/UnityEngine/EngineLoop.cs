@@ -22,8 +22,6 @@ namespace UnityEngine
         internal static bool CreatingAsset;
         internal static bool InFrame;
 
-        public static int FrameCount { get { return Time.frameCount; } }
-
         /// Clears every object, scene and time value and reloads the scripts' static state, as a new start of the player does.
         public static void Reset(string persistentDataPath = null)
         {
