@@ -35,9 +35,15 @@ public static class Host
         EngineLoop.Reset(persistentDataPath);
         Application.logMessageReceived += (message, stack, type) => s_Log.Add(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
         SceneManager.AddToBuild("Start", () => new GameObject("StartGame").AddComponent<StartGame>());
-        SceneManager.AddToBuild("Game", null);
+        // The Game scene's main camera with its ProCamera2D rig: the map objects measure their distance to it
+        // (BaseObjectView.IsEnableCamera) and hits place effects toward it.
+        SceneManager.AddToBuild("Game", () =>
+        {
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam.AddComponent<Camera>();
+            cam.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+        });
         SceneManager.AddToBuild("Debug", () => new GameObject("DebugHelper").AddComponent<DebugHelper>().profile = Resources.Load<DebugProfile>("DebugProfile"));
-        Prefabs.Fill();
         SceneManager.LoadScene(firstScene);
         EngineLoop.Frames(frames);
     }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.EventSystems: UIBehaviour, the EventSystem's selection (SetSelectedGameObject
 // really calls the deselect and select handlers), the event data classes, the handler interfaces and
-// ExecuteEvents, by which a host or test sends pointer, submit or move events. No input modules or
+// ExecuteEvents, by which a host or test sends pointer, submit or move events; EventTrigger's Select entry. No input modules or
 // raycasts: nothing is under the pointer.
 using System;
 using System.Collections.Generic;
@@ -214,5 +214,13 @@ namespace UnityEngine.EventSystems
                 if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
             return null;
         }
+    }
+
+    /// The Select entry of a prefab's EventTrigger (Unity's component): selecting the object calls what it names.
+    public class SelectTrigger : MonoBehaviour, ISelectHandler
+    {
+        public UnityEngine.Events.UnityEvent onSelect = new UnityEngine.Events.UnityEvent();
+
+        public void OnSelect(BaseEventData eventData) { onSelect.Invoke(); }
     }
 }

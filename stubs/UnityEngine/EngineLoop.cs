@@ -22,7 +22,8 @@ namespace UnityEngine
         internal static bool CreatingAsset;
         internal static bool InFrame;
 
-        /// Clears every object, scene and time value and reloads the scripts' static state, as a new start of the player does.
+        /// Clears every object, scene and time value and reloads the scripts' static state, as a new start of the player
+        /// does, then runs the methods marked [RuntimeInitializeOnLoadMethod].
         public static void Reset(string persistentDataPath = null)
         {
             Broadcast("OnApplicationQuit");
@@ -36,6 +37,8 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Reload();
+            foreach (var m in typeof(EngineLoop).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+                if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute))) m.Invoke(null, null);
         }
 
         /// Unity reloads the scripts' domain at each start: static fields return to their first values

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent listener lists (own plain code).
+// Stand-in for UnityEngine.Events: UnityAction delegates, UnityEvent listener lists and a button's persistent
+// call with an argument (own plain code).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -30,5 +31,16 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) { m_Listeners.Remove(call); }
         public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (var l in m_Listeners.ToArray()) l(arg0); }
+    }
+
+    /// A Button's persistent call with an Object argument, as Unity serializes it: the target, its method's name and
+    /// the argument (an object of the prefab); the click calls the method with it.
+    public class ArgumentCall : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string method;
+        public UnityEngine.Object argument;
+
+        public void Call() { target.GetType().GetMethod(method).Invoke(target, new object[] { argument }); }
     }
 }

@@ -1,13 +1,14 @@
-// The host's part of the prefabs: prefabs are engine assets that are not here, so Resources gives blank
-// placeholders; where the game's code needs the child objects or components a prefab would hold, they are
-// given here (one part per area of the game, in Prefabs.<Area>.cs).
+// The game's prefab parts: the prefab assets are not here, so Resources gives blank placeholders; where the
+// game's code needs the child objects or components a prefab would hold, they are given here (one part per
+// area of the game, in Prefabs.<Area>.cs), when the engine starts.
 using System.Linq;
 using UnityEngine;
 
 public static partial class Prefabs
 {
     /// Fills the placeholder assets (Resources keeps them for the run) before the game instantiates them.
-    public static void Fill()
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void Fill()
     {
         var player = Resources.Load<GameObject>("Character/Player/cp_PlayerView/cp_PlayerView").GetComponent<PlayerView>();
         Components(player, typeof(TransformViewComponent), typeof(AnimationViewComponent), typeof(RigidBodyViewComponent), typeof(AnimEventViewComponent), typeof(CharacterViewComponent));

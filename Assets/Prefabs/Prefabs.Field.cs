@@ -1,23 +1,12 @@
 // The field's part of the prefabs: the enemy and its group, the map objects (gimmick, exits, zones, sound and
 // region points), the attack zones, and the hit-stop curves the TimeManager prefab holds.
 using BehaviorDesigner.Runtime;
-using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static partial class Prefabs
 {
     static partial void FillField()
     {
-        // The Game scene's main camera with its ProCamera2D rig (the scene asset is not here): the map objects
-        // measure their distance to it (BaseObjectView.IsEnableCamera) and hits place effects toward it.
-        SceneManager.AddToBuild("Game", () =>
-        {
-            var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-            cam.AddComponent<Camera>();
-            cam.AddComponent<ProCamera2D>();
-        });
-
         var player = Resources.Load<GameObject>("Character/Player/cp_PlayerView/cp_PlayerView");
         player.tag = Tags.PLAYER;
         if (player.GetComponent<Rigidbody>() == null) player.AddComponent<Rigidbody>();

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Prefabs
@@ -65,15 +66,4 @@ public static partial class Prefabs
         return Enumerable.Range(1, count).Select(i => Part<Image>(owner, name + i).gameObject.AddComponent<ItemSettingModule>()).ToList();
     }
 
-}
-
-/// A Button's persistent call with an Object argument, as Unity serializes it: the target, its method's name and
-/// the argument (an object of the prefab); the click calls the method with it.
-public class ArgumentCall : MonoBehaviour
-{
-    public MonoBehaviour target;
-    public string method;
-    public UnityEngine.Object argument;
-
-    public void Call() { target.GetType().GetMethod(method).Invoke(target, new object[] { argument }); }
 }

@@ -105,11 +105,3 @@ public static partial class Prefabs
     }
 
 }
-
-/// The Select entry of a prefab's EventTrigger (Unity's component): selecting the object calls what it names.
-public class SelectTrigger : MonoBehaviour, ISelectHandler
-{
-    public Button.ButtonClickedEvent onSelect = new Button.ButtonClickedEvent();
-
-    public void OnSelect(BaseEventData eventData) { onSelect.Invoke(); }
-}
