@@ -217,12 +217,13 @@ namespace UnityEngine
             }
         }
 
-        static void CollectBehaviours(GameObject go, List<MonoBehaviour> list)
+        /// The behaviours of the object whose activity changed and of its children that are active themselves.
+        static void CollectBehaviours(GameObject go, List<MonoBehaviour> list, bool root = true)
         {
             if (go != go.transform.gameObject) return;
-            if (!go.m_ActiveSelf) return;
+            if (!root && !go.m_ActiveSelf) return;
             list.AddRange(go.m_Components.OfType<MonoBehaviour>());
-            foreach (var child in go.transform.m_Children.ToArray()) CollectBehaviours(child.gameObject, list);
+            foreach (var child in go.transform.m_Children.ToArray()) CollectBehaviours(child.gameObject, list, false);
         }
 
         internal static void EnabledChanged(Behaviour b, bool enabled)

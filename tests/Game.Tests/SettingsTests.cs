@@ -98,7 +98,17 @@ public class SettingsTests : GameTest
         Assert.False(title.spineObjs[0].activeSelf);
         Assert.True(((MovieTexture)UIMan.Instance.GetHandler<UICredit>().imageEN.texture).isPlaying);
 
+        // Closed after 50 s (frames of a third of a second at most) and opened again: the hidden credits' timeline stops.
+        EngineLoop.Frames(150, 1f);
+        Host.TakeLog();
+        Press(KeyCode.Escape, 3);
+        Assert.False(UIMan.Instance.IsShowingDialog<UICredit>());
+        Host.Click("Credit");
+        EngineLoop.Frames(180, 1f);
+        Assert.True(UIMan.Instance.IsShowingDialog<UICredit>());
+        Assert.DoesNotContain(Host.TakeLog(), l => l.Contains("GOKEN"));
         EngineLoop.Frames(330, 1f);
+        Assert.Single(Host.TakeLog(), l => l.Contains("GOKEN"));
         Assert.False(UIMan.Instance.IsShowingDialog<UICredit>());
         Assert.True(title.spineObjs[0].activeSelf);
         Assert.Same(title, UIMan.Instance.CurrentScreen);
