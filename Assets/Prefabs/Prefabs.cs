@@ -20,6 +20,10 @@ public static partial class Prefabs
         player.rightAxeModels = Children(player, "rightAxe", 4);
         player.leftShieldModels = Children(player, "leftShield", 4);
         player.rightShieldModels = Children(player, "rightShield", 4);
+        // The speed blend over the ground timer (0 to 1 in a second held, falling twice as fast when let go): a walk
+        // up to 0.25, a run at 1, at rest at 0.
+        player.curve_groundSpeedUp = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        player.curve_groundSpeedDown = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         var box = Resources.Load<GameObject>("BOX");
         if (box.GetComponent<CollectibleItem>() == null) box.AddComponent<CollectibleItem>();
         FillSaves(); FillCamp(); FillShop(); FillField(); FillAI(); FillStory(); FillSettings();

@@ -120,14 +120,19 @@ public class FieldTests : GameTest
     public void J26_MoveRollAndStamina()
     {
         Field();
-        var start = Player.transform.position;
+        // Held over a second, the player runs (6 m/s: more than 1 m in 10 physics steps); let go, it comes to rest.
         Input.SetKey(KeyCode.W, true);
-        EngineLoop.Frames(30);
+        EngineLoop.Frames(80);
+        float z = Player.transform.position.z;
+        EngineLoop.Frames(10);
+        Assert.True(Player.transform.position.z > z + 1f);
         Input.SetKey(KeyCode.W, false);
-        Assert.True(Player.transform.position.z > start.z + 0.2f);
+        EngineLoop.Frames(60);
+        z = Player.transform.position.z;
+        EngineLoop.Frames(30);
+        Assert.Equal(z, Player.transform.position.z);
 
         // Space queues a roll (enough stamina): the Animator is told to dash; entering ROLL costs 10 stamina.
-        EngineLoop.Frames(60);
         float full = Stats.Stamina;
         Press(KeyCode.Space);
         Assert.True(Player.AnimationViewComponent.GetBool(AnimatorParameter.DASH1));
