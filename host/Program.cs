@@ -13,7 +13,8 @@
 //   state <CharacterAction>   the Animator's part: the player's animator enters the state of that action (its
 //                             state machine behaviour's OnStateEnter), e.g. state KATANA_1
 //   anim [<id>:]<Event> [arg] the Animator's part: an animation event on the player, or on the object of that id
-//                             or name (e.g. anim AtkEvent ATK_0601, anim TeleportManager:PlayerJumpUp)
+//                             or name, its argument of the receiver's type (e.g. anim AtkEvent ATK_0601, anim WeaponShow 4,
+//                             anim TeleportManager:PlayerJumpUp)
 //   frames <N>                run N frames
 //   quit
 using System;
@@ -169,7 +170,11 @@ public static class Host
                 break;
             case "anim":
                 var target = parts[1].Contains(":") ? Find(parts[1].Substring(0, parts[1].IndexOf(':'))) : GM.Player.PlayerView.gameObject;
-                target.SendMessage(parts[1].Substring(parts[1].IndexOf(':') + 1), parts.Length > 2 ? parts[2] : null);
+                string message = parts[1].Substring(parts[1].IndexOf(':') + 1);
+                // The event's argument takes the type of its receiver's parameter (a string, an int or a float).
+                var receiver = target.GetComponents<MonoBehaviour>().SelectMany(m => m.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+                    .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == 1);
+                target.SendMessage(message, parts.Length > 2 ? Convert(parts[2], receiver?.GetParameters()[0].ParameterType ?? typeof(string)) : null);
                 EngineLoop.Frame();
                 break;
             case "frames": EngineLoop.Frames(int.Parse(parts[1])); break;
