@@ -343,7 +343,9 @@ public class CombatManager : MonoBehaviour, IManager<CombatManager>
         target.RigidbodyViewComponent.Force(backDirection, knockForce - knockBackObj.Endurance, ForceMode.VelocityChange);
         // The push lasts FORCE_TIME (0.1 s) before the force is stopped and IsBacking is cleared.
         yield return new WaitForSeconds(FORCE_TIME);
-        target.RigidbodyViewComponent.StopForce();
+        // A dying enemy hit again may be destroyed during the push.
+        if (target != null)
+            target.RigidbodyViewComponent.StopForce();
         knockBackObj.IsBacking = false;
     }
 
