@@ -120,12 +120,13 @@ public class FieldTests : GameTest
     public void J26_MoveRollAndStamina()
     {
         Field();
-        // Held over a second, the player runs (6 m/s: more than 1 m in 10 physics steps); let go, it comes to rest.
+        // Held over a second, the player runs (6 m/s: 1 m in 10 frames, where a walk makes 0.42 at most); let go, it
+        // comes to rest.
         Input.SetKey(KeyCode.W, true);
         EngineLoop.Frames(80);
         float z = Player.transform.position.z;
         EngineLoop.Frames(10);
-        Assert.True(Player.transform.position.z > z + 1f);
+        Assert.True(Player.transform.position.z > z + 0.9f);
         Input.SetKey(KeyCode.W, false);
         EngineLoop.Frames(60);
         z = Player.transform.position.z;
