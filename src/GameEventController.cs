@@ -1457,8 +1457,9 @@ public class GameEventController : MonoBehaviour
 
 	//camp dialog
 	/// <summary>
-	/// Shows the stamp card as the shop's current dialog. Unless just checking, the card is stamped
-	/// first, and a full card gives the inn's next reward and starts a new card once it is shown.
+	/// Just checking shows the stamp card as the shop's current dialog. Otherwise the card is
+	/// stamped for a stay already paid, whose payment has closed the shop, so nothing is shown; a
+	/// full card gives the inn's next reward and starts a new card.
 	/// </summary>
 	public void Inn_CheckStampCard(bool isJustChecking = false)
 	{
@@ -1466,17 +1467,17 @@ public class GameEventController : MonoBehaviour
 		if (!isJustChecking)
 		{
 			GM.Service<ShopService>().AddNewStamp();
+			if (GM.Service<ShopService>().CheckEnoughStamp())
+			{
+				GM.Service<ShopService>().RewardPlayer(shop.InnID);
+				GM.Service<ShopService>().ResetUserStampData();
+			}
+			return;
 		}
 
 		shop.CurrentScreen = typeof(UIStamp);
 		shop.ShowButtonMenu(false);
 		ObreBex.UIMan.Instance.ShowDialog<UIStamp>(isJustChecking);
-
-		if (!isJustChecking && GM.Service<ShopService>().CheckEnoughStamp())
-		{
-			GM.Service<ShopService>().RewardPlayer(shop.InnID);
-			GM.Service<ShopService>().ResetUserStampData();
-		}
 	}
 
 	public void AllowBackUIHandle(bool block)

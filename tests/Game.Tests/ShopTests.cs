@@ -509,14 +509,14 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void TheBestRoomNeedsItsGoldAndGivesBuffsAndImmunities()
+    public void TheBestRoomNeedsItsGoldStampsOnlyAPaidStayAndGivesBuffsAndImmunities()
     {
         Start(150);
         var immune = new List<PlayerStatus>();
         GM.Player.OnAddImmune += (status, icon, life, remain) => immune.Add(status);
         Stay(2);
         Assert.Equal("I am afraid you do not have enough gold.", shop.NPCTalk);
-        Assert.Equal(150, Gold);
+        Assert.Equal((150, "---"), (Gold, Card()));
         Assert.IsType<UIShop>(UIMan.Instance.CurrentScreen);
         Assert.Equal(0, GM.Player.GetItemBuff(TattooType.HP));
         Back();
@@ -526,7 +526,7 @@ public class ShopTests : GameTest
 
         SetGold(300);
         Stay(2);
-        Assert.Equal(100, Gold);
+        Assert.Equal((100, 1), (Gold, Card().Count(c => c == 'x')));
         Assert.Equal(20, GM.Player.GetItemBuff(TattooType.HP));
         Assert.Equal(20, GM.Player.GetItemBuff(TattooType.STAMINA));
         Assert.Equal(new[] { PlayerStatus.SLEEP, PlayerStatus.CURSE, PlayerStatus.PARALYSIS }, immune);
