@@ -111,7 +111,7 @@ public static class Host
     }
 
     /// What the physics engine sends while a trigger and another collider (the player's, unless named) meet:
-    /// Enter, Stay each physics step, Exit; both sides get the other's collider.
+    /// Enter, Stay each physics step (until the trigger's collider is disabled), Exit; both sides get the other's collider.
     public static void Touch(string id, string phase = "Enter", string otherId = null)
     {
         var target = Find(id);
@@ -136,7 +136,8 @@ public static class Host
 
         void FixedUpdate()
         {
-            Touching.RemoveAll(t => t.target == null || !t.target.activeInHierarchy || t.other == null || !t.other.activeInHierarchy);
+            Touching.RemoveAll(t => t.target == null || !t.target.activeInHierarchy || t.other == null || !t.other.activeInHierarchy
+                || t.target.GetComponent<Collider>() is Collider c && !c.enabled);
             foreach (var (target, other) in Touching.ToArray()) Send(target, other, "Stay");
         }
     }

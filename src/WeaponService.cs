@@ -72,20 +72,13 @@ public class WeaponService
         return weaponLevelCrud.GetListAll();
     }
 
-    /// <summary>
-    /// Gives the player every weapon at level 1 with no experience, resetting the ones already owned.
-    /// </summary>
     public void InitData()
     {
-        foreach (MasterWeapon mw in GetAllWeapon())
-        {
-            userWeaponCrud.InsertOrUpdate(new UserWeapon() { Id = mw.Id, Level = 1, EXP_Current = 0 });
-        }
     }
 
     /// <summary>
-    /// FindOne tests whether any user weapon exists yet; when none does, InitData gives them first.
-    /// The result comes from Find and is null for an id the master table does not have.
+    /// FindOne is used only to test whether any user weapon exists yet, and InitData has no body,
+    /// so the result always comes from Find and may be null.
     /// </summary>
     public UserWeapon GetUserWeapon(string id)
     {
@@ -129,7 +122,7 @@ public class WeaponService
 
     /// <summary>
     /// Adds one kill's experience to the weapon. Weapons at level 4 gain nothing, and so does a kill
-    /// made before any weapon was used (no weapon id).
+    /// made before any weapon was used (no weapon id) or with a weapon the player does not own.
     /// </summary>
     public void UpWeaponExp(string id)
     {

@@ -1,5 +1,5 @@
-// The field's part of the prefabs: the enemy and its group, the map objects (gimmick, exits, zones, sound and
-// region points), the attack zones, and the hit-stop curves the TimeManager prefab holds.
+// The field's part of the prefabs: the enemy and its group, the map objects (gimmick, climbing wall, exits, zones,
+// sound and region points), the attack zones, and the hit-stop curves the TimeManager prefab holds.
 using BehaviorDesigner.Runtime;
 using UnityEngine;
 
@@ -44,6 +44,24 @@ public static partial class Prefabs
         gimmick.tag = Tags.GIMMICK;
         Components(gimmick, typeof(AnimationViewComponent));
         gimmick.ui.SetActive(false);
+        // The climbing wall: a gimmick holding the mount point, which takes the player from the wall's foot up to its
+        // top, then down beyond it.
+        var wall = View<GimmickView>("Gimmick/gm_ClimbWall/gm_ClimbWall");
+        wall.tag = Tags.GIMMICK;
+        Components(wall, typeof(AnimationViewComponent));
+        if (wall.GetComponent<GimmickMountPoint>() == null)
+        {
+            var mount = wall.gameObject.AddComponent<GimmickMountPoint>();
+            mount.ui = Children(wall, "ui", 1)[0];
+            mount.ui.SetActive(false);
+            mount.mountDirection = 1;
+            mount.mountPoint = Part<Transform>(wall, "foot");
+            mount.mountPoint.localPosition = new Vector3(0, 0, -1);
+            mount.target = Part<Transform>(wall, "top");
+            mount.target.localPosition = new Vector3(0, 3, 0);
+            mount.detachTarget = Part<Transform>(wall, "beyond");
+            mount.detachTarget.localPosition = new Vector3(0, 0, 1.5f);
+        }
         var exit = View<MapJumpView>("Gimmick/gm_MapJump/gm_MapJump");
         if (exit.ui == null) exit.ui = Children(exit, "ui", 1)[0];
         exit.ui.SetActive(false);

@@ -61,6 +61,17 @@ public class CampTests : GameTest
     public void J10_AWeaponGoesToEitherHandAndTakingTheOtherHandsWeaponSwapsThem()
     {
         NewGame();
+        var weapons = GM.Service<WeaponService>();
+        Assert.Equal(new[] { "WEA_0001" }, weapons.GetAllUserWeapon().Select(w => w.Id));   // the opening's katana
+        // The great sword from its treasure chest, opened with Interaction; its script tells of it.
+        GM.Player.PlayerView.TransformViewComponent.Agent.Warp(new Vector3(4, 0, 32));
+        EngineLoop.Frames(70);
+        Host.Touch("GMK_4501");
+        Press(KeyCode.E);
+        Press(KeyCode.Return, 10);
+        Press(KeyCode.Return, 10);
+        Host.Touch("GMK_4501", "Exit");
+        Assert.Equal(new[] { "WEA_0001", "WEA_0002" }, weapons.GetAllUserWeapon().Select(w => w.Id).OrderBy(i => i));
         Press(KeyCode.Escape);
         var menu = Ui<UICampMenu>();
         Click("OnClickWeapon");
@@ -200,10 +211,10 @@ public class CampTests : GameTest
         Assert.Equal(("Wolf Fang", 60, 20), (history.Title, history.BuyPrice, history.SalePrice));
 
         Click("OnSelectWeaponTab");
-        Assert.Equal(5, history.weapons.Count(w => w.Id != ""));  // level 1 of each weapon owned
-        Assert.Equal(15, history.weapons.Count(w => w.Name == "???"));
-        history.OnSelectButton(history.weapons.First(w => w.Id == "WPL_0201"));
-        Assert.Equal(("Great Sword", 8, 2, true, false, "WEA_0002_BG"), (history.Title, history.ATK, history.DEF, history.Star1, history.Star2, history.BGWeapon));
+        Assert.Equal(1, history.weapons.Count(w => w.Id != ""));  // level 1 of the one weapon owned, the katana
+        Assert.Equal(19, history.weapons.Count(w => w.Name == "???"));
+        history.OnSelectButton(history.weapons.First(w => w.Id == "WPL_0101"));
+        Assert.Equal(("Katana", 5, 1, true, false, "WEA_0001_BG"), (history.Title, history.ATK, history.DEF, history.Star1, history.Star2, history.BGWeapon));
 
         Click("OnSelectEnemytab");
         var entry = history.enemies.First(e => e.Id == "EBT_0601");

@@ -337,6 +337,18 @@ public class FieldTests : GameTest
         Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.SLEEP));
         GM.Player.AddBadStatus("BAD_0602");
         Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.SLEEP));
+
+        // The wolf's claw paralyses through its attack zone, the sleep immunity notwithstanding; the antiparalytic
+        // wards it off.
+        var wolf = Enemy("EBT_0602");
+        for (int i = 0; i < 2; i++)
+        {
+            EngineLoop.Frames(300);
+            wolf.ViewComponent<AnimEventViewComponent>().AtkEvent("ATK_0605");
+            Touch(wolf.GetComponentsInChildren<AttackViewComponent>().Last(), Player);
+            Assert.Equal(i == 0, GM.Player.IsGettingBadStatus(PlayerStatus.PARALYSIS));
+            GM.Player.UseItem(GlobalDefine.ITEM_PARALYSIS);
+        }
         Errors();
     }
 
@@ -881,22 +893,22 @@ public class FieldTests : GameTest
         Touch(Swing("ATK_0601"), pot);
         Assert.Equal(2, pot.Model.Durability);
 
-        // Climbing a wall needs the twin axe in hand: refused with a message first, then climbed once equipped.
-        Player.TransformViewComponent.Agent.Warp(new Vector3(20, 0, 32));
-        var wall = new GameObject("wall").AddComponent<GimmickMountPoint>();
-        wall.ui = new GameObject("ui");
-        wall.mountDirection = 1;
-        wall.mountPoint = new GameObject("mount").transform;
-        wall.mountPoint.position = Player.transform.position;
-        wall.target = new GameObject("top").transform;
-        wall.target.position = Player.transform.position + new Vector3(0, 0, 3);
-        wall.detachTarget = new GameObject("off").transform;
-        wall.detachTarget.position = Player.transform.position + new Vector3(0, 0, 4);
+        // The wall north-east of the start needs the twin axes: refused with a message without them; once their
+        // treasure chest has given them and they are held, climbed.
+        Player.TransformViewComponent.Agent.Warp(new Vector3(14, 0, 27));
         EngineLoop.Frames(70);
-        Assert.NotNull(GM.Service<WeaponService>().GetUserWeapon("WEA_0004"));
+        var wall = GM.Objects.GetView<GimmickView>("GMK_0604").GetComponent<GimmickMountPoint>();
         Pressing(KeyCode.E, () => Touch(wall, Player, "OnTriggerStay"));
         Assert.Equal(PlayerActionState.NORMAL, Player.ActionState);
+        Assert.True(UIManExt.IsWaitingForCloseDialogue);
         CloseTalk();
+        var chest = GM.Objects.GetView<GimmickView>("GMK_4503");
+        Player.TransformViewComponent.Agent.Warp(chest.transform.position);
+        EngineLoop.Frames(70);
+        Pressing(KeyCode.E, () => Touch(chest, Player, "OnTriggerStay"));
+        CloseTalk();
+        Assert.NotNull(GM.Service<WeaponService>().GetUserWeapon("WEA_0004"));
+        Player.TransformViewComponent.Agent.Warp(new Vector3(14, 0, 27));
         EngineLoop.Frames(70);
         GM.Player.RightWeapon = WeaponType.TwinAxe;
         Pressing(KeyCode.E, () => Touch(wall, Player, "OnTriggerStay"));

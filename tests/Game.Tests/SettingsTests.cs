@@ -325,12 +325,5 @@ public class SettingsTests : GameTest
         Assert.Equal("LV_003", info.Level);
         Assert.Equal(100, info.HP);
         Assert.InRange(info.Stamina, 45f, 60f);
-
-        UIMan.Instance.ShowDialog<UICheat>();
-        EngineLoop.Frames(2);
-        Host.Click("UnlockAllWP");
-        var weapons = GM.Service<WeaponService>();
-        Assert.Equal(weapons.GetAllWeapon().Select(w => w.Id), weapons.GetAllUserWeapon().Select(w => w.Id));
-        Assert.All(weapons.GetAllUserWeapon(), w => Assert.Equal(1, w.Level));
     }
 }

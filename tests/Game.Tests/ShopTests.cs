@@ -130,7 +130,7 @@ public class ShopTests : GameTest
         Rows<ItemButtonModule>(shop.lstInputControlMapper)[0].OnClick();
         EngineLoop.Frames(5);
         var buy = UIMan.Instance.GetHandler<UIBuyItem>();
-        Assert.Equal(new[] { "ITEM_0501", "ITEM_0502" }, buy.items.Select(i => i.Id));
+        Assert.Equal(new[] { "ITEM_0501", "ITEM_0502", "ITEM_0607", "ITEM_0608", "ITEM_0609" }, buy.items.Select(i => i.Id));
 
         var row = Rows<ShopItemModule>(buy.listItemCtr)[0];
         row.OnBuyItemFocus();

@@ -24,16 +24,19 @@ INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, Point
  ('SP_1100_NPC_0502', 'map_1100', 'NPC_0502', 6.0, 0.0, 20.0, 90.0, 5),
  ('SP_1100_NPC_0503', 'map_1100', 'NPC_0503', 5.0, 0.0, 24.0, 90.0, 5);
 
--- Goods of the merchant (NPCSHOP_0001) and the tattooist (NPCTATTOO_0001). MasterNPCShopData.Type: 0 item, 1 material;
+-- Goods of the merchant (NPCSHOP_0001; with the immunity items of 60-field.sql) and the tattooist (NPCTATTOO_0001). MasterNPCShopData.Type: 0 item, 1 material;
 -- an item row of 99 or more refills when the shop closes (ItemShopData.CanReset).
 INSERT INTO MasterNPCShop (Id, ListItem, Description) VALUES
- ('NPCSHOP_0001', 'NSD_0501,NSD_0502,NSD_0503,NSD_0504', 'Merchant'),
+ ('NPCSHOP_0001', 'NSD_0501,NSD_0502,NSD_0503,NSD_0504,NSD_0505,NSD_0506,NSD_0507', 'Merchant'),
  ('NPCTATTOO_0001', 'NSD_0511,NSD_0512', 'Tattooist');
 INSERT INTO MasterNPCShopData (Id, ItemId, Amount, Type) VALUES
  ('NSD_0501', 'ITEM_0501', 99, 0),
  ('NSD_0502', 'ITEM_0502', 3, 0),
  ('NSD_0503', 'MAT_0501', 10, 1),
  ('NSD_0504', 'MAT_0502', 2, 1),
+ ('NSD_0505', 'ITEM_0607', 5, 0),
+ ('NSD_0506', 'ITEM_0608', 5, 0),
+ ('NSD_0507', 'ITEM_0609', 5, 0),
  ('NSD_0511', 'INK_0001', 1, 0),
  ('NSD_0512', 'INK_0002', 1, 0);
 INSERT OR IGNORE INTO MasterItem (Id, Prefab, Name, Icon, HP, Stamina, Gold, BuyPrice, SellPrice, EXP, Description, TypeName, DropSource, DropLocation, AutoConsume, MaxOwn, MaxHPBonus, MaxStaminaBonus, ATK, DEF, BadStatus, EffectDuration, Immune, EffectPrefab, IsTeleport, CanSell, CanEquip) VALUES

@@ -4,7 +4,7 @@
 -- sounds by SoundType name) and another file may also hold are kept as that file has them.
 
 -- map_1100: an enemy group of two kinds, a one-time group, a breakable pot, a lootable chest, thorns that hurt,
--- a safe zone, a region, a music point, an effect point and three exits (open, locked until EBT_0602 dies,
+-- a climbing wall north-east of the start, a safe zone, a region, a music point, an effect point and three exits (open, locked until EBT_0602 dies,
 -- the dragon temple); map_1200's start point.
 INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, PointType) VALUES
  ('SP_0601', 'map_1100', 'EGR_0601', 14.0, 0.0, 20.0, 0.0, 0),
@@ -19,7 +19,8 @@ INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, Point
  ('SP_0610', 'map_1100', 'EGR_0602', 18.0, 0.0, 14.0, 0.0, 0),
  ('SP_0611', 'map_1100', 'GMK_0603', 12.0, 0.0, 16.0, 0.0, 3),
  ('SP_0612', 'map_1100', 'SOP_0602', 16.0, 0.0, 14.0, 0.0, 7),
- ('SP_0613', 'map_1100', 'MJP_0107', 4.0, 0.0, 14.0, 0.0, 2);
+ ('SP_0613', 'map_1100', 'MJP_0107', 4.0, 0.0, 14.0, 0.0, 2),
+ ('SP_0614', 'map_1100', 'GMK_0604', 14.0, 0.0, 28.0, 0.0, 3);
 
 -- Enemies: a small slime (weak to GreatSword, strong against Dagger) and a larger wolf that unlocks MJP_0602
 INSERT INTO MasterEnemy (Id, AttackRange, AttackRate, RestRate, Prefab, Level, Script, Hp, Damage, ExpDrop, GoldDrop, HPDrop, StaminaDrop,
@@ -57,12 +58,14 @@ INSERT INTO MasterEnemyDrop (Id, GroupProbability, DropId) VALUES
  ('EDP_0607', 0, 'DRD_0607');
 INSERT INTO MasterDropGroup (Id, BoxId) VALUES ('EBT_0602', 'EDP_0604');
 
--- Gimmicks: a pot broken by three hits of any weapon but the dagger, a chest opened with Interaction, thorns
+-- Gimmicks: a pot broken by three hits of any weapon but the dagger, a chest opened with Interaction, thorns, a wall
+-- climbed with Interaction while the twin axes are held (its prefab holds the GimmickMountPoint)
 INSERT INTO MasterGimmick (Id, Type, Prefab, Script, Active, ColliderType, CenterX, CenterY, CenterZ, SizeX, SizeY, SizeZ, Radius,
  DropId, GoldDrop, RespawnTime, Durability, Damage, DestroySFX, IsEventObject) VALUES
  ('GMK_0601', 1, 'gm_GimmickView', '', 1, 'CUBE', 0, 0.5, 0, 1, 1, 1, 0, 'EDP_0605', 'EDP_0606', 30, 3, 0, 'SFX_OBJ_POT_BREAK', 0),
  ('GMK_0602', 2, 'gm_GimmickView', '', 1, 'SPHERE', 0, 0.5, 0, 0, 0, 0, 1.5, 'EDP_0605', 'EDP_0606', -1, 1, 0, '', 0),
- ('GMK_0603', 0, 'gm_GimmickView', '', 1, 'SPHERE', 0, 0.5, 0, 0, 0, 0, 1.0, '', '', -1, 1, 15, '', 0);
+ ('GMK_0603', 0, 'gm_GimmickView', '', 1, 'SPHERE', 0, 0.5, 0, 0, 0, 0, 1.0, '', '', -1, 1, 15, '', 0),
+ ('GMK_0604', 0, 'gm_ClimbWall', '', 1, 'CUBE', 0, 1.5, 0, 4, 3, 1, 0, '', '', -1, 1, 0, '', 0);
 
 -- Zones and exits
 INSERT INTO MasterSafeZone (Id, Radius, Active) VALUES ('SFZ_0601', 5.0, 1);
@@ -92,9 +95,9 @@ INSERT OR IGNORE INTO MasterCommonMessage (Id, JP, EN) VALUES
  ('ITEMDESC_0605', 'しばらく防御力が上がる。', 'Raises defence for a while.'),
  ('ITEMDESC_0606', '狼の牙から取れた宝石。', 'A gem from a wolf.'),
  ('ITEMDESC_0611', 'しばらく最大HPが上がる。', 'Raises max HP for a while.'),
- ('ITEMDESC_0607', '眠りを防ぐ。', 'Wards off sleep.'),
- ('ITEMDESC_0608', '麻痺を防ぐ。', 'Wards off paralysis.'),
- ('ITEMDESC_0609', '呪いを防ぐ。', 'Wards off curses.'),
+ ('ITEMDESC_0607', '麻痺を防ぐ。', 'Wards off paralysis.'),
+ ('ITEMDESC_0608', '呪いを防ぐ。', 'Wards off curses.'),
+ ('ITEMDESC_0609', '眠りを防ぐ。', 'Wards off sleep.'),
  ('ITEMNAME_0604', 'Power Pill', 'Power Pill'),
  ('ITEMNAME_0605', 'Iron Pill', 'Iron Pill'),
  ('ITEMNAME_0606', 'Wolf Gem', 'Wolf Gem'),
@@ -110,14 +113,14 @@ INSERT OR IGNORE INTO MasterCommonMessage (Id, JP, EN) VALUES
  ('ITEMNAME_3805', 'Dragon Heart', 'Dragon Heart');
 
 -- Attacks: katana combo 1 (box), great sword combo 3 (circle), katana power, the enemies' bite (a strong attack that
--- poisons) and claw, dagger combo 1
+-- poisons) and claw (it paralyses), dagger combo 1
 INSERT INTO MasterAttackData (Id, Collider, PosX1, PosY1, PosZ1, SizeX1, SizeY1, SizeZ1, PosX2, PosY2, PosZ2, SizeX2, SizeY2, SizeZ2,
  AttackTime, StaminaCost, WeaponType, AttackType, AttackForce, IsChargeAttack, badStatusType, BadStatusDamage, BadStatusDuration, Propability) VALUES
  ('ATK_0601', 1, 0, 1, 0, 1, 1, 1, 0, 1, 0.5, 2, 1, 2, 0.2, 5, 1, 1, 0, 0, 0, 0, 0, 0),
  ('ATK_0602', 2, 0, 1, 1, 1, 1, 1, 0, 1, 1, 3, 3, 3, 0.3, 12, 2, 3, 0, 0, 0, 0, 0, 0),
  ('ATK_0603', 1, 0, 1, 0, 1, 1, 2, 0, 1, 0, 2, 1, 4, 0.3, 0, 1, 4, 0, 0, 0, 0, 0, 0),
  ('ATK_0604', 2, 0, 1, 1, 1, 1, 1, 0, 1, 1, 1, 1, 1, 0.2, 0, 0, 7, 20, 0, 1, 4, 6, 100),
- ('ATK_0605', 1, 0, 1, 0, 1, 1, 1, 0, 1, 0, 1, 1, 1, 0.2, 0, 0, 1, 0, 0, 0, 0, 0, 0),
+ ('ATK_0605', 1, 0, 1, 0, 1, 1, 1, 0, 1, 0, 1, 1, 1, 0.2, 0, 0, 1, 0, 0, 5, 0, 4, 100),
  ('ATK_0606', 1, 0, 1, 0, 1, 1, 1, 0, 1, 0, 1, 1, 1, 0.15, 3, 3, 1, 0, 0, 0, 0, 0, 0);
 
 -- Ailments: those the NavMesh areas give (ids fixed in code), poison left after area poison, and the freezing ones
