@@ -3,8 +3,8 @@
 // on the focused slot equips it), the tabs of each tabbed dialog (a button per tab whose click calls the
 // dialog's tab handler; the tattoo trees' tabs name OnTreeClick with the tree's number, which the host
 // clicks), the list binders of the list controllers (no rows: a row's select and click name the dialog's
-// handler with the row's model; but the inventory's items, the storage's lists, the teleport's villages and the
-// common popup's buttons have rows, as in Prefabs.Shop.cs), the buff rows of the tattoo panel, the world map's local maps, region
+// handler with the row's model; but the inventory's items, the storage's lists, the history's lists, the teleport's
+// villages and the common popup's buttons have rows, as in Prefabs.Shop.cs), the buff rows of the tattoo panel, the world map's local maps, region
 // labels, player icons, world pieces and footer, the tattoo pieces ATB_0001-ATB_0060 the tattoo views load,
 // and the teleport cloud's animator and seat.
 using System.Linq;
@@ -69,10 +69,11 @@ public static partial class Prefabs
 
         var history = CampDialog<UIHistory>();
         CampTabs(history.tabs, history.OnSelectStoryTab, history.OnSelectItemTab, history.OnSelectWeaponTab, history.OnSelectEnemytab);
-        CampBinder(history.listInputStory, "storys");
-        CampBinder(history.listInputItem, "items");
-        CampBinder(history.listInputWeapon, "weapons");
-        CampBinder(history.listInputEnemy, "enemies");
+        // The history's rows: selecting one (or Confirm on it) shows its entry and marks it read
+        ShopRows<UIStoryModule>(history.listInputStory, "storys", m => m.OnClick).controller = history;
+        ShopRows<UIItemModule>(history.listInputItem, "items", m => m.OnSelect, m => m.OnSelect).historyController = history;
+        ShopRows<UIWeaponModule>(history.listInputWeapon, "weapons", m => m.OnSelect, m => m.OnSelect).controller = history;
+        ShopRows<UIEnemyModule>(history.listInputEnemy, "enemies", m => m.OnSelect, m => m.OnSelect).historyController = history;
 
         var tattoo = CampDialog<UITattooCamp>();
         CampTabs(tattoo.tabController, null, null, null, null, null, null);   // a tree's tab names OnTreeClick with its number

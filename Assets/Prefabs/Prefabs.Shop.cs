@@ -34,7 +34,11 @@ public static partial class Prefabs
         var rePurchase = ShopUI<UIRePurchase>("UI/Dialogs/");
         ShopRows<ShopItemModule>(rePurchase.listItemCtr, "items", m => m.OnRePurchaseItemClick, m => m.OnRePurchaseItemFocus);
         ShopTabs(rePurchase.listButtonCtr.root, 2);
-        rePurchase.listButtonCtr.gameObject.AddComponent<ObservableListBinder>();
+        rePurchase.listButtonCtr.gameObject.AddComponent<ObservableListBinder>().observableList.member = "items";
+        rePurchase.listButtonCtr.nextList = rePurchase.listItemCtr;
+        rePurchase.listButtonCtr.horizontal = rePurchase.listButtonCtr.changeListVertical = true;
+        rePurchase.listItemCtr.prevList = rePurchase.listButtonCtr;
+        rePurchase.listItemCtr.changeListVertical = true;
 
         var ink = ShopUI<UIInkShop>("UI/Dialogs/");
         ShopRows<InkShopModule>(ink.lic, "lstInk", m => m.OnClick);

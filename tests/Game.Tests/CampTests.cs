@@ -197,10 +197,8 @@ public class CampTests : GameTest
         Click("OnClickHistory");
         var history = Ui<UIHistory>();
 
-        Click("OnSelectStoryTab");
         Assert.Equal(new[] { "STORY_0001", "???", "???" }, history.storys.Select(s => s.Id));
-        history.OnSelectButton(history.storys[0]);
-        Assert.Equal(("Departure", "Hero woke up in the meadow."), (history.Title, history.Description));
+        Assert.Equal(("Departure", "Hero woke up in the meadow."), (history.Title, history.Description));   // its focused row
         Assert.True(GM.Service<HistoryService>().GetUserHistoryById("STORY_0001"));
 
         EngineLoop.Frames(70);                                  // the other tabs load a second after the show

@@ -263,6 +263,16 @@ public class ShopTests : GameTest
         Assert.Equal(3, GM.Service<ItemService>().GetUserItem("ITEM_0502").Amount);
         Assert.Empty(GM.Service<RepurchaseService>().GetAllRepurchase());
         Assert.Empty(rePurchase.items);
+
+        // The emptied list hands focus to the tab row; from the Materials tab, Down moves it into that tab's list.
+        GM.Service<RepurchaseService>().SaveRePurchase("MAT_0501", 1, 1);
+        rePurchase.OnButtonMaterial_Click();
+        Press(KeyCode.DownArrow, 1);
+        Press(KeyCode.RightArrow, 1);
+        Press(KeyCode.Return, 1);
+        Answer("Yes");
+        Answer("OK");
+        Assert.Equal((92, 1), (Gold, GM.Service<MaterialService>().GetUserMaterial("MAT_0501").Amount));
         NoErrors();
     }
 
