@@ -174,8 +174,8 @@ public class NpcView : ObjectView<NpcModel>
                 GM.GameEvent.Controller.SetEmotion(Model.Master.Id, "Question");
             }
 
-            // ACTION and ENTER NPCs read GM.Player.PlayerView without the null check used for NEAR
-            // above.
+            // ACTION and ENTER NPCs read GM.Player.PlayerView without the null check of the NULL
+            // branch above.
             float distance = (GM.Player.PlayerView.transform.position - transform.position).magnitude;
 
             bool isNear = distance <= Model.Master.ReactionRange;
@@ -191,7 +191,7 @@ public class NpcView : ObjectView<NpcModel>
             {
                 GM.Player.PlayerView.transform.LookAt(transform, Vector3.up);
                 // The trigger type is set to NULL before Trigger() runs, so the event fires once
-                // and neither branch matches on later frames.
+                // and later frames take the NULL branch, the NPC's own script.
                 Model.TriggerType = EventTriggerType.NULL;
                 Trigger();
                 GM.GameEvent.Controller.HideEmotion(Model.Master.Id);

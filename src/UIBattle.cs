@@ -817,7 +817,7 @@ public class UIBattle : UIManScreen
 			for (int j = 0; j < listBuffRemove.Count; j++) 
 			{
 				// && binds tighter than ||. An entry is removed if its tattoo type matches and is
-				// not Non, or if it is an immune entry whose StatusType matches.
+				// not NONE, or if it is an immune entry whose StatusType matches.
 				if (listBuff [i].TattooType == listBuffRemove [j].TattooType && listBuff [i].TattooType != TattooType.NONE ||
 					(listBuff [i].StatusType == listBuffRemove [j].StatusType && listBuff [i].Immune == true))
 				{
