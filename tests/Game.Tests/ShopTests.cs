@@ -130,7 +130,7 @@ public class ShopTests : GameTest
         Rows<ItemButtonModule>(shop.lstInputControlMapper)[0].OnClick();
         EngineLoop.Frames(5);
         var buy = UIMan.Instance.GetHandler<UIBuyItem>();
-        Assert.Equal(new[] { "ITEM_0501", "ITEM_0502" }, buy.items.Select(i => i.Id));
+        Assert.Equal(new[] { "ITEM_0501", "ITEM_0502", "ITEM_0607", "ITEM_0608", "ITEM_0609" }, buy.items.Select(i => i.Id));
 
         var row = Rows<ShopItemModule>(buy.listItemCtr)[0];
         row.OnBuyItemFocus();
@@ -263,6 +263,16 @@ public class ShopTests : GameTest
         Assert.Equal(3, GM.Service<ItemService>().GetUserItem("ITEM_0502").Amount);
         Assert.Empty(GM.Service<RepurchaseService>().GetAllRepurchase());
         Assert.Empty(rePurchase.items);
+
+        // The emptied list hands focus to the tab row; from the Materials tab, Down moves it into that tab's list.
+        GM.Service<RepurchaseService>().SaveRePurchase("MAT_0501", 1, 1);
+        rePurchase.OnButtonMaterial_Click();
+        Press(KeyCode.DownArrow, 1);
+        Press(KeyCode.RightArrow, 1);
+        Press(KeyCode.Return, 1);
+        Answer("Yes");
+        Answer("OK");
+        Assert.Equal((92, 1), (Gold, GM.Service<MaterialService>().GetUserMaterial("MAT_0501").Amount));
         NoErrors();
     }
 
@@ -509,14 +519,14 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void TheBestRoomNeedsItsGoldAndGivesBuffsAndImmunities()
+    public void TheBestRoomNeedsItsGoldStampsOnlyAPaidStayAndGivesBuffsAndImmunities()
     {
         Start(150);
         var immune = new List<PlayerStatus>();
         GM.Player.OnAddImmune += (status, icon, life, remain) => immune.Add(status);
         Stay(2);
         Assert.Equal("I am afraid you do not have enough gold.", shop.NPCTalk);
-        Assert.Equal(150, Gold);
+        Assert.Equal((150, "---"), (Gold, Card()));
         Assert.IsType<UIShop>(UIMan.Instance.CurrentScreen);
         Assert.Equal(0, GM.Player.GetItemBuff(TattooType.HP));
         Back();
@@ -526,7 +536,7 @@ public class ShopTests : GameTest
 
         SetGold(300);
         Stay(2);
-        Assert.Equal(100, Gold);
+        Assert.Equal((100, 1), (Gold, Card().Count(c => c == 'x')));
         Assert.Equal(20, GM.Player.GetItemBuff(TattooType.HP));
         Assert.Equal(20, GM.Player.GetItemBuff(TattooType.STAMINA));
         Assert.Equal(new[] { PlayerStatus.SLEEP, PlayerStatus.CURSE, PlayerStatus.PARALYSIS }, immune);
