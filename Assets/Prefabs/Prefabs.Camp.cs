@@ -30,7 +30,7 @@ public static partial class Prefabs
         }
 
         // Camp menu: five weapon cards, the centre one (index 2) highlighted; the same cards show the weapons owned
-        var menu = CampDialog<UICampMenu>();
+        var menu = UIPrefab<UICampMenu>();
         menu.lstWeapon = Enumerable.Range(0, 5).Select(i =>
         {
             var card = Part<UIWeaponDataModule>(menu, "weapon" + i).gameObject.AddComponent<WeaponHighlightControl>();
@@ -43,15 +43,12 @@ public static partial class Prefabs
         menu.weaponsPossesion = menu.lstWeapon.Select(c => c.GetComponent<UIWeaponDataModule>()).ToList();
 
         // Inventory: quick slots 0-2 under pallet 1, 3-5 under pallet 2; tabs items, materials, inks
-        var inventory = CampDialog<UIInventory>();
+        var inventory = UIPrefab<UIInventory>();
         inventory.itemSlots = Enumerable.Range(0, 6).Select(i =>
         {
-            var slot = CampButton<UIItemSlotModule>((i < 3 ? inventory.pallet1 : inventory.pallet2).root, "slot" + i);
+            var slot = Mapper((i < 3 ? inventory.pallet1 : inventory.pallet2).root, "slot" + i, true).gameObject.AddComponent<UIItemSlotModule>();
             slot.slot = i;
             slot.controller = inventory;
-            var mapper = slot.GetComponent<ButtonMapper>();
-            mapper.button = UIInput.InputEnum.Confirm;
-            mapper.acceptOnFocus = true;
             slot.GetComponent<Button>().onClick.AddListener(slot.OnClick);
             return slot;
         }).ToList();
@@ -61,13 +58,13 @@ public static partial class Prefabs
         CampBinder(inventory.listMaterial, "materials");
         CampBinder(inventory.listInk, "inks");
 
-        var storage = CampDialog<UIStorage>();
+        var storage = UIPrefab<UIStorage>();
         CampTabs(storage.tabs, storage.OnSelectItemList, storage.OnSelectMaterialList);
         ShopRows<UIItemModule>(storage.listItem, "items", m => m.OnClick, m => m.OnSelect).storageController = storage;
         ShopRows<UIMaterialModule>(storage.listMaterial, "materials", m => m.OnClick).storageController = storage;
         storage.scrollbars = new[] { Part<Scrollbar>(storage, "itemScroll"), Part<Scrollbar>(storage, "materialScroll") };
 
-        var history = CampDialog<UIHistory>();
+        var history = UIPrefab<UIHistory>();
         CampTabs(history.tabs, history.OnSelectStoryTab, history.OnSelectItemTab, history.OnSelectWeaponTab, history.OnSelectEnemytab);
         // The history's rows: selecting one (or Confirm on it) shows its entry and marks it read
         ShopRows<UIStoryModule>(history.listInputStory, "storys", m => m.OnClick).controller = history;
@@ -75,14 +72,14 @@ public static partial class Prefabs
         ShopRows<UIWeaponModule>(history.listInputWeapon, "weapons", m => m.OnSelect, m => m.OnSelect).controller = history;
         ShopRows<UIEnemyModule>(history.listInputEnemy, "enemies", m => m.OnSelect, m => m.OnSelect).historyController = history;
 
-        var tattoo = CampDialog<UITattooCamp>();
+        var tattoo = UIPrefab<UITattooCamp>();
         CampTabs(tattoo.tabController, null, null, null, null, null, null);   // a tree's tab names OnTreeClick with its number
         CampBinder(tattoo.listAttributeControler, "attributes");
         tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
         tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
 
         // World map: eight local maps (the index the map id gives), labels of the regions of map_1100, six world pieces
-        var map = CampDialog<UIWorldMap>();
+        var map = UIPrefab<UIWorldMap>();
         CampTabs(map.mapTypeTab, map.OnSelectLocalMap, map.OnSelectWorldMap);
         map.arrLocalMapGroup = Enumerable.Range(0, 8).Select(i =>
         {
@@ -109,21 +106,14 @@ public static partial class Prefabs
             return new UIWorldMap.WorldMapPices { mapId = id, mapPieces = piece };
         }).ToArray();
         map.screenViewRect.sizeDelta = new Vector2(800, 600);
-        map.footer.footerButtons = System.Enum.GetValues(typeof(FooterButtons)).Cast<FooterButtons>().Select(type =>
-        {
-            var hint = Part<LayoutElement>(map.footer, type.ToString()).gameObject.AddComponent<ButtonFooterView>();
-            hint.buttonType = type;
-            hint.buttonImage = Part<Image>(hint, "icon");
-            hint.buttonText = Part<Text>(hint, "label");
-            return hint;
-        }).ToArray();
+        FooterHints(map.footer);
 
         // The teleport's villages: a row per village, Confirm on the focused one (or its click) picks it
-        var teleportList = CampDialog<UITeleport>();
+        var teleportList = UIPrefab<UITeleport>();
         ShopRows<UITeleVillageModule>(teleportList.listButton, "villages", m => m.OnClick).controller = teleportList;
 
         // The common popup's buttons: a row per button, Confirm on the focused one calls back with its index
-        var popup = CampDialog<UICommonPopup>();
+        var popup = UIPrefab<UICommonPopup>();
         ShopRows<UICustomButton>(popup.transBoxButton.gameObject.AddComponent<ListInputController>(), "buttons", m => m.OnClick).controller = popup;
 
         // The teleport cloud: its animator plays Arrive and ComeBack; the player rides its first child
@@ -132,25 +122,12 @@ public static partial class Prefabs
         if (teleport.transform.childCount == 0) new GameObject("cloud").transform.SetParent(teleport.transform, false);
     }
 
-    static T CampDialog<T>() where T : Component
-    {
-        return Resources.Load<GameObject>("UI/Dialogs/" + typeof(T).Name).GetComponent<T>();
-    }
-
-    /// A selectable row: a Button with its ButtonMapper, and the given component.
-    static T CampButton<T>(Transform parent, string name) where T : Component
-    {
-        var mapper = Part<ButtonMapper>(parent, name);
-        mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
-        return mapper.gameObject.AddComponent<T>();
-    }
-
     /// The tabs of a tab controller, each a button whose click calls the dialog's handler for it.
     static void CampTabs(TabInputController tabs, params UnityAction[] clicks)
     {
         foreach (var click in clicks)
         {
-            var tab = CampButton<Image>(tabs.root, "tab");
+            var tab = Mapper(tabs.root, "tab");
             if (click != null) tab.GetComponent<Button>().onClick.AddListener(click);
         }
     }

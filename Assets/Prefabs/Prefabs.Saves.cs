@@ -10,19 +10,15 @@ public static partial class Prefabs
 {
     static partial void FillSaves()
     {
-        var save = Resources.Load<GameObject>("UI/Dialogs/UISaveGame").GetComponent<UISaveGame>();
-        var slots = SavesChild(save, "slots").AddComponent<ObservableListBinder>();
+        var save = UIPrefab<UISaveGame>();
+        var slots = Part<ObservableListBinder>(save, "slots");
         slots.observableList.member = "saveSlots";
-        var row = SavesChild(save, "slot");
-        row.SetActive(false);
-        var slot = row.AddComponent<UISaveSlot>();
+        var row = Mapper(save, "slot", true);
+        var slot = row.gameObject.AddComponent<UISaveSlot>();
         slot.uiController = save;
-        row.AddComponent<Button>().onClick.AddListener(slot.OnClick);
-        var mapper = row.AddComponent<ButtonMapper>();
-        mapper.button = UIInput.InputEnum.Confirm;
-        mapper.acceptOnFocus = true;
-        mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
-        slots.contentPrefab = row;
+        row.GetComponent<Button>().onClick.AddListener(slot.OnClick);
+        row.gameObject.SetActive(false);
+        slots.contentPrefab = row.gameObject;
         save.lic.transform.SetParent(slots.transform, false);
         save.lic.vertical = true;
 
@@ -40,16 +36,8 @@ public static partial class Prefabs
             if (fx.cloudView == null)
             {
                 fx.cloudView = fx.gameObject.AddComponent<CloudShadowViewComponent>();
-                fx.cloudView.cloudObj = SavesChild(fx, "cloud");
-                fx.cloudView.cloudObj.AddComponent<MeshRenderer>();
+                fx.cloudView.cloudObj = Part<MeshRenderer>(fx, "cloud").gameObject;
             }
         };
-    }
-
-    static GameObject SavesChild(Component owner, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        return child;
     }
 }

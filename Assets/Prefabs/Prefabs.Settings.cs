@@ -14,7 +14,7 @@ public static partial class Prefabs
 {
     static partial void FillSettings()
     {
-        var setting = Resources.Load<GameObject>("UI/Dialogs/UISystemSetting").GetComponent<UISystemSetting>();
+        var setting = UIPrefab<UISystemSetting>();
         setting.txtResolution = Enumerable.Range(1, 4).Select(i => Part<TextMeshProUGUI>(setting, "resolution" + i)).ToArray();
         setting.lstFullScreen = Rows(setting, "fullScreen", 2);
         setting.lstResolution = Rows(setting, "resolution", 4);
@@ -23,21 +23,14 @@ public static partial class Prefabs
         setting.lstGameControlType = Rows(setting, "controlType", 2);
         setting.lstGamepadPattern = Rows(setting, "gamepadPattern", 2);
         setting.lstKeyboardPattern = Rows(setting, "keyboardPattern", 2);
-        foreach (var tab in new[] { "control", "sound", "graphic" })
-        {
-            var mapper = Part<ButtonMapper>(setting.tabControll.root, tab);
-            mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
-        }
+        foreach (var tab in new[] { "control", "sound", "graphic" }) Mapper(setting.tabControll.root, tab);
         var keys = setting.lstButtonCombat;
         keys.root = keys.transform;
         keys.vertical = true;
         foreach (var action in new[] { GameSetting.WP1, GameSetting.WP2, GameSetting.ROLL, GameSetting.USE1, GameSetting.USE2,
             GameSetting.USE3, GameSetting.CHANGE_PALLET, GameSetting.INTERACT, GameSetting.OPENMAP })
         {
-            var row = Part<ButtonMapper>(keys, action.ToString());
-            row.normalObjs = row.highlightObjs = new GameObject[0];
-            row.button = UIInput.InputEnum.Confirm;
-            row.acceptOnFocus = true;
+            var row = Mapper(keys, action.ToString(), true);
             var key = row.gameObject.AddComponent<GetEnum>();
             key.SettingType = action;
             var call = row.gameObject.AddComponent<ArgumentCall>();
@@ -46,17 +39,17 @@ public static partial class Prefabs
             call.argument = key;
             row.GetComponent<Button>().onClick.AddListener(call.Call);
         }
-        FooterHints(Resources.Load<GameObject>("UI/Screens/UICamp").GetComponent<UICamp>().footer);
+        FooterHints(UIPrefab<UICamp>("UI/Screens/").footer);
 
-        var jumpMap = Resources.Load<GameObject>("UI/Dialogs/UIJumpMap").GetComponent<UIJumpMap>();
+        var jumpMap = UIPrefab<UIJumpMap>();
         ShopRows<MapButtonUIModule>(jumpMap.lic, "lst", m => m.ClickMe).controlder = jumpMap;
 
-        var license = Resources.Load<GameObject>("UI/Dialogs/UILicense").GetComponent<UILicense>();
+        var license = UIPrefab<UILicense>();
         FooterHints(license.footer);
         license.scroll.content.sizeDelta = new Vector2(800, 3000);
         license.scroll.viewport.sizeDelta = new Vector2(800, 600);
 
-        var credit = Resources.Load<GameObject>("UI/Dialogs/UICredit").GetComponent<UICredit>();
+        var credit = UIPrefab<UICredit>();
         credit.imageEN.texture = new MovieTexture();
         credit.imageJP.texture = new MovieTexture();
     }

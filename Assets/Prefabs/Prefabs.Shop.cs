@@ -19,19 +19,19 @@ public static partial class Prefabs
 {
     static partial void FillShop()
     {
-        var shop = ShopUI<UIShop>("UI/Screens/");
+        var shop = UIPrefab<UIShop>("UI/Screens/");
         ShopRows<ItemButtonModule>(shop.lstInputControlMapper, "buttons", m => m.OnClick);
         FooterHints(shop.footer);
 
-        var buy = ShopUI<UIBuyItem>("UI/Dialogs/");
+        var buy = UIPrefab<UIBuyItem>();
         ShopRows<ShopItemModule>(buy.listItemCtr, "items", m => m.OnBuyItemClick, m => m.OnBuyItemFocus);
         ShopTabs(buy.tabController.root, 2);
 
-        var sell = ShopUI<UISell_Shop>("UI/Dialogs/");
+        var sell = UIPrefab<UISell_Shop>();
         ShopRows<ShopItemModule>(sell.listItemCtr, "items", m => m.OnSellItemClick, m => m.OnSellItemFocus);
         ShopTabs(sell.tabController.root, 2);
 
-        var rePurchase = ShopUI<UIRePurchase>("UI/Dialogs/");
+        var rePurchase = UIPrefab<UIRePurchase>();
         ShopRows<ShopItemModule>(rePurchase.listItemCtr, "items", m => m.OnRePurchaseItemClick, m => m.OnRePurchaseItemFocus);
         ShopTabs(rePurchase.listButtonCtr.root, 2);
         rePurchase.listButtonCtr.gameObject.AddComponent<ObservableListBinder>().observableList.member = "items";
@@ -40,10 +40,10 @@ public static partial class Prefabs
         rePurchase.listItemCtr.prevList = rePurchase.listButtonCtr;
         rePurchase.listItemCtr.changeListVertical = true;
 
-        var ink = ShopUI<UIInkShop>("UI/Dialogs/");
+        var ink = UIPrefab<UIInkShop>();
         ShopRows<InkShopModule>(ink.lic, "lstInk", m => m.OnClick);
 
-        var stamp = ShopUI<UIStamp>("UI/Dialogs/");
+        var stamp = UIPrefab<UIStamp>();
         stamp.stampItem.AddComponent<UIStampItem>();
         stamp.stampItem.transform.SetParent(stamp.StampList.transform, false);
         stamp.stampItem.SetActive(false);
@@ -53,12 +53,12 @@ public static partial class Prefabs
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (scene.name != "Game") return;
-            var smith = ShopUI<UIBlackSmith>("UI/Dialogs/");
+            var smith = UIPrefab<UIBlackSmith>();
             ShopRows<UIWeaponDataModule>(smith.listWeaponCtr, "weapons", m => m.OnEvolutionClick);
             smith.boxEvo.SetActive(false);
             if (smith.materials.Count == 0) smith.materials = Enumerable.Range(0, 4).Select(i => Part<MaterialItemModule>(smith, "material" + i)).ToList();
 
-            var tattoo = ShopUI<UITattooEdit>("UI/Dialogs/");
+            var tattoo = UIPrefab<UITattooEdit>();
             ShopTabs(tattoo.tabController.root, 6);
             ShopRows<TattooAttributeModule>(tattoo.attributeControler, "attributes", m => m.OnClick);
             ShopRows<InkModule>(tattoo.inkControler, "inks", m => m.OnClick).uiTattooEdit = tattoo;
@@ -66,11 +66,6 @@ public static partial class Prefabs
             tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
             tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();
         };
-    }
-
-    static T ShopUI<T>(string folder) where T : Component
-    {
-        return Resources.Load<GameObject>(folder + typeof(T).Name).GetComponent<T>();
     }
 
     /// The list binder a list controller sits in, bound to the dialog's list of that name, and its hidden row
@@ -84,10 +79,7 @@ public static partial class Prefabs
         list.vertical = true;
         binder = list.gameObject.AddComponent<ObservableListBinder>();
         binder.observableList.member = member;
-        var row = Part<ButtonMapper>(list, member + "Row");
-        row.normalObjs = row.highlightObjs = new GameObject[0];
-        row.button = UIInput.InputEnum.Confirm;
-        row.acceptOnFocus = true;
+        var row = Mapper(list, member + "Row", true);
         var module = row.gameObject.AddComponent<T>();
         row.GetComponent<Button>().onClick.AddListener(click(module));
         if (select != null) row.gameObject.AddComponent<SelectTrigger>().onSelect.AddListener(select(module));
@@ -101,11 +93,7 @@ public static partial class Prefabs
     static void ShopTabs(Transform root, int count)
     {
         if (root.GetComponentsInChildren<ButtonMapper>(true).Length > 0) return;
-        for (int i = 0; i < count; i++)
-        {
-            var mapper = Part<ButtonMapper>(root, "tab" + i);
-            mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
-        }
+        for (int i = 0; i < count; i++) Mapper(root, "tab" + i);
     }
 
 }

@@ -16,16 +16,15 @@ public static partial class Prefabs
         Components(npc, typeof(TransformViewComponent), typeof(AnimationViewComponent));
         if (npc.transform.Find(GameEventController.HEAD_TRANS_NAME) == null) Part<Transform>(npc, GameEventController.HEAD_TRANS_NAME);
 
-        var cutScene = Resources.Load<GameObject>("UI/Dialogs/UICutScene").GetComponent<UICutScene>();
+        var cutScene = UIPrefab<UICutScene>();
         if (cutScene.image.GetComponent<Image>() == null) cutScene.image.AddComponent<Image>();
         if (cutScene.frame.GetComponent<Image>() == null) cutScene.frame.AddComponent<Image>();
 
-        var nameEntry = Resources.Load<GameObject>("UI/Dialogs/UINameEntry").GetComponent<UINameEntry>();
+        var nameEntry = UIPrefab<UINameEntry>();
         if (nameEntry.tabController.root.childCount == 0)
             foreach (var tab in new[] { "English", "Hiragana", "Katakana" })
             {
-                var mapper = Part<ButtonMapper>(nameEntry.tabController.root, tab);
-                mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
+                Mapper(nameEntry.tabController.root, tab);
             }
         FooterHints(nameEntry.footer, true);
         // Most tutorial dialogs read the key bindings (GM.Controller) as they are made, so their prefabs are
@@ -37,7 +36,7 @@ public static partial class Prefabs
                 typeof(UICustomTutorial), typeof(UITutorialWeapon), typeof(UITutorialTattoo3) })
                 FooterHints((Footer)type.GetField("footer").GetValue(Resources.Load<GameObject>("UI/Dialogs/" + type.Name).GetComponent(type)), true);
             // The blacksmith's weapon tutorial: a localized picture and four localized texts.
-            var weapon = Resources.Load<GameObject>("UI/Dialogs/UITutorialWeapon").GetComponent<UITutorialWeapon>();
+            var weapon = UIPrefab<UITutorialWeapon>();
             if (weapon.imageTut.GetComponent<Image>() == null) weapon.imageTut.gameObject.AddComponent<Image>();
             foreach (var text in new[] { weapon.textTut1, weapon.textTut2, weapon.textTut3, weapon.textTut4 }) text.target = text.gameObject;
         };

@@ -52,6 +52,21 @@ public static partial class Prefabs
         return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
     }
 
+    /// The prefab of a screen or dialog (UI/Dialogs/ unless named) with its component.
+    static T UIPrefab<T>(string folder = "UI/Dialogs/") where T : Component
+    {
+        return Resources.Load<GameObject>(folder + typeof(T).Name).GetComponent<T>();
+    }
+
+    /// A selectable row or tab: a Button with its ButtonMapper; a row (confirm) takes Confirm when focused, clicking it.
+    static ButtonMapper Mapper(Component parent, string name, bool confirm = false)
+    {
+        var mapper = Part<ButtonMapper>(parent, name);
+        mapper.normalObjs = mapper.highlightObjs = new GameObject[0];
+        if (confirm) { mapper.button = UIInput.InputEnum.Confirm; mapper.acceptOnFocus = true; }
+        return mapper;
+    }
+
     /// A footer's hint buttons, one of each kind, unless it has them already. Hidden ones wait until their
     /// screen shows the hints it names (ShowFooterButton/ShowFooter), so a hint it never names never starts
     /// (nor listens to language changes without a label id).
