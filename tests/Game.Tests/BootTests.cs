@@ -19,7 +19,7 @@ public class BootTests : GameTest
         Assert.Equal("BGM_MENU_THEME", GM.Sound.CurrentMusicId);
         Assert.False(title.EnableContinue);
         Assert.False(title.EnableLoad);
-        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error"));
+        NoErrors();
     }
 
     [Fact]
@@ -30,7 +30,6 @@ public class BootTests : GameTest
         Assert.True(File.Exists(master));
         Assert.True(File.Exists(DbUtil.GetPath("vcredist.dll")));
 
-        File.WriteAllText(DbUtil.GetPath("marker"), "");
         long size = new FileInfo(master).Length;
         DbUtil.CopyFromStreamingAssets("master.sql", "DX3D9.dll");
         Assert.Equal(size, new FileInfo(master).Length);

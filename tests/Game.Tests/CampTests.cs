@@ -7,7 +7,6 @@ using Xunit;
 /// and the dialogs they open, driven through their handlers as the prefabs' buttons and rows call them.
 public class CampTests : GameTest
 {
-    static void Press(KeyCode key, int frames = 5) { Input.PressKey(key); EngineLoop.Frames(frames); }
     static void Click(string handler, params string[] args) { EngineLoop.Frames(2); Host.Click(handler, args); EngineLoop.Frames(5); }
     static T Ui<T>() where T : UIManBase { return UIMan.Instance.GetHandler<T>(); }
     /// A button of the common popup (its row calls Callback with the button's index).
@@ -21,7 +20,6 @@ public class CampTests : GameTest
         GM.Service<ItemService>().ReceiveItem(id, amount);
     }
 
-    static void AssertCleanLog() { Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error")); }
 
     [Fact]
     public void J9_TheCampMenuPausesTheGameAndShowsTheStatus()
@@ -36,7 +34,7 @@ public class CampTests : GameTest
         GM.Player.UseItem("ITEM_0003");                             // item ATK +20%
         GM.Player.PlayerModel.Hp = 60;
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
 
         var camp = Assert.IsType<UICamp>(UIMan.Instance.CurrentScreen);
         var menu = Ui<UICampMenu>();
@@ -51,10 +49,10 @@ public class CampTests : GameTest
         Assert.Equal("HEALTH POINT: 60/100", menu.lb_HP.text);
         Assert.Equal("STAMINA: 50/50", menu.lb_SP.text);
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
         Assert.False(GM.TimeManager.Paused);
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -67,17 +65,17 @@ public class CampTests : GameTest
         GM.Player.PlayerView.TransformViewComponent.Agent.Warp(new Vector3(4, 0, 32));
         EngineLoop.Frames(70);
         Host.Touch("GMK_4501");
-        Press(KeyCode.E);
+        Press(KeyCode.E, 5);
         Press(KeyCode.Return, 10);
         Press(KeyCode.Return, 10);
         Host.Touch("GMK_4501", "Exit");
         Assert.Equal(new[] { "WEA_0001", "WEA_0002" }, weapons.GetAllUserWeapon().Select(w => w.Id).OrderBy(i => i));
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         var menu = Ui<UICampMenu>();
         Click("OnClickWeapon");
         Click("MoveBackward");                      // the great sword comes to the centre
         EngineLoop.Frames(40);
-        Press(KeyCode.P);                           // Attack2: right hand
+        Press(KeyCode.P, 5);                           // Attack2: right hand
         var info = GM.Service<UserInfoService>().GetUserInfo();
         Assert.Equal((WeaponType.Katana, WeaponType.GreatSword), (GM.Player.LeftWeapon, GM.Player.RightWeapon));
         Assert.Equal(("WEA_0001", "WEA_0002"), (info.MainWeaponId, info.SubWeaponId));
@@ -85,17 +83,17 @@ public class CampTests : GameTest
 
         Click("MoveBackward");                      // the katana, held in the left hand
         EngineLoop.Frames(40);
-        Press(KeyCode.P);
+        Press(KeyCode.P, 5);
         info = GM.Service<UserInfoService>().GetUserInfo();
         Assert.Equal((WeaponType.GreatSword, WeaponType.Katana), (GM.Player.LeftWeapon, GM.Player.RightWeapon));
         Assert.Equal(("WEA_0002", "WEA_0001"), (info.MainWeaponId, info.SubWeaponId));
         Assert.Equal(("icon_greatsword1", "icon_katana1"), (menu.IconWeaponLeft, menu.IconWeaponRight));
 
-        Press(KeyCode.Escape);                      // leaves the choice, the menu stays
+        Press(KeyCode.Escape, 5);                      // leaves the choice, the menu stays
         Assert.Contains(menu, UIMan.Instance.ShowingDialogs);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -106,7 +104,7 @@ public class CampTests : GameTest
         Give("ITEM_0003", 2);
         GM.Service<TattooService>().BuyInk("INK_0001");
         GM.Player.PlayerModel.Hp = 40;
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickItem");
         var inventory = Ui<UIInventory>();
         Click("OnSelectItemList");
@@ -129,17 +127,17 @@ public class CampTests : GameTest
         Assert.Equal(("INK_0001", "Crimson Ink"), (inventory.inks.Single().InkId, inventory.inks.Single().Name));
         Assert.False(inventory.NullItem);
 
-        Press(KeyCode.Escape);                                  // back to the menu, then to the game
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);                                  // back to the menu, then to the game
+        Press(KeyCode.Escape, 5);
         Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
         GM.Player.PlayerModel.Hp = 40;
-        Press(KeyCode.Alpha2);                                  // UseItem2: quick slot 1
+        Press(KeyCode.Alpha2, 5);                                  // UseItem2: quick slot 1
         Assert.True(GM.Player.GetItemBuff(TattooType.ATK) == 20);
         Assert.Equal(1, Bag("ITEM_0003").Amount);
-        Press(KeyCode.Alpha1);
+        Press(KeyCode.Alpha1, 5);
         Assert.Equal(70, GM.Player.PlayerModel.Hp);
         Assert.Equal("1", Ui<UIBattle>().ItemNum1);
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -156,32 +154,32 @@ public class CampTests : GameTest
         Assert.Equal(("ITEM_0001", 2), (storage.items.Single().Id, storage.items.Single().Amount));
 
         storage.OnSelectItem(storage.items[0]);                 // the bag is full: nothing can come out
-        Press(KeyCode.RightArrow);
+        Press(KeyCode.RightArrow, 5);
         Assert.Equal(GM.Service<MessageService>().GetCommonMessageValueById(LocalizeKey.TXT_INVENTORYFULL), Ui<UIPopupDialog>().Message);
         Click("OK");
 
-        Press(KeyCode.PageUp);                                  // Square: the bag's side
+        Press(KeyCode.PageUp, 5);                                  // Square: the bag's side
         Assert.False(storage.InStoragePanel);
         storage.OnSelectItem(storage.items.Single());
-        for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow);
+        for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow, 5);
         storage.OnClickItem(storage.items.Single());
         Click("Yes");
         Assert.Equal((7, 5), (Bag("ITEM_0001").Amount, GM.Service<ItemService>().GetUserStorageItem("ITEM_0001").Amount));
 
-        Press(KeyCode.Tab);                                     // the materials tab
+        Press(KeyCode.Tab, 5);                                     // the materials tab
         Click("OnSelectMaterialList");
         storage.OnSelectMaterial(storage.materials.Single());
-        Press(KeyCode.RightArrow);
-        Press(KeyCode.RightArrow);
+        Press(KeyCode.RightArrow, 5);
+        Press(KeyCode.RightArrow, 5);
         storage.OnClickMaterial(storage.materials.Single());
         Click("Yes");
         Assert.Equal((3, 2), (GM.Service<MaterialService>().GetUserMaterial("MAT_0001").Amount, GM.Service<MaterialService>().GetUserStorageMaterial("MAT_0001").Amount));
         Assert.Equal(3, storage.materials.Single().Amount);
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
         Assert.False(UIStorage.IsShow);
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -193,7 +191,7 @@ public class CampTests : GameTest
         var wolf = GM.Service<FieldService>().GetUserEnemy("EBT_0601");
         wolf.KillCount = 3;
         GM.Service<FieldService>().SaveUserEnemy(wolf);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickHistory");
         var history = Ui<UIHistory>();
 
@@ -219,7 +217,7 @@ public class CampTests : GameTest
         Assert.Equal(("Meadow Wolf", "3"), (entry.Name, entry.Amount));
         history.OnSelectButton(entry);
         Assert.Equal((3, "First Meadow\nWindvane Village\n"), (history.EnemyKilled, history.LivePlace));
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -230,7 +228,7 @@ public class CampTests : GameTest
         tattoos.BuyInk("INK_0003");                             // katana power attack +15%
         tattoos.OpenAttribute("ATB_0051");                      // ink slot, EXP +10%, 2 points
         tattoos.SetInkToAttribute("ATB_0051", "INK_0003");
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickTattoo");
         var tattoo = Ui<UITattooCamp>();
         Assert.Equal(2, tattoo.TattooPoint);
@@ -243,7 +241,7 @@ public class CampTests : GameTest
         Click("OnAttributeSelect", "ATB_0001");
         Assert.Equal(("Katana ATK", "5%"), (tattoo.wpBuffName[0].text, tattoo.wpBuffInfo[0].text));
         Assert.Equal(10, tattoo.BuffEXP);
-        Press(KeyCode.RightArrow);
+        Press(KeyCode.RightArrow, 5);
         Assert.True(tattoo.ShowBuffInfo);
 
         Click("OnTreeClick", "6");
@@ -251,11 +249,11 @@ public class CampTests : GameTest
         Click("OnAttributeSelect", "ATB_0051");                 // an ink slot: power and gauge of every weapon
         Assert.Equal(("Katana power", "15%"), (tattoo.wpBuffName[0].text, tattoo.wpBuffInfo[0].text));
         Assert.False(GM.UI.AllowBack);                          // focused on the piece
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Assert.True(GM.UI.AllowBack);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Assert.Contains(Ui<UICampMenu>(), UIMan.Instance.ShowingDialogs);
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -263,7 +261,7 @@ public class CampTests : GameTest
     {
         NewGame();
         GM.Service<HistoryService>().SavePositionVisit("REG_1100_Village");   // as the region's trigger does
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickWorldMap");
         var map = Ui<UIWorldMap>();
         var labels = map.allRegionName[0].arrRegionLocalMap;
@@ -273,16 +271,16 @@ public class CampTests : GameTest
         Assert.False(map.worldMapPices[0].mapPieces.activeSelf);   // map_1100 visited
         Assert.True(map.worldMapPices[1].mapPieces.activeSelf);
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Assert.Contains(Ui<UICampMenu>(), UIMan.Instance.ShowingDialogs);
-        Press(KeyCode.Escape);
-        Press(KeyCode.M);                                       // OpenMap in the game pauses it
+        Press(KeyCode.Escape, 5);
+        Press(KeyCode.M, 5);                                       // OpenMap in the game pauses it
         Assert.Contains(map, UIMan.Instance.ShowingDialogs);
         Assert.True(GM.TimeManager.Paused);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Assert.DoesNotContain(map, UIMan.Instance.ShowingDialogs);
         Assert.False(GM.TimeManager.Paused);
-        AssertCleanLog();
+        NoErrors();
     }
 
     /// The cloud's animation events, in the order its animation fires them.
@@ -306,7 +304,7 @@ public class CampTests : GameTest
         Give("ITEM_0006", 2);
         GM.Service<HistoryService>().SavePositionVisit("REG_1100_Village");
         GM.Service<HistoryService>().SavePositionVisit("REG_1200_Port");
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickItem");
         Click("OnSelectItemList");
         var inventory = Ui<UIInventory>();
@@ -325,14 +323,14 @@ public class CampTests : GameTest
         Assert.Equal(new Vector3(60, 0, 80), GM.Player.PlayerView.transform.position);
         Assert.Equal(PlayerManager.TeleState.Available, GM.Player.currentTeleSate);
 
-        Press(KeyCode.Alpha1);                                  // the quick slot in battle, to the other map
+        Press(KeyCode.Alpha1, 5);                                  // the quick slot in battle, to the other map
         teleport.OnClickItem(teleport.villages[1]);
         Assert.Equal("map_1200", GM.Service<UserInfoService>().GetUserInfo().LastMapId);
         Fly();
         Assert.Equal(new Vector3(36, 0, 44), GM.Player.PlayerView.transform.position);
         Assert.Equal(0, Bag("ITEM_0006").Amount);
         Assert.Empty(Bag("ITEM_0006").EquipSlot);
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -361,7 +359,7 @@ public class CampTests : GameTest
         Assert.Equal(new[] { TattooType.ATK }, Ui<UIBattle>().listBuff.Select(b => b.TattooType));
         EngineLoop.Frames(124, 0.25f);
         Assert.Equal(0, player.GetItemBuff(TattooType.ATK));
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -372,7 +370,7 @@ public class CampTests : GameTest
         Give("ITEM_0003", 2);
         Assert.Equal(new[] { 0 }, Bag("ITEM_0001").EquipSlot);
         Assert.Empty(Bag("ITEM_0003").EquipSlot);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickItem");
         var inventory = Ui<UIInventory>();
         ItemDataModel Row(string id) => inventory.items.First(i => i.Id == id);
@@ -406,7 +404,7 @@ public class CampTests : GameTest
         Assert.Equal((0, 0), (Bag("ITEM_0001").Amount, Bag("ITEM_0001").EquipSlot.Count));
         Assert.Equal("", inventory.itemSlots[2].DataInstance.Id);
         Assert.DoesNotContain(inventory.items, i => i.Id == "ITEM_0001");
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -429,16 +427,16 @@ public class CampTests : GameTest
         EngineLoop.Frames(5);
         var storage = Ui<UIStorage>();
         storage.OnSelectItem(storage.items.Single());           // 997 stored, room for 1 in the bag
-        for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow);
+        for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow, 5);
         Assert.Equal(1, storage.items.Single().SelectedNum);
-        Press(KeyCode.PageUp);
+        Press(KeyCode.PageUp, 5);
         storage.OnSelectItem(storage.items.Single());           // 9 in the bag, room for 2 in storage
-        for (int i = 0; i < 4; i++) Press(KeyCode.RightArrow);
+        for (int i = 0; i < 4; i++) Press(KeyCode.RightArrow, 5);
         Assert.Equal(2, storage.items.Single().SelectedNum);
         storage.OnClickItem(storage.items.Single());
         Click("Yes");
         Assert.Equal((7, 999), (Bag("ITEM_0001").Amount, items.GetUserStorageItem("ITEM_0001").Amount));
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -446,7 +444,7 @@ public class CampTests : GameTest
     {
         NewGame();
         Give("ITEM_0001", 1);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickHistory");
         var history = Ui<UIHistory>();
         Click("OnSelectStoryTab");
@@ -461,11 +459,11 @@ public class CampTests : GameTest
         history.OnSelectButton(history.items.Last());           // an empty cell
         Assert.Equal(new[] { "ITEM_0001", "STORY_0001" }, GM.Service<HistoryService>().GetAllUserHistory().Select(h => h.Id).OrderBy(id => id));
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickHistory");
         Click("OnSelectStoryTab");
         Assert.Equal(new[] { true, true, true }, history.storys.Select(s => s.IsRead));   // locked ones count as read
-        AssertCleanLog();
+        NoErrors();
     }
 
     [Fact]
@@ -475,7 +473,7 @@ public class CampTests : GameTest
         Give("ITEM_0006", 1);
         GM.Service<HistoryService>().SavePositionVisit("REG_1100_Village");
         UIManExt.IsJumpInHouse = true;                          // inside a house
-        Press(KeyCode.Alpha1);                                  // the quick slot in battle
+        Press(KeyCode.Alpha1, 5);                                  // the quick slot in battle
         Assert.Equal("You cannot use this indoors.", Ui<UIPopupDialog>().Message);
         Assert.True(GM.TimeManager.Paused);
         Click("OK");
@@ -484,7 +482,7 @@ public class CampTests : GameTest
 
         UIManExt.IsJumpInHouse = false;
         Object.FindObjectsOfType<EnemyView>().First(e => e.InCombat != null).Attack();   // an enemy attacks: combat
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Click("OnClickItem");
         Click("OnSelectItemList");
         var inventory = Ui<UIInventory>();
@@ -494,6 +492,6 @@ public class CampTests : GameTest
         Click("OK");
         Assert.Equal(1, Bag("ITEM_0006").Amount);
         Assert.Null(Ui<UITeleport>());
-        AssertCleanLog();
+        NoErrors();
     }
 }

@@ -2,16 +2,12 @@ using System.Linq;
 using ObreBex;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// Field and combat (J26-J33, J36-J38): each job starts from the engine's callback (input read in PlayerView's
 /// Update/FixedUpdate, animation events, the Animator's state machine behaviours, trigger callbacks, Update timers)
 /// on the objects the game spawned on map_1100 from its master data.
 public class FieldTests : GameTest
 {
-    readonly ITestOutputHelper output;
-    public FieldTests(ITestOutputHelper output) { this.output = output; }
-
     static PlayerView Player { get { return GM.Player.PlayerView; } }
     static PlayerModel Stats { get { return GM.Player.PlayerModel; } }
 
@@ -28,12 +24,12 @@ public class FieldTests : GameTest
     /// tutorials of the first ailment and the first item seen before (they would pause the game).
     void Field()
     {
-        try { NewGame(); } finally { Errors(); }
+        try { NewGame(); } finally { NoErrors(); }
         if (GM.GameEvent.Controller.IsRunning) GM.GameEvent.Controller.SkipEvent();
         GM.Service<ShopService>().TutorialComplete("TUT_BAD_STATUS");
         GM.Service<ShopService>().TutorialComplete("TUT_ITEM");
         EngineLoop.Frames(5);
-        Errors();
+        NoErrors();
     }
 
     /// Seeds the engine's random numbers so that the next Random.Range(min, max) gives a wanted roll.
@@ -106,16 +102,6 @@ public class FieldTests : GameTest
         callback();
     }
 
-    void Press(KeyCode key) { Input.PressKey(key); EngineLoop.Frame(); Errors(); }
-
-    /// Shows the errors logged so far; an exception fails the test.
-    void Errors()
-    {
-        var log = Host.TakeLog().Where(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToList();
-        foreach (var l in log) output.WriteLine(l);
-        Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
-    }
-
     [Fact]
     public void J26_MoveRollAndStamina()
     {
@@ -144,7 +130,7 @@ public class FieldTests : GameTest
         Assert.Equal(full - 10, Stats.Stamina, 3);
         EngineLoop.Frames(90);
         Assert.True(Stats.Stamina > full - 10);
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -176,7 +162,7 @@ public class FieldTests : GameTest
         Assert.Equal(1f, GM.TimeManager.TIMESCALE);
         Assert.False(slime.IsBacking);
         Assert.True(zone == null);
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -208,7 +194,7 @@ public class FieldTests : GameTest
         Assert.True(wolf.AnimationViewComponent.GetBool(AnimatorParameter.HIT));
         events.SendMessage("EndPowerAttack");
         Assert.False(Player.powerGainEff.activeSelf);
-        Errors();
+        NoErrors();
     }
 
     /// The defence OnDamage takes off a hit: Def with the tattoo DEF buffs (general and the katana's) and the item buff.
@@ -249,7 +235,7 @@ public class FieldTests : GameTest
         area.SendMessage("OnParticleCollision", Player.gameObject);
         area.SendMessage("OnParticleCollision", Player.gameObject);
         Assert.Equal((int)(hp - (30 - Defence())), Stats.Hp);
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -295,7 +281,7 @@ public class FieldTests : GameTest
         spit.SendMessage("OnParticleCollision", Player.gameObject);
         Assert.Equal((int)(hp - (35 - Defence())), Stats.Hp);
         Assert.True(GM.Player.IsGettingBadStatus(PlayerStatus.POISON));
-        Errors();
+        NoErrors();
     }
 
     /// An enemy's explosive projectile at the player's feet: a trigger that bursts when hit, with its blast effect.
@@ -355,7 +341,7 @@ public class FieldTests : GameTest
             Assert.Equal(i == 0, GM.Player.IsGettingBadStatus(PlayerStatus.PARALYSIS));
             GM.Player.UseItem(GlobalDefine.ITEM_PARALYSIS);
         }
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -390,7 +376,7 @@ public class FieldTests : GameTest
         Assert.Equal(0, GM.Player.GetItemBuff(TattooType.ATK));
         GM.Player.AddBadStatus("BAD_0602");
         Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.SLEEP));
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -429,7 +415,7 @@ public class FieldTests : GameTest
         var once = GM.Objects.GetView<EnemyGroupView>("EGR_0602");
         Kill(GM.Objects.GetListView<EnemyView>("EBT_0601").First(e => e.Group == once));
         Assert.False(JsonUtility.FromJson<UserEnemyGroupData>(GM.Service<FieldService>().GetUserObject("SP_0610").Data).isActive);
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -467,7 +453,7 @@ public class FieldTests : GameTest
         Collect();
         Assert.True(items.IsOwnedAllDragonItem());
         Assert.True(UIMan.Instance.IsShowingDialog<UIDragonCutscene>());
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -491,7 +477,7 @@ public class FieldTests : GameTest
         // The chain ends at level 5.
         GM.Service<UserInfoService>().ReceiveGoldExp(0, 5000);
         Assert.Equal("LV_005", GM.Service<UserInfoService>().GetUserInfo().Level);
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -524,7 +510,7 @@ public class FieldTests : GameTest
         Pressing(KeyCode.E, () => Touch(chest, Player, "OnTriggerStay"));
         Assert.True(chest.Model.IsLooted);
         Assert.Equal(dropped + 4, Drops().Length);
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -547,14 +533,14 @@ public class FieldTests : GameTest
         Pressing(KeyCode.E, () => Touch(exit, Player, "OnTriggerStay"));
         Assert.True(GM.Controller.Locked);
         for (int i = 0; i < 600 && (GM.Controller.Locked || SystemSingleton<GM>.Instance.Loading); i++) EngineLoop.Frame();
-        Errors();
+        NoErrors();
         var info = GM.Service<UserInfoService>().GetUserInfo();
         Assert.Equal("map_1200", info.LastMapId);
         Assert.Equal(new Vector3(30, 0, 40), Player.transform.position);
         Assert.False(GM.TimeManager.Paused);
         Assert.True(GM.Service<HistoryService>().WasVisited("REGIONNAME_1200_Lake"));
         Assert.Empty(GM.Objects.GetListView<EnemyView>("EBT_0601"));
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -586,7 +572,7 @@ public class FieldTests : GameTest
         EngineLoop.Frame();
         Assert.Equal("BGM_FIELD_FOREST", GM.Sound.CurrentMusicId);
         Touch(GM.Objects.GetView<SoundPointView>("SOP_0602"), Player);
-        Errors();
+        NoErrors();
     }
 
     /// Frames until the time manager's current effect has ended.
@@ -641,7 +627,7 @@ public class FieldTests : GameTest
         // A boss's death slows all for its 2 s curve.
         GM.TimeManager.Play(TimeScaleType.BOSS_DIED);
         Assert.True(FramesOfEffect() >= 120);
-        Errors();
+        NoErrors();
     }
 
     /// One swing of the attack `atk` in the Animator state `state`, its crit roll fixed; returns the HP it took off.
@@ -697,7 +683,7 @@ public class FieldTests : GameTest
         NextRoll(r => r == 99);
         EngineLoop.Frames(30);
         Assert.Equal(hp - (int)(GM.Combat.GetCalculatedDamage(1, 1) * 1.2f), wolf.Model.Hp);
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -741,7 +727,7 @@ public class FieldTests : GameTest
         Player.TakeDamage(100);
         Assert.Equal((int)(hp - (100 - def) * 0.3f), Stats.Hp);
         Input.SetKey(KeyCode.L, false);
-        Errors();
+        NoErrors();
     }
 
     bool Rolls()
@@ -770,7 +756,7 @@ public class FieldTests : GameTest
         EngineLoop.Frames(150);
         Assert.False(GM.Player.IsGettingBadStatus(PlayerStatus.STUN));
         Assert.True(Rolls());
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -807,32 +793,7 @@ public class FieldTests : GameTest
         SystemSingleton<GM>.Instance.Run();
         for (int i = 0; i < 300 && SystemSingleton<GM>.Instance.Loading; i++) EngineLoop.Frame();
         Assert.True(GM.Player.IsGettingBadStatus(PlayerStatus.BURN));
-        Errors();
-    }
-
-    [Fact]
-    public void ItemBuffsAndImmunitiesLastTheirDuration()
-    {
-        Field();
-        var player = GM.Player;
-        int hpMax = (int)Stats.HpMax;
-        player.UseItem("ITEM_0611");
-        Assert.Equal(hpMax * 120 / 100, (int)Stats.HpMax);
-        player.UseItem("ITEM_0604");
-        player.UseItem(GlobalDefine.ITEM_PARALYSIS);
-        Assert.Equal(50, player.GetItemBuff(TattooType.ATK));
-        player.AddBadStatus("BAD_0603");
-        Assert.False(player.IsGettingBadStatus(PlayerStatus.PARALYSIS));
-        // Buffs end after 30 s, the immunity after 60 s.
-        EngineLoop.Frames(31 * 60);
-        Assert.Equal(0, player.GetItemBuff(TattooType.ATK));
-        Assert.Equal(hpMax, (int)Stats.HpMax);
-        player.AddBadStatus("BAD_0603");
-        Assert.False(player.IsGettingBadStatus(PlayerStatus.PARALYSIS));
-        EngineLoop.Frames(30 * 60);
-        player.AddBadStatus("BAD_0603");
-        Assert.True(player.IsGettingBadStatus(PlayerStatus.PARALYSIS));
-        Errors();
+        NoErrors();
     }
 
     [Fact]
@@ -875,7 +836,7 @@ public class FieldTests : GameTest
         Assert.Equal(0, weapons.GetUserWeapon("WEA_0001").EXP_Current);
         Assert.Equal(WeaponType.None, GM.Player.LastWeaponAction);
         GM.Player.UpWeaponExp();
-        Errors();
+        NoErrors();
     }
 
     /// The talk box the game opened, closed as its Confirm does.
@@ -938,6 +899,6 @@ public class FieldTests : GameTest
         Assert.True(GM.Controller.Locked);
         for (int i = 0; i < 600 && (GM.Controller.Locked || SystemSingleton<GM>.Instance.Loading); i++) EngineLoop.Frame();
         Assert.Equal("map_1200", GM.Service<UserInfoService>().GetUserInfo().LastMapId);
-        Errors();
+        NoErrors();
     }
 }

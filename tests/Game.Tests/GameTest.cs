@@ -28,6 +28,18 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < 60 && skipOpening && !(UIMan.Instance.CurrentScreen is UIBattle && UIMan.Instance.CurrentScreen.State == UIState.SHOW); i++) EngineLoop.Frame();
     }
 
+    /// Presses a key for a frame, then runs `frames` frames; `times` over.
+    protected static void Press(KeyCode key, int frames = 1, int times = 1)
+    {
+        for (int i = 0; i < times; i++) { Input.PressKey(key); EngineLoop.Frames(frames); }
+    }
+
+    /// Fails on an exception or error logged since the last look at the log.
+    protected static void NoErrors()
+    {
+        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error"));
+    }
+
     public virtual void Dispose()
     {
         SteamManager.SetInitializedForTests(false);

@@ -20,13 +20,7 @@ public class SaveTests : GameTest
         Assert.Equal("REGIONNAME_1100_FirstRegion", info.LastRegion);
         Assert.Equal(new Vector3(10, 0, 20), GM.Player.PlayerView.transform.position);
         Assert.Contains(GM.Service<HistoryService>().GetAllBigMapUserHasVisited(), v => v.Id == "map_1100");
-        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error"));
-    }
-
-    public override void Dispose()
-    {
-        SteamManager.SetInitializedForTests(false);
-        base.Dispose();
+        NoErrors();
     }
 
     static UserInfo Info { get { return GM.Service<UserInfoService>().GetUserInfo(); } }
@@ -54,17 +48,6 @@ public class SaveTests : GameTest
         EngineLoop.Frames(5);
     }
 
-    static void Key(KeyCode key, int frames = 5)
-    {
-        Input.PressKey(key);
-        EngineLoop.Frames(frames);
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error"));
-    }
-
     [Fact]
     public void ContinueRunsTheGameAtTheLastSave()
     {
@@ -86,13 +69,13 @@ public class SaveTests : GameTest
         SteamManager.SetInitializedForTests(true);
         NewGame();
         GM.Player.PlayerView.transform.position = new Vector3(12, 0, 34);
-        Key(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Host.Click("OnClickSave");
         EngineLoop.Frames(5);
         var dialog = UIMan.Instance.GetHandler<UISaveGame>();
         Assert.Equal(new[] { 1, 2, 3 }, dialog.saveSlots.Select(s => s.slot));
 
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 5);
         var slots = GM.Storage.GetSaveSlotPreferences();
         Assert.Equal(("1", "Hero", "REGIONNAME_1100_FirstRegion", "00:00"), (slots[1].slotName, slots[1].playerName, slots[1].mission, slots[1].playHours));
         Assert.NotEmpty(slots[1].date);
@@ -102,7 +85,7 @@ public class SaveTests : GameTest
         Assert.Equal(12f, Info.LastPositionX);
 
         GM.Player.PlayerView.transform.position = new Vector3(56, 0, 78);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 5);
         Assert.Equal(12f, Info.LastPositionX);
         Host.Click("Yes");
         EngineLoop.Frames(5);
@@ -123,12 +106,12 @@ public class SaveTests : GameTest
         EngineLoop.Frames(5);
         var dialog = UIMan.Instance.GetHandler<UISaveGame>();
         Assert.Equal(new[] { 0, 1, 2, 3 }, dialog.saveSlots.Select(s => s.slot));
-        for (int i = 0; i < 3; i++) Key(KeyCode.DownArrow);
-        Key(KeyCode.Return);
+        for (int i = 0; i < 3; i++) Press(KeyCode.DownArrow, 5);
+        Press(KeyCode.Return, 5);
         Assert.IsType<UICamp>(UIMan.Instance.CurrentScreen);
 
-        Key(KeyCode.UpArrow);
-        Key(KeyCode.Return);
+        Press(KeyCode.UpArrow, 5);
+        Press(KeyCode.Return, 5);
         WaitForGame();
         Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
         Assert.Equal(new Vector3(50, 0, 60), GM.Player.PlayerView.transform.position);
@@ -175,7 +158,7 @@ public class SaveTests : GameTest
     public void QuitToTheTitleThrowsAwayWhatWasNotSavedAndExitEndsTheGame()
     {
         NewGameSavedAt30And40();
-        Key(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Host.Click("OnClickQuit");
         EngineLoop.Frames(5);
         Host.Click("Yes");
@@ -187,7 +170,7 @@ public class SaveTests : GameTest
         WaitForGame();
         Assert.Equal(new Vector3(30, 0, 40), GM.Player.PlayerView.transform.position);
 
-        Key(KeyCode.Escape);
+        Press(KeyCode.Escape, 5);
         Host.Click("OnClickQuit");
         EngineLoop.Frames(5);
         Host.Click("Yes");

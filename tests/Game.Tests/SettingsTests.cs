@@ -8,7 +8,6 @@ using Xunit;
 
 public class SettingsTests : GameTest
 {
-    static void Press(KeyCode key, int frames = 1) { Input.PressKey(key); EngineLoop.Frames(frames); }
 
     static UISystemSetting OpenSettings()
     {
@@ -176,10 +175,14 @@ public class SettingsTests : GameTest
         Assert.False(GM.GameEvent.LockBGM);
         Assert.Equal("BGM_MENU_THEME", sound.CurrentMusicId);
 
+        // A sound trigger preloads its sounds (none on enter) and plays its exit music when the player leaves it.
         var trigger = new GameObject("trigger").AddComponent<SoundTrigger>();
         trigger.onExitSound = SoundType.BGM_ZONE1_THEME;
         EngineLoop.Frames(3);
-        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception"));
+        trigger.SendMessage("OnTriggerExit", new GameObject("player") { tag = "Player" }.AddComponent<CapsuleCollider>());
+        EngineLoop.Frame();
+        Assert.Equal("BGM_ZONE1_THEME", sound.CurrentMusicId);
+        NoErrors();
     }
 
     [Fact]

@@ -51,15 +51,6 @@ public class ShopTests : GameTest
         EngineLoop.Frames(3);
     }
 
-    static void Press(KeyCode key, int times)
-    {
-        for (int i = 0; i < times; i++)
-        {
-            Input.PressKey(key);
-            EngineLoop.Frames(10);
-        }
-    }
-
     static void Back()
     {
         GM.UI.Back();
@@ -71,11 +62,6 @@ public class ShopTests : GameTest
     {
         shop.OnMenuItemClick(id);
         EngineLoop.Frames(80);
-    }
-
-    void NoErrors()
-    {
-        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error"));
     }
 
     [Fact]
@@ -134,7 +120,7 @@ public class ShopTests : GameTest
 
         var row = Rows<ShopItemModule>(buy.listItemCtr)[0];
         row.OnBuyItemFocus();
-        Press(KeyCode.RightArrow, 3);
+        Press(KeyCode.RightArrow, 10, 3);
         Assert.Equal(90, buy.SumPrice);
         row.OnBuyItemClick();
         EngineLoop.Frames(2);
@@ -148,7 +134,7 @@ public class ShopTests : GameTest
         EngineLoop.Frames(3);
         row = Rows<ShopItemModule>(buy.listItemCtr)[1];
         row.OnBuyItemFocus();
-        Press(KeyCode.RightArrow, 2);
+        Press(KeyCode.RightArrow, 10, 2);
         row.OnBuyItemClick();
         EngineLoop.Frames(2);
         Answer("Yes");
@@ -176,12 +162,12 @@ public class ShopTests : GameTest
 
         // ITEM_0501: 30 gold each, 250 gold, MaxOwn 5
         rows[0].OnBuyItemFocus();
-        Press(KeyCode.RightArrow, 9);
+        Press(KeyCode.RightArrow, 10, 9);
         Assert.Equal(5, buy.items[0].AmountChoice);
 
         // ITEM_0502: 4 owned of MaxOwn 5
         rows[1].OnBuyItemFocus();
-        Press(KeyCode.RightArrow, 3);
+        Press(KeyCode.RightArrow, 10, 3);
         Assert.Equal(1, buy.items[1].AmountChoice);
 
         // MAT_0502: 90 gold each, stock 2; the third costs more than 250 gold and is refused with a popup
@@ -189,12 +175,12 @@ public class ShopTests : GameTest
         EngineLoop.Frames(3);
         SetGold(250);
         Rows<ShopItemModule>(buy.listItemCtr)[1].OnBuyItemFocus();
-        Press(KeyCode.RightArrow, 3);
+        Press(KeyCode.RightArrow, 10, 3);
         Assert.Equal(2, buy.items[1].AmountChoice);
         Assert.False(UIMan.Instance.IsShowingDialog<UIPopupDialog>());
         SetGold(100);
         buy.items[1].AmountChoice = 1;
-        Press(KeyCode.RightArrow, 1);
+        Press(KeyCode.RightArrow, 10, 1);
         Assert.Equal(1, buy.items[1].AmountChoice);
         Assert.True(UIMan.Instance.IsShowingDialog<UIPopupDialog>());
     }
@@ -215,9 +201,9 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { "MAT_0501:8" }, sell.items.Select(i => i.Id + ":" + i.Price));
         var row = Rows<ShopItemModule>(sell.listItemCtr)[0];
         row.OnSellItemFocus();
-        Press(KeyCode.RightArrow, 9);
+        Press(KeyCode.RightArrow, 10, 9);
         Assert.Equal(5, sell.items[0].AmountChoice);
-        Press(KeyCode.LeftArrow, 3);
+        Press(KeyCode.LeftArrow, 10, 3);
         row.OnSellItemClick();
         EngineLoop.Frames(2);
         Answer("Yes");
@@ -237,7 +223,7 @@ public class ShopTests : GameTest
         var sell = UIMan.Instance.GetHandler<UISell_Shop>();
         var row = Rows<ShopItemModule>(sell.listItemCtr)[0];
         row.OnSellItemFocus();
-        Press(KeyCode.RightArrow, 2);
+        Press(KeyCode.RightArrow, 10, 2);
         row.OnSellItemClick();
         EngineLoop.Frames(2);
         Answer("Yes");
@@ -253,7 +239,7 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { "ITEM_0502:2:40" }, rePurchase.items.Select(i => i.Id + ":" + i.AmountShop + ":" + i.Price));
         var back = Rows<ShopItemModule>(rePurchase.listItemCtr)[0];
         back.OnRePurchaseItemFocus();
-        Press(KeyCode.RightArrow, 3);
+        Press(KeyCode.RightArrow, 10, 3);
         Assert.Equal(2, rePurchase.items[0].AmountChoice);
         back.OnRePurchaseItemClick();
         EngineLoop.Frames(2);
@@ -267,9 +253,9 @@ public class ShopTests : GameTest
         // The emptied list hands focus to the tab row; from the Materials tab, Down moves it into that tab's list.
         GM.Service<RepurchaseService>().SaveRePurchase("MAT_0501", 1, 1);
         rePurchase.OnButtonMaterial_Click();
-        Press(KeyCode.DownArrow, 1);
-        Press(KeyCode.RightArrow, 1);
-        Press(KeyCode.Return, 1);
+        Press(KeyCode.DownArrow, 10, 1);
+        Press(KeyCode.RightArrow, 10, 1);
+        Press(KeyCode.Return, 10, 1);
         Answer("Yes");
         Answer("OK");
         Assert.Equal((92, 1), (Gold, GM.Service<MaterialService>().GetUserMaterial("MAT_0501").Amount));
@@ -442,7 +428,7 @@ public class ShopTests : GameTest
         Assert.False(tattoo.GetUserInk("INK_0001").InkStatus);
         Assert.Equal(atk, GM.Player.GetTattooBuff(TattooType.ATK));
 
-        Press(KeyCode.Y, 1);
+        Press(KeyCode.Y, 10, 1);
         Answer("Yes");
         Assert.Null(tattoo.GetUserTattooAttribute("ATB_0002"));
         Assert.NotNull(tattoo.GetUserTattooAttribute("ATB_0001"));
@@ -450,7 +436,7 @@ public class ShopTests : GameTest
         Assert.Equal(0, GM.Service<ItemService>().GetItemAmount(GlobalDefine.ITEM_TATTOO_RESET_TREE));
 
         Attribute(edit, "ATB_0002").OnClick();
-        Press(KeyCode.PageUp, 1);
+        Press(KeyCode.PageUp, 10, 1);
         Answer("Yes");
         Assert.Null(tattoo.GetUserTattooAttribute("ATB_0002"));
         Assert.Equal(0, GM.Service<ItemService>().GetItemAmount(GlobalDefine.ITEM_TATTOO_RESET_ALL));
@@ -481,7 +467,7 @@ public class ShopTests : GameTest
         Assert.Equal("Not enough tattoo points.", UIMan.Instance.GetHandler<UIPopupDialog>().Message);
         Answer("OK");
 
-        Press(KeyCode.PageUp, 1);
+        Press(KeyCode.PageUp, 10, 1);
         Assert.Equal("You have nothing to clear them with.", UIMan.Instance.GetHandler<UIPopupDialog>().Message);
     }
 
