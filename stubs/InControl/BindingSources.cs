@@ -23,25 +23,30 @@ namespace InControl
         public static bool operator !=(BindingSource a, BindingSource b) { return !(a == b); }
     }
 
-    public class KeyBindingSource : BindingSource
+    /// A binding source of one control of a device; two are equal when their kind and control are.
+    public abstract class BindingSource<T> : BindingSource
     {
-        public Key Control { get; }
+        public T Control { get; }
 
-        public KeyBindingSource(Key key) { Control = key; }
+        protected BindingSource(T control) { Control = control; }
 
         public override string Name { get { return Control.ToString(); } }
+        public override bool Equals(BindingSource other) { return other is BindingSource<T> o && o.GetType() == GetType() && o.Control.Equals(Control); }
+    }
+
+    public class KeyBindingSource : BindingSource<Key>
+    {
+        public KeyBindingSource(Key key) : base(key) { }
+
         public override string DeviceName { get { return "Keyboard"; } }
         public override BindingSourceType BindingSourceType { get { return BindingSourceType.KeyBindingSource; } }
         public override bool GetState(InputDevice inputDevice) { return KeyMap.Held(Control); }
         internal override bool GetLastState() { return KeyMap.HeldLastFrame(Control); }
-        public override bool Equals(BindingSource other) { return other is KeyBindingSource k && k.Control == Control; }
     }
 
-    public class MouseBindingSource : BindingSource
+    public class MouseBindingSource : BindingSource<Mouse>
     {
-        public Mouse Control { get; }
-
-        public MouseBindingSource(Mouse mouse) { Control = mouse; }
+        public MouseBindingSource(Mouse mouse) : base(mouse) { }
 
         int Button
         {
@@ -57,7 +62,6 @@ namespace InControl
             }
         }
 
-        public override string Name { get { return Control.ToString(); } }
         public override string DeviceName { get { return "Mouse"; } }
         public override BindingSourceType BindingSourceType { get { return BindingSourceType.MouseBindingSource; } }
         public override bool GetState(InputDevice inputDevice) { return Button >= 0 && Input.GetMouseButton(Button); }
@@ -66,21 +70,16 @@ namespace InControl
             int b = Button;
             return b >= 0 && (Input.GetMouseButton(b) ? !Input.GetMouseButtonDown(b) : Input.GetMouseButtonUp(b));
         }
-        public override bool Equals(BindingSource other) { return other is MouseBindingSource m && m.Control == Control; }
     }
 
-    public class DeviceBindingSource : BindingSource
+    public class DeviceBindingSource : BindingSource<InputControlType>
     {
-        public InputControlType Control { get; }
+        public DeviceBindingSource(InputControlType control) : base(control) { }
 
-        public DeviceBindingSource(InputControlType control) { Control = control; }
-
-        public override string Name { get { return Control.ToString(); } }
         public override string DeviceName { get { return "Controller"; } }
         public override BindingSourceType BindingSourceType { get { return BindingSourceType.DeviceBindingSource; } }
         public override bool GetState(InputDevice inputDevice) { return false; }
         internal override bool GetLastState() { return false; }
-        public override bool Equals(BindingSource other) { return other is DeviceBindingSource d && d.Control == Control; }
     }
 
     public class KeyBindingSourceListener : BindingSourceListener

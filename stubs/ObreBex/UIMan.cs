@@ -297,34 +297,23 @@ namespace ObreBex
 
         internal void HideUI(UIManBase ui) { RequestHide(ui); }
 
+        /// A show or hide asked for while one is under way sets what follows it; returns whether one was.
+        static bool FollowTransition(UIManBase ui, bool show, object[] args)
+        {
+            if (ui.m_Transition == UIManBase.Transition.Showing) ui.m_HideAfterShow = !show;
+            else if (ui.m_Transition == UIManBase.Transition.Hiding) { ui.m_ShowAfterHide = show; if (show) ui.m_PendingArgs = args; }
+            else return false;
+            return true;
+        }
+
         void RequestShow(UIManBase ui, object[] args, UICallback callbacks)
         {
-            switch (ui.m_Transition)
-            {
-                case UIManBase.Transition.Showing:
-                    ui.m_HideAfterShow = false;
-                    return;
-                case UIManBase.Transition.Hiding:
-                    ui.m_ShowAfterHide = true;
-                    ui.m_PendingArgs = args;
-                    return;
-            }
-            DoShow(ui, args, callbacks);
+            if (!FollowTransition(ui, true, args)) DoShow(ui, args, callbacks);
         }
 
         void RequestHide(UIManBase ui)
         {
-            if (ui == null) return;
-            switch (ui.m_Transition)
-            {
-                case UIManBase.Transition.Showing:
-                    ui.m_HideAfterShow = true;
-                    return;
-                case UIManBase.Transition.Hiding:
-                    ui.m_ShowAfterHide = false;
-                    return;
-            }
-            if (ui.State == UIState.SHOW) DoHide(ui);
+            if (ui != null && !FollowTransition(ui, false, null) && ui.State == UIState.SHOW) DoHide(ui);
         }
 
         void DoShow(UIManBase ui, object[] args, UICallback callbacks)

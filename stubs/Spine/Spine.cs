@@ -145,37 +145,11 @@ namespace Spine.Unity
         public AnimationStateData GetAnimationStateData() { return stateData ?? (stateData = new AnimationStateData(GetSkeletonData(true))); }
     }
 
-    public class SkeletonAnimation : MonoBehaviour
+    /// What the two skeleton components share: the data asset, the skeleton and its animation state, advanced by Update.
+    public abstract class SkeletonComponent : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
-        public bool loop;
-        Skeleton m_Skeleton;
-        AnimationState m_State;
-
-        public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
-        public Skeleton skeleton { get { Initialize(); return m_Skeleton; } }
-        public Skeleton Skeleton { get { return skeleton; } }
-        public AnimationState state { get { Initialize(); return m_State; } }
-        public AnimationState AnimationState { get { return state; } }
-
-        void Initialize()
-        {
-            if (m_Skeleton != null) return;
-            if (skeletonDataAsset == null) skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
-            m_Skeleton = new Skeleton();
-            m_State = new AnimationState(skeletonDataAsset.GetAnimationStateData());
-        }
-
-        public virtual void Update() { Update(Time.deltaTime); }
-        public virtual void Update(float deltaTime) { state.Update(deltaTime * timeScale); }
-    }
-
-    public class SkeletonGraphic : MonoBehaviour
-    {
-        public SkeletonDataAsset skeletonDataAsset;
-        public float timeScale = 1f;
-        public bool freeze;
         Skeleton m_Skeleton;
         AnimationState m_State;
 
@@ -191,11 +165,26 @@ namespace Spine.Unity
             m_State = new AnimationState(skeletonDataAsset.GetAnimationStateData());
         }
 
-        public virtual void Update()
+        public virtual void Update() { Update(Time.deltaTime); }
+        public virtual void Update(float deltaTime) { AnimationState.Update(deltaTime * timeScale); }
+    }
+
+    public class SkeletonAnimation : SkeletonComponent
+    {
+        public bool loop;
+
+        public Skeleton skeleton { get { return Skeleton; } }
+        public AnimationState state { get { return AnimationState; } }
+    }
+
+    public class SkeletonGraphic : SkeletonComponent
+    {
+        public bool freeze;
+
+        public override void Update()
         {
             if (freeze) return;
-            Update(Time.deltaTime);
+            base.Update();
         }
-        public virtual void Update(float deltaTime) { AnimationState.Update(deltaTime * timeScale); }
     }
 }
