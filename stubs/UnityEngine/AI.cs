@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AI (NavMesh): the agent holds its destination and settings, Warp/Move move the
 // transform, and the whole world counts as walkable navmesh (area "Walkable"). Own plain code: no path
-// finding and no steering; an agent's path ends when its transform reaches the destination.
+// finding and no steering; each frame an agent with a path, not stopped, moves its transform in a straight line
+// toward its destination at its speed, facing the way it goes, and its path ends at its stopping distance.
 using System;
 
 namespace UnityEngine.AI
@@ -110,6 +111,22 @@ namespace UnityEngine.AI
         {
             get { return updatePosition ? transform.position : m_NextPosition; }
             set { m_NextPosition = value; if (updatePosition) transform.position = value; }
+        }
+
+        /// The engine's part, once a frame after the scripts' Update: every enabled agent on an active object moves.
+        internal static void MoveAgents()
+        {
+            foreach (NavMeshAgent agent in EngineLoop.FindObjects(typeof(NavMeshAgent), false)) agent.Step(Time.deltaTime);
+        }
+
+        void Step(float deltaTime)
+        {
+            var way = m_Destination - transform.position;
+            float left = way.magnitude - Mathf.Max(stoppingDistance, 0.01f);
+            if (!hasPath || isStopped || !m_UpdatePosition || left <= 0f) { m_Velocity = Vector3.zero; return; }
+            m_Velocity = way.normalized * speed;
+            transform.position += way.normalized * Mathf.Min(speed * deltaTime, left);
+            if (updateRotation && (way.x != 0f || way.z != 0f)) transform.rotation = Quaternion.LookRotation(new Vector3(way.x, 0f, way.z));
         }
 
         public void Stop() { isStopped = true; }
