@@ -1,6 +1,9 @@
 // Stand-in for Behavior Designer's Behavior and BehaviorTree components (BehaviorDesigner.Runtime). Tree assets
-// are not there: a tree runs the tasks handed to it (AddTask) in order, as one sequence, ticked by its Update
-// (or by Tick). It holds the named shared variables that its tasks' same-named Shared* fields are bound to.
+// are not there: a tree runs the tasks handed to it (AddTask: the prefab part's tree, or a test's tasks) in order,
+// as one sequence, ticked by its Update (or by Tick); a task may be a parent of others (Composites.cs). A running
+// task goes on at the next tick; once all have ended the tree ends, or starts over at the next tick. It holds the
+// named shared variables that its tasks' same-named Shared* fields are bound to. Tasks handed to a prefab's tree
+// are copied for each instance when it wakes them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +21,8 @@ namespace BehaviorDesigner.Runtime
         [SerializeField] bool restartWhenComplete;
         [SerializeField] List<SharedVariable> variables = new List<SharedVariable>();
         [SerializeField] List<Task> tasks = new List<Task>();
-        bool awoken, started, paused, taskRunning;
+        readonly List<Task> running = new List<Task>();
+        bool awoken, started, paused;
         int current, run;
 
         public bool StartWhenEnabled { get { return startWhenEnabled; } set { startWhenEnabled = value; } }
@@ -28,8 +32,9 @@ namespace BehaviorDesigner.Runtime
 
         public void AddTask(Task task)
         {
+            task.SetOwner(this);
             tasks.Add(task);
-            if (awoken) AwakeTask(tasks.Count - 1);
+            if (awoken) tasks[tasks.Count - 1] = AwakeTask(task);
         }
 
         public SharedVariable GetVariable(string name) { return variables.FirstOrDefault(v => v.Name == name); }
@@ -40,7 +45,7 @@ namespace BehaviorDesigner.Runtime
             item.IsShared = true;
             int i = variables.FindIndex(v => v.Name == name);
             if (i >= 0) variables[i] = item; else variables.Add(item);
-            if (awoken) foreach (var t in tasks) Bind(t);
+            if (awoken) foreach (var t in All(tasks)) Bind(t);
         }
 
         public void SetVariableValue(string name, object value)
@@ -56,7 +61,7 @@ namespace BehaviorDesigner.Runtime
             SetVariable(name, v);
         }
 
-        public T FindTask<T>() where T : Task { return tasks.OfType<T>().FirstOrDefault(); }
+        public T FindTask<T>() where T : Task { return All(tasks).OfType<T>().FirstOrDefault(); }
 
         public void EnableBehavior()
         {
@@ -65,11 +70,10 @@ namespace BehaviorDesigner.Runtime
             if (!awoken)
             {
                 awoken = true;
-                for (int i = 0; i < tasks.Count; i++) AwakeTask(i);
+                for (int i = 0; i < tasks.Count; i++) tasks[i] = AwakeTask(tasks[i]);
             }
             run++;
             current = 0;
-            taskRunning = false;
             ExecutionStatus = TaskStatus.Running;
         }
 
@@ -80,7 +84,9 @@ namespace BehaviorDesigner.Runtime
             if (ExecutionStatus != TaskStatus.Running) return;
             if (pause) { paused = true; return; }
             run++;
-            if (taskRunning) { taskRunning = false; tasks[current].OnEnd(); }
+            var ended = running.ToArray();
+            running.Clear();
+            for (int i = ended.Length - 1; i >= 0; i--) ended[i].OnEnd();
             End(TaskStatus.Inactive);
         }
 
@@ -89,18 +95,8 @@ namespace BehaviorDesigner.Runtime
             int id = run;
             while (ExecutionStatus == TaskStatus.Running && !paused)
             {
-                var task = tasks[current];
-                if (!taskRunning)
-                {
-                    taskRunning = true;
-                    task.OnStart();
-                    if (id != run || paused) return;
-                }
-                var status = task.OnUpdate();
+                var status = Run(tasks[current]);
                 if (id != run || paused || status == TaskStatus.Running) return;
-                taskRunning = false;
-                task.OnEnd();
-                if (id != run) return;
                 if (status == TaskStatus.Success && ++current < tasks.Count) continue;
                 current = 0;
                 if (restartWhenComplete) return;
@@ -108,13 +104,40 @@ namespace BehaviorDesigner.Runtime
             }
         }
 
-        void AwakeTask(int i)
+        /// Starts the task unless it is running, updates it and ends it unless it still runs. Running also
+        /// stands for "stop here" when the task stopped or paused the tree.
+        internal TaskStatus Run(Task task)
         {
-            var task = tasks[i];
-            if (task.Owner != null && task.Owner != this) tasks[i] = task = task.Copy();
+            int id = run;
+            if (!running.Contains(task))
+            {
+                running.Add(task);
+                task.OnStart();
+                if (id != run || paused) return TaskStatus.Running;
+            }
+            var status = task.OnUpdate();
+            if (id != run || paused || status == TaskStatus.Running) return TaskStatus.Running;
+            running.Remove(task);
+            task.OnEnd();
+            return id != run ? TaskStatus.Running : status;
+        }
+
+        /// A task handed to another tree (a prefab's) is copied; the copy, its children and their shared fields are
+        /// this tree's.
+        Task AwakeTask(Task task)
+        {
+            if (task.Owner != this) task = task.Copy();
             task.SetOwner(this);
             Bind(task);
+            if (task is ParentTask parent)
+                for (int i = 0; i < parent.Children.Count; i++) parent.Children[i] = AwakeTask(parent.Children[i]);
             task.OnAwake();
+            return task;
+        }
+
+        static IEnumerable<Task> All(IEnumerable<Task> tasks)
+        {
+            return tasks.SelectMany(t => new[] { t }.Concat(t is ParentTask p ? All(p.Children) : Enumerable.Empty<Task>()));
         }
 
         void Bind(Task task)

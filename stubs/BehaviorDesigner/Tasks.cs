@@ -1,5 +1,6 @@
 // Stand-in for Behavior Designer's tasks (BehaviorDesigner.Runtime.Tasks): Task, Action, Conditional,
-// TaskStatus and the TaskCategory attribute. A task is run by the Behavior that holds it (see Behavior.cs).
+// TaskStatus and the TaskCategory attribute. A task is run by the Behavior that holds it (see Behavior.cs); the
+// parent tasks are in Composites.cs.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -39,7 +40,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             transform = owner.transform;
         }
 
-        internal Task Copy()
+        internal virtual Task Copy()
         {
             var copy = (Task)MemberwiseClone();
             foreach (var f in SharedFields())
