@@ -1,7 +1,8 @@
 // The host example: it does Unity's part for the game's scripts and no more. It loads the Start scene,
 // whose one object carries StartGame (or the scene its argument names: Debug holds the DebugHelper with the
 // DebugProfile asset), runs the frame loop, and reads commands from stdin, each a thing
-// Unity would do; after each it prints the screen and dialogs showing and the new log lines.
+// Unity would do; after each it prints the screen and dialogs showing, the player, the enemies within 25 m (where,
+// HP, in combat, the attacks their Animator is told to play) and the new log lines.
 //   key <KeyCode>             press a key for one frame (e.g. key Return)
 //   hold <KeyCode> / release <KeyCode>
 //   click <Handler> [args]    invoke the public handler a prefab's button names, on the top dialog or the
@@ -66,8 +67,21 @@ public static class Host
         {
             var info = GM.Service<UserInfoService>().GetUserInfo();
             line += " | " + info.LastMapId + " at " + GM.Player.PlayerView.transform.position + ", HP " + GM.Player.PlayerModel.Hp + ", gold " + info.Gold + ", " + info.Level;
+            line += string.Concat(UnityEngine.Object.FindObjectsOfType<EnemyView>().Where(e => e.Model != null && !e.IS_DEAD
+                && Vector3.Distance(e.transform.position, GM.Player.PlayerView.transform.position) < 25f).Select(Enemy));
         }
         return line;
+    }
+
+    /// An enemy near the player: where it is, its HP, whether it fights and the attacks its Animator is told to play
+    /// (0 for Attack, 1 for Attack2 ... 6 for Attack7).
+    static string Enemy(EnemyView e)
+    {
+        var attacks = new[] { AnimatorParameter.ATTACK, AnimatorParameter.ATTACK2, AnimatorParameter.ATTACK3, AnimatorParameter.ATTACK4,
+            AnimatorParameter.ATTACK5, AnimatorParameter.ATTACK6, AnimatorParameter.ATTACK7 };
+        var playing = Enumerable.Range(0, attacks.Length).Where(i => e.AnimationViewComponent.GetBool(attacks[i])).ToArray();
+        return string.Format(CultureInfo.InvariantCulture, "\n  {0} at ({1:0.0}, {2:0.0}), HP {3}{4}{5}", e.Model.MasterID, e.transform.position.x, e.transform.position.z,
+            e.Model.Hp, e.InCombat != null && e.InCombat.Value ? ", in combat" : "", playing.Length > 0 ? ", attacks " + string.Join(" ", playing) : "");
     }
 
     /// The live screens and dialogs, top dialog first, then the current screen, then the rest.

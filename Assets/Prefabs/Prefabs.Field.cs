@@ -1,4 +1,4 @@
-// The field's part of the prefabs: the enemy and its group, the map objects (gimmick, exits, zones, sound and
+// The field's part of the prefabs: the enemies and their group, the map objects (gimmick, exits, zones, sound and
 // region points), the attack zones, and the hit-stop curves the TimeManager prefab holds.
 using BehaviorDesigner.Runtime;
 using UnityEngine;
@@ -16,24 +16,7 @@ public static partial class Prefabs
         if (shield.GetComponent<ParticleSystemView>() == null) shield.AddComponent<ParticleSystemView>().effectSystems = new ParticleSystem[0];
         shield.SetActive(false);
 
-        // The enemy: its view components, tag, body, and the shared variables its behaviour tree asset declares.
-        var enemy = Resources.Load<GameObject>("Character/Enemy/ce_EnemyView/ce_EnemyView").GetComponent<EnemyView>();
-        enemy.tag = Tags.ENEMY;
-        if (enemy.GetComponent<Rigidbody>() == null) enemy.gameObject.AddComponent<Rigidbody>();
-        Components(enemy, typeof(TransformViewComponent), typeof(AnimationViewComponent), typeof(RigidBodyViewComponent), typeof(AnimEventViewComponent));
-        enemy.dieEffect = null;
-        var tree = enemy.GetComponent<BehaviorTree>();
-        foreach (var name in new[] { EnemyParameter.SIGHT_RANGE, EnemyParameter.FOV, EnemyParameter.ATTACK_RANGE, EnemyParameter.ATTACK_RATE,
-            EnemyParameter.SENSITIVE, EnemyParameter.WALK_SPEED, EnemyParameter.RUN_SPEED, EnemyParameter.REST_TIME, EnemyParameter.BACK_PERCENT,
-            EnemyParameter.WAIT_PERCENT, EnemyParameter.CHASE_TIME, EnemyParameter.MAX_CHASE_TIME, EnemyParameter.GROUP_RADIUS,
-            EnemyParameter.MeleeAttackRange, EnemyParameter.STARE_TIME })
-            if (tree.GetVariable(name) == null) tree.SetVariable(name, new SharedFloat());
-        foreach (var name in new[] { EnemyParameter.REST_RATE, EnemyParameter.ATTACK_COUNT })
-            if (tree.GetVariable(name) == null) tree.SetVariable(name, new SharedInt());
-        foreach (var name in new[] { EnemyParameter.CAN_ALERT, EnemyParameter.IN_COMBAT, EnemyParameter.HAS_TARGET, "IsClone" })
-            if (tree.GetVariable(name) == null) tree.SetVariable(name, new SharedBool());
-        if (tree.GetVariable(EnemyParameter.EYE) == null) tree.SetVariable(EnemyParameter.EYE, new SharedTransform());
-        if (tree.GetVariable(EnemyParameter.GROUP_CENTER) == null) tree.SetVariable(EnemyParameter.GROUP_CENTER, new SharedVector3());
+        Enemy("ce_EnemyView");
 
         // The battle screen's pick-up popup.
         var battle = Resources.Load<GameObject>("UI/Screens/UIBattle").GetComponent<UIBattle>();
@@ -62,6 +45,27 @@ public static partial class Prefabs
             time.m_hitDatas[i] = new TimeData(0.1f + 0.02f * i, AnimationCurve.Linear(0f, 0.1f, 1f, 1f)) { weapon = (WeaponType)(i + 1) };
         time.m_bossDiedTimeData = new TimeData(2f, AnimationCurve.Linear(0f, 0.2f, 1f, 1f));
         time.m_slowOthersTimeData = new TimeData(1f, AnimationCurve.Linear(0f, 0.3f, 1f, 1f));
+    }
+
+    /// An enemy prefab (Character/Enemy/<name>): its view, view components, tag, body, and the shared variables its
+    /// behaviour tree asset declares that EnemyView.SetupBehaviour fills from MasterEnemy.
+    static EnemyView Enemy(string name)
+    {
+        var enemy = View<EnemyView>("Character/Enemy/" + name + "/" + name);
+        enemy.tag = Tags.ENEMY;
+        if (enemy.GetComponent<Rigidbody>() == null) enemy.gameObject.AddComponent<Rigidbody>();
+        Components(enemy, typeof(TransformViewComponent), typeof(AnimationViewComponent), typeof(RigidBodyViewComponent), typeof(AnimEventViewComponent));
+        enemy.dieEffect = null;
+        var tree = enemy.GetComponent<BehaviorTree>();
+        AIShared<SharedFloat>(tree, EnemyParameter.SIGHT_RANGE, EnemyParameter.FOV, EnemyParameter.ATTACK_RANGE, EnemyParameter.ATTACK_RATE,
+            EnemyParameter.SENSITIVE, EnemyParameter.WALK_SPEED, EnemyParameter.RUN_SPEED, EnemyParameter.REST_TIME, EnemyParameter.BACK_PERCENT,
+            EnemyParameter.WAIT_PERCENT, EnemyParameter.CHASE_TIME, EnemyParameter.MAX_CHASE_TIME, EnemyParameter.GROUP_RADIUS,
+            EnemyParameter.MeleeAttackRange, EnemyParameter.STARE_TIME);
+        AIShared<SharedInt>(tree, EnemyParameter.REST_RATE, EnemyParameter.ATTACK_COUNT);
+        AIShared<SharedBool>(tree, EnemyParameter.CAN_ALERT, EnemyParameter.IN_COMBAT, EnemyParameter.HAS_TARGET, "IsClone");
+        AIShared<SharedTransform>(tree, EnemyParameter.EYE);
+        AIShared<SharedVector3>(tree, EnemyParameter.GROUP_CENTER);
+        return enemy;
     }
 
     /// The placeholder prefab at a path, given the game component its name does not spell out.

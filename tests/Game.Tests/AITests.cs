@@ -6,8 +6,9 @@ using ObreBex;
 using UnityEngine;
 using Xunit;
 
-/// Enemy AI and boss behaviours (J34-J35): enemies spawned from master data by the story's SpawnEnemy, their
-/// behaviour trees handed the tasks their tree asset would hold (one sequence), ticked by the frame loop.
+/// Enemy AI and boss behaviours (J34-J35): the enemies of map_1100 from a new game, run by the behaviour trees their
+/// prefabs hold (Assets/Prefabs/Prefabs.AI.cs), ticked by the frame loop; rule tests of single tasks hand them to a
+/// tree of their own on the enemy.
 public class AITests : GameTest
 {
     /// A task's reference to one of the tree's shared variables, by name, as a tree asset stores it.
@@ -17,7 +18,8 @@ public class AITests : GameTest
     static SharedBool B(string name) { return Var<SharedBool>(name); }
     static SharedVector3 V(string name) { return Var<SharedVector3>(name); }
 
-    static object Value(EnemyView e, string name) { return e.BehaviorTree.GetVariable(name).GetValue(); }
+    static object Value(Behavior tree, string name) { return tree.GetVariable(name).GetValue(); }
+    static object Value(EnemyView e, string name) { return Value(e.BehaviorTree, name); }
 
     static EnemyView[] Enemies(string masterId) { return GM.Objects.GetListView<EnemyView>(masterId).Where(e => e != null).ToArray(); }
 
@@ -25,31 +27,36 @@ public class AITests : GameTest
 
     static Transform Player { get { return GM.Player.PlayerView.transform; } }
 
-    /// A new game, then one of map_1100's enemy groups spawned the way a story script does.
-    EnemyGroupView SpawnGroup(string groupId)
+    static float Distance(Component a, Vector3 b) { return Vector3.Distance(a.transform.position, b); }
+
+    /// A tree of the test's own on the enemy, running the tasks handed to it (woken at once); the enemy's own
+    /// tree no longer ticks, nor moves it.
+    static BehaviorTree Give(EnemyView e, params Task[] tasks)
     {
-        NewGame();
-        GM.GameEvent.Controller.SpawnEnemy(groupId);
-        EngineLoop.Frames(2);
-        return GM.Objects.GetView<EnemyGroupView>(groupId);
+        Still(e);
+        var tree = e.gameObject.AddComponent<BehaviorTree>();
+        tree.RestartWhenComplete = true;
+        foreach (var t in tasks) tree.AddTask(t);
+        tree.EnableBehavior();
+        return tree;
     }
 
-    /// Hands the tasks to the enemy's tree and starts it.
-    static void Give(EnemyView e, params Task[] tasks)
+    /// The enemy's own tree no longer ticks; it stops where it is.
+    static void Still(EnemyView e)
     {
-        foreach (var t in tasks) e.BehaviorTree.AddTask(t);
-        e.BehaviorTree.EnableBehavior();
+        e.BehaviorTree.enabled = false;
+        e.StopMove();
     }
 
-    /// The index of the attack the enemy's animator plays (0 for Attack .. 6 for Attack7), or -1.
-    static int Attacking(EnemyView e)
+    /// The attacks the enemy's animator is told to play (0 for Attack .. 6 for Attack7).
+    static int[] Attacks(EnemyView e)
     {
         var names = new[] { AnimatorParameter.ATTACK, AnimatorParameter.ATTACK2, AnimatorParameter.ATTACK3, AnimatorParameter.ATTACK4,
             AnimatorParameter.ATTACK5, AnimatorParameter.ATTACK6, AnimatorParameter.ATTACK7 };
-        return System.Array.FindIndex(names, n => Anim(e).GetBool(n));
+        return Enumerable.Range(0, names.Length).Where(i => Anim(e).GetBool(names[i])).ToArray();
     }
 
-    /// A boss part its prefab would hold, given its fields before it wakes.
+    /// A part some enemy prefab would hold, given its fields before it wakes.
     static T Part<T>(EnemyView e, System.Action<T> fill = null) where T : Component
     {
         e.gameObject.SetActive(false);
@@ -69,55 +76,56 @@ public class AITests : GameTest
     static void NoErrors() { Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error")); }
 
     [Fact]
-    public void EnemySensesChasesAttacksAlertsItsGroupAndDies()
+    public void EnemiesPatrolSenseChaseAttackAlertTheirGroupLeaveCombatAndDieByTheirTree()
     {
-        var group = SpawnGroup("EGR_0701");
-        Assert.Equal(3, group.EnemyCount);
+        NewGame();
+        var group = GM.Objects.GetView<EnemyGroupView>("EGR_0701");
+        var center = group.transform.position;
         var goblin = Enemies("EBT_0701")[0];
         var bat = Enemies("EBT_0702")[0];
+        var all = Enemies("EBT_0701").Append(bat).ToArray();
+        Assert.Equal(3, group.EnemyCount);
         Assert.Equal(2f, Value(goblin, EnemyParameter.ATTACK_RANGE));
-        Assert.Equal(40, Value(goblin, EnemyParameter.REST_RATE));
-        Assert.Equal(group.transform.position, Value(goblin, EnemyParameter.GROUP_CENTER));
         Assert.Same(goblin.transform, Value(goblin, EnemyParameter.EYE));
 
-        // The player steps into the goblin's view: it samples the position, runs toward it and aims 0.9 of its
-        // attack range short.
-        Player.position = goblin.transform.position + goblin.transform.forward * 6f;
-        Give(goblin,
-            new UpdatePlayerPosition { sensitive = F("Sensitive"), lastPlayerPosition = V("Target") },
-            new IsFacing { fieldOfView = F("FieldOfView"), eye = Var<SharedTransform>("Eye"), target = V("Target") },
-            new ChaseAction { attackTimer = F("AttackTimer"), target = V("Target"), attackRange = F("AttackRange") },
-            new InAttackRange { range = F("AttackRange"), target = V("Target") },
-            new AttackAction { attackRate = F("AttackRate"), attackTimer = F("AttackTimer"), target = V("Target"), attackCount = I("AttackCount") });
-        EngineLoop.Frame();
-        Assert.Equal(Player.position, Value(goblin, "Target"));
-        var agent = goblin.TransformViewComponent.Agent;
-        Assert.Equal(1.8f, Vector3.Distance(agent.destination, Player.position), 3);
-        Assert.Equal(AnimSpeedParameter.RUN, Anim(goblin).GetFloat(AnimatorParameter.SPEED));
+        // The player far off (36 m), they walk their zone.
+        EngineLoop.Frames(30);
+        Assert.All(all, e => Assert.False(e.InCombat.Value));
+        Assert.All(all, e => Assert.InRange(Distance(e, center), 0f, 6.01f));
+        Assert.Equal(AnimSpeedParameter.WALK, Anim(bat).GetFloat(AnimatorParameter.SPEED));
+
+        // The player 4 m ahead of the goblin, in its field of view: sensed (every Sensitive, 0.5 s), the goblin alerts
+        // its group and runs at the player, stops short in its attack range and attacks with one of its three.
+        bat.TransformViewComponent.Agent.Warp(center);
+        Player.position = goblin.transform.position + goblin.transform.forward * 4f;
+        EngineLoop.Frames(31);
         Assert.True(goblin.InCombat.Value);
-        Assert.Equal(-1, Attacking(goblin));
-        // It senses the player only every Sensitive (0.5) seconds.
-        Player.position += goblin.transform.forward * 0.5f;
-        EngineLoop.Frames(25);
-        Assert.NotEqual(Player.position, Value(goblin, "Target"));
-        EngineLoop.Frames(6);
-        Assert.Equal(Player.position, Value(goblin, "Target"));
+        EngineLoop.Frames(90);
+        Assert.InRange(Distance(goblin, Player.position), 0f, 2f);
+        Assert.Subset(new HashSet<int> { 0, 1, 2 }, Attacks(goblin).ToHashSet());
+        Assert.NotEmpty(Attacks(goblin));
+        // Its group was alerted: all have the target; the bat, within its sight range, fights though it sees nothing.
+        Assert.All(all, e => Assert.True((bool)Value(e, EnemyParameter.HAS_TARGET)));
+        Assert.True(bat.InCombat.Value);
 
-        // It arrives (the engine moves it): in range, it attacks and waits out its attack rate.
-        goblin.transform.position = agent.destination;
-        EngineLoop.Frame();
-        Assert.InRange(Attacking(goblin), 0, 2);
-        Assert.Equal(1.5f, (float)Value(goblin, "AttackTimer"), 3);
+        // The player safe in a safe zone: they leave combat and walk their zone; out of it, they fight again.
+        GM.Player.StaySafeZone("SFZ_0601");
+        EngineLoop.Frames(2);
+        Assert.All(all, e => Assert.False(e.InCombat.Value));
+        GM.Player.IsInSafeZone = false;
+        EngineLoop.Frames(31);
+        Assert.True(goblin.InCombat.Value);
 
-        // Hit, it alerts its group: every member gets the target within a second.
-        goblin.BeHit(10f);
-        Assert.Equal(70, goblin.Model.Hp);
-        EngineLoop.Frames(62);
-        Assert.All(Enemies("EBT_0701").Append(bat), e => Assert.True((bool)Value(e, EnemyParameter.HAS_TARGET)));
+        // The player runs off: the goblin chases beyond the square root of half the enemy range (about 24.5 m) from
+        // its group's centre, then leaves combat and walks back.
+        Player.position = center + Vector3.right * 40f;
+        EngineLoop.Frames(480);
+        Assert.False(goblin.InCombat.Value);
+        Assert.InRange(Distance(goblin, center), 0f, 24.5f);
 
-        // The bat's tree ends it: it dies, is counted and leaves the group.
+        // Its life gone other than by a blow, its tree ends it: it dies, is counted and leaves its group.
         var batAnim = Anim(bat);
-        Give(bat, new DieAction());
+        bat.Model.Hp = 0;
         EngineLoop.Frame();
         Assert.Equal(-1, bat.Model.Hp);
         Assert.True(batAnim.GetBool(AnimatorParameter.DIE));
@@ -131,25 +139,28 @@ public class AITests : GameTest
     [Fact]
     public void AttackWaitsOutItsRateAndPicksOnlyTheEnemysAttacks()
     {
-        SpawnGroup("EGR_0701");
+        NewGame();
         var goblin = Enemies("EBT_0701")[0];
         var bat = Enemies("EBT_0702")[0];
-        foreach (var e in new[] { goblin, bat })
-            Give(e, new AttackAction { attackRate = F("AttackRate"), attackTimer = F("AttackTimer"), target = V("Target"), attackCount = I("AttackCount") });
+        // The player in their zone, between them and in both attack ranges; their group has the target.
+        Player.position = goblin.Group.transform.position;
+        foreach (var e in new[] { goblin, bat }) e.BehaviorTree.SetVariableValue(EnemyParameter.HAS_TARGET, true);
+        goblin.TransformViewComponent.Agent.Warp(Player.position + Vector3.left);
+        bat.TransformViewComponent.Agent.Warp(Player.position + Vector3.right);
+        EngineLoop.Frames(60);
+        var attacked = new Dictionary<EnemyView, List<int>> { { goblin, new List<int>() }, { bat, new List<int>() } };
         var used = new Dictionary<EnemyView, HashSet<int>> { { goblin, new HashSet<int>() }, { bat, new HashSet<int>() } };
         Random.InitState(34);
         for (int tick = 0; tick < 180; tick++)
         {
+            foreach (var e in used.Keys) e.StopAttack();
             EngineLoop.Frame(0.25f);
             foreach (var e in used.Keys)
-            {
-                // Ticks of 0.25 s wait out the rate (goblin 1.5 s, bat 2 s); the next one attacks.
-                int rate = e == goblin ? 7 : 9;
-                Assert.Equal(tick % rate == 0, Attacking(e) >= 0);
-                if (Attacking(e) >= 0) used[e].Add(Attacking(e));
-                e.StopAttack();
-            }
+                if (Attacks(e).Length > 0) { attacked[e].Add(tick); used[e].UnionWith(Attacks(e)); }
         }
+        // Ticks of 0.25 s wait out the rate (goblin 1.5 s, bat 2 s); the next one attacks.
+        Assert.All(attacked[goblin].Zip(attacked[goblin].Skip(1), (a, b) => b - a), d => Assert.Equal(7, d));
+        Assert.All(attacked[bat].Zip(attacked[bat].Skip(1), (a, b) => b - a), d => Assert.Equal(9, d));
         Assert.Equal(new[] { 0, 1, 2 }, used[goblin].OrderBy(i => i));
         Assert.Equal(new[] { 0, 1 }, used[bat].OrderBy(i => i));
     }
@@ -157,37 +168,31 @@ public class AITests : GameTest
     [Fact]
     public void PatrolRestsAtAPointByItsRestRate()
     {
-        var group = SpawnGroup("EGR_0701");
+        NewGame();
         var goblin = Enemies("EBT_0701")[0];
         var bat = Enemies("EBT_0702")[0];
+        // The goblin made to rest at each point (rest rate 100), the bat never rests (0).
+        System.Func<bool> walking = () => (float)Value(goblin, "RemainRestTime") == -1f;
+        for (int i = 0; i < 300 && !walking(); i++) EngineLoop.Frame();
         goblin.BehaviorTree.SetVariableValue(EnemyParameter.REST_RATE, 100);
-        foreach (var e in new[] { goblin, bat })
-            Give(e, new SpeedAction { speed = F("WalkSpeed"), restTime = F("RemainRestTime") },
-                new PatrolAction { remainRestTime = F("RemainRestTime"), restRate = I("RestRate"), hasTarget = B("HasTarget"), idleAction = true });
-        EngineLoop.Frame();
-        var first = new Dictionary<EnemyView, Vector3>();
-        foreach (var e in new[] { goblin, bat })
-        {
-            first[e] = e.TransformViewComponent.Agent.destination;
-            Assert.InRange(Vector3.Distance(first[e], group.transform.position), 0f, 6f);
-            Assert.Equal(AnimSpeedParameter.WALK, Anim(e).GetFloat(AnimatorParameter.SPEED));
-            e.transform.position = first[e];
-        }
-        EngineLoop.Frame();
+        for (int i = 0; i < 600 && walking(); i++) EngineLoop.Frame();
 
-        // The goblin (rest rate 100) rests its RestDuration idle on the spot; the bat (0) walks on at once.
-        Assert.Equal(2f, (float)Value(goblin, "RemainRestTime"), 1);
+        // Arrived (the agent walked it there), it rests its RestDuration (2 s) idle on the spot.
+        var point = goblin.TransformViewComponent.Agent.destination;
+        Assert.InRange(Distance(goblin, point), 0f, 0.2f);
+        EngineLoop.Frames(60);
         Assert.True(Anim(goblin).GetBool(AnimatorParameter.IDLE));
         Assert.Equal(0f, Anim(goblin).GetFloat(AnimatorParameter.SPEED));
+        Assert.InRange((float)Value(goblin, "RemainRestTime"), 0.9f, 1.1f);
         Assert.Equal(-1f, Value(bat, "RemainRestTime"));
-        Assert.NotEqual(first[bat], bat.TransformViewComponent.Agent.destination);
         Assert.Equal(AnimSpeedParameter.WALK, Anim(bat).GetFloat(AnimatorParameter.SPEED));
 
-        // After the rest the goblin clears the tree's rest time, leaves the idle pose and walks to a new point.
-        EngineLoop.Frames(160);
+        // After the rest (and half a second to get going) it clears the rest time, leaves the idle pose and walks
+        // to a new point.
+        EngineLoop.Frames(100);
         Assert.Equal(-1f, Value(goblin, "RemainRestTime"));
         Assert.False(Anim(goblin).GetBool(AnimatorParameter.IDLE));
-        Assert.NotEqual(first[goblin], goblin.TransformViewComponent.Agent.destination);
+        Assert.NotEqual(point, goblin.TransformViewComponent.Agent.destination);
         Assert.Equal(AnimSpeedParameter.WALK, Anim(goblin).GetFloat(AnimatorParameter.SPEED));
         NoErrors();
     }
@@ -195,7 +200,8 @@ public class AITests : GameTest
     [Fact]
     public void RangeFacingAndSideTests()
     {
-        var group = SpawnGroup("EGR_0701");
+        NewGame();
+        var group = GM.Objects.GetView<EnemyGroupView>("EGR_0701");
         var goblin = Enemies("EBT_0701")[0];
         var facing = new IsFacing { fieldOfView = F("FieldOfView"), eye = Var<SharedTransform>("Eye"), target = V("Target") };
         var inRange = new InAttackRange { range = F("AttackRange"), target = V("Target") };
@@ -205,11 +211,11 @@ public class AITests : GameTest
         var onRight = new InRangeDirection { target = V("Target"), CheckOnTheRight = true };
         var tooFar = new IsTooFarFromGroup();
         var safe = new IsPlayerInSafeZone();
-        Give(goblin, facing, inRange, halfRange, notInRange, inZone, onRight, tooFar, safe);
+        var tree = Give(goblin, facing, inRange, halfRange, notInRange, inZone, onRight, tooFar, safe);
+        foreach (var name in new[] { "FieldOfView", "Eye", "AttackRange", "GroupCenter", "GroupRadius" }) tree.SetVariable(name, goblin.BehaviorTree.GetVariable(name));
         var t = goblin.transform;
         t.rotation = Quaternion.identity;
-        System.Func<Conditional, Vector3, TaskStatus> at = (c, p) => { goblin.BehaviorTree.SetVariableValue("Target", t.position + p); return c.OnUpdate(); };
-
+        System.Func<Conditional, Vector3, TaskStatus> at = (c, p) => { tree.SetVariableValue("Target", t.position + p); return c.OnUpdate(); };
         // Field of view 60 is a half-angle: 59 degrees off the eye's forward is seen, 61 and behind are not.
         Assert.Equal(TaskStatus.Success, at(facing, Quaternion.Euler(0, 59, 0) * Vector3.forward * 5f));
         Assert.Equal(TaskStatus.Failure, at(facing, Quaternion.Euler(0, -61, 0) * Vector3.forward * 5f));
@@ -223,9 +229,9 @@ public class AITests : GameTest
         Assert.Equal(TaskStatus.Success, at(onRight, Vector3.right));
         Assert.Equal(TaskStatus.Failure, at(onRight, Vector3.left));
         // The target's distance to the group centre against the group radius 6.
-        goblin.BehaviorTree.SetVariableValue("Target", group.transform.position + Vector3.left * 5.9f);
+        tree.SetVariableValue("Target", group.transform.position + Vector3.left * 5.9f);
         Assert.Equal(TaskStatus.Success, inZone.OnUpdate());
-        goblin.BehaviorTree.SetVariableValue("Target", group.transform.position + Vector3.left * 6.1f);
+        tree.SetVariableValue("Target", group.transform.position + Vector3.left * 6.1f);
         Assert.Equal(TaskStatus.Failure, inZone.OnUpdate());
         // Too far from the group past the square root of half the enemy range (about 24.5 units).
         t.position = group.transform.position + Vector3.right * 24f;
@@ -240,17 +246,19 @@ public class AITests : GameTest
     [Fact]
     public void AlertReachesTheGroupAfterAQuarterToOneSecondAndOnlyFromAlertingEnemies()
     {
-        SpawnGroup("EGR_0701");
-        var all = Enemies("EBT_0701").Concat(Enemies("EBT_0702")).ToArray();
+        NewGame();
+        var goblin = Enemies("EBT_0701")[0];
+        var bat = Enemies("EBT_0702")[0];
+        var all = Enemies("EBT_0701").Append(bat).ToArray();
         System.Func<EnemyView, bool> alerted = e => (bool)Value(e, EnemyParameter.HAS_TARGET);
 
         // The bat cannot alert (CanAlert 0): a hit tells no one.
-        Enemies("EBT_0702")[0].BeHit(5f);
+        bat.BeHit(5f);
         EngineLoop.Frames(70);
         Assert.DoesNotContain(all, e => alerted(e));
 
-        // The goblin's AlertAction (a hit does the same) reaches each member after its own delay.
-        Give(all[0], new AlertAction());
+        // A hit on the goblin alerts its group: each member has the target after its own delay.
+        goblin.BeHit(5f);
         var when = new Dictionary<EnemyView, float>();
         for (float time = 0; time < 1.2f; time += 1f / 60f)
         {
@@ -264,38 +272,37 @@ public class AITests : GameTest
     [Fact]
     public void EnemyThinksBacksOffAndCirclesThePlayer()
     {
-        SpawnGroup("EGR_0701");
+        NewGame();
         var goblins = Enemies("EBT_0701");
         var bat = Enemies("EBT_0702")[0];
         Player.position = goblins[0].transform.position + Vector3.forward;
 
         // Thinking: the bat (WaitPercent 0) always attacks, a goblin made to wait always waits; then they roar.
-        goblins[1].BehaviorTree.SetVariableValue(EnemyParameter.WAIT_PERCENT, 100f);
-        foreach (var e in new[] { bat, goblins[1] })
-            Give(e, new ThinkAction { waitPercent = F("WaitPercent"), isWait = B("IsWait"), isAttack = B("IsAttack") },
-                new AnimAction { trigger = "Roar", intParam = "AttackType", intValue = 2 });
+        var thinking = new[] { bat, goblins[1] }.Select(e => Give(e, new ThinkAction { waitPercent = F("WaitPercent"), isWait = B("IsWait"), isAttack = B("IsAttack") },
+            new AnimAction { trigger = "Roar", intParam = "AttackType", intValue = 2 })).ToArray();
+        thinking[1].SetVariableValue(EnemyParameter.WAIT_PERCENT, 100f);
         EngineLoop.Frame();
         Assert.True(Anim(bat).GetBool("Roar"));
         Assert.Equal(2, Anim(bat).GetInteger("AttackType"));
-        Assert.True((bool)Value(bat, "IsAttack"));
-        Assert.False((bool)Value(bat, "IsWait"));
-        Assert.True((bool)Value(goblins[1], "IsWait"));
+        Assert.True((bool)Value(thinking[0], "IsAttack"));
+        Assert.False((bool)Value(thinking[0], "IsWait"));
+        Assert.True((bool)Value(thinking[1], "IsWait"));
 
         // Backing off: a point one attack range away, on the side away from the player, run to; reaching it
         // ends the retreat.
         var goblin = goblins[0];
-        goblin.BehaviorTree.SetVariableValue("IsBack", true);
-        Give(goblin, new UpdatePlayerPosition { sensitive = F("Sensitive"), lastPlayerPosition = V("Target") },
+        var tree = Give(goblin, new UpdatePlayerPosition { sensitive = F("Sensitive"), lastPlayerPosition = V("Target") },
             new BackAction { isBack = B("IsBack"), backPosition = V("BackPosition") },
             new AnotherMoveAroundAction { target = V("Target"), stareTime = F("StareTime"), stareTimeMax = F("StareTimeMax"),
                 firstSeeTarget = B("FirstSeeTarget"), isBack = B("IsBack"), justToMove = true });
-        goblin.BehaviorTree.SetVariableValue("FirstSeeTarget", true);
+        tree.SetVariableValue("IsBack", true);
+        tree.SetVariableValue("FirstSeeTarget", true);
         var start = goblin.transform.position;
         EngineLoop.Frame();
-        var back = (Vector3)Value(goblin, "BackPosition");
+        var back = (Vector3)Value(tree, "BackPosition");
         Assert.Equal(2f, Vector3.Distance(back, start), 3);
         Assert.InRange(Vector3.Angle(back - start, start - Player.position), 0f, 90f);
-        Assert.Equal(2f, (float)Value(goblin, "StareTime"), 1);
+        Assert.Equal(5f, (float)Value(tree, "StareTime"), 1);
 
         // Circling: a point at attack range around the player, run to; its time used up, it clears the tree's
         // stare time and the retreat.
@@ -303,44 +310,100 @@ public class AITests : GameTest
         Assert.Equal(2f, Vector3.Distance(new Vector3(around.x, Player.position.y, around.z), Player.position), 2);
         Assert.Equal(AnimSpeedParameter.RUN, Anim(goblin).GetFloat(AnimatorParameter.SPEED));
         EngineLoop.Frames(60);
-        Assert.Equal(0f, Value(goblin, "StareTime"));
-        Assert.False((bool)Value(goblin, "IsBack"));
+        Assert.Equal(0f, Value(tree, "StareTime"));
+        Assert.False((bool)Value(tree, "IsBack"));
         NoErrors();
     }
 
     [Fact]
-    public void EnemyLeavesCombatFarFromItsGroupOrWhenThePlayerIsSafe()
+    public void TheStoryHidingAGroupEndsItsTreesAndPutsItsEnemiesBackInTheirZone()
     {
-        var group = SpawnGroup("EGR_0701");
-        var goblins = Enemies("EBT_0701");
-        Give(goblins[0], new IsTooFarFromGroup(), new QuitAction());
-        Give(goblins[1], new IsPlayerInSafeZone(), new QuitAction());
-        foreach (var e in goblins) e.Chase();
-        EngineLoop.Frame();
-        Assert.All(goblins, e => Assert.True(e.InCombat.Value));
-
-        goblins[0].transform.position = group.transform.position + Vector3.left * 30f;
-        GM.Player.StaySafeZone("SFZ_0601");
-        EngineLoop.Frame();
-        Assert.All(goblins, e => Assert.False((bool)Value(e, EnemyParameter.IN_COMBAT)));
-
-        // The story hides the group: the bat's tree ends, it leaves combat and is put back in its zone.
+        NewGame();
+        var group = GM.Objects.GetView<EnemyGroupView>("EGR_0701");
         var bat = Enemies("EBT_0702")[0];
-        Give(bat, new IsAlive());
         bat.Chase();
-        bat.transform.position = group.transform.position + Vector3.left * 20f;
+        bat.TransformViewComponent.Agent.Warp(group.transform.position + Vector3.left * 20f);
         GM.GameEvent.Controller.HideEnemyGroup("EGR_0701", true, true);
         EngineLoop.Frames(2);
         Assert.Equal(TaskStatus.Inactive, bat.BehaviorTree.ExecutionStatus);
         Assert.False((bool)Value(bat, EnemyParameter.IN_COMBAT));
-        Assert.InRange(Vector3.Distance(bat.transform.position, group.transform.position), 0f, 6f);
-        bat.Chase();
-        Assert.True((bool)Value(bat, EnemyParameter.IN_COMBAT));
+        Assert.InRange(Distance(bat, group.transform.position), 0f, 6f);
         NoErrors();
     }
 
     [Fact]
-    public void BossAttacksByItsHPAndItsDeathPlaysTheFinish()
+    public void TheWhipBossAttacksByItsHPClonesItselfTeleportsAndChangesIntoItsDragonWhoseDeathIsTheStorys()
+    {
+        NewGame();
+        GM.GameEvent.Controller.SpawnEnemy("EGR_0790");
+        EngineLoop.Frames(2);
+        var center = GM.Objects.GetView<EnemyGroupView>("EGR_0790").transform.position;
+        var boss = Enemies("EBT_0790").Single();
+
+        // The player in its sight range (in its zone): it closes in and attacks, above 60 % of its life with one of
+        // attacks 0-2.
+        Player.position = center;
+        EngineLoop.Frames(150);
+        Assert.InRange(Distance(boss, Player.position), 0f, 4f);
+        Assert.NotEmpty(Attacks(boss));
+        Assert.Subset(new HashSet<int> { 0, 1, 2 }, Attacks(boss).ToHashSet());
+
+        // A tenth of its life lost: it teleports (its animator's Teleport, whose event puts it 1.2-1.5 of its range 3
+        // from the player).
+        boss.BeHit(45f);
+        EngineLoop.Frame();
+        Assert.True(Anim(boss).GetBool("Teleport"));
+        boss.SendMessage("TeleportMove");
+        Assert.InRange(Distance(boss, Player.position), 3.59f, 4.51f);
+
+        // A quarter lost: its clone, which drops nothing, comes out beside it 2.1 s later.
+        boss.BeHit(45f);
+        EngineLoop.Frames(3);
+        var clone = boss.cloneList.Single().GetComponent<EnemyView>();
+        Assert.True((bool)Value(clone, "IsClone"));
+        Assert.False(clone.gameObject.activeSelf);
+        EngineLoop.Frames(130);
+        Assert.True(clone.gameObject.activeSelf);
+
+        // Below 60 %: its heavy attacks 3-5.
+        boss.BeHit(45f);
+        EngineLoop.Frames(20);
+        boss.StopAttack();
+        EngineLoop.Frames(200);
+        Assert.NotEmpty(Attacks(boss));
+        Assert.Subset(new HashSet<int> { 3, 4, 5 }, Attacks(boss).ToHashSet());
+
+        // Worn down to 30 %: its clone ends and it changes (its animator's Transforming, whose event brings out its
+        // dragon form, queued for the story); the dragon fights with the field's tree.
+        int items = Object.FindObjectsOfType<CollectibleItem>().Length;
+        Player.position = center + Vector3.back * 3f;
+        boss.BeHit(80f);
+        EngineLoop.Frame();
+        Assert.True(clone.IS_DEAD);
+        Assert.True(Anim(boss).GetBool("Transforming"));
+        boss.SendMessage("OnTransformingToDragon");
+        EngineLoop.Frames(3);
+        Assert.False(boss.gameObject.activeSelf);
+        var dragon = Enemies("EBT_0791").Single();
+        Assert.True(dragon.eventCharacter && dragon.queueForNextEvent);
+        EngineLoop.Frames(60);
+        Assert.True(dragon.InCombat.Value);
+
+        // Its death keeps it in the scene and tells the story a frame later.
+        string died = null;
+        UIEventDispatcher.AddEventListener<string>(GameEventName.ON_ENEMY_DIE, id => died = id);
+        dragon.BeHit(5000f);
+        Assert.True(dragon.IS_DEAD);
+        EngineLoop.Frames(3);
+        Assert.Equal("EBT_0791", died);
+        Assert.False(dragon == null);
+        Assert.Equal(items, Object.FindObjectsOfType<CollectibleItem>().Length);
+        Assert.Equal(1, GM.Service<FieldService>().GetUserEnemy("EBT_0791").KillCount);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AnEventBossLastOfItsGroupPlaysTheFinishAtItsDeath()
     {
         NewGame();
         var group = GM.Objects.GetView<EnemyGroupView>("EGR_0790");
@@ -352,19 +415,6 @@ public class AITests : GameTest
         GM.GameEvent.Controller.StartFight("EGR_0790");
         Assert.False(boss.eventCharacter);
         Assert.False(Anim(boss).GetBool(AnimatorParameter.IS_EVENT));
-
-        Player.position = boss.transform.position + Vector3.forward * 3f;
-        Give(boss,
-            new UpdatePlayerPosition { sensitive = F("Sensitive"), lastPlayerPosition = V("Target") },
-            new AttackBaseOnHP { AttackList = new[] { 3, 4 }, HPPercentToCheckBelow = 50, AttackIndex = I("AttackIndex") },
-            new BossAttackAction { attackRate = F("AttackRate"), attackTimer = F("AttackTimer"), backPercent = F("BackPercent"),
-                isBack = B("IsBack"), target = V("Target"), AttackIndex = I("AttackIndex") });
-        EngineLoop.Frame();
-        Assert.Equal(-1, Attacking(boss));
-        boss.BeHit(600f);
-        EngineLoop.Frame();
-        Assert.Contains((int)Value(boss, "AttackIndex"), new[] { 3, 4 });
-        Assert.Equal((int)Value(boss, "AttackIndex"), Attacking(boss));
 
         // Its death: its gold comes straight to the player, the cleared group plays the boss finish in slow
         // motion and tells the story the boss died once it is over.
@@ -385,116 +435,57 @@ public class AITests : GameTest
     }
 
     [Fact]
-    public void WhipBossClonesItselfByLostHPAndItsClonesDropNothing()
-    {
-        SpawnGroup("EGR_0790");
-        var boss = Enemies("EBT_0790")[0];
-        // The whip boss's prefab part that summons its clones (an effect after 1.5 s, the clone 0.6 s later).
-        Part<RevelViewComponent>(boss, r =>
-        {
-            r.bActive = true;
-            r.notCloneHitFX = Child(boss, "notCloneHit");
-            r.cloneFXList = Enumerable.Range(0, 4).Select(i => new CloneFXInfo { template = Child(boss, "fx" + i) }).ToArray();
-        });
-        Player.position = boss.transform.position + Vector3.forward * 4f;
-        // Each loss of more than a quarter of its HP replaces its clone by a new one.
-        Give(boss, new UpdatePlayerPosition { sensitive = F("Sensitive"), lastPlayerPosition = V("Target") },
-            new CheckHPLostPercent { HpPercentlostToCheck = 25 }, new CloneDeleteAction(), new CloneAction { target = V("Target") });
-        var alive = new CheckCloneCondition { checkCloneAlive = true };
-        boss.BehaviorTree.AddTask(alive);
-        EngineLoop.Frames(3);
-        Assert.Empty(boss.cloneList);
-        Assert.Equal(TaskStatus.Failure, alive.OnUpdate());
-
-        var at = boss.transform.position;
-        int items = Object.FindObjectsOfType<CollectibleItem>().Length;
-        boss.BeHit(300f);
-        EngineLoop.Frames(3);
-        var first = boss.cloneList.Single().GetComponent<EnemyView>();
-        Assert.Equal(at + new Vector3(-3f, 0f, 3.5f), first.transform.position);
-        Assert.True((bool)Value(first, "IsClone"));
-        Assert.False(first.gameObject.activeSelf);
-        EngineLoop.Frames(130);
-        Assert.True(first.gameObject.activeSelf);
-        Assert.Equal(TaskStatus.Success, alive.OnUpdate());
-
-        // The next loss kills the first clone and summons the second on the other side.
-        boss.BeHit(300f);
-        EngineLoop.Frames(3);
-        Assert.True(first.IS_DEAD);
-        var second = boss.cloneList[1].GetComponent<EnemyView>();
-        Assert.Equal(at + new Vector3(3f, 0f, 3.5f), second.transform.position);
-        EngineLoop.Frames(130);
-        Assert.True(second.gameObject.activeSelf);
-        Assert.Equal(1, boss.Group.EnemyCount);
-
-        // A clone killed drops nothing (nor did the first); the boss drops its gold (two packs).
-        second.BeHit(5000f);
-        EngineLoop.Frames(70);
-        Assert.Equal(TaskStatus.Failure, alive.OnUpdate());
-        Assert.Equal(items, Object.FindObjectsOfType<CollectibleItem>().Length);
-        boss.BeHit(5000f);
-        Assert.Equal(items + 2, Object.FindObjectsOfType<CollectibleItem>().Length);
-        NoErrors();
-    }
-
-    [Fact]
     public void HPThresholdsChooseTheBossAttackAndItsLostHPSteps()
     {
-        SpawnGroup("EGR_0790");
+        NewGame();
+        GM.GameEvent.Controller.SpawnEnemy("EGR_0790");
+        EngineLoop.Frames(2);
         var boss = Enemies("EBT_0790")[0];
         var lost = new CheckHPLostPercent { HpPercentlostToCheck = 20 };
         var lostCarried = new CheckHPLostPercent { HpPercentlostToCheck = 20, fixLostPercent = true };
         var half = new AttackBaseOnHP { AttackList = new[] { 2, 5 }, HPPercentToCheckBelow = 50, AttackIndex = I("AttackIndex") };
         var noList = new AttackBaseOnHP { AttackList = new int[0], HPPercentToCheckBelow = 80, AttackIndex = I("AttackIndex") };
         var keep = new HPControlAction { keepConstantHP = true, HPPercentToKeep = 75 };
-        Give(boss, lost, lostCarried, half, noList, keep);
+        var tree = Give(boss, lost, lostCarried, half, noList, keep);
 
         // Losing exactly 20 % is not more than 20 %; 30 % is. The carried check keeps the 10 % over its step.
-        boss.BeHit(200f);
+        boss.BeHit(60f);
         Assert.Equal(TaskStatus.Failure, lost.OnUpdate());
         Assert.Equal(TaskStatus.Failure, lostCarried.OnUpdate());
-        boss.BeHit(100f);
+        boss.BeHit(30f);
         Assert.Equal(TaskStatus.Success, lost.OnUpdate());
         Assert.Equal(TaskStatus.Success, lostCarried.OnUpdate());
-        boss.BeHit(150f);
+        boss.BeHit(45f);
         Assert.Equal(TaskStatus.Failure, lost.OnUpdate());
         Assert.Equal(TaskStatus.Success, lostCarried.OnUpdate());
 
         // At 55 % the half-HP attacks are not chosen; at 50 % one of the list is; an empty list chooses none.
         Assert.Equal(TaskStatus.Failure, half.OnUpdate());
-        boss.BeHit(50f);
+        boss.BeHit(15f);
         Assert.Equal(TaskStatus.Success, half.OnUpdate());
-        int chosen = (int)Value(boss, "AttackIndex");
+        int chosen = (int)Value(tree, "AttackIndex");
         Assert.Contains(chosen, new[] { 2, 5 });
         Assert.Equal(TaskStatus.Success, noList.OnUpdate());
-        Assert.Equal(chosen, Value(boss, "AttackIndex"));
+        Assert.Equal(chosen, Value(tree, "AttackIndex"));
 
         keep.OnStart();
-        Assert.Equal(750, boss.Model.Hp);
+        Assert.Equal(225, boss.Model.Hp);
     }
 
     [Fact]
-    public void BossTeleportsAroundThePlayerRushesAndChangesToItsRobot()
+    public void BossTeleportsIntoItsZoneRushesAndChangesToItsRobot()
     {
-        var group = SpawnGroup("EGR_0790");
+        NewGame();
+        GM.GameEvent.Controller.SpawnEnemy("EGR_0790");
+        EngineLoop.Frames(2);
         var boss = Enemies("EBT_0790")[0];
-        var center = group.transform.position;
-        bool teleported = false;
-        Part<TeleportViewComponent>(boss, t => { t.Range = 2f; t.teleportDoneDel = () => teleported = true; });
+        var center = boss.Group.transform.position;
         Part<NPCRobot>(boss, r => { Child(boss, "Parts"); r.model1 = new GameObject[0]; r.model2 = new[] { new GameObject("armor") }; });
         Give(boss, new IsRobotCanChange(), new RobotChangeAction());
         EngineLoop.Frame();
 
-        // Teleport (animation events): to 1.2-1.5 of its range from the player, who stands in the zone.
-        Player.position = center + new Vector3(2f, 0f, 1f);
-        boss.SendMessage("OnTeleport");
-        boss.SendMessage("TeleportMove");
-        Assert.True(teleported);
-        Assert.True(Anim(boss).GetBool("Teleport"));
-        Assert.InRange(Vector3.Distance(boss.transform.position, Player.position), 2.39f, 3.01f);
-
-        // With the player far outside the zone, both sides are clamped into the zone and either may be taken.
+        // With the player far outside the zone, both sides of the teleport are clamped into the zone and either may
+        // be taken.
         Player.position = center + Vector3.right * 30f;
         var sides = new HashSet<bool>();
         for (int i = 0; i < 30; i++)
@@ -521,7 +512,7 @@ public class AITests : GameTest
 
         // Below 100 HP the robot changes its model once.
         Assert.NotNull(boss.transform.Find("Parts"));
-        boss.BeHit(950f);
+        boss.BeHit(250f);
         EngineLoop.Frames(2);
         Assert.True(boss.GetComponent<NPCRobot>().bChanged);
         Assert.Null(boss.transform.Find("Parts"));
@@ -533,9 +524,10 @@ public class AITests : GameTest
     [Fact]
     public void FireMonsterBombsNearThePlayerMammutChargesAndCaptainThrowsHisRock()
     {
-        SpawnGroup("EGR_0701");
+        NewGame();
         var goblins = Enemies("EBT_0701");
         var bat = Enemies("EBT_0702")[0];
+        foreach (var e in goblins.Append(bat)) Still(e);
 
         // Fire mode on and off (kneeling), then bomb mode: the player coming within 2 units is burnt and the
         // monster dies, dropping nothing.
@@ -610,47 +602,6 @@ public class AITests : GameTest
         Assert.True(thrown.GetComponent<ExplosionProjectViewComponent>().active);
         EngineLoop.Frames(80);
         Assert.True(thrown == null || !thrown.GetComponent<ExplosionProjectViewComponent>().active);
-        NoErrors();
-    }
-
-    [Fact]
-    public void MomDragonTurnsIntoItsQueuedDragonWhoseDeathIsLeftToTheStory()
-    {
-        var group = SpawnGroup("EGR_0790");
-        var mom = Enemies("EBT_0790")[0];
-        // The mom dragon's prefab parts: her teleport and her cane's five element effects.
-        Part<TeleportViewComponent>(mom);
-        var weapon = Child(mom, "cane").AddComponent<SkinnedMeshRenderer>();
-        weapon.materials = new[] { new Material((Shader)null) };
-        Part<MomDragonViewComponent>(mom, d =>
-        {
-            d.transformingID = "EBT_0791";
-            d.weaponMesh = weapon;
-            d.cloneFXList = new CloneFXInfo[0];
-            d.elementDataList = Enumerable.Range(0, 5).Select(i => new MomDragonViewComponent.ElementSkillInfo
-                { element = (MomDragonViewComponent.Element)i, weapElement = Child(mom, "element" + i) }).ToArray();
-            foreach (var e in d.elementDataList) e.weapElement.AddComponent<PSMeshRendererUpdater>();
-        });
-        EngineLoop.Frame();
-
-        mom.SendMessage("OnTransformingToDragon");
-        EngineLoop.Frames(3);
-        Assert.False(mom.gameObject.activeSelf);
-        Assert.Equal(1, GM.Service<FieldService>().GetUserEnemy("EBT_0790").KillCount);
-        var dragon = Enemies("EBT_0791").Single();
-        Assert.True(dragon.eventCharacter && dragon.queueForNextEvent);
-        Assert.Equal(group.transform.position, dragon.transform.position);
-        Assert.Equal(180f, dragon.transform.eulerAngles.y, 1);
-
-        // Its death keeps it in the scene for the story and tells the story a frame later.
-        string died = null;
-        UIEventDispatcher.AddEventListener<string>(GameEventName.ON_ENEMY_DIE, id => died = id);
-        dragon.BeHit(5000f);
-        Assert.True(dragon.IS_DEAD);
-        EngineLoop.Frames(3);
-        Assert.Equal("EBT_0791", died);
-        Assert.False(dragon == null);
-        Assert.Equal(1, GM.Service<FieldService>().GetUserEnemy("EBT_0791").KillCount);
         NoErrors();
     }
 

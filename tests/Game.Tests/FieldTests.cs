@@ -407,9 +407,9 @@ public class FieldTests : GameTest
         Assert.Equal(3, group.EnemyCount);
         Assert.True(GM.Objects.GetView<EnemyGroupView>("EGR_0601").Model.UserData.isActive);
 
-        // A one-time group stays cleared: saved inactive.
-        var once = GM.Objects.GetView<EnemyGroupView>("EGR_0602");
-        Kill(GM.Objects.GetListView<EnemyView>("EBT_0601").First(e => e.Group == once));
+        // A one-time group (the story brings it) stays cleared: saved inactive.
+        GM.GameEvent.Controller.SpawnEnemy("EGR_0602");
+        Kill(Enemy("EBT_0603"));
         Assert.False(JsonUtility.FromJson<UserEnemyGroupData>(GM.Service<FieldService>().GetUserObject("SP_0610").Data).isActive);
         Errors();
     }

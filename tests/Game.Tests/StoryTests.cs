@@ -6,8 +6,8 @@ using Xunit;
 
 /// The story jobs J39-J43 from a new game on map_1100 (rows in 80-story.sql, scripts in event/MQ, SQ, OBJ): the
 /// opening at progress 0 (talk, cut scene, name entry), the elder beside the start point (event 8001 by ACTION,
-/// then his own talk), the boss's DIE event 8002, the field's GROUP_CLEAR and DESTROY events 8003-8004, the two
-/// sub-quests that both want the elder.
+/// then his own talk), the boss's DIE event 8002, the field's GROUP_CLEAR and DESTROY events 8003-8004 and the
+/// ending's video, the two sub-quests that both want the elder.
 public class StoryTests : GameTest
 {
     public override void Dispose()
@@ -110,33 +110,6 @@ public class StoryTests : GameTest
         NoErrors();
     }
 
-    [Fact]
-    public void J40_EventsFollowTheProgressSaveCheckpointsAndABossThatAppearsLateTriggersHisEvent()
-    {
-        SteamManager.SetInitializedForTests(true);
-        NewGame();
-        Assert.Equal(1, GM.GameEvent.EventProgression);
-        DoElderRequest();
-        Assert.Equal(2, GM.GameEvent.EventProgression);
-        Assert.Contains("Auto", SavedSlot);
-
-        // The boss of event 8002 (DIE) is not on the map when the events are scanned; his group brings him in later.
-        PlayerPrefs.DeleteKey(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0));
-        GM.Objects.InstanceView("EBT_9001");
-        EngineLoop.Frames(2);
-        UIEventDispatcher.TriggerEvent<string>(GameEventName.ON_ENEMY_DIE, "EBT_9001");
-        Until(() => Shown<DialogueBox>());
-        Assert.True(GM.Cam.IsFocusDone);
-        Key(KeyCode.Return);
-        Assert.Equal("Well done, Hero.", Box.Content);
-        Key(KeyCode.Return);
-        Until(() => !GM.GameEvent.Controller.IsRunning);
-        Assert.Equal(3, GM.GameEvent.EventProgression);
-        Assert.Contains("Auto", SavedSlot);
-        Assert.True(Showing<UITutorialChangeWeapon>());
-        NoErrors();
-    }
-
     /// A katana swing as the field's own callbacks make it (the Animator's state, its AtkEvent, the zone touching).
     static void Swing(Component target)
     {
@@ -149,23 +122,42 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J40_AGroupClearedAndAPotBrokenOnTheFieldRunTheirEventsInTurn()
+    public void J40_TheStoryGoesOnByPlayThroughTheBossTheOneTimeGroupAndThePotToItsVideo()
     {
         SteamManager.SetInitializedForTests(true);
         NewGame();
-        // A game saved at progress 3 and loaded: the load's scan marks the group and listens for its clear.
-        Events.SaveEventProgression(3);
-        GM.Storage.SaveGame(0);
-        GM.Storage.LoadGame(0);
-        Until(() => !SystemSingleton<GM>.Instance.Loading);
-        EngineLoop.Frames(5);
+        Assert.Equal(1, GM.GameEvent.EventProgression);
+        DoElderRequest();
+        Assert.Equal(2, GM.GameEvent.EventProgression);
+        Assert.Contains("Auto", SavedSlot);
+
+        // The elder's request brought the whip boss. Worn down, she changes (her animator's Transforming, whose event
+        // brings out her dragon form, not on the map when the events were scanned); its death is event 8002's.
+        PlayerPrefs.DeleteKey(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0));
+        var boss = GM.Objects.GetView<EnemyView>("EBT_0790");
+        boss.BeHit(220f);
+        EngineLoop.Frame();
+        boss.SendMessage("OnTransformingToDragon");
+        EngineLoop.Frames(3);
+        GM.Objects.GetView<EnemyView>("EBT_0791").BeHit(5000f);
+        Until(() => Shown<DialogueBox>());
+        Assert.True(GM.Cam.IsFocusDone);
+        Key(KeyCode.Return);
+        Assert.Equal("Well done, Hero.", Box.Content);
+        Key(KeyCode.Return);
+        Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.Equal(3, GM.GameEvent.EventProgression);
+        Assert.Contains("Auto", SavedSlot);
+        Assert.True(Showing<UITutorialChangeWeapon>());
+        Key(KeyCode.Return);
+
+        // Event 8002 brought the one-time group, whose clear the story now waits for: its big slime's fall runs
+        // event 8003, whose end hands the story to the pot.
         var once = GM.Objects.GetView<EnemyGroupView>("EGR_0602");
         var pot = GM.Objects.GetView<GimmickView>("GMK_0601");
         Assert.Equal(EventTriggerType.GROUP_CLEAR, once.Model.TriggerType);
         Assert.False(pot.EventGimmick);
-
-        // The one-time group's last slime falls: its clear runs event 8003, whose end hands the story to the pot.
-        var slime = GM.Objects.GetListView<EnemyView>("EBT_0601").First(e => e.Group == once);
+        var slime = GM.Objects.GetView<EnemyView>("EBT_0603");
         for (int i = 0; i < 30 && !slime.IS_DEAD; i++) Swing(slime);
         Until(() => Shown<DialogueBox>());
         Key(KeyCode.Return);
@@ -176,19 +168,27 @@ public class StoryTests : GameTest
         Assert.Equal(EventTriggerType.NULL, once.Model.TriggerType);
         Assert.True(pot.EventGimmick);
 
-        // Three swings break the pot: event 8004.
+        // Three swings break the pot: event 8004, which ends with the video (a fixed-length ending: its id names
+        // nothing to play); the script waits for it, and a click ends it.
         for (int i = 0; i < 3; i++) Swing(pot);
         Until(() => Shown<DialogueBox>());
         Key(KeyCode.Return);
         Assert.Equal("Something lay in the pot.", Box.Content);
         Key(KeyCode.Return);
+        Until(() => UIMan.Instance.CurrentScreen is UIVideo);
+        EngineLoop.Frames(60);
+        Assert.True(GM.GameEvent.Controller.IsRunning);
+        Input.SetKey(KeyCode.Mouse0, true);
+        EngineLoop.Frame();
+        Input.SetKey(KeyCode.Mouse0, false);
         Until(() => !GM.GameEvent.Controller.IsRunning);
+        Assert.False(UIVideo.IsPlaying);
         Assert.Equal(5, GM.GameEvent.EventProgression);
         NoErrors();
     }
 
     [Fact]
-    public void J41_DialogueTypesAndClosesOnConfirmAndTheCutSceneFadeBannerVideoAndDragonSceneRelease()
+    public void J41_DialogueTypesAndClosesOnConfirmAndTheCutSceneFadeBannerAndDragonSceneRelease()
     {
         NewGame(skipOpening: false);
         Assert.IsType<UIScenario>(UIMan.Instance.CurrentScreen);
@@ -224,16 +224,6 @@ public class StoryTests : GameTest
         Assert.Equal("First Meadow", UIMan.Instance.GetHandler<UIDialogRegionName>().NameEN);
         EngineLoop.Frames(6 * 60 + 5);
         Assert.False(Showing<UIDialogRegionName>());
-
-        // The video (a fixed-length intro: its id names nothing to play) ends on a click.
-        GM.GameEvent.Controller.PlayVideo("VIDEO_INTRO");
-        EngineLoop.Frames(3);
-        Assert.IsType<UIVideo>(UIMan.Instance.CurrentScreen);
-        Input.SetKey(KeyCode.Mouse0, true);
-        EngineLoop.Frame();
-        Input.SetKey(KeyCode.Mouse0, false);
-        EngineLoop.Frames(3);
-        Assert.False(UIVideo.IsPlaying);
 
         // The dragon scene takes the five dragon items and holds the game's time until it has played (33.5 s).
         foreach (var item in GlobalDefine.DRAGON_ITEMS) GM.Service<ItemService>().ReceiveItem(item, 1);

@@ -3,11 +3,11 @@
 -- OR IGNORE: rows whose Id the game's code fixes (ailments by NavMesh area, immunity and dragon items, MJP_0107,
 -- sounds by SoundType name) and another file may also hold are kept as that file has them.
 
--- map_1100: an enemy group of two kinds, a one-time group, a breakable pot, a lootable chest, thorns that hurt,
--- a safe zone, a region, a music point, an effect point and three exits (open, locked until EBT_0602 dies,
--- the dragon temple); map_1200's start point.
+-- map_1100: an enemy group of two kinds south of the start, a one-time group (event 8002 brings it), a breakable
+-- pot, a lootable chest, thorns that hurt, a safe zone, a region, a music point, an effect point and three exits
+-- (open, locked until EBT_0602 dies, the dragon temple); map_1200's start point.
 INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, PointType) VALUES
- ('SP_0601', 'map_1100', 'EGR_0601', 14.0, 0.0, 20.0, 0.0, 0),
+ ('SP_0601', 'map_1100', 'EGR_0601', 10.0, 0.0, -6.0, 0.0, 0),
  ('SP_0602', 'map_1100', 'GMK_0601', 12.0, 0.0, 22.0, 0.0, 3),
  ('SP_0603', 'map_1100', 'GMK_0602', 8.0, 0.0, 22.0, 0.0, 3),
  ('SP_0604', 'map_1100', 'SFZ_0601', 6.0, 0.0, 16.0, 0.0, 6),
@@ -21,21 +21,24 @@ INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, Point
  ('SP_0612', 'map_1100', 'SOP_0602', 16.0, 0.0, 14.0, 0.0, 7),
  ('SP_0613', 'map_1100', 'MJP_0107', 4.0, 0.0, 14.0, 0.0, 2);
 
--- Enemies: a small slime (weak to GreatSword, strong against Dagger) and a larger wolf that unlocks MJP_0602
+-- Enemies: a small slime (weak to GreatSword, strong against Dagger), a larger wolf that unlocks MJP_0602 and a big
+-- slime (the one-time group's)
 INSERT INTO MasterEnemy (Id, AttackRange, AttackRate, RestRate, Prefab, Level, Script, Hp, Damage, ExpDrop, GoldDrop, HPDrop, StaminaDrop,
  SightRange, FieldOfView, Sensitivity, RestDuration, WalkSpeed, RunSpeed, BackPercent, MaxChaseTime, CanAlert, WaitPercent, AttackCount, StareTime,
  MaterialDrop, OutOfStrengMelee, OutOfStrengRange, MeleeAttackRange, weakWeapon, strongWeapon, SizeId, UnlockMapjumpID) VALUES
  ('EBT_0601', 1.5, 1.0, 30, 'ce_EnemyView', 1, '', 60, 20, 'EDP_0602', 'EDP_0601', 'EDP_0603', '',
   8.0, 90.0, 1.0, 1.0, 1.0, 3.0, 0.2, 10.0, 1, 0.2, 2, 1.0, '', 0, 0, 1.5, 'GreatSword', 'Dagger', 'S_SMALL', ''),
  ('EBT_0602', 2.5, 1.5, 20, 'ce_EnemyView', 2, '', 150, 35, 'EDP_0602', 'EDP_0601', '', '',
-  12.0, 120.0, 1.5, 1.5, 1.5, 4.5, 0.3, 15.0, 0, 0.1, 3, 1.5, '', 0, 0, 2.5, 'Katana', 'TwinAxe', 'S_MEDIUM', 'MJP_0602');
+  12.0, 120.0, 1.5, 1.5, 1.5, 4.5, 0.3, 15.0, 0, 0.1, 3, 1.5, '', 0, 0, 2.5, 'Katana', 'TwinAxe', 'S_MEDIUM', 'MJP_0602'),
+ ('EBT_0603', 1.5, 1.0, 30, 'ce_EnemyView', 2, '', 90, 25, 'EDP_0602', 'EDP_0601', 'EDP_0603', '',
+  8.0, 90.0, 1.0, 1.0, 1.0, 3.0, 0.2, 10.0, 1, 0.2, 2, 1.0, '', 0, 0, 1.5, 'GreatSword', 'Dagger', 'S_SMALL', '');
 INSERT INTO MasterEnemySetting (Id, EnemyId, Quantity, Level) VALUES
  ('EST_0601', 'EBT_0601', 2, 1),
  ('EST_0602', 'EBT_0602', 1, 2),
- ('EST_0603', 'EBT_0601', 1, 1);
+ ('EST_0603', 'EBT_0603', 1, 2);
 INSERT INTO MasterEnemyGroup (Id, EnemySettingIds, AutoSpawn, Radius, RespawnTime, OneTimes) VALUES
  ('EGR_0601', 'EST_0601,EST_0602', 1, 5.0, 30.0, 0),
- ('EGR_0602', 'EST_0603', 1, 4.0, 30.0, 1);
+ ('EGR_0602', 'EST_0603', 0, 4.0, 30.0, 1);
 
 -- Drop tables: gold and EXP always, a potion by chance, the wolf's treasure box; the pot's and the chest's drops;
 -- a gem that never drops

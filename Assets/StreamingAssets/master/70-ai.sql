@@ -1,12 +1,12 @@
--- Rows of the enemy AI and boss jobs (J34-J35): two enemy kinds in a group north of the start and a boss group
--- east of it on map_1100 (both spawned by the story's SpawnEnemy, not by themselves), the boss's dragon form and
--- the boss's gold.
+-- Rows of the enemy AI and boss jobs (J34-J35): two enemy kinds in a group north of the start (past the treasure
+-- chests) and a boss group east of it on map_1100 (the elder's request, event 8001, brings the boss), the boss's
+-- dragon form (whose death is event 8002's) and the boss's gold.
 INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, PointType) VALUES
- ('SP_0701', 'map_1100', 'EGR_0701', 10.0, 0.0, 40.0, 0.0, 0),
- ('SP_0702', 'map_1100', 'EGR_0790', 40.0, 0.0, 20.0, 0.0, 0);
+ ('SP_0701', 'map_1100', 'EGR_0701', 10.0, 0.0, 56.0, 0.0, 0),
+ ('SP_0702', 'map_1100', 'EGR_0790', 50.0, 0.0, 20.0, 0.0, 0);
 
 -- A goblin (rests often, alerts its group, three attacks), a bat (never rests, no alert, two attacks),
--- the whip boss (six attacks, clones) and its dragon form
+-- the whip boss (its own prefab: six attacks, clones, teleport, its change) and its dragon form
 INSERT INTO MasterEnemy (Id, AttackRange, AttackRate, RestRate, Prefab, Level, Script, Hp, Damage, ExpDrop, GoldDrop, HPDrop, StaminaDrop,
  SightRange, FieldOfView, Sensitivity, RestDuration, WalkSpeed, RunSpeed, BackPercent, MaxChaseTime, CanAlert, WaitPercent, AttackCount, StareTime,
  MaterialDrop, OutOfStrengMelee, OutOfStrengRange, MeleeAttackRange, weakWeapon, strongWeapon, SizeId, UnlockMapjumpID) VALUES
@@ -14,16 +14,16 @@ INSERT INTO MasterEnemy (Id, AttackRange, AttackRate, RestRate, Prefab, Level, S
   10.0, 60.0, 0.5, 2.0, 2.0, 5.0, 25.0, 8.0, 1, 30.0, 3, 2.0, '', 0, 0, 2.0, 'Katana', 'GreatSword', 'S_SMALL', ''),
  ('EBT_0702', 3.0, 2.0, 0, 'ce_EnemyView', 1, '', 50, 8, '', '', '', '',
   14.0, 90.0, 1.0, 1.0, 3.0, 6.0, 10.0, 12.0, 0, 0.0, 2, 1.0, '', 0, 0, 1.5, 'Dagger', 'TwinAxe', 'S_SMALL', ''),
- ('EBT_0790', 4.0, 2.5, 0, 'ce_EnemyView', 5, '', 1000, 30, '', 'EDP_0790', '', '',
+ ('EBT_0790', 4.0, 2.5, 0, 'ce_Revel', 5, '', 300, 30, '', 'EDP_0790', '', '',
   20.0, 120.0, 0.5, 1.0, 3.0, 8.0, 20.0, 30.0, 0, 20.0, 6, 3.0, '', 2.0, 8.0, 3.0, 'ShieldSword', 'Dagger', 'S_BOSS', ''),
- ('EBT_0791', 5.0, 3.0, 0, 'ce_EnemyView', 6, '', 1500, 40, '', '', '', '',
+ ('EBT_0791', 5.0, 3.0, 0, 'ce_EnemyView', 6, '', 200, 40, '', '', '', '',
   25.0, 150.0, 0.5, 1.0, 3.0, 9.0, 20.0, 30.0, 0, 20.0, 5, 3.0, '', 0, 0, 5.0, 'Katana', 'Dagger', 'S_BOSS', '');
 INSERT INTO MasterEnemySetting (Id, EnemyId, Quantity, Level) VALUES
  ('EST_0701', 'EBT_0701', 2, 1),
  ('EST_0702', 'EBT_0702', 1, 1),
  ('EST_0790', 'EBT_0790', 1, 5);
 INSERT INTO MasterEnemyGroup (Id, EnemySettingIds, AutoSpawn, Radius, RespawnTime, OneTimes) VALUES
- ('EGR_0701', 'EST_0701,EST_0702', 0, 6.0, 5.0, 0),
+ ('EGR_0701', 'EST_0701,EST_0702', 1, 6.0, 5.0, 0),
  ('EGR_0790', 'EST_0790', 0, 10.0, 0, 1);
 
 -- The boss drops 100 gold as two packs of 50

@@ -15,15 +15,13 @@ INSERT OR IGNORE INTO MasterNPC (Id, ReactionRange, Script, Prefab, Description,
  ('NPC_0601', 3.0, 'NPC_SMITH', 'cn_NpcView', 'Blacksmith', '');
 INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, PointType) VALUES
  ('SP_1100_NPC_0601', 'map_1100', 'NPC_0601', 0.0, 0.0, 30.0, 180.0, 5);
--- The boss of the third event: it is not on the map, a script or its group brings it in later.
-INSERT INTO MasterEnemy (Id, Prefab, Level, Hp, Damage, SightRange, FieldOfView, WalkSpeed, RunSpeed, SizeId) VALUES
- ('EBT_9001', 'ce_EnemyView', 1, 50, 5, 8, 90, 1, 2, 'S_BOSS');
 -- Main events: the opening at progress 0 (ENTER: it starts when the events are scanned after a new game),
--- the elder's request (ACTION: press Interaction beside him), the boss (DIE).
+-- the elder's request (ACTION: press Interaction beside him; it brings the whip boss EGR_0790), the boss's end (DIE
+-- of her dragon form EBT_0791, which comes out of her when she is worn down: it brings the one-time group EGR_0602).
 INSERT INTO MasterGameEvent (Id, StartProgress, EndProgress, LuaScript, TriggerType, BaseObjectId) VALUES
  ('8000', 0, 1, 'MQEVT_8000', 3, 'NPC_9002'),
  ('8001', 1, 2, 'MQEVT_8001', 2, 'NPC_9001'),
- ('8002', 2, 3, 'MQEVT_8002', 1, 'EBT_9001');
+ ('8002', 2, 3, 'MQEVT_8002', 1, 'EBT_0791');
 -- Then the field's one-time slime group cleared (GROUP_CLEAR on EGR_0602), then the pot broken (DESTROY on GMK_0601).
 INSERT INTO MasterGameEvent (Id, StartProgress, EndProgress, LuaScript, TriggerType, BaseObjectId) VALUES
  ('8003', 3, 4, 'MQEVT_8003', 5, 'EGR_0602'),
