@@ -111,6 +111,7 @@ public class FireMonsterViewComponent : MonoBehaviour
 						data.Icon = GM.Combat.GetIconNameByStatus (data.Type);
 						GM.Combat.Hit (enemy, GM.Player.PlayerView, WeaponType.None, AttackType.None, data, null, 14);
 						enemy.Die (false);
+						InBombMode = false;
 				}
 		}
 

@@ -87,7 +87,7 @@ namespace UnityEngine.AI
         {
             get
             {
-                if (m_HasPath && (transform.position - m_Destination).magnitude <= Mathf.Max(stoppingDistance, 0.01f)) m_HasPath = false;
+                if (m_HasPath && (transform.position - m_Destination).magnitude <= Mathf.Max(stoppingDistance, 0.0001f)) m_HasPath = false;
                 return m_HasPath;
             }
         }
@@ -122,7 +122,7 @@ namespace UnityEngine.AI
         void Step(float deltaTime)
         {
             var way = m_Destination - transform.position;
-            float left = way.magnitude - Mathf.Max(stoppingDistance, 0.01f);
+            float left = way.magnitude - stoppingDistance;
             if (!hasPath || isStopped || !m_UpdatePosition || left <= 0f) { m_Velocity = Vector3.zero; return; }
             m_Velocity = way.normalized * speed;
             transform.position += way.normalized * Mathf.Min(speed * deltaTime, left);

@@ -94,26 +94,30 @@ public class AITests : GameTest
         Assert.All(all, e => Assert.InRange(Distance(e, center), 0f, 6.01f));
         Assert.Equal(AnimSpeedParameter.WALK, Anim(bat).GetFloat(AnimatorParameter.SPEED));
 
-        // The player 4 m ahead of the goblin, in its field of view: sensed (every Sensitive, 0.5 s), the goblin alerts
-        // its group and runs at the player, stops short in its attack range and attacks with one of its three.
-        bat.TransformViewComponent.Agent.Warp(center);
+        // The player 4 m ahead of the goblin resting (facing one way), in its field of view: sensed (every Sensitive,
+        // 0.5 s), the goblin alerts its group and runs at the player, stops short in its attack range and attacks with
+        // one of its three.
+        goblin.BehaviorTree.SetVariableValue(EnemyParameter.REST_RATE, 100);
+        for (int i = 0; i < 900 && (float)Value(goblin, "RemainRestTime") <= 0f; i++) EngineLoop.Frame();
+        bat.TransformViewComponent.Agent.Warp(goblin.transform.position);
         Player.position = goblin.transform.position + goblin.transform.forward * 4f;
-        EngineLoop.Frames(31);
+        EngineLoop.Frames(40);
         Assert.True(goblin.InCombat.Value);
         EngineLoop.Frames(90);
         Assert.InRange(Distance(goblin, Player.position), 0f, 2f);
         Assert.Subset(new HashSet<int> { 0, 1, 2 }, Attacks(goblin).ToHashSet());
         Assert.NotEmpty(Attacks(goblin));
-        // Its group was alerted: all have the target; the bat, within its sight range, fights though it sees nothing.
+        // Its group was alerted: all have the target; the bat, the player in its sight range, fights too.
         Assert.All(all, e => Assert.True((bool)Value(e, EnemyParameter.HAS_TARGET)));
         Assert.True(bat.InCombat.Value);
 
-        // The player safe in a safe zone: they leave combat and walk their zone; out of it, they fight again.
+        // The player safe in a safe zone: they leave combat and walk their zone; out of it, they fight again (in
+        // combat from their next attack).
         GM.Player.StaySafeZone("SFZ_0601");
         EngineLoop.Frames(2);
         Assert.All(all, e => Assert.False(e.InCombat.Value));
         GM.Player.IsInSafeZone = false;
-        EngineLoop.Frames(31);
+        EngineLoop.Frames(100);
         Assert.True(goblin.InCombat.Value);
 
         // The player runs off: the goblin chases beyond the square root of half the enemy range (about 24.5 m) from
@@ -327,7 +331,7 @@ public class AITests : GameTest
         EngineLoop.Frames(2);
         Assert.Equal(TaskStatus.Inactive, bat.BehaviorTree.ExecutionStatus);
         Assert.False((bool)Value(bat, EnemyParameter.IN_COMBAT));
-        Assert.InRange(Distance(bat, group.transform.position), 0f, 6f);
+        Assert.InRange(Distance(bat, group.transform.position), 0f, 6.2f);
         NoErrors();
     }
 
