@@ -73,8 +73,6 @@ public class AITests : GameTest
         return go;
     }
 
-    static void NoErrors() { Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error")); }
-
     [Fact]
     public void EnemiesPatrolSenseChaseAttackAlertTheirGroupLeaveCombatAndDieByTheirTree()
     {

@@ -10,34 +10,17 @@ using Xunit;
 /// ending's video, the two sub-quests that both want the elder.
 public class StoryTests : GameTest
 {
-    public override void Dispose()
-    {
-        SteamManager.SetInitializedForTests(false);
-        base.Dispose();
-    }
-
     static GameEventService Events { get { return GM.Service<GameEventService>(); } }
     static DialogueBox Box { get { return UIMan.Instance.GetHandler<DialogueBox>(); } }
     static bool Showing<T>() where T : UIManDialog { return UIMan.Instance.IsShowingDialog<T>(); }
     static bool Shown<T>() where T : UIManDialog { return UIMan.Instance.GetHandler<T>()?.State == UIState.SHOW; }
     static string SavedSlot { get { return PlayerPrefs.GetString(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0)); } }
 
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("Exception") || l.StartsWith("Error"));
-    }
-
-    static void Key(KeyCode key, int frames = 3)
-    {
-        Input.PressKey(key);
-        EngineLoop.Frames(frames);
-    }
-
     /// Confirm completes the typed line, a second Confirm closes it and lets the script go on.
     static void NextLine()
     {
-        Key(KeyCode.Return);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
+        Press(KeyCode.Return, 3);
     }
 
     static void Until(System.Func<bool> done, int frames = 600)
@@ -50,7 +33,7 @@ public class StoryTests : GameTest
     static void TalkTo(string npcId)
     {
         GM.Player.PlayerView.transform.position = GM.Objects.GetView<NpcView>(npcId).transform.position + new Vector3(1, 0, 0);
-        Key(KeyCode.E);
+        Press(KeyCode.E, 3);
     }
 
     /// The elder's request (event 8001) from progress 1: two lines and the basic control tutorial.
@@ -60,7 +43,7 @@ public class StoryTests : GameTest
         NextLine();
         NextLine();
         Until(() => Shown<UITutBasicControl>());
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
     }
 
     /// The opening from a new game up to its name entry.
@@ -71,7 +54,7 @@ public class StoryTests : GameTest
         NextLine();
         NextLine();
         Until(() => UICutScene.IsWaitingSubtitle && UIMan.Instance.GetHandler<UICutScene>().button.activeSelf);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => UIMan.Instance.GetHandler<UINameEntry>()?.State == UIState.SHOW);
     }
 
@@ -86,9 +69,9 @@ public class StoryTests : GameTest
         TalkTo("NPC_9002");
         Assert.True(guide.LuaController.IsRunning);
         Until(() => Shown<DialogueBox>());
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal(("Guide", "Go east."), (Box.Talker, Box.Content));
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => !guide.LuaController.IsRunning && !Showing<DialogueBox>());
 
         // The elder is held by event 8001 (ACTION): Interaction beside him runs it.
@@ -96,12 +79,12 @@ public class StoryTests : GameTest
         Assert.Equal(EventTriggerType.ACTION, elder.Model.TriggerType);
         TalkTo("NPC_9001");
         Assert.True(GM.GameEvent.Controller.IsRunning);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal(("Elder", "A beast roams the forest."), (Box.Talker, Box.Content));
-        Key(KeyCode.Return);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
+        Press(KeyCode.Return, 3);
         Assert.Equal("Leave it to me.", Box.Content);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => Shown<UITutBasicControl>());
         Assert.Equal("Basic controls", UIMan.Instance.GetHandler<UITutBasicControl>().Title);
         Assert.False(GM.GameEvent.Controller.IsRunning);
@@ -142,14 +125,14 @@ public class StoryTests : GameTest
         GM.Objects.GetView<EnemyView>("EBT_0791").BeHit(5000f);
         Until(() => Shown<DialogueBox>());
         Assert.True(GM.Cam.IsFocusDone);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal("Well done, Hero.", Box.Content);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => !GM.GameEvent.Controller.IsRunning);
         Assert.Equal(3, GM.GameEvent.EventProgression);
         Assert.Contains("Auto", SavedSlot);
         Assert.True(Showing<UITutorialChangeWeapon>());
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
 
         // Event 8002 brought the one-time group, whose clear the story now waits for: its big slime's fall runs
         // event 8003, whose end hands the story to the pot.
@@ -160,9 +143,9 @@ public class StoryTests : GameTest
         var slime = GM.Objects.GetView<EnemyView>("EBT_0603");
         for (int i = 0; i < 30 && !slime.IS_DEAD; i++) Swing(slime);
         Until(() => Shown<DialogueBox>());
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal("The slimes are gone.", Box.Content);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => !GM.GameEvent.Controller.IsRunning);
         Assert.Equal(4, GM.GameEvent.EventProgression);
         Assert.Equal(EventTriggerType.NULL, once.Model.TriggerType);
@@ -172,9 +155,9 @@ public class StoryTests : GameTest
         // nothing to play); the script waits for it, and a click ends it.
         for (int i = 0; i < 3; i++) Swing(pot);
         Until(() => Shown<DialogueBox>());
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal("Something lay in the pot.", Box.Content);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => UIMan.Instance.CurrentScreen is UIVideo);
         EngineLoop.Frames(60);
         Assert.True(GM.GameEvent.Controller.IsRunning);
@@ -197,20 +180,20 @@ public class StoryTests : GameTest
         Assert.True(Box.Content.Length < "At last, you are awake.".Length);
         EngineLoop.Frames(60);
         Assert.Equal(("Guide", "At last, you are awake."), (Box.Talker, Box.Content));
-        Key(KeyCode.Return);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
+        Press(KeyCode.Return, 3);
         Assert.Equal("Tell me your name.", Box.Content);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
 
         // The cut scene: its subtitle can't be skipped before it has shown, then Confirm lets the script go on.
         Until(() => Showing<UICutScene>());
         var cut = UIMan.Instance.GetHandler<UICutScene>();
         Assert.Equal("CUT_8000", cut.ImageId);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.True(UICutScene.IsWaitingSubtitle);
         Until(() => cut.button.activeSelf);
         Assert.Equal("Long ago, the sword broke into five.", cut.Subtitle);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => Showing<UINameEntry>());
         Assert.False(Showing<UICutScene>());
 
@@ -258,7 +241,7 @@ public class StoryTests : GameTest
         Until(() => Shown<UITutorialWeapon>());
         Assert.False(UITutorial.IsShowing);
         Assert.False(smith.LuaController.IsRunning);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.True(smith.LuaController.IsRunning);
         Assert.True(GM.Service<ShopService>().TutorialComplete("TUT_BLACK_SMITH"));
         NoErrors();
@@ -270,7 +253,7 @@ public class StoryTests : GameTest
         OpeningToNameEntry();
         var entry = UIMan.Instance.GetHandler<UINameEntry>();
         Assert.Equal("Edge", entry.NameInput);
-        for (int i = 0; i < 4; i++) Key(KeyCode.Backspace, 2);
+        for (int i = 0; i < 4; i++) Press(KeyCode.Backspace, 2);
         Input.TypeText("Ka");
         EngineLoop.Frames(2);
         Host.Click("OnCharacterClick", "i");
@@ -287,7 +270,7 @@ public class StoryTests : GameTest
         Until(() => Shown<DialogueBox>());
         Assert.False(Showing<UINameEntry>());
         Assert.Equal("Kai", GM.Service<UserInfoService>().GetUserInfo().Name);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal("Welcome, Kai.", Box.Content);
         NoErrors();
     }
@@ -319,17 +302,17 @@ public class StoryTests : GameTest
 
         // At progress 2 both quests want the elder; the wanderer's quest has him first.
         TalkTo("NPC_9001");
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal("Go and see the wanderer.", Box.Content);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => !GM.GameEvent.Controller.IsRunning);
         Assert.Equal((1, 0, 2), (Events.GetSubEventProgression("SQ_9001"), Events.GetSubEventProgression("SQ_9002"), GM.GameEvent.EventProgression));
         Assert.Equal(EventTriggerType.ACTION, GM.Objects.GetView<NpcView>("NPC_9003").Model.TriggerType);
 
         TalkTo("NPC_9001");
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Assert.Equal("Find me some herbs.", Box.Content);
-        Key(KeyCode.Return);
+        Press(KeyCode.Return, 3);
         Until(() => !GM.GameEvent.Controller.IsRunning);
         Assert.Equal((1, 1, 2), (Events.GetSubEventProgression("SQ_9001"), Events.GetSubEventProgression("SQ_9002"), GM.GameEvent.EventProgression));
         Assert.Equal("", SavedSlot);
@@ -355,7 +338,7 @@ public class StoryTests : GameTest
             Assert.True(UIMan.Instance.IsShowingDialog(dialog), dialog.Name);
             Assert.Contains("Auto", SavedSlot);
             Assert.Equal(0f, GM.TimeManager.TIMESCALE);
-            for (int i = 0; i < 2 && UIMan.Instance.IsShowingDialog(dialog); i++) Key(KeyCode.Return);
+            for (int i = 0; i < 2 && UIMan.Instance.IsShowingDialog(dialog); i++) Press(KeyCode.Return, 3);
             Assert.False(UIMan.Instance.IsShowingDialog(dialog), dialog.Name);
 
             PlayerPrefs.DeleteKey(string.Format(GlobalDefine.SAVESLOT_PREF_NAME, 0));
@@ -377,7 +360,7 @@ public class StoryTests : GameTest
         foreach (var c in "wordsmith!") entry.OnCharacterClick(c.ToString());
         Assert.Equal("Edgewordsm", entry.NameInput);
 
-        for (int i = 0; i < 10; i++) Key(KeyCode.Backspace, 2);
+        for (int i = 0; i < 10; i++) Press(KeyCode.Backspace, 2);
         Assert.Equal("", entry.NameInput);
         entry.OnCharacterClick(" ");
         Host.Click("OnOK");
