@@ -28,7 +28,6 @@ namespace BehaviorDesigner.Runtime
         public bool StartWhenEnabled { get { return startWhenEnabled; } set { startWhenEnabled = value; } }
         public bool RestartWhenComplete { get { return restartWhenComplete; } set { restartWhenComplete = value; } }
         public TaskStatus ExecutionStatus { get; private set; }
-        public IReadOnlyList<Task> Tasks { get { return tasks; } }
 
         public void AddTask(Task task)
         {

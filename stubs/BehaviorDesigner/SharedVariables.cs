@@ -43,7 +43,6 @@ namespace BehaviorDesigner.Runtime
     [Serializable]
     public class SharedInt : SharedVariable<int>
     {
-        public static implicit operator SharedInt(int value) { return new SharedInt { Value = value }; }
     }
 
     [Serializable]
@@ -55,12 +54,10 @@ namespace BehaviorDesigner.Runtime
     [Serializable]
     public class SharedVector3 : SharedVariable<Vector3>
     {
-        public static implicit operator SharedVector3(Vector3 value) { return new SharedVector3 { Value = value }; }
     }
 
     [Serializable]
     public class SharedTransform : SharedVariable<Transform>
     {
-        public static implicit operator SharedTransform(Transform value) { return new SharedTransform { Value = value }; }
     }
 }

@@ -20,10 +20,8 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         protected GameObject gameObject;
         protected Transform transform;
-        string friendlyName;
 
         public Behavior Owner { get; private set; }
-        public string FriendlyName { get { return friendlyName ?? GetType().Name; } set { friendlyName = value; } }
 
         public virtual void OnAwake() { }
         public virtual void OnStart() { }

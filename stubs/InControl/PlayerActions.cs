@@ -79,7 +79,6 @@ namespace InControl
         public bool IsPressed { get { return ReadState(false); } }
         public bool LastState { get { return ReadState(true); } }
         public bool WasPressed { get { return IsPressed && !LastState; } }
-        public bool WasReleased { get { return !IsPressed && LastState; } }
         public float Value { get { return IsPressed ? 1f : 0f; } }
 
         public void AddDefaultBinding(Key key) { AddDefaultBinding(new KeyBindingSource(key)); }
@@ -99,13 +98,6 @@ namespace InControl
         public void RemoveBinding(BindingSource binding) { bindings.Remove(binding); }
 
         public void ClearBindings() { bindings.Clear(); }
-
-        public void ListenForBinding()
-        {
-            listening = true;
-            listenFrame = Time.frameCount;
-            foreach (var listener in PlayerActionSetRunner.Listeners) listener.Reset();
-        }
 
         public void StopListeningForBinding() { listening = false; }
 

@@ -44,9 +44,7 @@ namespace ObreBex
 
     public static class UnuLogger
     {
-        public static void Log(object message) { Debug.Log(message); }
         public static void LogWarning(object message) { Debug.LogWarning(message); }
-        public static void LogError(object message) { Debug.LogError(message); }
     }
 
     public static class ResourceFactory

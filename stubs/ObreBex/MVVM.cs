@@ -19,7 +19,6 @@ namespace ObreBex.MVVM
     public interface IModule
     {
         object OriginalData { get; set; }
-        ViewModelBehaviour VM { get; }
     }
 
     static class MemberPath

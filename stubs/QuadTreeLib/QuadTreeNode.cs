@@ -24,9 +24,6 @@ namespace QuadTreeLib
             m_Bounds = bounds;
             m_Depth = depth;
         }
-
-        public Rect Bounds { get { return m_Bounds; } }
-        public List<T> Contents { get { return m_Contents; } }
         bool IsEmpty { get { return m_Contents.Count == 0 && m_Nodes.TrueForAll(n => n.IsEmpty); } }
 
         public int Count

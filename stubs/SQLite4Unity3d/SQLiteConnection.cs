@@ -85,11 +85,6 @@ namespace SQLite4Unity3d
             return new SQLiteCommand(this, cmdText, args);
         }
 
-        public int Execute(string query, params object[] args)
-        {
-            return CreateCommand(query, args).ExecuteNonQuery();
-        }
-
         public void CreateTable(Type ty, CreateFlags createFlags = CreateFlags.None)
         {
             var map = TableMapping.Get(ty);
@@ -321,11 +316,6 @@ namespace SQLite4Unity3d
             if (args != null)
                 foreach (var a in args) _args.Add(TableMapping.ValueToDb(a, conn.StoreDateTimeAsTicks));
             CommandText = NumberPlaceholders(cmdText);
-        }
-
-        public int ExecuteNonQuery()
-        {
-            return _conn.Run(CommandText, _args);
         }
 
         public T ExecuteScalar<T>()

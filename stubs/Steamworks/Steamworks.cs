@@ -2,7 +2,6 @@
 // here. Stats and achievements live in this stand-in's own in-memory store and answer only while
 // SteamManager.Initialized (which only a test may set); otherwise calls return false as Steam does when
 // it is not running. Members the game calls only.
-using System;
 using System.Collections.Generic;
 
 namespace Steamworks

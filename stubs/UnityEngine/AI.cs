@@ -7,7 +7,6 @@ using System;
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
 
     public struct NavMeshHit
     {
@@ -21,7 +20,6 @@ namespace UnityEngine.AI
     public sealed class NavMeshPath
     {
         internal Vector3[] m_Corners = new Vector3[0];
-        public Vector3[] corners { get { return m_Corners; } }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
         public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
     }
@@ -58,17 +56,12 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool autoBraking = true;
         public bool updateRotation = true;
         public int areaMask = NavMesh.AllAreas;
-        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public int avoidancePriority = 50;
-        public float radius = 0.5f;
         public float height = 2f;
-        public float baseOffset;
         public bool isStopped;
         Vector3 m_Destination, m_NextPosition, m_Velocity;
         [SerializeField] bool m_UpdatePosition = true;
@@ -91,17 +84,8 @@ namespace UnityEngine.AI
                 return m_HasPath;
             }
         }
-        public bool pathPending { get { return false; } }
-        public NavMeshPathStatus pathStatus { get { return m_Path.status; } }
-        public float remainingDistance { get { return hasPath ? (transform.position - m_Destination).magnitude : 0f; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public Vector3 desiredVelocity { get { return hasPath && !isStopped ? (m_Destination - transform.position).normalized * speed : Vector3.zero; } }
         public bool isOnNavMesh { get { return true; } }
-        public NavMeshPath path
-        {
-            get { return m_Path; }
-            set { m_Path = value; m_HasPath = value != null && value.corners.Length > 0; if (m_HasPath) m_Destination = value.corners[value.corners.Length - 1]; }
-        }
         public bool updatePosition
         {
             get { return m_UpdatePosition; }
@@ -144,20 +128,11 @@ namespace UnityEngine.AI
             if (m_UpdatePosition) transform.position += offset;
             else m_NextPosition += offset;
         }
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) { return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path); }
-        public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit)
-        {
-            hit = new NavMeshHit { position = transform.position, normal = Vector3.up, mask = 0 };
-            return false;
-        }
     }
 
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving;
-        public Vector3 center;
         public Vector3 size = Vector3.one;
-        public float radius = 0.5f;
         public float height = 1f;
     }
 }

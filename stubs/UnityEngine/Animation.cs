@@ -3,66 +3,26 @@
 // clip assets, and the legacy Animation. Own plain code: nothing is animated; state is held and read back.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-
-    public class AnimationEvent
-    {
-        public string functionName = "";
-        public string stringParameter = "";
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
-        public float time;
-    }
 
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public float frameRate = 60f;
-        public AnimationEvent[] events = new AnimationEvent[0];
     }
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips = new AnimationClip[0];
-    }
-
-    public class AnimatorControllerParameter
-    {
-        public string name = "";
-        public AnimatorControllerParameterType type;
-        public float defaultFloat;
-        public int defaultInt;
-        public bool defaultBool;
-        public int nameHash { get { return Animator.StringToHash(name); } }
-    }
-
-    public struct AnimatorClipInfo
-    {
-        internal AnimationClip m_Clip;
-        internal float m_Weight;
-        public AnimationClip clip { get { return m_Clip; } }
-        public float weight { get { return m_Weight; } }
     }
 
     public struct AnimatorStateInfo
     {
         internal int m_FullPath, m_ShortName;
         internal float m_NormalizedTime;
-        public int fullPathHash { get { return m_FullPath; } }
-        public int shortNameHash { get { return m_ShortName; } }
-        public int nameHash { get { return m_FullPath; } }
-        public int tagHash { get { return 0; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return 1f; } }
         public bool loop { get { return false; } }
         public bool IsName(string name)
         {
@@ -77,8 +37,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour
@@ -92,21 +50,17 @@ namespace UnityEngine
             public string name;
             public int fullPath, shortName;
             public float start, elapsed;
-            public AnimationClip clip;
         }
 
         [SerializeField] RuntimeAnimatorController m_Controller;
         [SerializeField] AnimatorUpdateMode m_UpdateMode;
         float m_Speed = 1f;
         public bool applyRootMotion;
-        public AnimatorCullingMode cullingMode;
         readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         readonly HashSet<int> m_Triggers = new HashSet<int>();
         readonly LayerState[] m_States = new LayerState[s_Layers.Length];
-        readonly float[] m_Weights = s_Layers.Select(_ => 1f).ToArray();
-        internal readonly List<StateMachineBehaviour> m_Behaviours = new List<StateMachineBehaviour>();
 
         public static int StringToHash(string name)
         {
@@ -120,21 +74,6 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
         public float speed { get { return m_Speed; } set { Rebase(); m_Speed = value; } }
-        public AnimatorUpdateMode updateMode { get { return m_UpdateMode; } set { Rebase(); m_UpdateMode = value; } }
-        public int layerCount { get { return s_Layers.Length; } }
-        public int parameterCount { get { return parameters.Length; } }
-        public AnimatorControllerParameter[] parameters
-        {
-            get
-            {
-                var list = new List<AnimatorControllerParameter>();
-                foreach (var p in m_Floats) list.Add(new AnimatorControllerParameter { name = NameOf(p.Key), type = AnimatorControllerParameterType.Float, defaultFloat = p.Value });
-                foreach (var p in m_Ints) list.Add(new AnimatorControllerParameter { name = NameOf(p.Key), type = AnimatorControllerParameterType.Int, defaultInt = p.Value });
-                foreach (var p in m_Bools)
-                    list.Add(new AnimatorControllerParameter { name = NameOf(p.Key), type = m_Triggers.Contains(p.Key) ? AnimatorControllerParameterType.Trigger : AnimatorControllerParameterType.Bool, defaultBool = p.Value });
-                return list.ToArray();
-            }
-        }
         static string NameOf(int hash) { return s_Names.TryGetValue(hash, out var n) ? n : hash.ToString(); }
 
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
@@ -155,19 +94,11 @@ namespace UnityEngine
         public void ResetTrigger(int id) { m_Triggers.Add(id); m_Bools[id] = false; }
 
         public int GetLayerIndex(string layerName) { return Array.IndexOf(s_Layers, layerName); }
-        public string GetLayerName(int layerIndex) { return ValidLayer(layerIndex) ? s_Layers[layerIndex] : null; }
-        public float GetLayerWeight(int layerIndex) { return ValidLayer(layerIndex) ? m_Weights[layerIndex] : 0f; }
-        public void SetLayerWeight(int layerIndex, float weight) { if (ValidLayer(layerIndex)) m_Weights[layerIndex] = weight; }
         static bool ValidLayer(int layer) { return layer >= 0 && layer < s_Layers.Length; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Enter(stateName, layer, normalizedTime, false); }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Enter(NameOf(stateNameHash), layer, normalizedTime, false); }
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) { Enter(stateName, layer, fixedTime, false); }
-        public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) { Enter(NameOf(stateNameHash), layer, fixedTime, false); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) { Enter(stateName, layer, normalizedTimeOffset, true); }
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f) { Enter(NameOf(stateHashName), layer, normalizedTimeOffset, true); }
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f) { Enter(stateName, layer, fixedTimeOffset, true); }
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f) { Enter(NameOf(stateHashName), layer, fixedTimeOffset, true); }
 
         // "Layer.State" names pick their layer; a bare name plays on the given layer (-1: the base layer).
         void Enter(string stateName, int layer, float time, bool restart)
@@ -215,30 +146,13 @@ namespace UnityEngine
             if (s == null) return new AnimatorStateInfo();
             return new AnimatorStateInfo { m_FullPath = s.fullPath, m_ShortName = s.shortName, m_NormalizedTime = s.elapsed + (Clock - s.start) * m_Speed };
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
-        {
-            var s = ValidLayer(layerIndex) ? m_States[layerIndex] : null;
-            if (s == null) return new AnimatorClipInfo[0];
-            if (s.clip == null) s.clip = new AnimationClip { name = s.name };
-            return new[] { new AnimatorClipInfo { m_Clip = s.clip, m_Weight = 1f } };
-        }
-        public bool IsInTransition(int layerIndex) { return false; }
-        public bool HasState(int layerIndex, int stateID) { return ValidLayer(layerIndex) && stateID != 0; }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour { return m_Behaviours.OfType<T>().FirstOrDefault(); }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return m_Behaviours.OfType<T>().ToArray(); }
     }
 
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         string m_Playing;
         float m_Until;
-
-        public bool isPlaying { get { return m_Playing != null && Time.time < m_Until; } }
-        public bool IsPlaying(string name) { return isPlaying && m_Playing == name; }
         public bool Play() { return clip != null ? Play(clip.name) : Play(""); }
         public bool Play(string animation)
         {

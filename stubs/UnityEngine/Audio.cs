@@ -8,18 +8,8 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         [SerializeField] int m_Samples;
-        [SerializeField] int m_Channels = 1;
         [SerializeField] int m_Frequency = 44100;
-
-        public int samples { get { return m_Samples; } }
-        public int channels { get { return m_Channels; } }
-        public int frequency { get { return m_Frequency; } }
         public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
-        }
     }
 
     public sealed class AudioSource : Behaviour
@@ -49,11 +39,6 @@ namespace UnityEngine
                 return m_Playing || Time.unscaledTime < m_OneShotEnd;
             }
         }
-        public float time
-        {
-            get { float len = ClipLength; return !m_Playing || len <= 0f ? 0f : (loop ? Elapsed % len : Mathf.Min(Elapsed, len)); }
-            set { if (m_Playing) m_Start = Now - value / Mathf.Max(Mathf.Abs(pitch), 0.0001f); }
-        }
 
         public void Play() { PlayDelayed(0f); }
         public void PlayDelayed(float delay)
@@ -70,7 +55,5 @@ namespace UnityEngine
             m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.unscaledTime + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.0001f));
         }
         public void Stop() { m_Playing = false; m_Paused = false; m_OneShotEnd = float.NegativeInfinity; }
-        public void Pause() { if (m_Playing && !m_Paused) { m_PausedAt = Time.unscaledTime; m_Paused = true; } }
-        public void UnPause() { if (m_Paused) { m_Start += Time.unscaledTime - m_PausedAt; m_Paused = false; } }
     }
 }

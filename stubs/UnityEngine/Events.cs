@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke() { foreach (var l in m_Listeners.ToArray()) l(); }
         /// A clone keeps the persistent calls (listeners on objects), pointed at the clone's own objects.
         internal void CopyListeners(UnityEvent from, IDictionary<Object, Object> map)
@@ -28,9 +26,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { m_Listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Listeners.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (var l in m_Listeners.ToArray()) l(arg0); }
     }
 

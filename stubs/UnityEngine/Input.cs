@@ -111,7 +111,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static bool anyKey { get { return s_Now.Count > 0; } }
         public static bool anyKeyDown
         {
             get
@@ -122,25 +121,6 @@ namespace UnityEngine
         }
         public static string inputString { get { return s_Text; } }
         public static Vector3 mousePosition { get; private set; }
-        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
         public static string[] GetJoystickNames() { return new string[0]; }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            switch (axisName)
-            {
-                case "Horizontal": return Axis(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
-                case "Vertical": return Axis(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S);
-                default: return 0f;
-            }
-        }
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-        static float Axis(KeyCode plus, KeyCode plus2, KeyCode minus, KeyCode minus2)
-        {
-            float v = 0f;
-            if (GetKey(plus) || GetKey(plus2)) v += 1f;
-            if (GetKey(minus) || GetKey(minus2)) v -= 1f;
-            return v;
-        }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
     public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public struct Resolution
     {
@@ -38,9 +37,6 @@ namespace UnityEngine
             set { fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
         }
         public static Resolution[] resolutions { get { return (Resolution[])s_Modes.Clone(); } }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = s_Refresh }; } }
-
-        public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
             Screen.width = width;
@@ -74,12 +70,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
         [SerializeField] float m_Aspect = -1f;
@@ -88,7 +78,6 @@ namespace UnityEngine
         {
             get { return EngineLoop.FindObjects(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
         }
-        public static Camera[] allCameras { get { return EngineLoop.FindObjects(typeof(Camera), false).Cast<Camera>().ToArray(); } }
 
         public Rect pixelRect
         {
@@ -99,14 +88,11 @@ namespace UnityEngine
                 return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
             }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect
         {
             get { Rect r = pixelRect; return m_Aspect > 0f ? m_Aspect : (r.height > 0f ? r.width / r.height : 1f); }
             set { m_Aspect = value; }
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // Half extents of the view at distance z in front of the camera.
         Vector2 HalfSize(float z)
@@ -122,30 +108,6 @@ namespace UnityEngine
             if (half.x == 0f || half.y == 0f) return new Vector3(0.5f, 0.5f, local.z);
             return new Vector3(0.5f + local.x / half.x * 0.5f, 0.5f + local.y / half.y * 0.5f, local.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Vector2 half = HalfSize(position.z);
-            var local = new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z);
-            return transform.position + transform.rotation * local;
-        }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-        }
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.width == 0f ? 0f : (position.x - r.x) / r.width, r.height == 0f ? 0f : (position.y - r.y) / r.height, position.z);
-        }
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
-        }
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }
 
     [Serializable]

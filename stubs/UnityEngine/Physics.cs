@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
     [Flags]
     public enum RigidbodyConstraints
@@ -31,26 +30,14 @@ namespace UnityEngine
         }
 
         int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(s_Names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var name in layerNames) { int l = NameToLayer(name); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f;
-        public float staticFriction = 0.6f;
-        public float bounciness;
         public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
     }
 
     public class Collider : Component
@@ -61,7 +48,6 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public PhysicMaterial material { get { return sharedMaterial ?? (sharedMaterial = new PhysicMaterial()); } set { sharedMaterial = value; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         // The collider's box in its own transform's space.
         internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }
@@ -77,7 +63,6 @@ namespace UnityEngine
                 return b;
             }
         }
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
         public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Physics.Cast(this, ray, 0f, maxDistance, out hitInfo); }
     }
@@ -113,23 +98,12 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
-
     public class CharacterController : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
-        public float slopeLimit = 45f;
-        public float stepOffset = 0.3f;
         Vector3 m_Velocity;
-
-        public bool isGrounded { get { return true; } }
-        public Vector3 velocity { get { return m_Velocity; } }
-        public CollisionFlags collisionFlags { get { return CollisionFlags.Below; } }
         internal override Bounds LocalBox { get { return new Bounds(center, new Vector3(2f * radius, Mathf.Max(height, 2f * radius), 2f * radius)); } }
 
         public CollisionFlags Move(Vector3 motion)
@@ -138,7 +112,6 @@ namespace UnityEngine
             m_Velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.Below;
         }
-        public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
     }
 
     public class Cloth : Component
@@ -149,13 +122,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
-        public bool useGravity = true;
         public bool isKinematic;
-        public bool detectCollisions = true;
         public RigidbodyConstraints constraints;
-        public CollisionDetectionMode collisionDetectionMode;
         Vector3 m_Velocity;
         bool m_Sleeping;
 
@@ -171,8 +139,6 @@ namespace UnityEngine
             }
         }
         public Vector3 angularVelocity { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -187,23 +153,13 @@ namespace UnityEngine
             }
             m_Sleeping = false;
         }
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
         public void Sleep() { m_Sleeping = true; m_Velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() { return m_Sleeping; }
     }
 
     public struct ContactPoint
     {
-        internal Vector3 m_Point, m_Normal;
-        internal Collider m_This, m_Other;
-        internal float m_Separation;
+        internal Vector3 m_Point;
         public Vector3 point { get { return m_Point; } }
-        public Vector3 normal { get { return m_Normal; } }
-        public Collider thisCollider { get { return m_This; } }
-        public Collider otherCollider { get { return m_Other; } }
-        public float separation { get { return m_Separation; } }
     }
 
     // Nothing makes collisions here; whoever calls OnCollisionEnter builds one for the other collider.
@@ -211,7 +167,6 @@ namespace UnityEngine
     {
         readonly Collider m_Collider;
         readonly Vector3 m_RelativeVelocity;
-        readonly ContactPoint[] m_Contacts = new ContactPoint[0];
 
         public Collision(Collider collider, Vector3 relativeVelocity = default(Vector3))
         {
@@ -219,14 +174,8 @@ namespace UnityEngine
             m_RelativeVelocity = relativeVelocity;
         }
         public Collider collider { get { return m_Collider; } }
-        public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
         public GameObject gameObject { get { return m_Collider == null ? null : m_Collider.gameObject; } }
         public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-        public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
-        public Vector3 impulse { get { return Vector3.zero; } }
-        public ContactPoint[] contacts { get { return m_Contacts; } }
-        public int contactCount { get { return m_Contacts.Length; } }
-        public ContactPoint GetContact(int index) { return m_Contacts[index]; }
     }
 
     public struct RaycastHit
@@ -239,7 +188,6 @@ namespace UnityEngine
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-        public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -247,10 +195,7 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
-        static readonly HashSet<(int, int)> s_IgnoredPairs = new HashSet<(int, int)>();
-        static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         { return Casts(new Ray(origin, direction), 0f, maxDistance, layerMask, queryTriggerInteraction).Count > 0; }
@@ -260,14 +205,6 @@ namespace UnityEngine
         { return Casts(ray, 0f, maxDistance, layerMask, queryTriggerInteraction).Count > 0; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         { return First(Casts(ray, 0f, maxDistance, layerMask, queryTriggerInteraction), out hitInfo); }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        { return Casts(new Ray(origin, direction), 0f, maxDistance, layerMask, queryTriggerInteraction).ToArray(); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        { return Casts(ray, 0f, maxDistance, layerMask, queryTriggerInteraction).ToArray(); }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        { return First(Casts(new Ray(origin, direction), radius, maxDistance, layerMask, queryTriggerInteraction), out hitInfo); }
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        { return First(Casts(ray, radius, maxDistance, layerMask, queryTriggerInteraction), out hitInfo); }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -276,32 +213,6 @@ namespace UnityEngine
                 if (c.bounds.SqrDistance(position) <= radius * radius) found.Add(c);
             return found.ToArray();
         }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        { return OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0; }
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default(Quaternion), int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            if (orientation.x == 0f && orientation.y == 0f && orientation.z == 0f && orientation.w == 0f) orientation = Quaternion.identity;
-            var box = new Bounds(center, Vector3.zero);
-            for (int i = 0; i < 8; i++)
-                box.Encapsulate(center + orientation * new Vector3((i & 1) != 0 ? halfExtents.x : -halfExtents.x, (i & 2) != 0 ? halfExtents.y : -halfExtents.y, (i & 4) != 0 ? halfExtents.z : -halfExtents.z));
-            var found = new List<Collider>();
-            foreach (var c in Candidates(layerMask, queryTriggerInteraction)) if (c.bounds.Intersects(box)) found.Add(c);
-            return found.ToArray();
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            var key = Pair(collider1.GetInstanceID(), collider2.GetInstanceID());
-            if (ignore) s_IgnoredPairs.Add(key); else s_IgnoredPairs.Remove(key);
-        }
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2) { return s_IgnoredPairs.Contains(Pair(collider1.GetInstanceID(), collider2.GetInstanceID())); }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var key = Pair(layer1, layer2);
-            if (ignore) s_IgnoredLayers.Add(key); else s_IgnoredLayers.Remove(key);
-        }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_IgnoredLayers.Contains(Pair(layer1, layer2)); }
-        static (int, int) Pair(int a, int b) { return a < b ? (a, b) : (b, a); }
 
         static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction q)
         {

@@ -18,12 +18,6 @@ namespace UnityEngine
             if (!s_Shaders.TryGetValue(name, out var s) || !s) s_Shaders[name] = s = new Shader { name = name };
             return s;
         }
-        public static int PropertyToID(string name)
-        {
-            int i = s_Ids.IndexOf(name);
-            if (i < 0) { s_Ids.Add(name); i = s_Ids.Count - 1; }
-            return i + 1;
-        }
         internal static string IdToName(int id) { return id > 0 && id <= s_Ids.Count ? s_Ids[id - 1] : "#" + id; }
     }
 
@@ -67,25 +61,16 @@ namespace UnityEngine
 
         public bool HasProperty(string name) { return true; }
         public void SetFloat(string name, float value) { Get(name).number = value; }
-        public void SetFloat(int nameID, float value) { SetFloat(Shader.IdToName(nameID), value); }
         public float GetFloat(string name) { return Find(name)?.number ?? 0f; }
         public float GetFloat(int nameID) { return GetFloat(Shader.IdToName(nameID)); }
         public void SetColor(string name, Color value) { Get(name).color = value; }
-        public void SetColor(int nameID, Color value) { SetColor(Shader.IdToName(nameID), value); }
         public Color GetColor(string name) { return Find(name)?.color ?? Color.white; }
-        public Color GetColor(int nameID) { return GetColor(Shader.IdToName(nameID)); }
-        public void SetTexture(string name, Texture value) { Get(name).texture = value; }
-        public Texture GetTexture(string name) { return Find(name)?.texture; }
         public void SetTextureOffset(string name, Vector2 value) { Get(name).offset = value; }
         public Vector2 GetTextureOffset(string name) { return Find(name)?.offset ?? Vector2.zero; }
         public void SetTextureScale(string name, Vector2 value) { Get(name).scale = value; }
         public Vector2 GetTextureScale(string name) { return Find(name)?.scale ?? Vector2.one; }
-        public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
     }
@@ -100,14 +85,11 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D() { }
-        public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
     }
 
     public class RenderTexture : Texture
     {
-        public int depth;
         public RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
     }
 
     public class MovieTexture : Texture
@@ -154,12 +136,9 @@ namespace UnityEngine
         [SerializeField] bool m_Enabled = true;
         [SerializeField] Material[] m_Materials = new Material[0];
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         readonly HashSet<Material> m_Own = new HashSet<Material>();
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         Material[] Slots()
         {
@@ -216,15 +195,11 @@ namespace UnityEngine
             readonly ParticleSystem m_System;
             internal MainModule(ParticleSystem system) { m_System = system; }
             public float duration { get { return m_System.m_Duration; } set { m_System.m_Duration = value; } }
-            public bool loop { get { return m_System.m_Loop; } set { m_System.m_Loop = value; } }
-            public bool playOnAwake { get { return m_System.m_PlayOnAwake; } set { m_System.m_PlayOnAwake = value; } }
-            public float simulationSpeed { get { return m_System.m_SimulationSpeed; } set { m_System.m_SimulationSpeed = value; } }
         }
         public struct EmissionModule
         {
             readonly ParticleSystem m_System;
             internal EmissionModule(ParticleSystem system) { m_System = system; }
-            public bool enabled { get { return m_System.m_Emission; } set { m_System.m_Emission = value; } }
         }
 
         [SerializeField] float m_Duration = 5f;
@@ -238,14 +213,10 @@ namespace UnityEngine
         public ParticleSystem() { ParticleRunner.Track(this); }
 
         public MainModule main { get { return new MainModule(this); } }
-        public EmissionModule emission { get { return new EmissionModule(this); } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool enableEmission { get { return m_Emission; } set { m_Emission = value; } }
         public float playbackSpeed { get { return m_SimulationSpeed; } set { m_SimulationSpeed = value; } }
         public float time { get { return m_Time; } set { m_Time = Mathf.Max(0f, value); } }
-        public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
 
         IEnumerable<ParticleSystem> Systems(bool withChildren)
         {
@@ -263,23 +234,8 @@ namespace UnityEngine
         }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { foreach (var ps in Systems(withChildren)) { ps.m_Playing = false; ps.m_Paused = false; } }
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { foreach (var ps in Systems(withChildren)) if (ps.m_Playing) ps.m_Paused = true; }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { }
-        public void Emit(int count) { }
-        public void Simulate(float t) { Simulate(t, true, true); }
-        public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
-        public void Simulate(float t, bool withChildren, bool restart)
-        {
-            foreach (var ps in Systems(withChildren))
-            {
-                if (restart) ps.m_Time = 0f;
-                ps.m_Playing = true;
-                ps.Advance(t);
-                if (ps.m_Playing) ps.m_Paused = true;
-            }
-        }
 
         internal void Advance(float dt)
         {

@@ -28,7 +28,6 @@ namespace UnityEngine
             if (asset != null) s_Cache[key] = asset;
             return asset;
         }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
@@ -37,7 +36,6 @@ namespace UnityEngine
             return r;
         }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type type)
         {
             string dir = Path.Combine(Application.dataPath, "Resources", path);
@@ -46,8 +44,6 @@ namespace UnityEngine
                 .Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'), type))
                 .Where(o => o != null).ToArray();
         }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 
         static Object Create(string path, Type type)
         {

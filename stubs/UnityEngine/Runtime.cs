@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -21,11 +20,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float fixedTime { get { return time; } }
-        public static float fixedUnscaledTime { get { return unscaledTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - s_LevelLoad; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
         static float s_LevelLoad;
 
@@ -40,9 +35,6 @@ namespace UnityEngine
         }
         internal static void LevelLoaded() { s_LevelLoad = time; }
     }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, PS4 = 25, XboxOne = 27, Switch = 32 }
-    public enum SystemLanguage { Japanese = 22, English = 10, Unknown = 43 }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Application
@@ -50,18 +42,8 @@ namespace UnityEngine
         static string s_PersistentDataPath;
         static string s_DataPath;
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static bool isWebPlayer { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isFocused { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-        public static string version { get { return "1.0"; } }
-        public static string productName { get { return "Game"; } }
-        public static string companyName { get { return "Company"; } }
-        public static string unityVersion { get { return "2019.4"; } }
         /// Set once Application.Quit was called; the host ends then.
         public static bool IsQuitRequested { get; private set; }
 
@@ -97,7 +79,6 @@ namespace UnityEngine
                 return s_PersistentDataPath;
             }
         }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
         internal static void Reset(string persistentPath) { s_PersistentDataPath = persistentPath; IsQuitRequested = false; }
 
@@ -114,33 +95,17 @@ namespace UnityEngine
         public static void Quit() { PlayerPrefs.Save(); IsQuitRequested = true; }
         public static void Quit(int exitCode) { Quit(); }
         public static bool CanStreamedLevelBeLoaded(string levelName) { return true; }
-        public static bool CanStreamedLevelBeLoaded(int levelIndex) { return true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Application.Log(message?.ToString() ?? "Null", "", LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Application.Log(message?.ToString() ?? "Null", "", LogType.Warning); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Application.Log(message?.ToString() ?? "Null", "", LogType.Error); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void Assert(bool condition) { if (!condition) Application.Log("Assertion failed", "", LogType.Assert); }
-        public static void Assert(bool condition, object message) { if (!condition) Application.Log(message?.ToString(), "", LogType.Assert); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 
     public static class PlayerPrefs
@@ -167,7 +132,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Values[key] = JsonValue.Create(value ?? ""); }
         public static void SetInt(string key, int value) { Values[key] = JsonValue.Create(value); }
-        public static void SetFloat(string key, float value) { Values[key] = JsonValue.Create(value); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
         {
@@ -275,34 +239,26 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)] public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8f; } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class MinAttribute : Attribute { public readonly float min; public MinAttribute(float min) { this.min = min; } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } public ContextMenu(string itemName, bool isValidateFunction) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class ContextMenuItemAttribute : Attribute { public ContextMenuItemAttribute(string name, string function) { } }
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute
     {
         internal Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBaseAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class HelpURLAttribute : Attribute { public HelpURLAttribute(string url) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { public RuntimeInitializeOnLoadMethodAttribute() { } public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { } }
     public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
 }
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }
 
 namespace UnityEngine.SceneManagement
@@ -313,17 +269,8 @@ namespace UnityEngine.SceneManagement
     {
         internal SceneData m_Data;
         public string name { get { return m_Data?.name; } }
-        public string path { get { return m_Data == null ? null : "Assets/Scenes/" + m_Data.name + ".unity"; } }
         public int buildIndex { get { return m_Data == null ? -1 : m_Data.buildIndex; } }
-        public bool isLoaded { get { return m_Data != null && m_Data.loaded; } }
         public int handle { get { return m_Data == null ? 0 : m_Data.handle; } }
-        public bool IsValid() { return m_Data != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public GameObject[] GetRootGameObjects()
-        {
-            var d = m_Data;
-            return EngineLoop.SceneObjects().Where(g => g.transform.parent == null && g.m_Scene.m_Data == d).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a.m_Data == b.m_Data; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Data != b.m_Data; }
         public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -360,24 +307,15 @@ namespace UnityEngine.SceneManagement
             return s_Active;
         }
         internal static void ResetScenes() { s_Loaded.Clear(); s_Pending.Clear(); s_Active = null; s_Creating = null; sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
-
-        public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_BuildList.Count; } }
         public static Scene GetActiveScene() { return new Scene { m_Data = Active() }; }
-        public static bool SetActiveScene(Scene scene) { if (scene.m_Data == null) return false; var old = GetActiveScene(); s_Active = scene.m_Data; activeSceneChanged?.Invoke(old, scene); return true; }
-        public static Scene GetSceneAt(int index) { return new Scene { m_Data = s_Loaded[index] }; }
-        public static Scene GetSceneByName(string name) { return new Scene { m_Data = s_Loaded.FirstOrDefault(s => s.name == name) }; }
-        static string NameOf(int buildIndex) { return buildIndex >= 0 && buildIndex < s_BuildList.Count ? s_BuildList[buildIndex] : "Scene" + buildIndex; }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             s_Pending.Add((sceneName, mode, new AsyncOperation()));
             if (!EngineLoop.InFrame && Time.frameCount == 0) ProcessPending();
         }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation { m_Progress = 0.9f };
@@ -385,9 +323,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         public static bool UnloadScene(string sceneName) { return Unload(s_Loaded.FirstOrDefault(s => s.name == sceneName)); }
-        public static bool UnloadScene(Scene scene) { return Unload(scene.m_Data); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { var op = new AsyncOperation(); UnloadScene(sceneName); op.Complete(); return op; }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { var op = new AsyncOperation(); UnloadScene(scene); op.Complete(); return op; }
 
         static bool Unload(SceneData d)
         {
