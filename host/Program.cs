@@ -74,13 +74,18 @@ public static class Host
         return line;
     }
 
-    /// An enemy near the player: where it is, its HP, whether it fights and the attacks its Animator is told to play
-    /// (0 for Attack, 1 for Attack2 ... 6 for Attack7).
-    static string Enemy(EnemyView e)
+    /// The attacks an enemy's Animator is told to play (0 for Attack, 1 for Attack2 ... 6 for Attack7).
+    public static int[] Attacks(EnemyView e)
     {
         var attacks = new[] { AnimatorParameter.ATTACK, AnimatorParameter.ATTACK2, AnimatorParameter.ATTACK3, AnimatorParameter.ATTACK4,
             AnimatorParameter.ATTACK5, AnimatorParameter.ATTACK6, AnimatorParameter.ATTACK7 };
-        var playing = Enumerable.Range(0, attacks.Length).Where(i => e.AnimationViewComponent.GetBool(attacks[i])).ToArray();
+        return Enumerable.Range(0, attacks.Length).Where(i => e.AnimationViewComponent.GetBool(attacks[i])).ToArray();
+    }
+
+    /// An enemy near the player: where it is, its HP, whether it fights and the attacks its Animator is told to play.
+    static string Enemy(EnemyView e)
+    {
+        var playing = Attacks(e);
         return string.Format(CultureInfo.InvariantCulture, "\n  {0} at ({1:0.0}, {2:0.0}), HP {3}{4}{5}", e.Model.MasterID, e.transform.position.x, e.transform.position.z,
             e.Model.Hp, e.InCombat != null && e.InCombat.Value ? ", in combat" : "", playing.Length > 0 ? ", attacks " + string.Join(" ", playing) : "");
     }

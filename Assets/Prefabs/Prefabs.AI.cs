@@ -11,7 +11,7 @@ public static partial class Prefabs
 {
     static partial void FillAI()
     {
-        Tree(Resources.Load<GameObject>("Character/Enemy/ce_EnemyView/ce_EnemyView").GetComponent<BehaviorTree>(), new Selector { Children = {
+        Tree(View<BehaviorTree>("Character/Enemy/ce_EnemyView/ce_EnemyView"), new Selector { Children = {
             Dies(),
             new Sequence { Children = {
                 Senses(),
@@ -36,7 +36,7 @@ public static partial class Prefabs
         var boss = Enemy("ce_Revel");
         var revel = boss.gameObject.AddComponent<RevelViewComponent>();
         revel.bActive = true;
-        revel.notCloneHitFX = Children(boss, "notCloneHitFX", 1)[0];
+        revel.notCloneHitFX = Part<Transform>(boss, "notCloneHitFX").gameObject;
         revel.cloneFXList = System.Array.ConvertAll(Children(boss, "cloneFX", 4), fx => new CloneFXInfo { template = fx });
         boss.gameObject.AddComponent<TeleportViewComponent>().Range = 3f;
         var dragon = boss.gameObject.AddComponent<MomDragonViewComponent>();

@@ -19,7 +19,7 @@ public static partial class Prefabs
         Enemy("ce_EnemyView");
 
         // The battle screen's pick-up popup.
-        var battle = Resources.Load<GameObject>("UI/Screens/UIBattle").GetComponent<UIBattle>();
+        var battle = UIPrefab<UIBattle>("UI/Screens/");
         battle.itemPopupPrefab = Resources.Load<GameObject>("UI/Prefabs/ItemReceivePopup");
 
         View<EnemyGroupView>("Character/Enemy/ce_EnemyGroup/ce_EnemyGroup");
@@ -35,7 +35,7 @@ public static partial class Prefabs
         if (wall.GetComponent<GimmickMountPoint>() == null)
         {
             var mount = wall.gameObject.AddComponent<GimmickMountPoint>();
-            mount.ui = Children(wall, "ui", 1)[0];
+            mount.ui = Part<Transform>(wall, "ui").gameObject;
             mount.ui.SetActive(false);
             mount.mountDirection = 1;
             mount.mountPoint = Part<Transform>(wall, "foot");
@@ -46,7 +46,7 @@ public static partial class Prefabs
             mount.detachTarget.localPosition = new Vector3(0, 0, 1.5f);
         }
         var exit = View<MapJumpView>("Gimmick/gm_MapJump/gm_MapJump");
-        if (exit.ui == null) exit.ui = Children(exit, "ui", 1)[0];
+        if (exit.ui == null) exit.ui = Part<Transform>(exit, "ui").gameObject;
         exit.ui.SetActive(false);
         View<SafeZoneView>("Gimmick/gm_SafeZone/gm_SafeZone").gameObject.AddComponent<SphereCollider>().isTrigger = true;
         View<SoundPointView>("Gimmick/gm_SoundPoint/gm_SoundPoint");
@@ -58,7 +58,7 @@ public static partial class Prefabs
 
         // Hit-stop per weapon (Katana..ShieldSword): time slows to 0.1 and comes back over the curve; boss death
         // and the power gain's slow motion last longer.
-        var time = Resources.Load<GameObject>("Managers/TimeManager").GetComponent<TimeManager>();
+        var time = View<TimeManager>("Managers/TimeManager");
         for (int i = 0; i < time.m_hitDatas.Length; i++)
             time.m_hitDatas[i] = new TimeData(0.1f + 0.02f * i, AnimationCurve.Linear(0f, 0.1f, 1f, 1f)) { weapon = (WeaponType)(i + 1) };
         time.m_bossDiedTimeData = new TimeData(2f, AnimationCurve.Linear(0f, 0.2f, 1f, 1f));
@@ -86,10 +86,4 @@ public static partial class Prefabs
         return enemy;
     }
 
-    /// The placeholder prefab at a path, given the game component its name does not spell out.
-    static T View<T>(string path) where T : Component
-    {
-        var go = Resources.Load<GameObject>(path);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
 }

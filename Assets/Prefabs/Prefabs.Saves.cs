@@ -22,8 +22,7 @@ public static partial class Prefabs
         save.lic.transform.SetParent(slots.transform, false);
         save.lic.vertical = true;
 
-        var savePoint = Resources.Load<GameObject>("Gimmick/gm_SavePoint/gm_SavePoint");
-        if (savePoint.GetComponent<SavePointView>() == null) savePoint.AddComponent<SavePointView>();
+        View<SavePointView>("Gimmick/gm_SavePoint/gm_SavePoint");
 
         // The Game scene's main camera carries the camera effects with their colour grading and cloud shadow,
         // which a return to the last save after a game over turns off (CameraEffectController.DeactiveAllEffects).

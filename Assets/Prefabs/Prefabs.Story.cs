@@ -11,7 +11,7 @@ public static partial class Prefabs
 {
     static partial void FillStory()
     {
-        var npc = Resources.Load<GameObject>("Character/NPC/cn_NpcView/cn_NpcView").GetComponent<NpcView>();
+        var npc = View<NpcView>("Character/NPC/cn_NpcView/cn_NpcView");
         npc.tag = Tags.NPC;
         Components(npc, typeof(TransformViewComponent), typeof(AnimationViewComponent));
         if (npc.transform.Find(GameEventController.HEAD_TRANS_NAME) == null) Part<Transform>(npc, GameEventController.HEAD_TRANS_NAME);

@@ -52,10 +52,17 @@ public static partial class Prefabs
         return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
     }
 
+    /// The placeholder prefab at a path, given the game component its name does not spell out.
+    static T View<T>(string path) where T : Component
+    {
+        var go = Resources.Load<GameObject>(path);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
     /// The prefab of a screen or dialog (UI/Dialogs/ unless named) with its component.
     static T UIPrefab<T>(string folder = "UI/Dialogs/") where T : Component
     {
-        return Resources.Load<GameObject>(folder + typeof(T).Name).GetComponent<T>();
+        return View<T>(folder + typeof(T).Name);
     }
 
     /// A selectable row or tab: a Button with its ButtonMapper; a row (confirm) takes Confirm when focused, clicking it.

@@ -37,9 +37,12 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Reload();
-            foreach (var m in typeof(EngineLoop).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
-                if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute))) m.Invoke(null, null);
+            if (s_InitMethods == null)
+                s_InitMethods = typeof(EngineLoop).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute))).ToArray();
+            foreach (var m in s_InitMethods) m.Invoke(null, null);
         }
+        static MethodInfo[] s_InitMethods;
 
         /// Unity reloads the scripts' domain at each start: static fields return to their first values
         /// (taken at the first Reset, before any script ran; collections get their first content back).

@@ -48,14 +48,6 @@ public class AITests : GameTest
         e.StopMove();
     }
 
-    /// The attacks the enemy's animator is told to play (0 for Attack .. 6 for Attack7).
-    static int[] Attacks(EnemyView e)
-    {
-        var names = new[] { AnimatorParameter.ATTACK, AnimatorParameter.ATTACK2, AnimatorParameter.ATTACK3, AnimatorParameter.ATTACK4,
-            AnimatorParameter.ATTACK5, AnimatorParameter.ATTACK6, AnimatorParameter.ATTACK7 };
-        return Enumerable.Range(0, names.Length).Where(i => Anim(e).GetBool(names[i])).ToArray();
-    }
-
     /// A part some enemy prefab would hold, given its fields before it wakes.
     static T Part<T>(EnemyView e, System.Action<T> fill = null) where T : Component
     {
@@ -103,8 +95,8 @@ public class AITests : GameTest
         Assert.True(goblin.InCombat.Value);
         EngineLoop.Frames(90);
         Assert.InRange(Distance(goblin, Player.position), 0f, 2f);
-        Assert.Subset(new HashSet<int> { 0, 1, 2 }, Attacks(goblin).ToHashSet());
-        Assert.NotEmpty(Attacks(goblin));
+        Assert.Subset(new HashSet<int> { 0, 1, 2 }, Host.Attacks(goblin).ToHashSet());
+        Assert.NotEmpty(Host.Attacks(goblin));
         // Its group was alerted: all have the target; the bat, the player in its sight range, fights too.
         Assert.All(all, e => Assert.True((bool)Value(e, EnemyParameter.HAS_TARGET)));
         Assert.True(bat.InCombat.Value);
@@ -158,7 +150,7 @@ public class AITests : GameTest
             foreach (var e in used.Keys) e.StopAttack();
             EngineLoop.Frame(0.25f);
             foreach (var e in used.Keys)
-                if (Attacks(e).Length > 0) { attacked[e].Add(tick); used[e].UnionWith(Attacks(e)); }
+                if (Host.Attacks(e).Length > 0) { attacked[e].Add(tick); used[e].UnionWith(Host.Attacks(e)); }
         }
         // Ticks of 0.25 s wait out the rate (goblin 1.5 s, bat 2 s); the next one attacks.
         Assert.All(attacked[goblin].Zip(attacked[goblin].Skip(1), (a, b) => b - a), d => Assert.Equal(7, d));
@@ -347,8 +339,8 @@ public class AITests : GameTest
         Player.position = center;
         EngineLoop.Frames(150);
         Assert.InRange(Distance(boss, Player.position), 0f, 4f);
-        Assert.NotEmpty(Attacks(boss));
-        Assert.Subset(new HashSet<int> { 0, 1, 2 }, Attacks(boss).ToHashSet());
+        Assert.NotEmpty(Host.Attacks(boss));
+        Assert.Subset(new HashSet<int> { 0, 1, 2 }, Host.Attacks(boss).ToHashSet());
 
         // A tenth of its life lost: it teleports (its animator's Teleport, whose event puts it 1.2-1.5 of its range 3
         // from the player).
@@ -372,8 +364,8 @@ public class AITests : GameTest
         EngineLoop.Frames(20);
         boss.StopAttack();
         EngineLoop.Frames(200);
-        Assert.NotEmpty(Attacks(boss));
-        Assert.Subset(new HashSet<int> { 3, 4, 5 }, Attacks(boss).ToHashSet());
+        Assert.NotEmpty(Host.Attacks(boss));
+        Assert.Subset(new HashSet<int> { 3, 4, 5 }, Host.Attacks(boss).ToHashSet());
 
         // Worn down to 30 %: its clone ends and it changes (its animator's Transforming, whose event brings out its
         // dragon form, queued for the story); the dragon fights with the field's tree.
