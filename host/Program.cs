@@ -1,8 +1,8 @@
 // The host example: it does Unity's part for the game's scripts and no more. It loads the Start scene,
 // whose one object carries StartGame (or the scene its argument names: Debug holds the DebugHelper with the
 // DebugProfile asset), runs the frame loop, and reads commands from stdin, each a thing
-// Unity would do; after each it prints the screen and dialogs showing, the player, the enemies within 25 m (where,
-// HP, in combat, the attacks their Animator is told to play) and the new log lines.
+// Unity would do; after each it prints the screen and dialogs showing, the player, the enemies within 25 m (object
+// id, clone, where, HP, in combat, the attacks their Animator is told to play) and the new log lines.
 //   key <KeyCode>             press a key for one frame (e.g. key Return)
 //   hold <KeyCode> / release <KeyCode>
 //   click <Handler> [args]    invoke the public handler a prefab's button names, on the top dialog or the
@@ -82,12 +82,15 @@ public static class Host
         return Enumerable.Range(0, attacks.Length).Where(i => e.AnimationViewComponent.GetBool(attacks[i])).ToArray();
     }
 
-    /// An enemy near the player: where it is, its HP, whether it fights and the attacks its Animator is told to play.
+    /// An enemy near the player: its object id (and whether it is a clone), where it is, its HP, whether it fights
+    /// and the attacks its Animator is told to play.
     static string Enemy(EnemyView e)
     {
         var playing = Attacks(e);
-        return string.Format(CultureInfo.InvariantCulture, "\n  {0} at ({1:0.0}, {2:0.0}), HP {3}{4}{5}", e.Model.MasterID, e.transform.position.x, e.transform.position.z,
-            e.Model.Hp, e.InCombat != null && e.InCombat.Value ? ", in combat" : "", playing.Length > 0 ? ", attacks " + string.Join(" ", playing) : "");
+        bool clone = e.BehaviorTree.GetVariable("IsClone") is BehaviorDesigner.Runtime.SharedBool isClone && isClone.Value;
+        return string.Format(CultureInfo.InvariantCulture, "\n  {0} ({1}{2}) at ({3:0.0}, {4:0.0}), HP {5}{6}{7}", e.Model.MasterID, e.ObjectID, clone ? ", clone" : "",
+            e.transform.position.x, e.transform.position.z, e.Model.Hp, e.InCombat != null && e.InCombat.Value ? ", in combat" : "",
+            playing.Length > 0 ? ", attacks " + string.Join(" ", playing) : "");
     }
 
     /// The live screens and dialogs, top dialog first, then the current screen, then the rest.

@@ -55,9 +55,11 @@ public static partial class Prefabs
             // Worn down to 30 %, it ends its clone and changes into its dragon form (the animator's Transforming,
             // whose event OnTransformingToDragon brings the dragon out).
             new Sequence { Children = { Not(Is("IsClone")), Below(30), new CloneDeleteAction(), new SendMessageAction { actionName = "OnReachHPToTransforming" } } },
-            // Each quarter of its life lost, its clone gives way to a new one; each tenth, it teleports (the animator's
+            // Each quarter of its life lost, its clone gives way to a new one, which it waits for until the clone is
+            // loaded and switched on (RevelViewComponent's two delays); each tenth, it teleports (the animator's
             // Teleport, whose event TeleportMove puts it by the player).
-            new Sequence { Children = { Not(Is("IsClone")), new CheckHPLostPercent { HpPercentlostToCheck = 25 }, new CloneDeleteAction(), new CloneAction { target = Target() } } },
+            new Sequence { Children = { Not(Is("IsClone")), new CheckHPLostPercent { HpPercentlostToCheck = 25 }, new CloneDeleteAction(), new CloneAction { target = Target() },
+                new Wait { waitTime = revel.cloneMasterDelay + revel.spawnCloneDelay + 0.5f } } },
             new Sequence { Children = { new CheckHPLostPercent { HpPercentlostToCheck = 10 }, new SendMessageAction { actionName = "OnTeleport" } } },
             // The player in its sight range: it attacks in its attack range (below 60 % of its life, its heavy attacks
             // 3-5, else 0-2), or closes in.

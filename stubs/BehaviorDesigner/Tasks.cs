@@ -1,6 +1,6 @@
 // Stand-in for Behavior Designer's tasks (BehaviorDesigner.Runtime.Tasks): Task, Action, Conditional,
-// TaskStatus and the TaskCategory attribute. A task is run by the Behavior that holds it (see Behavior.cs); the
-// parent tasks are in Composites.cs.
+// TaskStatus, the TaskCategory attribute and the Wait action. A task is run by the Behavior that holds it (see
+// Behavior.cs); the parent tasks are in Composites.cs.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -57,4 +57,14 @@ namespace BehaviorDesigner.Runtime.Tasks
     public abstract class Action : Task { }
 
     public abstract class Conditional : Task { }
+
+    /// Runs until its time (in scaled game time) is over, then succeeds.
+    public class Wait : Action
+    {
+        public SharedFloat waitTime = 1f;
+        float end;
+
+        public override void OnStart() { end = Time.time + waitTime.Value; }
+        public override TaskStatus OnUpdate() { return Time.time < end ? TaskStatus.Running : TaskStatus.Success; }
+    }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop: the host calls EngineLoop.Frame() once per frame; it runs Start,
-// FixedUpdate, Update, coroutines, Invoke, the navmesh agents' moves, LateUpdate and end-of-frame coroutines, then
-// destroys what Destroy() marked. Own plain code for running the game's scripts without Unity.
+// FixedUpdate, the physics step, Update, coroutines, Invoke, the navmesh agents' moves, LateUpdate and end-of-frame
+// coroutines, then destroys what Destroy() marked. Own plain code for running the game's scripts without Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -96,6 +96,7 @@ namespace UnityEngine
                 Input.BeginFrame();
                 RunStarts();
                 Broadcast("FixedUpdate");
+                Rigidbody.MoveBodies();
                 Broadcast("Update");
                 RunCoroutines(false);
                 RunInvokes();

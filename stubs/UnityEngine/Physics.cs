@@ -1,6 +1,7 @@
 // Stand-in for Unity's 3D physics: colliders (world bounds from the transform and their own shape),
 // Rigidbody, Collision, RaycastHit, LayerMask (a fixed layer table) and the Physics queries, which test the
-// enabled colliders on active GameObjects by their world bounds. Own plain code: nothing is simulated.
+// enabled colliders on active GameObjects by their world bounds. Own plain code: the physics step moves a
+// non-kinematic body by its velocity; nothing else (gravity, drag, collisions) is simulated.
 using System;
 using System.Collections.Generic;
 
@@ -154,6 +155,13 @@ namespace UnityEngine
             m_Sleeping = false;
         }
         public void Sleep() { m_Sleeping = true; m_Velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+
+        /// The engine's physics step, once a frame after FixedUpdate: each non-kinematic body on an active object moves by its velocity.
+        internal static void MoveBodies()
+        {
+            foreach (Rigidbody body in EngineLoop.FindObjects(typeof(Rigidbody), false))
+                if (!body.isKinematic) body.transform.position += body.m_Velocity * Time.deltaTime;
+        }
     }
 
     public struct ContactPoint

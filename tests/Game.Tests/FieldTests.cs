@@ -154,13 +154,20 @@ public class FieldTests : GameTest
         Touch(zone, slime, "OnTriggerStay");
         Touch(zone, slime, "OnTriggerExit");
         Assert.Equal(hp - (int)damage, slime.Model.Hp);
-        // Hit-stop: the katana's curve slows time, which then comes back; the S_SMALL table pushes the slime back.
+        // Hit-stop: the katana's curve slows time, which then comes back; the S_SMALL table pushes the slime (its tree
+        // stopped, so that it does not walk) back, away from the player, and it comes to rest.
+        slime.BehaviorTree.enabled = false;
+        float distance = Vector3.Distance(slime.transform.position, Player.transform.position);
         EngineLoop.Frames(2);
         Assert.True(GM.TimeManager.TIMESCALE < 1f);
         Assert.True(slime.IsBacking);
         EngineLoop.Frames(30);
         Assert.Equal(1f, GM.TimeManager.TIMESCALE);
         Assert.False(slime.IsBacking);
+        var rest = slime.transform.position;
+        Assert.True(Vector3.Distance(rest, Player.transform.position) > distance + 0.05f);
+        EngineLoop.Frames(10);
+        Assert.Equal(rest, slime.transform.position);
         Assert.True(zone == null);
         NoErrors();
     }
