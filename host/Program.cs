@@ -36,7 +36,9 @@ public static class Host
     {
         EngineLoop.Reset(persistentDataPath);
         Application.logMessageReceived += (message, stack, type) => s_Log.Add(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
+        // The build list: the menu scenes first; GM.Run takes a build index above 1 for a gameplay scene.
         SceneManager.AddToBuild("Start", () => new GameObject("StartGame").AddComponent<StartGame>());
+        SceneManager.AddToBuild("Debug", () => new GameObject("DebugHelper").AddComponent<DebugHelper>().profile = Resources.Load<DebugProfile>("DebugProfile"));
         // The Game scene's main camera with its ProCamera2D rig: the map objects measure their distance to it
         // (BaseObjectView.IsEnableCamera) and hits place effects toward it.
         SceneManager.AddToBuild("Game", () =>
@@ -45,7 +47,6 @@ public static class Host
             cam.AddComponent<Camera>();
             cam.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
         });
-        SceneManager.AddToBuild("Debug", () => new GameObject("DebugHelper").AddComponent<DebugHelper>().profile = Resources.Load<DebugProfile>("DebugProfile"));
         SceneManager.LoadScene(firstScene);
         EngineLoop.Frames(frames);
     }

@@ -1,8 +1,7 @@
 // The camp area's part of the prefabs (J9-J16): what the camp screens' prefabs hold and their code reaches
 // for. The weapon carousel of the camp menu, the quick slots of the inventory under its two pallets (Confirm
 // on the focused slot equips it), the tabs of each tabbed dialog (a button per tab whose click calls the
-// dialog's tab handler; the tattoo trees' tabs name OnTreeClick with the tree's number, which the host
-// clicks), the list binders of the list controllers (no rows: a row's select and click name the dialog's
+// dialog's tab handler; the tattoo trees' tabs call OnTreeClick with the tree's number), the list binders of the list controllers (no rows: a row's select and click name the dialog's
 // handler with the row's model; but the inventory's items, the storage's lists, the history's lists, the teleport's
 // villages and the common popup's buttons have rows, as in Prefabs.Shop.cs), the buff rows of the tattoo panel, the world map's local maps, region
 // labels, player icons, world pieces and footer, the tattoo pieces ATB_0001-ATB_0060 the tattoo views load,
@@ -73,7 +72,7 @@ public static partial class Prefabs
         ShopRows<UIEnemyModule>(history.listInputEnemy, "enemies", m => m.OnSelect, m => m.OnSelect).historyController = history;
 
         var tattoo = UIPrefab<UITattooCamp>();
-        CampTabs(tattoo.tabController, null, null, null, null, null, null);   // a tree's tab names OnTreeClick with its number
+        ArgumentTabs(tattoo.tabController.root, tattoo, Trees(nameof(tattoo.OnTreeClick)));
         CampBinder(tattoo.listAttributeControler, "attributes");
         tattoo.wpBuffName = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffName" + i)).ToArray();
         tattoo.wpBuffInfo = Enumerable.Range(0, 10).Select(i => Part<TextMeshProUGUI>(tattoo, "buffInfo" + i)).ToArray();

@@ -3,7 +3,7 @@
 // tattoo dialogs (vertical, in a list binder bound to the dialog's list, with a row prefab: a button with its
 // ButtonMapper, Confirm clicking the focused row, and the row's module that the click names, and where the
 // prefab's EventTrigger names one, the module's focus handler that selecting the row calls); their category
-// tabs (a ButtonMapper per tab); the blacksmith's four material slots and its hidden evolution box; the tattoo
+// tabs (a ButtonMapper per tab, its click calling the dialog's handler); the blacksmith's four material slots and its hidden evolution box; the tattoo
 // dialog's buff rows; the stamp card's hidden stamp template.
 using System;
 using System.Linq;
@@ -25,15 +25,15 @@ public static partial class Prefabs
 
         var buy = UIPrefab<UIBuyItem>();
         ShopRows<ShopItemModule>(buy.listItemCtr, "items", m => m.OnBuyItemClick, m => m.OnBuyItemFocus);
-        ShopTabs(buy.tabController.root, 2);
+        ArgumentTabs(buy.tabController.root, buy, (nameof(buy.OnButtonItem_Click), true), (nameof(buy.OnButtonMaterial_Click), true));
 
         var sell = UIPrefab<UISell_Shop>();
         ShopRows<ShopItemModule>(sell.listItemCtr, "items", m => m.OnSellItemClick, m => m.OnSellItemFocus);
-        ShopTabs(sell.tabController.root, 2);
+        ArgumentTabs(sell.tabController.root, sell, (nameof(sell.OnButtonItem_Click), true), (nameof(sell.OnButtonMaterial_Click), true));
 
         var rePurchase = UIPrefab<UIRePurchase>();
         ShopRows<ShopItemModule>(rePurchase.listItemCtr, "items", m => m.OnRePurchaseItemClick, m => m.OnRePurchaseItemFocus);
-        ShopTabs(rePurchase.listButtonCtr.root, 2);
+        ArgumentTabs(rePurchase.listButtonCtr.root, rePurchase, (nameof(rePurchase.OnButtonItem_Click), null), (nameof(rePurchase.OnButtonMaterial_Click), null));
         rePurchase.listButtonCtr.gameObject.AddComponent<ObservableListBinder>().observableList.member = "items";
         rePurchase.listButtonCtr.nextList = rePurchase.listItemCtr;
         rePurchase.listButtonCtr.horizontal = rePurchase.listButtonCtr.changeListVertical = true;
@@ -59,7 +59,7 @@ public static partial class Prefabs
             if (smith.materials.Count == 0) smith.materials = Enumerable.Range(0, 4).Select(i => Part<MaterialItemModule>(smith, "material" + i)).ToList();
 
             var tattoo = UIPrefab<UITattooEdit>();
-            ShopTabs(tattoo.tabController.root, 6);
+            ArgumentTabs(tattoo.tabController.root, tattoo, Trees(nameof(tattoo.OnTreeClick)));
             ShopRows<TattooAttributeModule>(tattoo.attributeControler, "attributes", m => m.OnClick);
             ShopRows<InkModule>(tattoo.inkControler, "inks", m => m.OnClick).uiTattooEdit = tattoo;
             if (tattoo.wpBuffName.Length > 0) return;
@@ -88,12 +88,23 @@ public static partial class Prefabs
         return module;
     }
 
-    /// The tabs under the controller's root (TabInputController or ListInputController); a tab's click names
-    /// the dialog's handler with its argument (OnButtonMaterial_Click, OnTreeClick 2...), which the host clicks.
-    static void ShopTabs(Transform root, int count)
+    /// The tabs under the controller's root (TabInputController or ListInputController), unless it has them: each
+    /// a button whose click calls the dialog's handler with its argument (none for null), the prefab's persistent
+    /// call (OnButtonMaterial_Click true, OnTreeClick 2...).
+    static void ArgumentTabs(Transform root, MonoBehaviour dialog, params (string handler, object argument)[] clicks)
     {
         if (root.GetComponentsInChildren<ButtonMapper>(true).Length > 0) return;
-        for (int i = 0; i < count; i++) Mapper(root, "tab" + i);
+        for (int i = 0; i < clicks.Length; i++)
+        {
+            var call = Mapper(root, "tab" + i).gameObject.AddComponent<ArgumentCall>();
+            call.target = dialog;
+            call.method = clicks[i].handler;
+            call.argument = clicks[i].argument;
+            call.GetComponent<Button>().onClick.AddListener(call.Call);
+        }
     }
+
+    /// A tattoo dialog's tree tabs: the weapons' trees 1-5 and the ink slots' 6.
+    static (string, object)[] Trees(string handler) { return Enumerable.Range(1, 6).Select(tree => (handler, (object)tree)).ToArray(); }
 
 }

@@ -29,14 +29,14 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0) { foreach (var l in m_Listeners.ToArray()) l(arg0); }
     }
 
-    /// A Button's persistent call with an Object argument, as Unity serializes it: the target, its method's name and
-    /// the argument (an object of the prefab); the click calls the method with it.
+    /// A Button's persistent call, as Unity serializes it: the target, its method's name and the argument (an object
+    /// of the prefab, a bool or a number; none for null); the click calls the method with it.
     public class ArgumentCall : MonoBehaviour
     {
         public MonoBehaviour target;
         public string method;
-        public UnityEngine.Object argument;
+        public object argument;
 
-        public void Call() { target.GetType().GetMethod(method).Invoke(target, new object[] { argument }); }
+        public void Call() { target.GetType().GetMethod(method).Invoke(target, argument == null ? null : new[] { argument }); }
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using ObreBex;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// The camp (J9-J16): opened from the running game by UIBattle's ShowMenu action (Escape), its menu's buttons
@@ -214,7 +215,7 @@ public class CampTests : GameTest
 
         Click("OnSelectEnemytab");
         var entry = history.enemies.First(e => e.Id == "EBT_0601");
-        Assert.Equal(("Meadow Wolf", "3"), (entry.Name, entry.Amount));
+        Assert.Equal(("Meadow Slime", "3"), (entry.Name, entry.Amount));
         history.OnSelectButton(entry);
         Assert.Equal((3, "First Meadow\nWindvane Village\n"), (history.EnemyKilled, history.LivePlace));
         NoErrors();
@@ -313,13 +314,15 @@ public class CampTests : GameTest
         var teleport = Ui<UITeleport>();
         Assert.Equal(new[] { "Windvane Village", "Misty Port", "Cancel" }, teleport.villages.Select(v => v.Name));
 
-        teleport.OnClickItem(teleport.villages[0]);             // same map
+        var scene = SceneManager.GetActiveScene();
+        teleport.OnClickItem(teleport.villages[0]);             // same map: the Game scene is not loaded again
         Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
         Assert.Equal(1, Bag("ITEM_0006").Amount);
         var info = GM.Service<UserInfoService>().GetUserInfo();
         Assert.Equal(("map_1100", 60f, 80f), (info.LastMapId, info.LastPositionX, info.LastPositionZ));
         Assert.True(GM.Teleport.IsTeleporting);
         Fly();
+        Assert.Equal(scene, SceneManager.GetActiveScene());
         Assert.Equal(new Vector3(60, 0, 80), GM.Player.PlayerView.transform.position);
         Assert.Equal(PlayerManager.TeleState.Available, GM.Player.currentTeleSate);
 

@@ -130,8 +130,9 @@ public class ShopTests : GameTest
         Assert.Equal(96, GM.Service<NPCShopService>().GetItemShop("NSD_0501").Amount);
         Answer("OK");
 
-        buy.OnButtonMaterial_Click();
-        EngineLoop.Frames(3);
+        // Tab: the tab bar clicks its Materials tab.
+        Press(KeyCode.Tab, 5);
+        Assert.Equal(new[] { "MAT_0501", "MAT_0502" }, buy.items.Select(i => i.Id));
         row = Rows<ShopItemModule>(buy.listItemCtr)[1];
         row.OnBuyItemFocus();
         Press(KeyCode.RightArrow, 10, 2);
@@ -196,8 +197,7 @@ public class ShopTests : GameTest
         var sell = UIMan.Instance.GetHandler<UISell_Shop>();
         Assert.Equal(new[] { "ITEM_0502:40" }, sell.items.Select(i => i.Id + ":" + i.Price));
 
-        sell.OnButtonMaterial_Click();
-        EngineLoop.Frames(3);
+        Press(KeyCode.Tab, 5);
         Assert.Equal(new[] { "MAT_0501:8" }, sell.items.Select(i => i.Id + ":" + i.Price));
         var row = Rows<ShopItemModule>(sell.listItemCtr)[0];
         row.OnSellItemFocus();

@@ -166,6 +166,7 @@ public class StoryTests : GameTest
         Input.SetKey(KeyCode.Mouse0, false);
         Until(() => !GM.GameEvent.Controller.IsRunning);
         Assert.False(UIVideo.IsPlaying);
+        Assert.False(SystemSingleton<GM>.Instance.Loading);   // the same map goes on, not loaded again
         Assert.Equal(5, GM.GameEvent.EventProgression);
         NoErrors();
     }
