@@ -397,6 +397,26 @@ public class AITests : GameTest
     }
 
     [Fact]
+    public void TheWhipBossWornDownWhileItsCloneIsSummonedEndsItOnceItIsOn()
+    {
+        NewGame();
+        GM.GameEvent.Controller.SpawnEnemy("EGR_0790");
+        EngineLoop.Frames(2);
+        var boss = Enemies("EBT_0790").Single();
+        Player.position = GM.Objects.GetView<EnemyGroupView>("EGR_0790").transform.position;
+        boss.BeHit(90f);
+        EngineLoop.Frames(3);
+        var clone = boss.cloneList.Single();
+        Assert.False(clone.activeSelf);
+        // Below 30 % before the clone is on: the boss waits for it, then ends it and changes.
+        boss.BeHit(130f);
+        EngineLoop.Frames(200);
+        Assert.True(clone == null || clone.GetComponent<EnemyView>().IS_DEAD);
+        Assert.True(Anim(boss).GetBool("Transforming"));
+        NoErrors();
+    }
+
+    [Fact]
     public void AnEventBossLastOfItsGroupPlaysTheFinishAtItsDeath()
     {
         NewGame();
