@@ -1,11 +1,11 @@
-// The camp area's part of the prefabs (J9-J16): what the camp screens' prefabs hold and their code reaches
-// for. The weapon carousel of the camp menu, the quick slots of the inventory under its two pallets (Confirm
-// on the focused slot equips it), the tabs of each tabbed dialog (a button per tab whose click calls the
-// dialog's tab handler; the tattoo trees' tabs call OnTreeClick with the tree's number), the list binders of the list controllers (no rows: a row's select and click name the dialog's
-// handler with the row's model; but the inventory's items, the storage's lists, the history's lists, the teleport's
-// villages and the common popup's buttons have rows, as in Prefabs.Shop.cs), the buff rows of the tattoo panel, the world map's local maps, region
-// labels, player icons, world pieces and footer, the tattoo pieces ATB_0001-ATB_0060 the tattoo views load,
-// and the teleport cloud's animator and seat.
+// The camp area's part of the prefabs (J9-J16): what the camp screens' prefabs hold and their code reaches for. The
+// weapon carousel of the camp menu, the quick slots of the inventory under its two pallets (Confirm on the focused slot
+// equips it), the tabs of each tabbed dialog (a button per tab whose click calls the dialog's tab handler; the tattoo
+// trees' tabs call OnTreeClick with the tree's number), the list binders of the list controllers (no rows: a row's
+// select and click name the dialog's handler with the row's model; but the inventory's items, the storage's lists, the
+// history's lists, the teleport's villages and the common popup's buttons have rows, as in Prefabs.Shop.cs), the buff
+// rows of the tattoo panel, the world map's local maps, region labels, player icons, world pieces and footer, the
+// tattoo pieces ATB_0001-ATB_0060 the tattoo views load, and the teleport cloud's animator and seat.
 using System.Linq;
 using ObreBex.MVVM;
 using TMPro;

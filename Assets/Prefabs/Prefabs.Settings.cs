@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Prefabs
@@ -33,11 +32,7 @@ public static partial class Prefabs
             var row = Mapper(keys, action.ToString(), true);
             var key = row.gameObject.AddComponent<GetEnum>();
             key.SettingType = action;
-            var call = row.gameObject.AddComponent<ArgumentCall>();
-            call.target = setting;
-            call.method = nameof(UISystemSetting.OnKeySettingClick);
-            call.argument = key;
-            row.GetComponent<Button>().onClick.AddListener(call.Call);
+            PersistentCall(row, setting, nameof(UISystemSetting.OnKeySettingClick), key);
         }
         FooterHints(UIPrefab<UICamp>("UI/Screens/").footer);
 

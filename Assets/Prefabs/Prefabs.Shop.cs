@@ -3,8 +3,8 @@
 // tattoo dialogs (vertical, in a list binder bound to the dialog's list, with a row prefab: a button with its
 // ButtonMapper, Confirm clicking the focused row, and the row's module that the click names, and where the
 // prefab's EventTrigger names one, the module's focus handler that selecting the row calls); their category
-// tabs (a ButtonMapper per tab, its click calling the dialog's handler); the blacksmith's four material slots and its hidden evolution box; the tattoo
-// dialog's buff rows; the stamp card's hidden stamp template.
+// tabs (a ButtonMapper per tab, its click calling the dialog's handler); the blacksmith's four material slots
+// and its hidden evolution box; the tattoo dialog's buff rows; the stamp card's hidden stamp template.
 using System;
 using System.Linq;
 using ObreBex.MVVM;
@@ -94,14 +94,7 @@ public static partial class Prefabs
     static void ArgumentTabs(Transform root, MonoBehaviour dialog, params (string handler, object argument)[] clicks)
     {
         if (root.GetComponentsInChildren<ButtonMapper>(true).Length > 0) return;
-        for (int i = 0; i < clicks.Length; i++)
-        {
-            var call = Mapper(root, "tab" + i).gameObject.AddComponent<ArgumentCall>();
-            call.target = dialog;
-            call.method = clicks[i].handler;
-            call.argument = clicks[i].argument;
-            call.GetComponent<Button>().onClick.AddListener(call.Call);
-        }
+        for (int i = 0; i < clicks.Length; i++) PersistentCall(Mapper(root, "tab" + i), dialog, clicks[i].handler, clicks[i].argument);
     }
 
     /// A tattoo dialog's tree tabs: the weapons' trees 1-5 and the ink slots' 6.

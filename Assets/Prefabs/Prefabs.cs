@@ -74,6 +74,16 @@ public static partial class Prefabs
         return mapper;
     }
 
+    /// The button's persistent call: its click calls the target's method with the argument (none for null).
+    static void PersistentCall(Component button, MonoBehaviour target, string method, object argument)
+    {
+        var call = button.gameObject.AddComponent<UnityEngine.Events.ArgumentCall>();
+        call.target = target;
+        call.method = method;
+        call.argument = argument;
+        button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(call.Call);
+    }
+
     /// A footer's hint buttons, one of each kind, unless it has them already. Hidden ones wait until their
     /// screen shows the hints it names (ShowFooterButton/ShowFooter), so a hint it never names never starts
     /// (nor listens to language changes without a label id).
