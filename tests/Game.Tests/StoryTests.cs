@@ -168,6 +168,8 @@ public class StoryTests : GameTest
         Assert.False(UIVideo.IsPlaying);
         Assert.False(SystemSingleton<GM>.Instance.Loading);   // the same map goes on, not loaded again
         Assert.Equal(5, GM.GameEvent.EventProgression);
+        EngineLoop.Frames(5);
+        Assert.IsType<UIBattle>(UIMan.Instance.CurrentScreen);
         NoErrors();
     }
 
