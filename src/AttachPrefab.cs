@@ -29,13 +29,14 @@ public class AttachPrefab : MonoBehaviour
 
     public void Get<T>(Action<T> onGet, Action<T> onCreate = null) where T : Component
     {
-        // With an existing instance and no duplicates, onGet runs right away, yet the request
-        // still queues and loads another instance below.
+        // With an existing instance and no duplicates, onGet runs right away and nothing further
+        // is queued or loaded.
         if (instances.Count > 0 && !isDuplicate)
         {
             var component = instances[0].GetComponent<T>();
 
             onGet.Execute(component);
+            return;
         }
 
         Action<Transform> transform = (instance) =>
