@@ -66,9 +66,9 @@ public abstract class BaseCrud : IBaseCrud
     }else {
       dbConnection.Update(obj);
     }
-    // Only FULL mode puts written objects into the cache. The other modes fill it through Find and
-    // FindOne.
-    if(cacheMode == Cache.FULL){
+    // Only FULL mode adds written objects to the cache. The other modes fill it through Find and
+    // FindOne, and a write replaces an entry they already hold.
+    if(cacheMode == Cache.FULL || cache.ContainsKey(id)){
       if(!cache.ContainsKey(id)){
         cache.Add(id, obj);
       }else{
