@@ -67,6 +67,16 @@ public class ButtonFooterView : MonoBehaviour {
         GM.GameConfig.OnChangeLanguage += OnChangeLanguage;
     }
 
+    void OnDestroy()
+    {
+        // At quit the GM may be destroyed first; reaching its managers would create it again.
+        if (!GM.Exists) return;
+        GM.Controller.OnChangeGamepadType -= UpdateButtonImage;
+        GM.Controller.OnChangeControllerType -= UpdateButtonImage;
+        GM.Controller.OnChangeGamepadPattern -= UpdateButtonImage;
+        GM.GameConfig.OnChangeLanguage -= OnChangeLanguage;
+    }
+
     void OnChangeLanguage()
     {
         buttonText.text = GM.Service<MessageService>().GetCommonMessageValueById(this.idText);

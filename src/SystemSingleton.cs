@@ -34,6 +34,11 @@ public class SystemSingleton<T> : MonoBehaviour where T : SystemSingleton<T>
         }
     }
 
+    /// <summary>
+    /// False once the instance is destroyed, as at quit, where reading Instance would create it again.
+    /// </summary>
+    public static bool Exists { get { return _instance != null; } }
+
     private static T Create()
     {
         var attr = (StartupAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(StartupAttribute), true);
