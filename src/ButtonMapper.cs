@@ -44,6 +44,11 @@ public class ButtonMapper : MonoBehaviour, ISelectHandler, IDeselectHandler {
 			o.SetActive(false);
 		}
 	}
+	void OnDisable()
+	{
+		// Deactivation stops a pending click coroutine, so let later clicks through again.
+		this.clicking = false;
+	}
 	public void Select()
 	{
 		this.IsFocus = true;
