@@ -39,6 +39,8 @@ public class CameraShake : MonoBehaviour
 			{
 				// Cancelling every tween on this object ends the self-repeating DoShake chain.
 				LeanTween.cancel (gameObject);
+				if (onFinished != null)
+					onFinished (true);
 			});
 
 		DoShake ();
@@ -46,9 +48,9 @@ public class CameraShake : MonoBehaviour
 
 	void DoShake()
 	{
-		// y is fixed at 0, and only x and z move.
+		// y is kept at its original value, and only x and z move.
 		targetPosition = new Vector3 (orgPosition.x + UnityEngine.Random.Range(0.5f,1f)*multiplier*strength, 
-			0, orgPosition.z + UnityEngine.Random.Range (0.5f, 1f) * multiplier * strength);
+			orgPosition.y, orgPosition.z + UnityEngine.Random.Range (0.5f, 1f) * multiplier * strength);
 		LeanTween.move (gameObject, targetPosition, 0.09f)
 			.setOnComplete (DoShake);
 		// The sign flips each step so successive moves land on opposite sides.
