@@ -34,11 +34,11 @@ public class ChaseAction : Action
     {
         view.Chase();
 
-        // Here the attack cooldown is scaled by TIMESCALE twice, unlike the single factor used in
+        // Here the attack cooldown is scaled by TIMESCALE once, matching the single factor used in
         // the other timers.
         if (attackTimer.Value > 0)
         {
-            attackTimer.Value -= Time.deltaTime * GM.TimeManager.TIMESCALE * GM.TimeManager.TIMESCALE;
+            attackTimer.Value -= Time.deltaTime * GM.TimeManager.TIMESCALE;
         }
 
         if (chasePercentAtkRange)
