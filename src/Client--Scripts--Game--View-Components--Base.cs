@@ -182,12 +182,12 @@ public class DaggerViewComponent : BaseViewComponent {
     }
     private void FixedUpdate() {
         if (active) {
-            // Both timers count down in scaled time, but the movement step below uses unscaled
-            // fixedDeltaTime, so the distance per step does not follow TIMESCALE.
+            // Both timers count down in scaled time, and the movement step below is scaled by
+            // TIMESCALE as well, so the distance per step follows TIMESCALE.
             timeline -= UnityEngine.Time.fixedDeltaTime * GM.TimeManager.TIMESCALE;
             colliderTimeline -= UnityEngine.Time.fixedDeltaTime * GM.TimeManager.TIMESCALE;
             if (timeline > 0) {
-                UnityEngine.Vector3 moveVec3 = UnityEngine.Vector3.forward * this.realSpeed * UnityEngine.Time.fixedDeltaTime;
+                UnityEngine.Vector3 moveVec3 = UnityEngine.Vector3.forward * this.realSpeed * UnityEngine.Time.fixedDeltaTime * GM.TimeManager.TIMESCALE;
                 transform.Translate(moveVec3);
             }
             else {
@@ -280,7 +280,7 @@ public class ExplosionProjectViewComponent : BaseViewComponent {
         if (active) {
             timeline -= UnityEngine.Time.fixedDeltaTime * GM.TimeManager.TIMESCALE;
             if (timeline > 0) {
-                // Unlike the dagger, both forward and vertical motion here are scaled by
+                // Like the dagger, both forward and vertical motion here are scaled by
                 // TIMESCALE; _gravity is a constant vertical speed, not an acceleration.
                 UnityEngine.Vector3 moveVec3 = UnityEngine.Vector3.forward * speed * UnityEngine.Time.fixedDeltaTime * GM.TimeManager.TIMESCALE;
                 moveVec3 += UnityEngine.Vector3.up * _gravity * UnityEngine.Time.fixedDeltaTime * GM.TimeManager.TIMESCALE;
