@@ -25,6 +25,7 @@ public class CloudShadowViewComponent : MonoBehaviour {
     /// </summary>
     public void ShowCloud (float alpha, float alphaClip, float time) {
         StartCoroutine (PlayCloudAlphaTween (alpha, time));
+        StartCoroutine (PlayCloudAlphaClipTween (alphaClip, time));
     }
     
     IEnumerator PlayCloudAlphaTween (float alpha, float time) {
