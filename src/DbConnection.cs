@@ -170,6 +170,7 @@ public class DbConnection : IDbConnection
             if (dict.ContainsKey(model.GetId()))
             {
                 Logger.LogError("DB Error: " + typeof(T).ToString() + " - " + model.GetId());
+                continue;
             }
             dict.Add(model.GetId(), model);
         }
