@@ -129,24 +129,25 @@ public class DbConnectionRx : IDbConnectionRx
 
 	public void OnCompleted()
 	{
-		listObserver.ForEach(x => { x.OnCompleted(); });
+		Array.ForEach(listObserver.ToArray(), x => { x.OnCompleted(); });
 	}
 
 	public void OnError(Exception error)
 	{
-		listObserver.ForEach(x => { x.OnError(error); });
+		Array.ForEach(listObserver.ToArray(), x => { x.OnError(error); });
 	}
 
 	public void OnNext(EventDBArgs value)
 	{
-		// Listeners are called in the order they subscribed, on the caller's thread.
-		listObserver.ForEach(x => { x.OnNext(value); });
+		// Listeners are called in the order they subscribed, on the caller's thread. A copy is walked,
+		// since an observer that stops disposes its subscription, which takes it off the list.
+		Array.ForEach(listObserver.ToArray(), x => { x.OnNext(value); });
 	}
 
 	public IDisposable Subscribe(IObserver<EventDBArgs> observer)
 	{
 		listObserver.Add(observer);
-		return Disposable.Empty;
+		return Disposable.Create(() => listObserver.Remove(observer));
 	}
 
 	public Dictionary<string, BaseModel> GetDictAll<T>() where T : BaseModel, new()
