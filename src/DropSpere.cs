@@ -70,7 +70,7 @@ public class DropSpere : MonoBehaviour
 			// Pull speed grows by 4 units/s every second while the drop orbits the target.
 			speed += 4.0f * Time.deltaTime * GM.TimeManager.TIMESCALE;
 			transform.LookAt(targetObject);
-			transform.Translate(transform.forward * Time.deltaTime * GM.TimeManager.TIMESCALE * speed);
+			transform.Translate(transform.forward * Time.deltaTime * GM.TimeManager.TIMESCALE * speed, Space.World);
 
 
 			// Circles the target around world up at 10°/s.
