@@ -182,7 +182,7 @@ public class EventNotifier<TClass> where TClass : class
         {
             var onceList = new List<long>();
             var responderDict = dict[eventType];
-            var keyValueList = responderDict;
+            var keyValueList = new List<KeyValuePair<long, Listener>>(responderDict);
             foreach(var kv in keyValueList)
             {
                 var responder = kv.Value;
