@@ -130,9 +130,8 @@ public class FXSpawnerSimpleComponent : FXSpawnerBaseComponent
 
 			spawnByLine(explLine_FXIndex, startPos, explLine_Quantity, explLine_bReversedHoz == true ? (i % 2 == 0 ? lineSpawnGapHoz : -lineSpawnGapHoz) : lineSpawnGapHoz, explLine_SpawnTimeGap, enemyView);
 			
-			// This wait uses the ring pattern's wave gap and unscaled WaitForSeconds, not the line
-			// fields.
-			yield return new WaitForSeconds(explPatt_WaveTimeGap);
+			// This wait uses the line pattern's wave gap and unscaled WaitForSeconds.
+			yield return new WaitForSeconds(explLine_WaveTimeGap);
 		}
 	}
 }
