@@ -76,7 +76,13 @@ public class FileDataConnection : IDbConnection
     /// </summary>
     public object Find(Type type, object id)
     {
-        return db[type.Name][id.ToString()];
+        Dictionary<string, BaseModel> table;
+        BaseModel model;
+        if (db.TryGetValue(type.Name, out table) && table.TryGetValue(id.ToString(), out model))
+        {
+            return model;
+        }
+        return null;
     }
 
     /// <summary>
