@@ -47,7 +47,7 @@ public class FireEagleSkillController : EnemyAttackEffectViewComponent {
 	public void LaunchProjectile (int index){
 		// Fire mode always spawns from slot 1 and ignores index. Three copies fly straight and at
 		// plus and minus 15 degrees around the up axis.
-		if(fireMonsterViewComponent.IsInFireMode){
+		if(fireMonsterViewComponent != null && fireMonsterViewComponent.IsInFireMode){
 			GameObject arrow = GameObject.Instantiate(projectiles[1]) as GameObject;
 			arrow.transform.position = transform.position + transform.forward*0.5f  ;
 			arrow.transform.forward = transform.forward;
