@@ -62,7 +62,7 @@ public class FixedListInputController : MonoBehaviour {
 			if (this.autoFocus) {
 				this.isFocus = true;
 				if (this.mappers.Count > 0) {
-					if (!this.mappers [this.selectedIndex].GetComponent<Button> ().interactable) {
+					if (this.selectedIndex >= this.mappers.Count || !this.mappers [this.selectedIndex].GetComponent<Button> ().interactable) {
 						this.Select (0);
 					} else {
 						this.Select (this.selectedIndex);
