@@ -868,8 +868,8 @@ public class GameConfigManager : MonoBehaviour, IManager<GameConfigManager>
         Screen.fullScreen = settingData.FullScreen == 0;
         GM.Controller.GamepadPattern = settingData.GamepadPattern;
         GM.Controller.CurrentController = (ControllerType)settingData.ControllType;
-        // A saved index beyond the narrowed list throws here.
-        Vector2 resolution = resolutions[settingData.Resolution];
+        // A saved index beyond the narrowed list falls back to the last entry.
+        Vector2 resolution = resolutions[Mathf.Clamp(settingData.Resolution, 0, resolutions.Count - 1)];
         // The refresh rate is fixed at 60 Hz.
         Screen.SetResolution((int)resolution.x, (int)resolution.y, settingData.FullScreen == 0, 60);
         // Going through the setter means OnChangeLanguage listeners are notified when any are
