@@ -346,7 +346,7 @@ public class GameEventController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lua passes plain integers, which are cast to CoroutineState and ORed in. The Is* properties
+	/// Lua passes plain integers, which are cast to CoroutineState and replace the current state. The Is* properties
 	/// compare for an exact value, so a script is expected to set one state per wait. Null or empty
 	/// input leaves the state unchanged.
 	/// </summary>
@@ -356,7 +356,7 @@ public class GameEventController : MonoBehaviour
 
 		for (int i = 0; i < state.Length; i++)
 		{
-			coroutineState |= (CoroutineState)state[i];
+			coroutineState = (CoroutineState)state[i];
 		}
 	}
 
@@ -1699,6 +1699,8 @@ public class GameEventController : MonoBehaviour
 		StopCoroutine("DoEventCoroutine");
 		// Closing the Lua state also discards the registered functions and any loaded modules.
 		lua.Close();
+		lua = new Lua();
+		isRegistered = false;
 		_isRunning = false;
 	}
 
@@ -1721,8 +1723,8 @@ public class GameEventController : MonoBehaviour
 	IEnumerator DoEventCoroutine()
 	{
 		_isRunning = true;
-		// Registration runs only once per controller because isRegistered stays true, so later
-		// events reuse the functions bound to this Lua state.
+		// Registration runs only once per Lua state because isRegistered stays true until Reset,
+		// so later events reuse the functions bound to this Lua state.
 		RegisterFunctions(_eventFile);
 
 		LuaFunction eventScript = lua.LoadFile(GetLuaFilePath(_eventFile));
