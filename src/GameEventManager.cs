@@ -296,8 +296,8 @@ public class GameEventManager : MonoBehaviour, IManager<GameEventManager> {
             }
         }
 
-        // An active event registers one listener for its trigger type. Each handler unregisters
-        // itself on its first call, so each registration fires once.
+        // An active event registers one listener for its trigger type, taking off the one an earlier
+        // rescan added. Each handler unregisters itself on its trigger's call, so it fires once.
         if (active)
         {
             //Active tigger in game world
@@ -309,18 +309,21 @@ public class GameEventManager : MonoBehaviour, IManager<GameEventManager> {
             // ENTER triggers start their event right away during the rescan.
             if (data.triggerType == EventTriggerType.ENTER)
             {
-                StartEvent(data.eventId);
+                StartEvent(data.eventId, data.IsSubQuest ? data.subQuestId : null);
             }
             else if (data.triggerType == EventTriggerType.DIE)
             {
+                UIEventDispatcher.RemoveEventListener<string>(GameEventName.ON_ENEMY_DIE, OnEnemyDie);
                 UIEventDispatcher.AddEventListener<string>(GameEventName.ON_ENEMY_DIE, OnEnemyDie);
             }
             else if (data.triggerType == EventTriggerType.GROUP_CLEAR)
             {
+                UIEventDispatcher.RemoveEventListener<string>(GameEventName.ON_GROUP_CLEAR, OnGroupClear);
                 UIEventDispatcher.AddEventListener<string>(GameEventName.ON_GROUP_CLEAR, OnGroupClear);
             }
             else if (data.triggerType == EventTriggerType.DESTROY)
             {
+                UIEventDispatcher.RemoveEventListener<string>(GameEventName.ON_GIMMICK_DESTROYED, OnGimmickDestroyed);
                 UIEventDispatcher.AddEventListener<string>(GameEventName.ON_GIMMICK_DESTROYED, OnGimmickDestroyed);
 
                 //Mark this gimmick for trigger destroy event
@@ -336,6 +339,11 @@ public class GameEventManager : MonoBehaviour, IManager<GameEventManager> {
 
     private void OnEnemyDie(string enemyId)
     {
+        if (!eventTriggers.ContainsKey(enemyId))
+        {
+            return;
+        }
+
         // The listener is removed before triggering, so one death starts at most one event per
         // registration.
         UIEventDispatcher.RemoveEventListener<string>(GameEventName.ON_ENEMY_DIE, OnEnemyDie);
@@ -345,6 +353,11 @@ public class GameEventManager : MonoBehaviour, IManager<GameEventManager> {
 
     private void OnGroupClear(string groupId)
     {
+        if (!eventTriggers.ContainsKey(groupId))
+        {
+            return;
+        }
+
         UIEventDispatcher.RemoveEventListener<string>(GameEventName.ON_GROUP_CLEAR, OnGroupClear);
 
         TriggerEvent(groupId);
@@ -352,6 +365,11 @@ public class GameEventManager : MonoBehaviour, IManager<GameEventManager> {
 
     private void OnGimmickDestroyed(string gimmickId)
     {
+        if (!eventTriggers.ContainsKey(gimmickId))
+        {
+            return;
+        }
+
         UIEventDispatcher.RemoveEventListener<string>(GameEventName.ON_GIMMICK_DESTROYED, OnGimmickDestroyed);
 
         TriggerEvent(gimmickId);

@@ -136,10 +136,22 @@ public class StoryTests : GameTest
 
         // Event 8002 brought the one-time group, whose clear the story now waits for: its big slime's fall runs
         // event 8003, whose end hands the story to the pot.
+        // The elder's two sub-quest talks end two events more: each rescan of the story's triggers leaves one
+        // listener for them, so the events below run once.
+        for (int i = 0; i < 2; i++)
+        {
+            TalkTo("NPC_9001");
+            Press(KeyCode.Return, 3);
+            Press(KeyCode.Return, 3);
+            Until(() => !GM.GameEvent.Controller.IsRunning);
+        }
         var once = GM.Objects.GetView<EnemyGroupView>("EGR_0602");
         var pot = GM.Objects.GetView<GimmickView>("GMK_0601");
         Assert.Equal(EventTriggerType.GROUP_CLEAR, once.Model.TriggerType);
         Assert.False(pot.EventGimmick);
+        // The slimes and the wolf cleared first leave the story waiting for this group still.
+        foreach (var enemy in Object.FindObjectsOfType<EnemyView>().Where(e => e.Group.Model.Master.Id == "EGR_0601")) enemy.BeHit(5000f);
+        EngineLoop.Frames(3);
         var slime = GM.Objects.GetView<EnemyView>("EBT_0603");
         for (int i = 0; i < 30 && !slime.IS_DEAD; i++) Swing(slime);
         Until(() => Shown<DialogueBox>());
