@@ -68,6 +68,8 @@ public class GimmickView : ObjectView<GimmickModel>, IKnocker
         // rebind.
         model.Durability = model.Master.Durability;
 
+        AddCollider();
+
         if (Model.IsLooted)
         {
 			if(AnimationViewComponent != null && (AnimationViewComponent.Animator.runtimeAnimatorController != null)){
@@ -85,7 +87,6 @@ public class GimmickView : ObjectView<GimmickModel>, IKnocker
 		}, true);
 
         OnView();
-        AddCollider();
 
         // Setup Gimmick when enter scene
         if(Model.Master.Active && !Model.Master.IsEventObject) { 
@@ -437,6 +438,9 @@ public class GimmickView : ObjectView<GimmickModel>, IKnocker
 
     IEnumerator DelayShowDestroy() {
         yield return new WaitForSeconds(breakTime);
+        if (destroyedObject != null) {
+            yield break;
+        }
         // Spawned at the prefab's own stored position, not at this gimmick.
         destroyedObject = Instantiate(destroyedPrefab, destroyedPrefab.transform.position, destroyedPrefab.transform.rotation) as GameObject;
         destroyedObject.SetActive(true);
