@@ -18,6 +18,10 @@ public class ImageLoadMultiLanguage : MonoBehaviour
     void Start()
     {
     }
+    void OnDestroy()
+    {
+        if (GM.Exists) GM.GameConfig.OnChangeLanguage -= Localization;
+    }
     // Update is called once per frame
     void Update()
     {
