@@ -76,6 +76,10 @@ public class ListInputController : MonoBehaviour
     private void OnShowUIComplete(UIManBase ui, object[] args)
     {
         // Reacts only when the UI being shown has the same type as this list's parent UIManBase.
+        if (this == null)
+        {
+            return;
+        }
         if (ui.UIType == controller.UIType)
         {
             Sort();
@@ -92,8 +96,9 @@ public class ListInputController : MonoBehaviour
 
     private void OnHideUI(UIManBase ui)
     {
-        // Skips when the binder exists but is empty, or when there is no parent controller.
-        if (this.Binder != null && this.Binder.DataCount == 0 || controller == null)
+        // Skips when this object is destroyed, the binder exists but is empty, there is no parent
+        // controller, or the hidden UI is not this list's UI.
+        if (this == null || this.Binder != null && this.Binder.DataCount == 0 || controller == null || ui.UIType != controller.UIType)
         {
             return;
         }
