@@ -83,13 +83,17 @@ public class ListInputControllerExtend : MonoBehaviour
 
     private void OnHideUI(UIManBase ui)
     {
-        if (mappers.Count == 0 || controller == null)
+        if (mappers.Count == 0 || controller == null || ui.UIType != controller.UIType)
         {
             return;
         }
 
-        // Assumes selectedIndex is still in range. A Refresh that shrank the list without
-        // reset=true could leave it past the end.
+        // A Refresh that shrank the list without reset=true could leave selectedIndex past the
+        // end, so it is pulled back into range first.
+        if (selectedIndex >= mappers.Count)
+        {
+            selectedIndex = mappers.Count - 1;
+        }
         mappers[selectedIndex].Deselect();
         EventSystem.current.SetSelectedGameObject(null);
         EventSystem.current.UpdateModules();
