@@ -10,13 +10,18 @@ public class LocalizeTitle : MonoBehaviour {
 
     void Awake ()
     {
-        // Subscribed for the object's lifetime and never removed, so later language changes keep
+        // Subscribed for the object's lifetime and removed on destroy, so later language changes keep
         // reaching it.
         GM.GameConfig.OnChangeLanguage += Localization;
         // Runs once immediately so the right title shows before any language change happens.
         Localization();
     }
 	
+    void OnDestroy ()
+    {
+        if (GM.Exists) GM.GameConfig.OnChangeLanguage -= Localization;
+    }
+
     //Localization
     void Localization ()
     {
