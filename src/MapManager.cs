@@ -218,6 +218,7 @@ public class MapManager : MonoBehaviour, IManager<MapManager>
             //END HORIZONTAL
 
             firstTime = false;
+            prevTile = currentTile;
             SceneLoading(loadTiles);
         }
         else if(prevTile != currentTile)
@@ -351,8 +352,8 @@ public class MapManager : MonoBehaviour, IManager<MapManager>
             SceneLoading(loadTiles);
 
             StartCoroutine(SceneUnloading(unloadTiles, destroyTileDelay));
-            // prevTile is only updated on the incremental path. On the first pass it stays at its
-            // previous value, (0, 0) after construction, so the next move compares against that.
+            // prevTile is updated on both the first and the incremental path, so the next move
+            // compares against the tile last handled.
             prevTile = currentTile;
         }
 
@@ -509,13 +510,17 @@ public class MapManager : MonoBehaviour, IManager<MapManager>
                 {
                     string scene = areasToLoad[0];
                     // When the first queued scene cannot be streamed yet on the web player, it is
-                    // not removed and the loop tests it again within the same frame.
+                    // not removed and the loop stops until a later batch.
                     if (!Application.isWebPlayer || (Application.isWebPlayer && Application.CanStreamedLevelBeLoaded(scene)))
                     {
                         areasToLoad.Remove(scene);
                         areasIsLoading.Add(scene);
                         currentSceneLoading++;
                         SceneManager.LoadSceneAsync(scene, LoadSceneMode.Additive);
+                    }
+                    else
+                    {
+                        break;
                     }
 
                 }
