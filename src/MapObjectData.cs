@@ -54,6 +54,7 @@ public class MapObjectData : IHasRect
             flipX = sr.flipX;
             flipY = sr.flipY;
             orderInLayer = sr.sortingOrder;
+            c = sr.color;
         }
     }
     /// <summary>
