@@ -68,17 +68,19 @@ public class MasterCrud<T> : BaseCrud, IMasterCrud<T>
     /// </summary>
     public void Delete(string id)
     {
-        Delete(typeof(T), id);
-
-        Observable.FromEventPattern<EventHandler<EventDBArgs>, EventDBArgs>(
+        var subscription = Observable.FromEventPattern<EventHandler<EventDBArgs>, EventDBArgs>(
                 h => h.Invoke,
                 h => dbConnection.dbEvent += h,
                 h => dbConnection.dbEvent -= h)
             .Where(x => x.EventArgs.type == typeof(T) && x.EventArgs.resultCode == DbResultCode.DeleteSuccess && (string)x.EventArgs.obj == id)
+            .Take(1)
             .Subscribe(args =>
             {
                 CrudFactory.Notify<T>(id, null);
             });
+
+        Delete(typeof(T), id);
+        subscription.Dispose();
     }
 
     public void FindAsync(long id, Action<T> callback)
