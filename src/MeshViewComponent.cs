@@ -41,8 +41,9 @@ public class MeshViewComponent : BaseEffectViewComponent
         defaultRotation = meshRenderer.transform.localRotation;
     }
 
-    public void Reset()
+    public override void Reset()
     {
+        base.Reset();
         if (meshRenderer != null)
         {
             if (isRotate)
