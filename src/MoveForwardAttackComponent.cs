@@ -34,7 +34,7 @@ public class MoveForwardAttackComponent : MonoBehaviour
     
     /// <summary>
     /// The isActive guard lets the tween completion and a collision both call this, while the stop
-    /// runs only once. A collision does not cancel the tween, though, so movement continues.
+    /// runs only once. A collision cancels the tween before calling this, so movement ends there.
     /// </summary>
     void StopAttack()
     {
@@ -55,6 +55,10 @@ public class MoveForwardAttackComponent : MonoBehaviour
         if (other.gameObject.layer == LayerMask.NameToLayer("Tree") ||
             other.gameObject.layer == LayerMask.NameToLayer("MapCollider"))
         {
+            if (isActive)
+            {
+                LeanTween.cancel(this.gameObject);
+            }
             StopAttack();
         }
     }
