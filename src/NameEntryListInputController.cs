@@ -37,7 +37,7 @@ public class NameEntryListInputController : MonoBehaviour
 
     private void OnShowUIComplete(UIManBase ui, params object[] args)
     {
-        if (ui.UIType == controller.UIType)
+        if (this != null && ui.UIType == controller.UIType)
         {
             // Children are re-read on each show because keys may have changed since Awake.
             Sort();
@@ -57,7 +57,7 @@ public class NameEntryListInputController : MonoBehaviour
     /// </summary>
     private void OnHideUI(UIManBase ui)
     {
-        if (mappers.Count == 0 || controller == null)
+        if (this == null || mappers.Count == 0 || controller == null)
             return;
 
         mappers[selectedIndex].Deselect();
