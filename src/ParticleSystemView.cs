@@ -78,12 +78,9 @@ public class ParticleSystemView : BaseObjectView {
         
     }
 
-    /// <summary>
-    /// Unity calls OnDestroy, not onDestroy, so this method is not run by the engine.
-    /// </summary>
-    void onDestroy()
+    void OnDestroy()
     {
-        GM.TimeManager.UnRegister(this);
+        if (GM.Exists) GM.TimeManager.UnRegister(this);
     }
 
 
