@@ -339,6 +339,10 @@ public class PlayerManager : MonoBehaviour, IManager<PlayerManager>
 
     public void SetData(UserInfo userInfo)
     {
+        // Read first: writing the model writes this same user info, and SetMaxStats below clamps
+        // both to the maximums without the buffs.
+        float savedHp = userInfo.HP;
+        float savedStamina = userInfo.Stamina;
         playerModel.Exp = userInfo.Exp;
         playerModel.Hp = userInfo.HP;
         playerModel.Stamina = userInfo.Stamina;
@@ -352,6 +356,8 @@ public class PlayerManager : MonoBehaviour, IManager<PlayerManager>
         SetData(level, false);
         SetAllBuffFromTattoo();
         LoadStatus();
+        playerModel.Hp = Math.Min(savedHp, playerModel.HpMax);
+        playerModel.Stamina = Math.Min(savedStamina, playerModel.StaminaMax);
         isDie = false;
         this.PlayerView.AnimationViewComponent.SetSpeed(1);
     }

@@ -61,6 +61,17 @@ public class SaveTests : GameTest
         Assert.Equal(("map_1100", 30f, 40f), (Info.LastMapId, Info.LastPositionX, Info.LastPositionZ));
         Assert.Equal(new Vector3(30, 0, 40), GM.Player.PlayerView.transform.position);
         NoErrors();
+
+        // HP above the level's maximum, by a tattoo's HP +10 %, comes back whole.
+        GM.Service<TattooService>().OpenAttribute("ATB_0011");
+        GM.Service<TattooService>().OpenAttribute("ATB_0012");
+        GM.Player.SetAllBuffFromTattoo();
+        GM.Player.PlayerModel.Hp = 105;
+        GM.Storage.SaveGame(0);
+        Boot();
+        Host.Click("Continue");
+        WaitForGame();
+        Assert.Equal((105f, 110f), (GM.Player.PlayerModel.Hp, GM.Player.PlayerModel.HpMax));
     }
 
     [Fact]
