@@ -1749,8 +1749,8 @@ public class PlayerView : ObjectView<PlayerModel>, IKnockBackable, IKnocker
                     AnimationViewComponent.SetFloat(AnimatorParameter.SPEED, animSpeed);
 
                     // Blend value 0..0.25 maps to walking and 0.25..1 maps to running. For
-                    // example, 0.25 gives a run factor of 0, so the run speed starts from 0 rather
-                    // than continuing from the walk speed, and 0.625 gives half of RUN_SPEED.
+                    // example, 0.25 gives a run factor of 0, so the run speed continues from the
+                    // walk speed, and 0.625 gives halfway between WALK_SPEED and RUN_SPEED.
                     if (animSpeed <= 0.25f)
                     {
                         float walkSpeedFactor = animSpeed / 0.25f;
@@ -1759,7 +1759,7 @@ public class PlayerView : ObjectView<PlayerModel>, IKnockBackable, IKnocker
                     else
                     {
                         float runSpeedFactor = (animSpeed - 0.25f) / 0.75f;
-                        speed = PlayerParameter.RUN_SPEED * runSpeedFactor;
+                        speed = Mathf.Lerp(PlayerParameter.WALK_SPEED, PlayerParameter.RUN_SPEED, runSpeedFactor);
                     }
 
                 }

@@ -108,8 +108,17 @@ public class FieldTests : GameTest
         Field();
         // Held over a second, the player runs (6 m/s: 1 m in 10 frames, where a walk makes 0.42 at most); let go, it
         // comes to rest.
+        // From rest it only gains speed: the walk runs on into the run (per 0.1 s, five physics steps).
         Input.SetKey(KeyCode.W, true);
-        EngineLoop.Frames(80);
+        float step = 0f;
+        for (int i = 0; i < 13; i++)
+        {
+            float start = Player.transform.position.z;
+            EngineLoop.Frames(6);
+            Assert.True(Player.transform.position.z - start >= step - 0.001f);
+            step = Player.transform.position.z - start;
+        }
+        EngineLoop.Frames(2);
         float z = Player.transform.position.z;
         EngineLoop.Frames(10);
         Assert.True(Player.transform.position.z > z + 0.9f);
