@@ -192,6 +192,7 @@ public class ResourceConvention
         string stype = type == ResourceType.None ? string.Empty : "/" + GetFolderResourceType(type);
         if (!Application.isPlaying)
         {
+            filePath = string.Empty;
             Validate(resName);
         }
         else
