@@ -35,6 +35,6 @@ public class SetFloatValueByPercentAction : BehaviorDesigner.Runtime.Tasks.Actio
     {
 
 
-        return TaskStatus.Running;
+        return TaskStatus.Success;
     }
 }
