@@ -12,7 +12,10 @@ public class SkeletonAnimationCustom : SkeletonAnimation
 		if (ignoreTimeScale)
 			Update(CalDeltaTimeWithTimeScaleZero());
 		else
+		{
+			lastInterval = 0f;
 			base.Update();
+		}
 	}
 	private float CalDeltaTimeWithTimeScaleZero()
 	{
@@ -20,7 +23,7 @@ public class SkeletonAnimationCustom : SkeletonAnimation
 		if (ignoreTimeScale && Application.isPlaying)
 		{
 			float now = Time.realtimeSinceStartup;
-			result = (now - lastInterval);
+			result = lastInterval > 0f ? (now - lastInterval) : 0f;
 			lastInterval = now;
 		}
 		return result;
