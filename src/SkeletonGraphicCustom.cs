@@ -5,6 +5,7 @@ public class SkeletonGraphicCustom :SkeletonGraphic
 {
 	public bool ignoreTimeScale;
 	private float lastInterval;
+	private bool hasLastInterval;
 	public override void Update()
 	{
 		if (ignoreTimeScale)
@@ -18,7 +19,10 @@ public class SkeletonGraphicCustom :SkeletonGraphic
 		}
 
         else
+        {
+            hasLastInterval = false;
             base.Update();
+        }
     }
 
 	/// <summary>
@@ -30,8 +34,9 @@ public class SkeletonGraphicCustom :SkeletonGraphic
 		if (ignoreTimeScale && Application.isPlaying)
 		{
 			float now = Time.realtimeSinceStartup;
-			result = (now - lastInterval);
+			result = hasLastInterval ? (now - lastInterval) : 0f;
 			lastInterval = now;
+			hasLastInterval = true;
 		}
 		return result;
 	}
