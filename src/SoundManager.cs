@@ -199,8 +199,9 @@ public class SoundManager : MonoBehaviour, IManager<SoundManager>
 	void ChangeMusic (object arg)
 	{
 		PlayMusic (targetMusic);
+		musicSource.volume = 0f;
 		// Ignores the time scale, so the fade-in still runs while game time is slowed or stopped.
-		LeanTween.value (gameObject, musicSource.volume, maxMusicVolume, fadeTime / 2).setOnUpdate (OnUpdateMusicVolume).setIgnoreTimeScale (true);
+		LeanTween.value (gameObject, 0f, musicVolume * maxMusicVolume, fadeTime / 2).setOnUpdate (OnUpdateMusicVolume).setIgnoreTimeScale (true);
 	}
 
 	public void PlayEffect (AudioClip clip, MasterSound setting, SoundPointView point = null, bool force2D = false)
@@ -220,20 +221,32 @@ public class SoundManager : MonoBehaviour, IManager<SoundManager>
 				sorce.minDistance = point.Model.Master.SizeX;
 				sorce.maxDistance = point.Model.Master.SizeX * 1.5f;
 			} else {
-				// A new component is added to the manager object for every such play.
-				sorce = gameObject.AddComponent<AudioSource> ();
+				// A finished component on the manager object is reused, otherwise a new one is added.
+				sorce = GetFreeSfxSource ();
 			}
 			sorce.mute = muteEffect;
 			sorce.volume = effectVolume * maxEffectVolume;
 			sorce.loop = sfx.Loop;
 			sorce.clip = clip;
 			sorce.Play ();
-			sfxSources.Add (sorce);
+			if (!sfxSources.Contains (sorce))
+				sfxSources.Add (sorce);
 		} else {
 			effectSource.volume = effectVolume * maxEffectVolume;
 			effectSource.PlayOneShot (clip);
 		}
 
+	}
+
+	AudioSource GetFreeSfxSource ()
+	{
+		sfxSources.RemoveAll (s => s == null);
+		foreach (var item in sfxSources) {
+			if (item.gameObject == gameObject && !item.isPlaying) {
+				return item;
+			}
+		}
+		return gameObject.AddComponent<AudioSource> ();
 	}
 
 	public AudioClip GetAudioClip (SoundType type)
