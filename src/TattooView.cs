@@ -153,15 +153,15 @@ public class TattooView : MonoBehaviour
             }
         }
 
-        // If nothing passed the visibility test, the bounds stay zero and the scale divides by
-        // -padding only.
+        // If nothing passed the visibility test, the bounds stay zero and the content is reset
+        // to unit scale at the origin.
         float widthAll = rightMost - leftMost;
         float heightAll = topMost - botMost;
         // Padding is subtracted from the bounds size; example: 800 wide view, 1000 wide bounds,
         // padding.x 200 gives 800 / 800 = 1.
         float widthByScreen = transBoxContent.rect.size.x / (widthAll - padding.x);
         float heightByScreen = transBoxContent.rect.size.y / (heightAll - padding.y);
-        float scaleFinal = Mathf.Min(widthByScreen, heightByScreen);
+        float scaleFinal = firstElement ? Mathf.Min(widthByScreen, heightByScreen) : 1f;
 
         Vector2 v2Scale = Vector2.one * scaleFinal;
         Vector2 v2Centerf = new Vector2((rightMost + leftMost) / 2f, (topMost + botMost) / 2f);
