@@ -471,6 +471,7 @@ public class UIBlackSmith : UIManDialog {
             DEF_CURRENT = masterWp.DEF;
             BGWeapon = id;
             IconWeaponCurrent = masterWp.Icon;
+            ColorWeaponCurrent = Color.white;
 
             int mtCount = 0;
 
