@@ -880,6 +880,7 @@ public class UICampMenu : UIManDialog
     {
         HideMe();
         UIMan.Instance.ShowDialog<UIGemList>();
+        GM.UI.OnBack -= OnBack;
     }
 
     public void OnClickWorldMap()
@@ -928,6 +929,7 @@ public class UICampMenu : UIManDialog
 
         HideMe();
         UIMan.Instance.ShowDialog<UIStorage>();
+        GM.UI.OnBack -= OnBack;
     }
 
     public void ReSelect()
