@@ -22,6 +22,11 @@ public class UIFontPrefabPro : MonoBehaviour
 		Localization();
 	}
 
+	private void OnDestroy()
+	{
+		if (GM.Exists) GM.GameConfig.OnChangeLanguage -= Localization;
+	}
+
 	public void ProcessFont()
 	{
 		// With no target, RequireComponent guarantees this object's own text component.
