@@ -108,7 +108,7 @@ public class UIHistoryEnemy : UIManDialog
 
     /// <summary>
     /// Substring match on the zone number, so zone 1 also matches locations containing 10 or 11. An
-    /// enemy is added once for each location that matches.
+    /// enemy is added once, at its first location that matches.
     /// </summary>
     public void OnZoneIndexClick(int zone)
     {
@@ -124,6 +124,7 @@ public class UIHistoryEnemy : UIManDialog
                         {
                             IdString = userEnemyList[i].Id
                         });
+                        break;
                     }
                 }
             }
