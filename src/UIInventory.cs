@@ -453,10 +453,14 @@ public class UIInventory : UIManDialog
 		Logger.Log("sound equipt");
 		GM.Sound.PlayEffect(SoundType.SFX_ITEMEQUIP, (SoundPointView)null, false);
 		var slot = (UIItemSlotModule)args[0];
-		// Drops this slot from the displaced item's slot model and unequips it in the service
+		// Drops this slot from the displaced item's list entry and unequips it in the service
 		// before the forced equip.
-		slot.DataInstance.Slot.Remove(slot.slot);
-		slot.DataInstance.Equipt = slot.DataInstance.Slot.Count > 0;
+		foreach (var listEntry in items) {
+			if (listEntry.Id == slot.DataInstance.Id) {
+				listEntry.Slot.Remove(slot.slot);
+				listEntry.Equipt = listEntry.Slot.Count > 0;
+			}
+		}
         
 		GM.Service<ItemService>().UnEquipItemOnSlot(slot.DataInstance.Id, slot.slot);
 		OnClickSlot(slot, true);        
