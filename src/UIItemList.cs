@@ -208,8 +208,8 @@ public class UIItemList : ObreBex.UIManDialog
         tabs.Enable = true;
         GM.Player.UseItem(currentItem.Id);
 
-        // UseItem returns the amount left; zero or less takes the item off the list and clears the
-        // first slot that holds it.
+        // UseItem returns the amount left; zero or less takes the item off the list and clears
+        // every slot that holds it.
         var result = GM.Service<ItemService>().UseItem(currentItem.Id);
         if (result > 0)
         {
@@ -224,7 +224,6 @@ public class UIItemList : ObreBex.UIManDialog
                 if (itemSlot.DataInstance.Id == currentItem.Id)
                 {
                     itemSlot.DataInstance = new ItemDataModel();
-                    break;
                 }
             }
         }
