@@ -454,8 +454,8 @@ public class ShopInnService
     }
 
     /// <summary>
-    /// Returns the master reward entries for every stored user reward id, each looked up as an inn
-    /// id. Ids with no inn add nothing.
+    /// Returns the master reward entries for every stored user reward id, each looked up as a
+    /// reward data id. Ids with no reward data add nothing.
     /// </summary>
     public List<MasterInnRewardData> GetLastestRewardItems()
     {
@@ -463,11 +463,11 @@ public class ShopInnService
         List<MasterInnRewardData> returnLst = new List<MasterInnRewardData>();
         foreach (var uInn in lstUserInnRewarded)
         {
-            List<MasterInnRewardData> rw = GetRewardItems(uInn.Id);
+            MasterInnRewardData rw = masterInnRewardDataCrud.Find(uInn.Id);
 
-            foreach (var value in rw)
+            if (rw != null)
             {
-                returnLst.Add(value);
+                returnLst.Add(rw);
             }
         }
         return returnLst;
