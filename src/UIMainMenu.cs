@@ -178,6 +178,7 @@ public class UIMainMenu : UIManScreen
     {
         GM.Sound.PlayEffect(SoundType.SFX_ENTER);
         ShowSpine(false);
+        menuList.Deselect();
         // OnDialogHide runs when the dialog closes, restoring the spine objects and the menu
         // selection.
         UIMan.Instance.ShowDialog<UICredit>(new UICallback(new System.Action<object[]>[] { OnDialogHide }));
