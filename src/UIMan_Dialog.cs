@@ -41,6 +41,7 @@ public class DialogueBox : UIManDialog
         
         title.SetActive(false);
         GM.UI.AllowBack = false;
+        onHideCompleteAction = null;
         SetupContent(args);
         nextIcon.SetActive(false);
     }
@@ -112,6 +113,7 @@ public class DialogueBox : UIManDialog
 
     public void ChangeText(params object[] args)
     {
+        StopCoroutine("ActiveEffect");
         SetupContent(args);
         StartCoroutine("ActiveEffect");
     }
