@@ -1116,13 +1116,13 @@ public class UISystemSetting : UIManDialog
         {
             // While any action is unbound (Key.None), the mapping is applied live but not written
             // to PlayerPrefs, so an incomplete layout never reaches storage.
+            dictCombatKey[actionSelected] = keyCode;
             bool save = true;
             if (dictCombatKey.ContainsValue(Key.None))
             {
                 save = false;
             }
             ApplyMapperKeyToAction(actionSelected, keyCode, save); //gan lai
-            dictCombatKey[actionSelected] = keyCode;
             lstButtonCombat.CanControl = true;
             // isWaitNewKeyInput stays true for three more frames. Without this, the press just
             // captured could also trigger the focused button and start another rebind.
@@ -1169,6 +1169,7 @@ public class UISystemSetting : UIManDialog
         Key key = (Key)args[0];
         GameSetting setting = (GameSetting)args[1];
         dictCombatKey[setting] = Key.None;
+        ApplyMapperKeyToAction(setting, Key.None, false);
         // Writes the text "None" into the active CombatKeyData. ParseKeyFromString turns it back
         // into Key.None on the next load.
         ClearKeyMapperWithAction(setting);
@@ -1583,9 +1584,9 @@ public class UISystemSetting : UIManDialog
                 settingDataCurrent.GamepadPattern = SETTING_DEFAULT.GamepadPattern;
                 GM.Controller.GamepadPattern = SETTING_DEFAULT.GamepadPattern;
                 settingDataCurrent.KeyboardPattern = SETTING_DEFAULT.KeyboardPattern;
-                // The layout is picked by the flag as it stood before reset. With KeyboardPattern
-                // reset to 0, GetSetting in OnClosePopup then flips the flag to pattern 1, so the
-                // layout just shown and rebound can differ from the one reset.
+                // The flag follows the reset pattern first, so the layout reset, shown and rebound
+                // matches the one GetSetting in OnClosePopup selects.
+                isKeyboardPattern1Setup = settingDataCurrent.KeyboardPattern == 0;
                 if (isKeyboardPattern1Setup)
                 {
                     // A new CombatKeyData is built from the default so that later rebind edits do

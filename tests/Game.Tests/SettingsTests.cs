@@ -271,6 +271,7 @@ public class SettingsTests : GameTest
         Assert.Equal("_ _ _ _", ui.WP1ATK);
         Assert.Equal("P", SavedKeys().WP2Attack);
         Assert.Contains(GM.Controller.PlayerActions.Attack2.Bindings, b => b is KeyBindingSource k && k.Control == Key.L);
+        Assert.DoesNotContain(GM.Controller.PlayerActions.Attack1.Bindings, b => b is KeyBindingSource k && k.Control == Key.L);
 
         Press(KeyCode.Escape, 3);
         Assert.True(UIMan.Instance.IsShowingDialog<UISystemSetting>());
@@ -279,7 +280,7 @@ public class SettingsTests : GameTest
         EngineLoop.Frames(3);
 
         ClickKey(ui, GameSetting.WP1, KeyCode.J);
-        Assert.Equal("L", SavedKeys().WP1Attack);
+        Assert.Equal("J", SavedKeys().WP1Attack);
         ClickKey(ui, GameSetting.ROLL, KeyCode.G);
         Assert.Equal(new[] { "J", "L", "G" }, new[] { SavedKeys().WP1Attack, SavedKeys().WP2Attack, SavedKeys().Roll });
     }
