@@ -173,9 +173,9 @@ public class UIWorldMap : UIManDialog
 
                 for (int i = 0; i < allRegionName[currentLocalMapIndex].arrRegionLocalMap.Length; i++)
                 {
-                    // This is a substring match: the inspector id only needs to contain the
+                    // This is a substring match: the prefixed inspector id only needs to contain the
                     // visited id. Only the first matching label is filled.
-                    if (allRegionName[currentLocalMapIndex].arrRegionLocalMap[i].regionId.IndexOf(item.Id) != -1)
+                    if (("REG_" + allRegionName[currentLocalMapIndex].arrRegionLocalMap[i].regionId).IndexOf(item.Id) != -1)
                     {
                         allRegionName[currentLocalMapIndex].arrRegionLocalMap[i].txtRegionName.text = GM.Service<MessageService>().GetCommonMessageValueById(regionPoint.RegionId);
                         allRegionName[currentLocalMapIndex].arrRegionLocalMap[i].txtRegionName.enabled = true;

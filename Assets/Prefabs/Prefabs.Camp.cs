@@ -91,7 +91,7 @@ public static partial class Prefabs
         map.allRegionName = map.arrLocalMapGroup.Select((g, i) => new UIWorldMap.AllRegionMap
         {
             localMapId = "local" + i,
-            arrRegionLocalMap = (i == 0 ? new[] { "REG_1100_FirstRegion", "REG_1100_Village" } : new string[0]).Select(id =>
+            arrRegionLocalMap = (i == 0 ? new[] { "1100_FirstRegion", "1100_Village" } : new string[0]).Select(id =>
             {
                 var label = Part<TextMeshProUGUI>(g.transform, id);
                 label.enabled = false;
