@@ -288,9 +288,8 @@ public class UserInfoService
     public double GetRealtimePlayHours()
     {
         UserInfo info = this.GetUserInfo();
-        // Adds the whole session time to the saved total, so time already counted by
-        // UpdatePlayHours is counted twice.
-        return info.PlayHours + Time.realtimeSinceStartup;
+        // Adds only the time elapsed since the last UpdatePlayHours call to the saved total.
+        return info.PlayHours + (Time.realtimeSinceStartup - GlobalDefine.TimePlay);
     }
     public string GetFormatedPlayHours()
     {
