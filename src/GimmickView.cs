@@ -505,7 +505,7 @@ public class GimmickView : ObjectView<GimmickModel>, IKnocker
 					LeanTween.color (gameObject, Color.white, 0.1f);
 				});
 				LeanTween.move (gameObject, new Vector3 (transform.position.x + UnityEngine.Random.Range (-0.25f, 0.25f),
-					0, transform.position.z + UnityEngine.Random.Range (-0.25f, 0.25f)),
+					transform.position.y, transform.position.z + UnityEngine.Random.Range (-0.25f, 0.25f)),
 					0.1f).setEase (LeanTweenType.easeShake).setOnComplete (() => {
 						// Snaps back to the cached spawn position, cancelling the random up to
 						// 0.25 offset.
