@@ -560,6 +560,8 @@ public class UISystemSetting : UIManDialog
         // Each field is read from PlayerPrefs again on every show, so edits left unsaved by an
         // earlier visit are dropped.
         settingDataCurrent = new GameSettingData(PlayerPrefs.GetString(GlobalDefine.GAME_SETTING));
+        // A saved index beyond the narrowed list ticks the last entry, the size GM applies for it.
+        settingDataCurrent.Resolution = Mathf.Clamp(settingDataCurrent.Resolution, 0, resolutionValue.Count - 1);
         combatKeyData1 = new CombatKeyData(PlayerPrefs.GetString(GlobalDefine.COMBAT_KEY_1));
         combatKeyData2 = new CombatKeyData(PlayerPrefs.GetString(GlobalDefine.COMBAT_KEY_2));
         // The control type comes from the controller in use, not from storage, so the tick follows
