@@ -1,4 +1,4 @@
-// The camp area's part of the prefabs (J9-J16): what the camp screens' prefabs hold and their code reaches for. The
+// The camp area's part of the prefabs: what the camp screens' prefabs hold and their code reaches for. The
 // weapon carousel of the camp menu, the quick slots of the inventory under its two pallets (Confirm on the focused slot
 // equips it), the tabs of each tabbed dialog (a button per tab whose click calls the dialog's tab handler; the tattoo
 // trees' tabs call OnTreeClick with the tree's number), the list binders of the list controllers (no rows: a row's

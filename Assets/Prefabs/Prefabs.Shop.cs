@@ -1,4 +1,4 @@
-// The NPC services' part of the prefabs (J17-J25): what the shop screen and its dialogs hold and their code
+// The NPC services' part of the prefabs: what the shop screen and its dialogs hold and their code
 // reaches for. The shop's menu list and footer hints; the lists of the buy, sell, buy-back, blacksmith, ink and
 // tattoo dialogs (vertical, in a list binder bound to the dialog's list, with a row prefab: a button with its
 // ButtonMapper, Confirm clicking the focused row, and the row's module that the click names, and where the

@@ -6,7 +6,7 @@ using ObreBex;
 using UnityEngine;
 using Xunit;
 
-/// Enemy AI and boss behaviours (J34-J35): the enemies of map_1100 from a new game, run by the behaviour trees their
+/// Enemy AI and boss behaviours: the enemies of map_1100 from a new game, run by the behaviour trees their
 /// prefabs hold (Assets/Prefabs/Prefabs.AI.cs), ticked by the frame loop; rule tests of single tasks hand them to a
 /// tree of their own on the enemy.
 public class AITests : GameTest

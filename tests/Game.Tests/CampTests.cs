@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// The camp (J9-J16): opened from the running game by UIBattle's ShowMenu action (Escape), its menu's buttons
+/// The camp: opened from the running game by UIBattle's ShowMenu action (Escape), its menu's buttons
 /// and the dialogs they open, driven through their handlers as the prefabs' buttons and rows call them.
 public class CampTests : GameTest
 {
@@ -23,7 +23,7 @@ public class CampTests : GameTest
 
 
     [Fact]
-    public void J9_TheCampMenuPausesTheGameAndShowsTheStatus()
+    public void TheCampMenuPausesTheGameAndShowsTheStatus()
     {
         NewGame();
         Give("ITEM_0001", 3);
@@ -57,7 +57,7 @@ public class CampTests : GameTest
     }
 
     [Fact]
-    public void J10_AWeaponGoesToEitherHandAndTakingTheOtherHandsWeaponSwapsThem()
+    public void AWeaponGoesToEitherHandAndTakingTheOtherHandsWeaponSwapsThem()
     {
         NewGame();
         var weapons = GM.Service<WeaponService>();
@@ -98,7 +98,7 @@ public class CampTests : GameTest
     }
 
     [Fact]
-    public void J11_TheInventoryUsesAndEquipsItemsListsInksAndBattleUsesTheQuickSlot()
+    public void TheInventoryUsesAndEquipsItemsListsInksAndBattleUsesTheQuickSlot()
     {
         NewGame();
         Give("ITEM_0001", 3);
@@ -142,7 +142,7 @@ public class CampTests : GameTest
     }
 
     [Fact]
-    public void J12_StorageMovesItemsAndMaterialsBetweenBagAndStorage()
+    public void StorageMovesItemsAndMaterialsBetweenBagAndStorage()
     {
         NewGame();
         Give("ITEM_0001", 12);                                  // MaxOwn 10: two overflow into storage
@@ -184,7 +184,7 @@ public class CampTests : GameTest
     }
 
     [Fact]
-    public void J13_HistoryListsTheStoryItemsWeaponsAndEnemiesMet()
+    public void HistoryListsTheStoryItemsWeaponsAndEnemiesMet()
     {
         NewGame();
         Give("ITEM_0001", 2);
@@ -222,7 +222,7 @@ public class CampTests : GameTest
     }
 
     [Fact]
-    public void J14_TheTattooOverviewShowsTheTreesAndTheirBuffs()
+    public void TheTattooOverviewShowsTheTreesAndTheirBuffs()
     {
         NewGame();
         var tattoos = GM.Service<TattooService>();
@@ -258,7 +258,7 @@ public class CampTests : GameTest
     }
 
     [Fact]
-    public void J15_TheWorldMapShowsThePlayerVisitedRegionsAndBigMaps()
+    public void TheWorldMapShowsThePlayerVisitedRegionsAndBigMaps()
     {
         NewGame();
         GM.Service<HistoryService>().SavePositionVisit("REG_1100_Village");   // as the region's trigger does
@@ -299,7 +299,7 @@ public class CampTests : GameTest
     }
 
     [Fact]
-    public void J16_ATeleportItemTakesThePlayerToAVisitedRegion()
+    public void ATeleportItemTakesThePlayerToAVisitedRegion()
     {
         NewGame();
         Give("ITEM_0006", 2);

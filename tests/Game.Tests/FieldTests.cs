@@ -3,7 +3,7 @@ using ObreBex;
 using UnityEngine;
 using Xunit;
 
-/// Field and combat (J26-J33, J36-J38): each job starts from the engine's callback (input read in PlayerView's
+/// Field and combat: each job starts from the engine's callback (input read in PlayerView's
 /// Update/FixedUpdate, animation events, the Animator's state machine behaviours, trigger callbacks, Update timers)
 /// on the objects the game spawned on map_1100 from its master data.
 public class FieldTests : GameTest
@@ -103,7 +103,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J26_MoveRollAndStamina()
+    public void MoveRollAndStamina()
     {
         Field();
         // Held over a second, the player runs (6 m/s: 1 m in 10 frames, where a walk makes 0.42 at most); let go, it
@@ -143,7 +143,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J27_PlayerAttackHitsAnEnemy()
+    public void PlayerAttackHitsAnEnemy()
     {
         Field();
         var slime = Enemy("EBT_0601");
@@ -182,7 +182,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J27_PowerAttackByChanceStaggers()
+    public void PowerAttackByChanceStaggers()
     {
         Field();
         var wolf = Enemy("EBT_0602");
@@ -221,7 +221,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J28_EnemiesAndHazardsHurtThePlayer()
+    public void EnemiesAndHazardsHurtThePlayer()
     {
         Field();
         // The wolf's bite (a strong attack, x1.2) through its animation event and attack zone: defence taken off,
@@ -255,7 +255,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J28_ExplosionsContinuousAttacksAndParticles()
+    public void ExplosionsContinuousAttacksAndParticles()
     {
         Field();
         var wolf = Enemy("EBT_0602");
@@ -315,7 +315,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J29_StatusEffectsTickExpireAndAreBlocked()
+    public void StatusEffectsTickExpireAndAreBlocked()
     {
         Field();
         // A poison swamp on the navmesh: standing in it gives AREA_POISON, which hurts each second and stays.
@@ -361,7 +361,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J29_TattooResistAndSavedBuffsAndImmunities()
+    public void TattooResistAndSavedBuffsAndImmunities()
     {
         SteamManager.SetInitializedForTests(true);
         Field();
@@ -396,7 +396,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J30_EnemyDeathDropsCountsAndRespawns()
+    public void EnemyDeathDropsCountsAndRespawns()
     {
         Field();
         var group = GM.Objects.GetView<EnemyGroupView>("EGR_0601");
@@ -435,7 +435,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J31_PickUpGoldExpItemsMaterialsAndDragonItems()
+    public void PickUpGoldExpItemsMaterialsAndDragonItems()
     {
         Field();
         var items = GM.Service<ItemService>();
@@ -473,7 +473,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J32_LevelUpOverSeveralLevels()
+    public void LevelUpOverSeveralLevels()
     {
         Field();
         GM.Player.OnDamage(40, true);
@@ -497,7 +497,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J33_GimmicksBreakLootAndRespawn()
+    public void GimmicksBreakLootAndRespawn()
     {
         Field();
         // The pot: one durability point per swing of an effective weapon, none from the dagger; the third breaks it,
@@ -530,7 +530,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J36_MapExitLoadsTheSecondMap()
+    public void MapExitLoadsTheSecondMap()
     {
         Field();
         // A locked exit does nothing.
@@ -560,7 +560,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J37_SafeZoneRegionAndSoundPoints()
+    public void SafeZoneRegionAndSoundPoints()
     {
         Field();
         var safe = GM.Objects.GetView<SafeZoneView>("SFZ_0601");
@@ -600,7 +600,7 @@ public class FieldTests : GameTest
     }
 
     [Fact]
-    public void J38_PauseHitStopAndSlowMotion()
+    public void PauseHitStopAndSlowMotion()
     {
         Field();
         var enemy = Enemy("EBT_0601").GetComponent<Animator>();

@@ -4,7 +4,7 @@ using ObreBex;
 using UnityEngine;
 using Xunit;
 
-/// NPC services (J17-J25): an NPC's Lua script opens the shop (ShowShopUI), a menu click runs the shop script's
+/// NPC services: an NPC's Lua script opens the shop (ShowShopUI), a menu click runs the shop script's
 /// Select, which opens the dialogs; rows are clicked through their modules, popups answered as their buttons do.
 public class ShopTests : GameTest
 {
@@ -65,7 +65,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J17_TheMerchantsScriptOpensTheShopAndBackLeavesIt()
+    public void TheMerchantsScriptOpensTheShopAndBackLeavesIt()
     {
         Start(120);
         Open("NPC_MERCHANT");
@@ -109,7 +109,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J18_BuyingTakesGoldAndStockAndTheResettableStockRefillsOnLeaving()
+    public void BuyingTakesGoldAndStockAndTheResettableStockRefillsOnLeaving()
     {
         Start(1000);
         Open("NPC_MERCHANT");
@@ -187,7 +187,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J19_SellingPaysTheSellPriceOfItemsAndMaterials()
+    public void SellingPaysTheSellPriceOfItemsAndMaterials()
     {
         Start(100);
         Open("NPC_MERCHANT");
@@ -214,7 +214,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J20_WhatWasSoldCanBeBoughtBackAtTheSamePrice()
+    public void WhatWasSoldCanBeBoughtBackAtTheSamePrice()
     {
         Start(100);
         Open("NPC_MERCHANT");
@@ -283,7 +283,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J21_TheBlacksmithRaisesAWeaponForItsMaterialsAndGold()
+    public void TheBlacksmithRaisesAWeaponForItsMaterialsAndGold()
     {
         Start(1000);
         Open("NPC_SMITH");
@@ -350,7 +350,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J22_BuyingInkSpendsGoldAndAGoldShortfallIsRefused()
+    public void BuyingInkSpendsGoldAndAGoldShortfallIsRefused()
     {
         Start(400);
         Open("NPC_TATTOOIST");
@@ -396,7 +396,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J23_TattoosOpenTakeAndReleaseInkAndReset()
+    public void TattoosOpenTakeAndReleaseInkAndReset()
     {
         Start(0);
         var tattoo = GM.Service<TattooService>();
@@ -481,7 +481,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J24_ACommonRoomCostsItsPriceAndRestoresHpAndStamina()
+    public void ACommonRoomCostsItsPriceAndRestoresHpAndStamina()
     {
         Start(300);
         GM.Player.PlayerModel.Hp = 10;
@@ -534,7 +534,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J25_EveryStayStampsTheCardAndAFullCardGivesTheInnsRewardsInOrder()
+    public void EveryStayStampsTheCardAndAFullCardGivesTheInnsRewardsInOrder()
     {
         Start(1000);
         Open("NPC_INN");

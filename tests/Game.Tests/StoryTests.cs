@@ -4,7 +4,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-/// The story jobs J39-J43 from a new game on map_1100 (rows in 80-story.sql, scripts in event/MQ, SQ, OBJ): the
+/// The story jobs from a new game on map_1100 (rows in 80-story.sql, scripts in event/MQ, SQ, OBJ): the
 /// opening at progress 0 (talk, cut scene, name entry), the elder beside the start point (event 8001 by ACTION,
 /// then his own talk), the boss's DIE event 8002, the field's GROUP_CLEAR and DESTROY events 8003-8004 and the
 /// ending's video, the two sub-quests that both want the elder.
@@ -59,7 +59,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J39_NpcsTalkWithTheirOwnScriptOrRunTheEventThatHoldsThemByInteraction()
+    public void NpcsTalkWithTheirOwnScriptOrRunTheEventThatHoldsThemByInteraction()
     {
         NewGame();
 
@@ -105,7 +105,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J40_TheStoryGoesOnByPlayThroughTheBossTheOneTimeGroupAndThePotToItsVideo()
+    public void TheStoryGoesOnByPlayThroughTheBossTheOneTimeGroupAndThePotToItsVideo()
     {
         SteamManager.SetInitializedForTests(true);
         NewGame();
@@ -186,7 +186,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J41_DialogueTypesAndClosesOnConfirmAndTheCutSceneFadeBannerAndDragonSceneRelease()
+    public void DialogueTypesAndClosesOnConfirmAndTheCutSceneFadeBannerAndDragonSceneRelease()
     {
         NewGame(skipOpening: false);
         Assert.IsType<UIScenario>(UIMan.Instance.CurrentScreen);
@@ -238,7 +238,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J42_TheBlacksmithsFirstTalkShowsHisPagedTutorialThenTheWeaponTutorialThenHisScript()
+    public void TheBlacksmithsFirstTalkShowsHisPagedTutorialThenTheWeaponTutorialThenHisScript()
     {
         NewGame();
 
@@ -263,7 +263,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void J43_TheOpeningsNameEntryTakesLettersAndSavesTheNameTheStoryThenSpeaks()
+    public void TheOpeningsNameEntryTakesLettersAndSavesTheNameTheStoryThenSpeaks()
     {
         OpeningToNameEntry();
         var entry = UIMan.Instance.GetHandler<UINameEntry>();
