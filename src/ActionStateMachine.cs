@@ -14,13 +14,13 @@ public class ActionStateMachine : StateMachineBehaviour {
 
 
         if (characterType == CharacterType.PLAYER) {
-            PlayerView _PlayerView = animator.GetComponent<PlayerView>() as PlayerView;
+            PlayerView _PlayerView = animator.GetComponent<PlayerView>();
             _PlayerView.Action(characterAction);
         }
 
 		if (characterType == CharacterType.ENEMY)
 		{
-			EnemyView _EnemyView = animator.GetComponent<EnemyView>() as EnemyView;
+			EnemyView _EnemyView = animator.GetComponent<EnemyView>();
 			_EnemyView.Action(characterAction);
 		}
 

@@ -78,7 +78,7 @@ public class AnimationCombineController : MonoBehaviour
         if (this.actions.Count < 3)
         {
             this.actions.Add(this.selectedWPs[index]);
-            var actionObj = Object.Instantiate(this.actionObjTemplate) as GameObject;
+            var actionObj = Object.Instantiate(this.actionObjTemplate);
             actionObj.transform.SetParent(this.actionsRoot);
             actionObj.transform.localScale = Vector3.one;
             actionObj.SetActive(true);

@@ -25,7 +25,7 @@ public class AttackBaseOnHP : Conditional
         GetMaxHP();
 
         // Example: HP 300 of max 1000 gives 30 percent. A maxHP still zero divides by zero.
-        float currentPercent = (float)view.Model.Hp * 1f /(float) maxHP * 100f;
+        float currentPercent = view.Model.Hp * 1f /maxHP * 100f;
 
         if(currentPercent <= HPPercentToCheckBelow)
         {

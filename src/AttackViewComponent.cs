@@ -94,7 +94,7 @@ public class AttackViewComponent : BaseViewComponent {
         }
 
         if (ObjectView != null && other.gameObject != ObjectView.gameObject) {
-            BaseObjectView baseView = (other.GetComponent<BaseObjectView>() as BaseObjectView);
+            BaseObjectView baseView = other.GetComponent<BaseObjectView>();
             // Only players, enemies and gimmicks take hits; other colliders may only detonate
             // destroyable projectiles.
             if (baseView != null && (baseView is PlayerView || baseView is EnemyView || baseView is GimmickView)) {

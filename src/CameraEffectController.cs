@@ -34,7 +34,7 @@ public class CameraEffectController : MonoBehaviour
             }
         }
         // Replaces any Inspector value with the first child found, which may be null.
-        blackHoleController = GetComponentInChildren<BlackHoleController>() as BlackHoleController;
+        blackHoleController = GetComponentInChildren<BlackHoleController>();
     }
 
     public void ActiveCameraCover(bool active, float time = 1.0f)

@@ -14,7 +14,7 @@ public class CameraResolution : MonoBehaviour
         if (screenWidth != Screen.width || screenHeight != Screen.height)
 		{
 			const float aspect = 16.0f / 9.0f;
-			float baseAspect = (float)Screen.width / (float)Screen.height;
+			float baseAspect = Screen.width / (float)Screen.height;
 			float aspectRate = baseAspect / aspect;
 			Camera c = GetComponent<Camera>();
 

@@ -14,18 +14,18 @@ public class ParticleCollision : UnityEngine.MonoBehaviour {
         UnityEngine.Rigidbody rigidbody = other.GetComponent<UnityEngine.Rigidbody>();
         // The Rigidbody push happens for any object with a Rigidbody, even when objectView is not
         // set.
-        if ((bool)(UnityEngine.Object)rigidbody) {
+        if ((bool)rigidbody) {
             UnityEngine.Vector3 vec3 = other.transform.position - base.transform.position;
             vec3 = vec3.normalized;
             // A fixed push of 5 away from the emitter is applied on every particle collision,
             // separate from overridedForce, which is passed to the combat hit instead.
             rigidbody.AddForce(vec3 * 5F);
         }
-        if ((UnityEngine.Object)this.objectView != (UnityEngine.Object)null) {
+        if (this.objectView != null) {
             BaseObjectView components = other.GetComponentInChildren<BaseObjectView>();
             // Each target is hit only once for the lifetime of this component, because checkes is
             // never cleared; the emitter's own object is skipped so it cannot damage itself.
-            if ((UnityEngine.Object)components != (UnityEngine.Object)null && (UnityEngine.Object)this.objectView.gameObject != (UnityEngine.Object)components.gameObject && !this.checkes.Contains(components)) {
+            if (components != null && this.objectView.gameObject != components.gameObject && !this.checkes.Contains(components)) {
                 this.checkes.Add(components);
                 if (this.subBadStatusType != PlayerStatus.NONE) {
                     MasterBadStatusData badStatus = new MasterBadStatusData();
@@ -533,7 +533,7 @@ public class RigidBodyViewComponent : BaseViewComponent {
     private UnityEngine.Rigidbody rgbody;
     public UnityEngine.Rigidbody Rigidbody {
         get {
-            if ((UnityEngine.Object)this.rgbody == (UnityEngine.Object)null) {
+            if (this.rgbody == null) {
                 this.rgbody = this.GetComponent<UnityEngine.Rigidbody>();
             }
             return this.rgbody;
@@ -560,7 +560,7 @@ public class TransformViewComponent : BaseViewComponent {
     private UnityEngine.AI.NavMeshHit navMeshHit;
     public UnityEngine.AI.NavMeshAgent Agent {
         get {
-            if ((UnityEngine.Object)this.agent == (UnityEngine.Object)null) {
+            if (this.agent == null) {
                 this.agent = this.GetComponent<UnityEngine.AI.NavMeshAgent>();
             }
             return this.agent;
@@ -568,7 +568,7 @@ public class TransformViewComponent : BaseViewComponent {
     }
     public UnityEngine.AI.NavMeshObstacle Obstacle {
         get {
-            if ((UnityEngine.Object)this.obstacle == (UnityEngine.Object)null) {
+            if (this.obstacle == null) {
                 this.obstacle = this.GetComponent<UnityEngine.AI.NavMeshObstacle>();
             }
             return this.obstacle;

@@ -351,7 +351,7 @@ public class CombatManager : MonoBehaviour, IManager<CombatManager>
 
     public float GetCalculatedDamage(MasterAttackData data)
     {
-        return GetCalculatedDamage((int)data.WeaponType, (int)data.AttackType);
+        return GetCalculatedDamage(data.WeaponType, data.AttackType);
     }
 
     public float GetCalculatedDamage(int wpId, int atkId)

@@ -115,7 +115,7 @@ public class DbConnectionRx : IDbConnectionRx
 	{
 		try
 		{
-			var result = conn.Delete(type, (object)id);
+			var result = conn.Delete(type, id);
 			if (result <= 0)
 				OnNext(new EventDBArgs(DbResultCode.DeleteError, id, type));
 			else

@@ -51,7 +51,7 @@ public class DragonViewComponent : BaseViewComponent {
     }
   
     private void FireBall() {
-        fireball = GameObject.Instantiate(eff_FireBall) as GameObject;     
+        fireball = GameObject.Instantiate(eff_FireBall);     
         fireball.transform.position = eff_FireBall.transform.position;
         // Aims from the template's world position, which the clone is moved to just above.
         fireball.transform.forward = (this.storeTargetPos - eff_FireBall.transform.position).normalized;  

@@ -118,7 +118,7 @@ public class EnemyAttackEffectViewComponent : MonoBehaviour {
 	public void LaunchProjectile(int index){
 		// Slots that are out of range or empty are skipped without an error.
 		if(projectiles!=null && projectiles.Length>index && projectiles[index] != null){
-			GameObject arrow = GameObject.Instantiate(projectiles[index]) as GameObject;
+			GameObject arrow = GameObject.Instantiate(projectiles[index]);
 			arrow.transform.position = transform.position + transform.forward*0.5f  ;
 			arrow.transform.forward = transform.forward;
 			arrow.GetComponent<DaggerViewComponent>().Throw(transform,WeaponType.None,AttackType.None);
@@ -127,7 +127,7 @@ public class EnemyAttackEffectViewComponent : MonoBehaviour {
 
 	public void LaunchExplosionProjectile(int index){
 		if(projectiles!=null && projectiles.Length>index && projectiles[index] != null){
-			GameObject arrow = GameObject.Instantiate(projectiles[index]) as GameObject;
+			GameObject arrow = GameObject.Instantiate(projectiles[index]);
 			// The spawn distance comes from projectileOffsets at the same index, so that array
 			// must cover every slot used here.
 			arrow.transform.position = transform.position + transform.forward*projectileOffsets[index]  ;

@@ -793,7 +793,7 @@ public class EnemyView : ObjectView<EnemyModel>, ICharacterProperties, IKnocker,
 				         pos.x * Screen.width - 25,
 				         (1 - pos.y) * Screen.height + 30,
 				         50, 20);
-			GUI.Label (r, "HP: " + (int)((Model.Hp * 100) / Model.MaxHp));
+			GUI.Label (r, "HP: " + (Model.Hp * 100) / Model.MaxHp);
 		}
 	}
 	public void PlaySE (int index) {

@@ -48,16 +48,16 @@ public class FireEagleSkillController : EnemyAttackEffectViewComponent {
 		// Fire mode always spawns from slot 1 and ignores index. Three copies fly straight and at
 		// plus and minus 15 degrees around the up axis.
 		if(fireMonsterViewComponent != null && fireMonsterViewComponent.IsInFireMode){
-			GameObject arrow = GameObject.Instantiate(projectiles[1]) as GameObject;
+			GameObject arrow = GameObject.Instantiate(projectiles[1]);
 			arrow.transform.position = transform.position + transform.forward*0.5f  ;
 			arrow.transform.forward = transform.forward;
 
-			GameObject arrow1 = GameObject.Instantiate(projectiles[1]) as GameObject;
+			GameObject arrow1 = GameObject.Instantiate(projectiles[1]);
 			arrow1.transform.position = transform.position + transform.forward*0.5f  ;
 			arrow1.transform.forward = transform.forward;
 			arrow1.transform.Rotate(Vector3.up * 15f);
 
-			GameObject arrow2 = GameObject.Instantiate(projectiles[1]) as GameObject;
+			GameObject arrow2 = GameObject.Instantiate(projectiles[1]);
 			arrow2.transform.position = transform.position + transform.forward*0.5f  ;
 			arrow2.transform.forward = transform.forward;
 			arrow2.transform.Rotate(Vector3.up * -15f);
@@ -68,7 +68,7 @@ public class FireEagleSkillController : EnemyAttackEffectViewComponent {
 		}
 		else
 		if(projectiles!=null && projectiles.Length>index && projectiles[0] != null){
-			GameObject arrow = GameObject.Instantiate(projectiles[0]) as GameObject;
+			GameObject arrow = GameObject.Instantiate(projectiles[0]);
 			arrow.transform.position = transform.position + transform.forward*0.5f  ;
 			arrow.transform.forward = transform.forward;
 			arrow.GetComponent<DaggerViewComponent>().Throw(transform,WeaponType.None,AttackType.None);

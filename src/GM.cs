@@ -757,7 +757,7 @@ public class GameConfigManager : MonoBehaviour, IManager<GameConfigManager>
         }
         set
         {
-            language = (GameLanguge)value;
+            language = value;
             if (OnChangeLanguage != null)
             {
                 StartCoroutine(CompleteChangeLanguage());

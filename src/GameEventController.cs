@@ -756,7 +756,7 @@ public class GameEventController : MonoBehaviour
 		if (trans != null)
 		{
 			GameObject emoFab = ResourceFactory.Load<GameObject>(GlobalDefine.EMO_CONVERSATION_ICON + emotion + "/" + emotion);
-			emoFab = GameObject.Instantiate(emoFab) as GameObject;
+			emoFab = GameObject.Instantiate(emoFab);
 			emoFab.transform.SetParent(trans, true);
 			emoFab.transform.localPosition = Vector3.zero;
 			emoFab.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -442,7 +442,7 @@ public class GimmickView : ObjectView<GimmickModel>, IKnocker
             yield break;
         }
         // Spawned at the prefab's own stored position, not at this gimmick.
-        destroyedObject = Instantiate(destroyedPrefab, destroyedPrefab.transform.position, destroyedPrefab.transform.rotation) as GameObject;
+        destroyedObject = Instantiate(destroyedPrefab, destroyedPrefab.transform.position, destroyedPrefab.transform.rotation);
         destroyedObject.SetActive(true);
     }
 

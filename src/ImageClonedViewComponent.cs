@@ -25,7 +25,7 @@ public class ImageClonedViewComponent : MonoBehaviour {
 	/// </summary>
 	void CloneTrail(){
 
-		GameObject newObj = GameObject.Instantiate(particleObj) as GameObject;
+		GameObject newObj = GameObject.Instantiate(particleObj);
 		newObj.transform.SetParent(MyTransform);
 		newObj.transform.position = particleObj.transform.position;
 		newObj.SetActive(true);

@@ -20,14 +20,14 @@ public class LastBossDragonSkillController : EnemyAttackEffectViewComponent {
 	/// </summary>
 	IEnumerator DoThunderStrike() {
 		for (int i = 0; i < strikeTime; i++) {
-			float radius = thunderAreaRadius / (float)strikeTime * (i + 1);
+			float radius = thunderAreaRadius / strikeTime * (i + 1);
 
 			for (int j = 0; j < strikeNums[i]; j++) {
 				Vector3 distance = MY_TRANSF.forward * radius;
 				distance = Quaternion.Euler(0, Random.Range(0, 360), 0) * distance;
 				Vector3 spawnPosition = MY_TRANSF.position + distance;
 
-				GameObject obj = GameObject.Instantiate (eff_ThunderStrike) as GameObject;
+				GameObject obj = GameObject.Instantiate (eff_ThunderStrike);
 				obj.transform.position = spawnPosition;
 				obj.transform.localScale = Vector3.one;
 				// The template's local rotation becomes each strike's world rotation.

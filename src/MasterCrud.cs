@@ -32,7 +32,7 @@ public class MasterCrud<T> : BaseCrud, IMasterCrud<T>
     public void InsertOrUpdate(T obj)
     {
         InsertOrUpdate(typeof(T), obj);
-        CrudFactory.Notify<T>(obj.GetId(), (T)obj);
+        CrudFactory.Notify<T>(obj.GetId(), obj);
     }
 
     public T Find(long id)

@@ -99,7 +99,7 @@ public class NPCPatrolAction : BehaviorDesigner.Runtime.Tasks.Action
         float distance = 0f;
         Vector3 distanceVt = currentTargetPosition.Value - pos;
         distance = distanceVt.magnitude;
-        timeMove = distance / (float)AnimSpeedParameter.RUN;
+        timeMove = distance / AnimSpeedParameter.RUN;
 
         view.MoveTo(currentTargetPosition.Value);
     }

@@ -64,7 +64,7 @@ public class NPCRobot : MonoBehaviour {
 		{
 			parent = transform;
 		}
-		GameObject parts = Object.Instantiate(prefabObj) as GameObject;
+		GameObject parts = Object.Instantiate(prefabObj);
 		parts.transform.parent = parent;
 		// The prefab's own Animation is removed, so only the robot's Animator moves the shared
 		// bones.
@@ -116,7 +116,7 @@ public class NPCRobot : MonoBehaviour {
 	public void OnDie()
 	{
 		// The drop is spawned at the robot's position before the robot is removed.
-		GameObject obj = Instantiate(itemPrefab) as GameObject;
+		GameObject obj = Instantiate(itemPrefab);
 		obj.transform.position = transform.position;
 		Destroy(gameObject);
 	}

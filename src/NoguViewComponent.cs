@@ -17,7 +17,7 @@ public class NoguViewComponent : MonoBehaviour
     {
         // The template itself stays untouched; each shake gets its own active copy at the
         // template's pose.
-        var clone = (GameObject)Instantiate(eff_EarthShake);
+        var clone = Instantiate(eff_EarthShake);
         clone.transform.position = eff_EarthShake.transform.position;
         clone.transform.rotation = eff_EarthShake.transform.rotation;
         clone.SetActive(true);

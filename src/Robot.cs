@@ -56,7 +56,7 @@ public class Robot : MonoBehaviour {
 	/// </summary>
 	void AddEquipment(GameObject prefabObj ,ref GameObject currentObj)
 	{
-		GameObject parts = Object.Instantiate(prefabObj) as GameObject;
+		GameObject parts = Object.Instantiate(prefabObj);
 		parts.transform.parent = transform;
 		Animation anim = parts.GetComponent<Animation>();
 		GameObject.Destroy(anim);

@@ -23,7 +23,7 @@ public class TestCreateMesh : MonoBehaviour {
 	public void MakeCircle()
 	{
 		int pointNumber = point;
-		float theta_scale = (float)this.angle/(float)pointNumber;
+		float theta_scale = this.angle/(float)pointNumber;
 		
 		List<Vector3> vertexList = new List<Vector3>();
 		List<int> triList = new List<int>();

@@ -40,7 +40,7 @@ public class TestFX : MonoBehaviour {
 						Logger.LogError ("Cannot find fx");
 						return;
 				}
-				GameObject cloneFX = GameObject.Instantiate (temp.template) as GameObject;
+				GameObject cloneFX = GameObject.Instantiate (temp.template);
 				cloneFX.SetActive (true);
 				// offset is added in world space and is not rotated by the anchor.
 				cloneFX.transform.position = anchor.position + offset;

@@ -63,7 +63,7 @@ public class TreasoAnimationViewComponent : MonoBehaviour
                 orbPreparedForTaiken.SetActive(true);
                 break;
             case 20:
-                GameObject clone = (GameObject)Instantiate(taikenModel);
+                GameObject clone = Instantiate(taikenModel);
                 clone.SetActive(true);
                 // The falling taiken starts 5 units ahead of and 10 units above the boss and drops
                 // straight down.
@@ -75,7 +75,7 @@ public class TreasoAnimationViewComponent : MonoBehaviour
                 // Recurses with 3, which no case matches, so it has no effect; the kunai is
                 // instantiated at the side anchor and thrown.
                 WeaponShow(3);
-                GameObject kunaiR = (GameObject)Instantiate(kunaiModel);
+                GameObject kunaiR = Instantiate(kunaiModel);
                 kunaiR.transform.position = kunaiAnchorR.position;
                 kunaiR.transform.forward = transform.forward;
                 DaggerViewComponent daggerR = kunaiR.GetComponent<DaggerViewComponent>();
@@ -83,7 +83,7 @@ public class TreasoAnimationViewComponent : MonoBehaviour
                 break;
             case 32:
                 WeaponShow(3);
-                GameObject kunaiL = (GameObject)Instantiate(kunaiModel);
+                GameObject kunaiL = Instantiate(kunaiModel);
                 kunaiL.transform.position = kunaiAnchorL.position;
                 kunaiL.transform.forward = transform.forward;
                 DaggerViewComponent daggerL = kunaiL.GetComponent<DaggerViewComponent>();

@@ -704,7 +704,7 @@ public class UICampMenu : UIManDialog
         // The level record's Level plus one is the next level; experience is shown relative to the
         // current level band. For example, a band from 100 to 250 total experience with 130 earned
         // reads "30/150".
-        int currentLevel = (int)GM.Service<UserInfoService>().GetLevel(info.Level).Level + 1;
+        int currentLevel = GM.Service<UserInfoService>().GetLevel(info.Level).Level + 1;
         int nextExp = GM.Service<UserInfoService>().GetTotalLevelExp(currentLevel);
         int currentExp = GM.Service<UserInfoService>().GetTotalLevelExp(currentLevel - 1);
         lb_EXP.text = "EXPERIENCE: " + (info.Exp - currentExp) + "/" + (nextExp - currentExp);

@@ -211,10 +211,10 @@ public class UIInventory : UIManDialog
 			return;
 		}
 		if (!itemData.CanEquipt) {
-			GM.Sound.PlayEffect(SoundType.SFX_CAMP_CLOSE, (SoundPointView)null, false);
+			GM.Sound.PlayEffect(SoundType.SFX_CAMP_CLOSE, null, false);
 			return;
 		}
-        GM.Sound.PlayEffect(SoundType.SFX_ENTER, (SoundPointView)null, false);
+        GM.Sound.PlayEffect(SoundType.SFX_ENTER, null, false);
 		tabs.Enable = false;
 		currentItem = itemData;
 		listItem.Deselect(false);
@@ -316,7 +316,7 @@ public class UIInventory : UIManDialog
 	/// until a slot is chosen, the choice is cancelled or back is pressed.
 	/// </summary>
 	private void OnConfirmEquip(object[] args) {
-        GM.Sound.PlayEffect(SoundType.SFX_ENTER, (SoundPointView)null, false);
+        GM.Sound.PlayEffect(SoundType.SFX_ENTER, null, false);
 		OnSelectItem(currentItem);
 		currentState = ItemListState.EQUIPING;
 		GM.UI.AllowBack = false;
@@ -415,7 +415,7 @@ public class UIInventory : UIManDialog
 
 	public void OnClickSlot(UIItemSlotModule slot, bool forceReplace = false) 
     {
-		GM.Sound.PlayEffect(SoundType.SFX_ITEMEQUIP, (SoundPointView)null, false);
+		GM.Sound.PlayEffect(SoundType.SFX_ITEMEQUIP, null, false);
 		pallet1.Deselect(true);
 		pallet2.Deselect(true);
 		// Asks before replacing only when the slot holds a different item. forceReplace skips the
@@ -451,7 +451,7 @@ public class UIInventory : UIManDialog
 
     private void OnConfirmReplaceItem(object[] args) {
 		Logger.Log("sound equipt");
-		GM.Sound.PlayEffect(SoundType.SFX_ITEMEQUIP, (SoundPointView)null, false);
+		GM.Sound.PlayEffect(SoundType.SFX_ITEMEQUIP, null, false);
 		var slot = (UIItemSlotModule)args[0];
 		// Drops this slot from the displaced item's list entry and unequips it in the service
 		// before the forced equip.

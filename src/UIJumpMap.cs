@@ -374,7 +374,7 @@ public class UIStamp : UIManDialog
     /// </summary>
     public void CreateStampItemManual(StampItemUIModel data)
     {
-        GameObject spItem = GameObject.Instantiate(stampItem) as GameObject;
+        GameObject spItem = GameObject.Instantiate(stampItem);
         spItem.transform.SetParent(stampItem.transform.parent);
         spItem.transform.localScale = Vector3.one;
         spItem.SetActive(true);
@@ -459,7 +459,7 @@ public class ShopInnService
     /// </summary>
     public List<MasterInnRewardData> GetLastestRewardItems()
     {
-        List<UserInnReward> lstUserInnRewarded = ((IBaseCrud)userInnRewardCrud).GetListAll<UserInnReward>();
+        List<UserInnReward> lstUserInnRewarded = userInnRewardCrud.GetListAll<UserInnReward>();
         List<MasterInnRewardData> returnLst = new List<MasterInnRewardData>();
         foreach (var uInn in lstUserInnRewarded)
         {
@@ -497,7 +497,7 @@ public class ShopInnService
 
     public List<string> GetListUserRewardedId()
     {
-        List<UserInnReward> lstUserInnRewarded = ((IBaseCrud)userInnRewardCrud).GetListAll<UserInnReward>();
+        List<UserInnReward> lstUserInnRewarded = userInnRewardCrud.GetListAll<UserInnReward>();
         List<string> returnLst = new List<string>();
         foreach (var uInn in lstUserInnRewarded)
         {

@@ -32,7 +32,7 @@ public class UIManager : MonoBehaviour, IManager<UIManager>
 
 	public UICamp Camp {
 		get {
-			return UIMan.Instance.GetHandler<UICamp> () as UICamp;
+			return UIMan.Instance.GetHandler<UICamp> ();
 		}
 	}
 

@@ -62,7 +62,7 @@ public class UINameEntry : UIManDialog
         // English config maps to ENGLISH (0), any other language to HIRAGANA (1); katakana is only
         // reachable by switching tabs.
         codeLanguageCurrent = (CodeLanguage)(GM.GameConfig.Language == GameLanguge.EN ? 0 : 1);
-        if((int)codeLanguageCurrent == 0)
+        if(codeLanguageCurrent == 0)
         {
             keyboardEnglish.alpha = 1f;
             keyboardHiragana.alpha = 0f;
@@ -82,7 +82,7 @@ public class UINameEntry : UIManDialog
     {
         base.OnShowComplete ();
         // Initial focus waits for show completion, when the keyboard lists can take selection.
-        if((int)codeLanguageCurrent == 0)
+        if(codeLanguageCurrent == 0)
             lstStartInputsEnglish.Select();
         else
             lstStartInputsHiragana.Select();

@@ -75,9 +75,9 @@ public class WeaponAcquireControl : MonoBehaviour {
 
 				weapIndex = index;
 
-				GameObject holder = GameObject.Instantiate (homingTemplate) as GameObject;
+				GameObject holder = GameObject.Instantiate (homingTemplate);
 				holder.SetActive (true);
-				GameObject weap = GameObject.Instantiate (weaponCloneList [index - 1]) as GameObject;
+				GameObject weap = GameObject.Instantiate (weaponCloneList [index - 1]);
 				holder.transform.position = anchor.position;
 				holder.transform.forward = Vector3.up;
 				weap.transform.position = anchor.position;
@@ -99,9 +99,9 @@ public class WeaponAcquireControl : MonoBehaviour {
 				for (int i = 1; i < 6; i++) {
 						weapIndex = i;
 
-						GameObject holder = GameObject.Instantiate (homingTemplate) as GameObject;
+						GameObject holder = GameObject.Instantiate (homingTemplate);
 						holder.SetActive (true);
-						GameObject weap = GameObject.Instantiate (weaponCloneList [i - 1]) as GameObject;
+						GameObject weap = GameObject.Instantiate (weaponCloneList [i - 1]);
 						holder.transform.position = anchor.position;
 						holder.transform.forward = Vector3.up;
 						weap.transform.position = anchor.position;
@@ -144,7 +144,7 @@ public class WeaponAcquireControl : MonoBehaviour {
 						weaponAnchorList [i].SetActive (true);
 						// Spreads the visible anchors evenly around Y: with three weapons they sit
 						// at 0, 120 and 240 degrees.
-						weaponAnchorList [i].transform.rotation = Quaternion.Euler (new Vector3 (0, i * (360f / (float)weapIndex), 0));
+						weaponAnchorList [i].transform.rotation = Quaternion.Euler (new Vector3 (0, i * (360f / weapIndex), 0));
 				}
 				fxByWeaponList [weapIndex - 1].SetActive (true);
 		}
@@ -156,7 +156,7 @@ public class WeaponAcquireControl : MonoBehaviour {
 				weapRotateRoot.GetComponent<ltMotionTween> ().ReActivateLerp ();
 				for (int i = 0; i < weapIndex; i++) {
 						weaponAnchorList [i].SetActive (true);
-						weaponAnchorList [i].transform.rotation = Quaternion.Euler (new Vector3 (0, i * (360f / (float)weapIndex), 0));
+						weaponAnchorList [i].transform.rotation = Quaternion.Euler (new Vector3 (0, i * (360f / weapIndex), 0));
 				}
 				// Index 5 is the sixth effect, kept for the all-five event, so fxByWeaponList
 				// needs six entries.

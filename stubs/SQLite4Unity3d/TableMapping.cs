@@ -162,7 +162,7 @@ namespace SQLite4Unity3d
             var t = v.GetType();
             if (t == typeof(bool)) return (bool)v ? 1L : 0L;
             if (t.IsEnum) return Convert.ToInt64(v, Inv);
-            if (t == typeof(DateTime)) return ticks ? (object)((DateTime)v).Ticks : ((DateTime)v).ToString(DateFormat, Inv);
+            if (t == typeof(DateTime)) return ticks ? ((DateTime)v).Ticks : ((DateTime)v).ToString(DateFormat, Inv);
             if (t == typeof(float)) return (double)(float)v;
             if (t == typeof(decimal)) return (double)(decimal)v;
             if (t == typeof(ulong)) return unchecked((long)(ulong)v);

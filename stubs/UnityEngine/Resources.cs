@@ -206,7 +206,7 @@ namespace UnityEngine
             else if (parent != null && worldSpace) { root.transform.position = srcGo.transform.position; root.transform.rotation = srcGo.transform.rotation; }
             MakeLive(root);
             EngineLoop.HierarchyActiveChanged(root, root.activeInHierarchy);
-            return original is GameObject ? root : (Object)map[original];
+            return original is GameObject ? root : map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
