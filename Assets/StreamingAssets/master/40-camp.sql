@@ -1,4 +1,4 @@
--- Rows of the camp jobs (J9-J16) that the shops, field and story areas read too: items, materials, inks,
+-- Rows of the camp jobs that the shops, field and story areas read too: items, materials, inks,
 -- the weapons after the first two with their levels and upgrade requirements, regions with teleport start
 -- points, the tattoo trees, history entries, and the texts and sounds of the camp screens.
 -- OR IGNORE: a row whose Id the game's code fixes (sounds, texts, the tattoo reset items) may stand in

@@ -1,4 +1,4 @@
--- Rows of the NPC services (J17-J25): the four shops (ShopID SHOP_001-004) with their menus and Lua scripts
+-- Rows of the NPC services: the four shops (ShopID SHOP_001-004) with their menus and Lua scripts
 -- (event/<Script>.luac), the stock of the item and ink shops, the inn's prices, rewards and stamps, and the texts
 -- and sounds of the shop screens. Items, materials, inks, weapon levels and the tattoo trees are in 40-camp.sql;
 -- the shop's own goods are ITEM_05xx/MAT_05xx. OR IGNORE: rows whose Id the game's code fixes may stand in

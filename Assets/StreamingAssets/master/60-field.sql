@@ -1,4 +1,4 @@
--- Rows of the field and combat jobs (J26-J33, J36-J38): map_1100's objects, enemies, attacks, drops, ailments,
+-- Rows of the field and combat jobs: map_1100's objects, enemies, attacks, drops, ailments,
 -- items for drops, buffs and immunities, and a second map (map_1200) reached through a map exit.
 -- OR IGNORE: rows whose Id the game's code fixes (ailments by NavMesh area, immunity and dragon items, MJP_0107,
 -- sounds by SoundType name) and another file may also hold are kept as that file has them.

@@ -1,4 +1,4 @@
--- Rows of the enemy AI and boss jobs (J34-J35): two enemy kinds in a group north of the start (past the treasure
+-- Rows of the enemy AI and boss jobs: two enemy kinds in a group north of the start (past the treasure
 -- chests) and a boss group east of it on map_1100 (the elder's request, event 8001, brings the boss), the boss's
 -- dragon form (whose death is event 8002's) and the boss's gold.
 INSERT INTO MasterSpawnPoint (Id, MapId, ObjectId, PosX, PosY, PosZ, RotY, PointType) VALUES

@@ -1,4 +1,4 @@
--- Rows of the story jobs (J39-J43): main events, NPCs and their spawn points on map_1100, a sub-quest pair,
+-- Rows of the story jobs: main events, NPCs and their spawn points on map_1100, a sub-quest pair,
 -- event messages, tutorials and their texts. TriggerType holds EventTriggerType's numbers:
 -- 0 NULL (an NPC talks with its own script), 1 DIE, 2 ACTION, 3 ENTER, 5 GROUP_CLEAR, 6 DESTROY.
 -- NPCs: the elder beside the start point, the guide of the opening (far from it), a wanderer met in the sub-quests.

@@ -1,4 +1,4 @@
--- Rows of the settings, key rebinding, credits, license, sound and debug jobs (J44-J49).
+-- Rows of the settings, key rebinding, credits, license, sound and debug jobs.
 -- OR IGNORE: a row another file already has (shared footer and Yes/No texts) is kept as that file has it.
 -- Music and sounds: the cursor of every list and tab, area music the queue resolves
 INSERT OR IGNORE INTO MasterBGM (Id, File, Volume) VALUES
