@@ -76,11 +76,7 @@ public class ListInputController : MonoBehaviour
     private void OnShowUIComplete(UIManBase ui, object[] args)
     {
         // Reacts only when the UI being shown has the same type as this list's parent UIManBase.
-        if (this == null)
-        {
-            return;
-        }
-        if (ui.UIType == controller.UIType)
+        if (this != null && ui.UIType == controller.UIType)
         {
             Sort();
             if (autoFocus)

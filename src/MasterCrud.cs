@@ -73,7 +73,6 @@ public class MasterCrud<T> : BaseCrud, IMasterCrud<T>
                 h => dbConnection.dbEvent += h,
                 h => dbConnection.dbEvent -= h)
             .Where(x => x.EventArgs.type == typeof(T) && x.EventArgs.resultCode == DbResultCode.DeleteSuccess && (string)x.EventArgs.obj == id)
-            .Take(1)
             .Subscribe(args =>
             {
                 CrudFactory.Notify<T>(id, null);

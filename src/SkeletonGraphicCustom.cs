@@ -5,7 +5,6 @@ public class SkeletonGraphicCustom :SkeletonGraphic
 {
 	public bool ignoreTimeScale;
 	private float lastInterval;
-	private bool hasLastInterval;
 	public override void Update()
 	{
 		if (ignoreTimeScale)
@@ -20,7 +19,7 @@ public class SkeletonGraphicCustom :SkeletonGraphic
 
         else
         {
-            hasLastInterval = false;
+            lastInterval = 0f;
             base.Update();
         }
     }
@@ -34,9 +33,8 @@ public class SkeletonGraphicCustom :SkeletonGraphic
 		if (ignoreTimeScale && Application.isPlaying)
 		{
 			float now = Time.realtimeSinceStartup;
-			result = hasLastInterval ? (now - lastInterval) : 0f;
+			result = lastInterval > 0f ? (now - lastInterval) : 0f;
 			lastInterval = now;
-			hasLastInterval = true;
 		}
 		return result;
 	}

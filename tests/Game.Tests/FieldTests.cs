@@ -115,8 +115,9 @@ public class FieldTests : GameTest
         {
             float start = Player.transform.position.z;
             EngineLoop.Frames(6);
-            Assert.True(Player.transform.position.z - start >= step - 0.001f);
-            step = Player.transform.position.z - start;
+            float moved = Player.transform.position.z - start;
+            Assert.True(moved >= step - 0.001f);
+            step = moved;
         }
         EngineLoop.Frames(2);
         float z = Player.transform.position.z;
