@@ -152,8 +152,6 @@ public class CameraManager : MonoBehaviour, IManager<CameraManager>
             resumeTime = -1f;
         }
         
-        currentTarget = target;
-
         // A non-player target replaces the player as the one the camera follows.
         if (target.GetComponent<PlayerView>() == null)
         {
@@ -168,6 +166,7 @@ public class CameraManager : MonoBehaviour, IManager<CameraManager>
             }
             proCamInstance.AddCameraTarget(target);
         }
+        currentTarget = target;
 
         // This tween ignores time scale, while the countdown in Update uses scaled time.
         LeanTween.value(this.gameObject, originalSize, originalSize + amount, zoomTime).setOnUpdate(
