@@ -16,8 +16,8 @@ public class EditorStorageManager
             if (_instance == null)
             {
                 _instance = new EditorStorageManager();
+                _instance.Init();
             }
-            _instance.Init();
             return _instance;
         }
     }
