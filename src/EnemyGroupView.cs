@@ -96,6 +96,7 @@ public class EnemyGroupView : ObjectView<EnemyGroupModel>
             for (var i = 0; i < setting.Quantity; i++)
             {
                 EnemyView enemyView;
+                int index = i;
                 // The callback can run later. An enemy counts toward EnemyCount and receives
                 // alerts only once its view has loaded.
                 var request = GM.Objects.InstanceView(setting.EnemyId, enemyObject =>
@@ -103,7 +104,7 @@ public class EnemyGroupView : ObjectView<EnemyGroupModel>
                     enemyView = enemyObject.GetComponent<EnemyView>();
                     enemyView.Setup(this, isEventEnemy);
                     enemies.Add(enemyView);
-                    if (i == setting.Quantity - 1) isLoading = false;
+                    if (index == setting.Quantity - 1) isLoading = false;
                 });
             }
         }
@@ -216,10 +217,9 @@ public class EnemyGroupView : ObjectView<EnemyGroupModel>
 
     public Vector3 GetAroundZonePosition(Vector3 currentPos, float radius = 0.95f, float avoidAngle = 0f, bool inverse = false)
     {
-        // The offset from the center is not normalized, so distance scales the result. An enemy 2
-        // units out with Radius 10 and radius 0.95 lands 19 units away. avoidAngle 180 gives the
-        // exact opposite direction.
-        var result = transform.position + Quaternion.AngleAxis(avoidAngle == 180f ? 180f : UnityEngine.Random.Range(avoidAngle, 360f - avoidAngle), transform.up) * (currentPos - transform.position) * Model.Master.Radius * radius * (inverse ? -1 : 1);
+        // The point lies radius (a share of the zone's Radius) from the center, the current
+        // position's direction turned; avoidAngle 180 gives the exact opposite direction.
+        var result = transform.position + Quaternion.AngleAxis(avoidAngle == 180f ? 180f : UnityEngine.Random.Range(avoidAngle, 360f - avoidAngle), transform.up) * (currentPos - transform.position).normalized * Model.Master.Radius * radius * (inverse ? -1 : 1);
         result.Set(result.x, 0, result.z);
         return result;
     }
