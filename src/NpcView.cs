@@ -167,6 +167,11 @@ public class NpcView : ObjectView<NpcModel>
                 }
         }
 
+        if (GM.Player.PlayerView == null)
+        {
+            return;
+        }
+
         if (Model.TriggerType == EventTriggerType.ACTION)
         {
             if (this.CurrentEmo == null)
@@ -174,8 +179,6 @@ public class NpcView : ObjectView<NpcModel>
                 GM.GameEvent.Controller.SetEmotion(Model.Master.Id, "Question");
             }
 
-            // ACTION and ENTER NPCs read GM.Player.PlayerView without the null check of the NULL
-            // branch above.
             float distance = (GM.Player.PlayerView.transform.position - transform.position).magnitude;
 
             bool isNear = distance <= Model.Master.ReactionRange;
