@@ -20,7 +20,7 @@ public class DialogueData
 }
 
 /// <summary>
-/// Dialogue box that types its text out. Args: [0] talker, [1] text, [3] auto-hide flag, [4]
+/// Dialogue box that types its text out. Args: [0] talker, [1] text, [3] optional auto-hide flag, [4]
 /// optional float type speed, [5] optional Action run after hiding.
 /// </summary>
 public class DialogueBox : UIManDialog
@@ -88,7 +88,7 @@ public class DialogueBox : UIManDialog
             Talker = (string)args[0];
             Content = string.Empty;
             fullText = (string)args[1];
-            autoHide = (bool)args[3];
+            autoHide = args.Length > 3 && (bool)args[3];
             if (args.Length > 4)
             {
                 typeSpeed = (float) args[4];
