@@ -105,8 +105,8 @@ public class FixedListInputController : MonoBehaviour {
 			transList.Add (this.root.GetChild (i));
 		}
 
-		// By position: vertical lists sort top to bottom, horizontal ones right to left, others
-		// left to right; otherwise hierarchy order.
+		// By position: vertical lists sort top to bottom, others left to right; otherwise
+		// hierarchy order.
 		transList.Sort (
 			delegate(Transform x, Transform y)
 			{
@@ -117,7 +117,7 @@ public class FixedListInputController : MonoBehaviour {
 					}
 					else if(this.horizontal)
 					{
-						return Comparer<float>.Default.Compare(y.position.x, x.position.x);
+						return Comparer<float>.Default.Compare(x.position.x, y.position.x);
 					}
 					else
 					{

@@ -126,8 +126,7 @@ public class ListInputController : MonoBehaviour
         }
 
         // With position ordering, vertical lists run top to bottom (higher y first) and horizontal
-        // lists run right to left. If neither is set, they run left to right. Otherwise hierarchy
-        // order is used.
+        // lists left to right, as do lists with neither set. Otherwise hierarchy order is used.
         childs.Sort((x, y) =>
         {
             if (navigationBaseOnPosition)
@@ -138,7 +137,7 @@ public class ListInputController : MonoBehaviour
                 }
                 else if (horizontal)
                 {
-                    return Comparer<float>.Default.Compare(y.position.x, x.position.x);
+                    return Comparer<float>.Default.Compare(x.position.x, y.position.x);
                 }
 
                 return Comparer<float>.Default.Compare(x.position.x, y.position.x);

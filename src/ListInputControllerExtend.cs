@@ -131,8 +131,8 @@ public class ListInputControllerExtend : MonoBehaviour
         }
 
         // With position-based navigation, vertical orders top to bottom (higher y first) and
-        // horizontal orders right to left (higher x first). When neither flag is set the order is
-        // left to right. Without position-based navigation, hierarchy order is used.
+        // horizontal left to right (lower x first), as when neither flag is set. Without
+        // position-based navigation, hierarchy order is used.
         childs.Sort((x, y) =>
         {
             if (navigationBaseOnPosition)
@@ -143,7 +143,7 @@ public class ListInputControllerExtend : MonoBehaviour
                 }
                 if (horizontal)
                 {
-                    return Comparer<float>.Default.Compare(y.position.x, x.position.x);
+                    return Comparer<float>.Default.Compare(x.position.x, y.position.x);
                 }
                 return Comparer<float>.Default.Compare(x.position.x, y.position.x);
             }

@@ -65,8 +65,8 @@ public class TabInputController : MonoBehaviour
         {
             if (navigationBaseOnPosition)
             {
-                // Position ordering runs right to left.
-                return Comparer<float>.Default.Compare(y.position.x, x.position.x);
+                // Position ordering runs left to right.
+                return Comparer<float>.Default.Compare(x.position.x, y.position.x);
             }
 
             return Comparer<int>.Default.Compare(x.GetSiblingIndex(), y.GetSiblingIndex());
