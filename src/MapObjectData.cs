@@ -46,6 +46,8 @@ public class MapObjectData : IHasRect
         }
         win = win.Trim();
         mapObjectName = win;
+        // -99: no shadow order of its own, the shadow keeps the parent's.
+        shadowOrderInLayer = -99;
 
         SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
         // Objects without a sprite keep flips false and order zero.
