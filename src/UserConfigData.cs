@@ -753,7 +753,7 @@ public class MoveRandomAction : BehaviorDesigner.Runtime.Tasks.Action
         }
         else
         {
-            view.MoveTo(targetPosition.Value, view.Model.Master.RunSpeed, NextPosition);
+            view.MoveTo(targetPosition.Value, view.Model.Master.RunSpeed * speedMul, NextPosition);
         }
         return BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
     }
