@@ -599,8 +599,8 @@ public class UITattooCamp : UIManDialog
         listAttributeControler.Refresh(true);
         listAttributeControler.Select();
 
-        // Set after the list is built. ShowTattooInfo reads idTreeCurrent, so a selection fired
-        // during Select above still sees the previous tree.
+        // Set after the list is built. ShowTattooInfo reads idTreeCurrent; the list's Select above
+        // selects a frame later, so that selection sees this tree.
         this.idTreeCurrent = treeId;
     }
 
