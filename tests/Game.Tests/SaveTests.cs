@@ -79,6 +79,8 @@ public class SaveTests : GameTest
     {
         SteamManager.SetInitializedForTests(true);
         NewGame();
+        GM.Service<ShopService>().TutorialComplete("TUT_BAD_STATUS");
+        GM.Player.AddBadStatus("BAD_POISON");
         GM.Player.PlayerView.transform.position = new Vector3(12, 0, 34);
         Press(KeyCode.Escape, 5);
         Host.Click("OnClickSave");
@@ -101,6 +103,13 @@ public class SaveTests : GameTest
         Host.Click("Yes");
         EngineLoop.Frames(5);
         Assert.Equal(56f, Info.LastPositionX);
+        NoErrors();
+
+        // The poison saved with the slot comes back when the game goes on from it.
+        Boot();
+        Host.Click("Continue");
+        WaitForGame();
+        Assert.True(GM.Player.IsGettingBadStatus(PlayerStatus.POISON));
         NoErrors();
     }
 
